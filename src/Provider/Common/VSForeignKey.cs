@@ -1,0 +1,124 @@
+using System;
+using System.Data;
+using System.ComponentModel.Design;
+using System.Xml.Xsl;
+using IBM.Data.Tools.Task.Common;
+using IBM.Data.Tools.db2vcxml;
+using IBM.Data.Tools.Provider.Package.Common;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Utilities.Common;
+
+namespace IBM.Data.Tools.Provider.Common
+{
+  /// <summary>
+  /// Provider object for foreign keys; the flow matches the unique and primary key classes and
+  /// differs only in trace id 784.
+  /// </summary>
+  public class VSForeignKey : VSProviderObjectBase<IForeignKey>
+  {
+    public VSForeignKey(VSConnection vsConnection): base ( vsConnection)
+    {
+        nz = "IBM.Data.Tools.IBMObjects.ForeignKey";
+        VSCacheElementColumnStr = ObjectType.ForeignKey.ToString();
+        ObjectTypeVal = ObjectType.ForeignKey;
+        VSCacheElementStr = ObjectType.Project.ToString();
+        SchemaColumnName = "TABSCHEMA";
+        NameColumnName = "TABNAME";
+        FolderName = CNLS.loadString("ForeignKeysFolder");
+    } //VSForeignKey
+
+    protected override IBM.Data.Tools.Task.Common.TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)
+    {
+      return ( of.createTaskGetForeignKeys(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst) );
+    }//getGetObjectDetailsTask
+
+    /// <summary>
+    /// Always returns null here; subclasses may override it to map a catalog update rule code to
+    /// text.
+    /// </summary>
+    public virtual string ConvertOnUpdateRuleToString(string catalogStr)
+    {
+      return null;
+    } //ConvertOnUpdateRuleToString
+
+    /// <summary>
+    /// Always returns null here; subclasses may override it to map a catalog delete rule code to
+    /// text.
+    /// </summary>
+    public virtual string ConvertOnDeleteRuleToString(string catalogStr)
+    {
+      return null;
+    } //ConvertOnDeleteRuleToString
+
+    public override string GetXmlDbObjectDetails(string schemaName, string uniqueName)
+    {
+      string xmlStr = null;
+      string[]  xPath = null;
+      VSCommand getCommand = null;
+      DataTable dataTable = null;
+      try
+      {
+        // A cached string is returned as is and skips the database query.
+        xmlStr = GetStringDetailsFromVSCache(schemaName, uniqueName);
+        if ( xmlStr == null )
+        {
+          xPath = new string[ 3 ]{   FolderName
+                                   , schemaName + "." + uniqueName
+                                   , VsConnectionInst.DataConn.ConnectionName 
+                                 } ;
+          try
+          {
+            VSServiceProvider.OutputManagerInst.AddMessage(CNLS.loadString(@"GettingDetailsFromDatabase", xPath));
+          }
+          catch {}
+          getCommand = GetDbObjectDetails(schemaName, uniqueName);
+          if ( getCommand == null )
+          {
+            // Returns null without the trace written for empty results below.
+            return null;
+          }
+          // Failures from here on reach the outer catch and are rethrown as VSProviderException.
+          dataTable = getCommand.GetDataTable();
+          dataTable.TableName = VSCacheElementColumnStr;
+          string[] xPathTask = new string[ 1 ]{  FolderName } ;
+          try
+          {
+            VSServiceProvider.OutputManagerInst.AddMessage(CNLS.loadString(@"TaskRetrievedFromDatabase", xPathTask));
+          }
+          catch{}
+          ProcessDbObjectDetails(schemaName, uniqueName, dataTable);
+          if ( dataTable.DataSet != null )
+          {
+            // A DataTable can belong to only one DataSet, so an existing one is renamed rather
+            // than the table being added to a new one.
+            dataTable.DataSet.DataSetName = VSCacheElementColumnStr + "S";
+            xmlStr = dataTable.DataSet.GetXml();
+          }
+          else
+          {
+            DataSet dataSet = new DataSet(VSCacheElementColumnStr + "S");
+            dataSet.Tables.Add(dataTable);
+            xmlStr = dataSet.GetXml();
+          }
+        } // end if ( xmlStr == null )
+      }
+      catch (Exception ex)
+      {
+        VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
+        VsaiDB2Trace.FncData(784, 1, ex.Message);
+        throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + uniqueName, ex);
+      }
+      // Null or empty output is traced but still returned.
+      if ( ( xmlStr==null ) || (xmlStr.Length == 0) )
+      {
+        VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetXmlDbObjectDetails returned null");
+        VsaiDB2Trace.FncData(784, 2, "GetXmlDbObjectDetails returned null");
+      }
+      VsaiDB2Trace.FncData(784, 
+                                 3,
+                                 xmlStr
+                                 );
+      return xmlStr;
+    } //GetXMLDBObjectDetails
+  } //VSForeignKey
+} //IBM.Data.Tools.Provider.Common

@@ -1,0 +1,50 @@
+using IBM.Data.Tools;
+using IBM.Data.Tools.Task.Common;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.db2vcxml;
+
+using IBM.Data.Tools.Provider.Package.Common;
+
+using of = IBM.Data.Tools.ObjectFactory;
+
+using IBM.Data.Tools.Utilities;
+using IBM.Data.Tools.Utilities.Common;
+
+namespace IBM.Data.Tools.Provider.Common
+{
+  /// <summary>
+  /// Wraps XML schema components. The base type here is VSProviderObject rather than
+  /// VSProviderObjectBase.
+  /// </summary>
+  public class VSXmlSchemaCompoent : VSProviderObject<IXmlSchemaComponent>
+  {
+    /// <summary>
+    /// Constructor for for VSXmlSchemaCompoent
+    /// </summary>
+    /// <param name="vsConnection"></param>
+    public VSXmlSchemaCompoent(VSConnection vsConnection)
+      : base(vsConnection)
+    {
+      this.nz = "IBM.Data.Tools.IBMObjects.XmlSchemaComponent";
+      this.VSCacheElementColumnStr = ObjectType.XmlSchemaComponent.ToString();
+      this.ObjectTypeVal = ObjectType.XmlSchemaComponent;
+
+      // Components are looked up by the OBJSCHEMA and OBJNAME columns.
+      this.SchemaColumnName = "OBJSCHEMA";
+      this.NameColumnName = "OBJNAME";
+
+      this.FolderName = CNLS.loadString("XMLSCHEMACOMPONENT");
+    }
+
+    #region Tasks
+
+    protected override IBM.Data.Tools.Task.Common.TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)
+    {
+      // Builds the details task through createTaskGetTriggers, passing the schema and unique name.
+      return of.createTaskGetTriggers(schemaName, uniqueName, IBM.Data.Tools.Provider.Package.Common.VSServiceProvider.TaskManagerInst, VsConnectionInst);
+    }
+
+    #endregion
+  }
+
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Data;
+
+namespace IBM.Data.Tools.Task.Common 
+{
+
+	public class ResultsetEventArgs:EventArgs
+	{
+		public readonly DataSet Result;
+
+		public ResultsetEventArgs(DataSet result)
+		{
+			this.Result = result;
+		}
+	}
+
+	public class MessageEventArgs:EventArgs
+	{
+		public readonly string Message;
+
+		public MessageEventArgs(string message)
+		{
+			this.Message = message;
+		}
+	}
+	
+	public class TaskCompletedEventArgs:EventArgs
+	{
+		public readonly TaskCompletionCode CompletionCode;
+
+		/// <summary>
+		/// The integer is cast straight to TaskCompletionCode without a range check, so values
+		/// outside the enum are kept as they are.
+		/// </summary>
+		public TaskCompletedEventArgs(int completionCode)
+		{
+			this.CompletionCode = (TaskCompletionCode) completionCode;
+		}
+	}
+}
