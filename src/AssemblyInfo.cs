@@ -10,17 +10,12 @@ using System.Runtime.CompilerServices;
 
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Data;
-using Microsoft.VisualStudio.Data.Services.SupportEntities;
 
-using IBM.Data.Provider;
 
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.VSCache;
 using IBM.Data.Tools.Provider;
-using IBM.Data.Tools.Provider.VSDatabase;
 using IBM.Data.Tools.db2vcxml;
-using IBM.Data.Tools.db2vcutl;
-using IBM.Data.Tools.Provider.Common.DB2ISeriesExplainAPI;
 
 #endregion
 

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
 using IBM.Data.Tools.IBMObjects;
-using IBM.Data.DB2.Exceptions;
 using IBM.Data.DB2;
 using IBM.Data.Informix;
 

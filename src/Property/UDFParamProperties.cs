@@ -1,11 +1,8 @@
 using System.ComponentModel;
-using IBM.Data.Tools.Utils;
 using System.Collections.Generic;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Common;
-using IBM.Data.Tools.DialogResources;
-using IBM.Data.Tools.DialogResources.SPPARAMS;
 
 namespace IBM.Data.Tools.Property
 {

@@ -1,9 +1,6 @@
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Common;
 using IBM.Data.Tools.IBMObjects;
-using IBM.Data.Tools.DialogResources;
-using IBM.Data.Tools.DialogResources.SPPARAMS;
-using IBM.Data.Tools.DialogResources.UDFPARAMS;
 
 namespace IBM.Data.Tools.Property
 {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Xml;
 using Microsoft.VisualStudio.Data;
 using IBM.Data.Tools.Provider;
-using Microsoft.VisualStudio.Data.Services.SupportEntities;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;

@@ -6,7 +6,6 @@ namespace IBM.Data.Tools.VSCache
 	using System.IO;
 	using System.Data.Common;
     using System.IO.Compression;
-	using IBM.Data.Tools.VSUi;
 
     using IBM.Data.Tools.Provider.Common;
 

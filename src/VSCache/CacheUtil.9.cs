@@ -10,7 +10,6 @@ namespace IBM.Data.Tools.VSCache
 	using System.IO;
 	using IBM.Data.Tools.Task.Common;
 	using IBM.Data.Tools.Provider.Package.Common;
-    using IBM.Data.Tools.Package.Common;
 	using IBM.Data.Tools.ModelExtension.Common;
 
 	public partial class CacheUtil{

@@ -6,12 +6,8 @@ using System.Xml;
 
 using System.Windows.Forms;
 
-using db2vcutl91;
 
 using IBM.Data.Tools.db2vcxml;
-using IBM.Data.Tools.Commands;
-using IBM.Data.Tools.Logging;
-using IBM.Data.Tools.Trace;
 using IBM.Data.Tools.Provider.Common;
 
 namespace IBM.Data.Tools.VSCache

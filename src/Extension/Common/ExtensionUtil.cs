@@ -10,7 +10,6 @@ using EnvDTE80;
 using IBM.Data.Tools.Provider.Package.Common;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.VSCache;
-using IBM.Data.Tools.db2vstrt;
 using IBM.Data.Tools.db2vcxml;
 using IBM.Data.Tools.Extension.Common;
 

@@ -7,7 +7,6 @@ using Microsoft.VisualStudio.Data.AdoDotNet ;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.Package.Common;
-using IBM.Data.Tools.Diagnostics.Common;
 using EnvDTE ;
 
 namespace IBM.Data.Tools.ModelExtension.Common

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Microsoft.VisualStudio.Data ;
 using Microsoft.VisualStudio.Data.AdoDotNet ;
 using IBM.Data.Tools.Provider.Package.Common;
-using IBM.Data.Tools.Diagnostics.Common;
 
 namespace IBM.Data.Tools.ModelExtension.Common
 {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.Shell;
 using IBM.Data.Tools.Extension.Common;
-using IBM.Data.Package.Common;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.Package.Common;
-using IBM.Data.Tools.Diagnostics.Common;
 
 
 namespace IBM.Data.Tools.ModelExtension.Common

@@ -3,7 +3,6 @@ using Microsoft.VisualStudio.Data.AdoDotNet;
 using System.ComponentModel;
 using IBM.Data.Tools.Utilities.Common;
 using System.Windows.Forms;
-using CDesignEditors = IBM.Data.Tools.Provider.db2.Common.ControlDesign.Editors;
 
 namespace IBM.Data.Tools.Provider.Common 
 {

@@ -6,7 +6,6 @@ using Microsoft.VisualStudio.Data;
 using Microsoft.VisualStudio.Data.AdoDotNet;
 
 using IBM.Data.Tools;
-using IBM.Data.Tools.Db2model;
 using IBM.Data.Tools.db2vcxml;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.VSCache;
@@ -14,7 +13,6 @@ using IBM.Data.Tools.ModelExtension.Common;
 
 using IBM.Data.Tools.Task.Common;
 using IBM.Data.Tools.Provider.Package.Common;
-using IBM.Data.Tools.Provider.Data.Common;
 
 namespace IBM.Data.Tools.Provider.Common
 {

@@ -10,7 +10,6 @@ using IBM.Data.Tools.db2vcxml;
 
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Task.Common;
-using IBM.Data.Tools.OleDb.Common;
 
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.ModelExtension.Common;

@@ -3,14 +3,11 @@ using System.Collections;
 using System.Data;
 using System.Xml;
 using Microsoft.VisualStudio.Data;
-using Microsoft.VisualStudio.Data.Services;
 
 using IBM.Data.Tools.Task.Common;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.ErrorList.Common;
 using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.VSCache;
-using v = IBM.Data.Tools.vscPrivate;
 
 namespace IBM.Data.Tools.Provider.Common
 {

@@ -9,7 +9,6 @@ using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.db2vcxml;
 using Microsoft.VisualStudio.Data;
 using Microsoft.VisualStudio.Data.AdoDotNet;
-using CDesignEditors = IBM.Data.Tools.Provider.db2.Common.ControlDesign.Editors;
 using System.DirectoryServices;
 using System.Xml;
 

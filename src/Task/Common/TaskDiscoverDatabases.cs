@@ -4,18 +4,13 @@ using System.Windows.Forms;
 using Microsoft.VisualStudio.Shell.Interop;
 using IBM.Data.Tools.Diagnostics;
 using IBM.Data.Tools;
-using IBM.Data.Tools.DB2Tools;     // For IDataTools object
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.DataStores.Common;
-using IBM.Data.Tools.Core;
 using IBM.Data.Tools.Core.Common;
 using IBM.Data.Tools.Task;
 using IBM.Data.Tools.Task.Common;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Ide.Common;
 using IBM.Data.Tools.db2vcxml;              // For MessageDialog
-using IBM.Data.Tools.db2vcutl;             // For VSNode, etc
 using IBM.Data.Tools.db2vutlx;
 
 

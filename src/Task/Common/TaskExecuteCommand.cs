@@ -3,7 +3,6 @@ using System.Collections;
 using System.Diagnostics;
 using IBM.Data.Tools.Diagnostics;
 using IBM.Data.Tools;
-using IBM.Data.Tools.Core;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Core.Common;

@@ -5,18 +5,14 @@ using System.Data;
 using IBM.Data.Tools.Diagnostics;
 using IBM.Data.Tools;
 using IBM.Data.Tools.Task;
-using IBM.Data.Tools.DataStores.Common;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Core.Common;
 using IBM.Data.Tools.Task.Common;
-using IBM.Data.Tools.Task.Publish.Common;
-using IBM.Data.Tools.Ide.Common;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.Package.Common;
 using IBM.Data.Tools.db2vcxml;
 using IBM.Data.Tools.db2vutlx;
-using IBM.Data.Tools.db2vcutl;
 namespace IBM.Data.Tools.Task.Common {
   /// <summary>
   /// Redeploys a web service from the given file name and content, then restarts its application so

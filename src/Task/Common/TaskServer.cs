@@ -1,4 +1,3 @@
-using IBM.Data.Tools.Wizard;
 using System.ComponentModel.Design;
 
 namespace IBM.Data.Tools.Task.Common

@@ -4,7 +4,6 @@ using System.IO;
 using Microsoft.VisualStudio.Data;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Extension.Common;
-using IBM.Data.Tools.Extension.Core;
 
 namespace IBM.Data.Tools.Provider.Package.Common
 {

@@ -10,7 +10,6 @@ using Microsoft.VisualStudio.Data;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Extension.Common;
-using IBM.Data.Tools.Extension.Core;
 
 namespace IBM.Data.Tools.Provider.Package.Common
 {

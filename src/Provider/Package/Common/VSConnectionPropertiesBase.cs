@@ -4,7 +4,6 @@ using System.Xml.XPath;
 using Microsoft.VisualStudio.Data;
 using Microsoft.VisualStudio.Data.AdoDotNet;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Provider.Common.Helper;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Package.Common;
 

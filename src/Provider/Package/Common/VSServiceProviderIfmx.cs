@@ -25,7 +25,6 @@ using Microsoft.VisualStudio.VSHelp80;
 using Microsoft.VisualStudio.CommandBars;
 using IBM.Data.Tools.VSCache;
 using IBM.Data.Tools.Task.Common;
-using IBM.Data.Tools.Helper.Common;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Common;
