@@ -89,11 +89,9 @@ namespace IBM.Data.Tools.Property
                     // the text could not be loaded, the base value is used
                 }// try / catch
 
-                this.displayName = (text != null) ?
+                return (text != null) ?
                         text :
                         basePropertyDescriptor.Category;
-
-                return this.displayName;
             }//get
         }// Category
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.db2vcxml;
-using Microsoft.VisualStudio.Data;
 using Microsoft.Win32;
 
 namespace IBM.Data.Tools.VSCache
@@ -55,7 +54,7 @@ namespace IBM.Data.Tools.VSCache
 						// e.g. "a."
 						if (IdentifierUtils.IsSQLIdentifier((string)ids[0]))
 						{
-							rc = DotBracketUtil.CompleteFirstIdentifier((string)ids[0], objectTypes, cs, ref dbObjectList);
+							rc = DotBracketUtil.GetSchemaObjects((string)ids[0], objectTypes, cs, ref dbObjectList);
 						}
 						break;
 					case 2:
@@ -63,7 +62,7 @@ namespace IBM.Data.Tools.VSCache
 						if (IdentifierUtils.IsSQLIdentifier((string)ids[0]) &&
 							IdentifierUtils.IsSQLIdentifier((string)ids[1]))
 						{
-							rc = DotBracketUtil.CompleteSecondIdentifier((string)ids[0], (string)ids[1], objectTypes, cs, ref dbObjectList);
+							rc = DotBracketUtil.GetObjectColumns((string)ids[0], (string)ids[1], objectTypes, cs, ref dbObjectList);
 						}
 						break;
 					default:
@@ -104,7 +103,7 @@ namespace IBM.Data.Tools.VSCache
 						// e.g. "a."
 						if (IdentifierUtils.IsSQLIdentifier((string)ids[0]))
 						{
-							rc = DotBracketUtil.CompleteFirstIdentifier((string)ids[0], objectTypes, connGuid, ref dbObjectList);
+							rc = DotBracketUtil.GetSchemaObjects((string)ids[0], objectTypes, connGuid, ref dbObjectList);
 						}
 						break;
 					case 2:
@@ -112,7 +111,7 @@ namespace IBM.Data.Tools.VSCache
 						if (IdentifierUtils.IsSQLIdentifier((string)ids[0]) &&
 							IdentifierUtils.IsSQLIdentifier((string)ids[1]))
 						{
-							rc = DotBracketUtil.CompleteSecondIdentifier((string)ids[0], (string)ids[1], objectTypes, connGuid, ref dbObjectList);
+							rc = DotBracketUtil.GetObjectColumns((string)ids[0], (string)ids[1], objectTypes, connGuid, ref dbObjectList);
 						}
 						break;
 					default:
@@ -170,7 +169,7 @@ namespace IBM.Data.Tools.VSCache
 						// e.g. "routine"
 						if (IdentifierUtils.IsSQLIdentifier((string)ids[0]))
 						{
-							rc = DotBracketUtil.FindMatchingObjects(null, (string)ids[0], objectTypes, cs, ref dbObjectList);
+							rc = DotBracketUtil.GetRoutines(null, (string)ids[0], objectTypes, cs, ref dbObjectList);
 						}
 						break;
 					case 2:
@@ -180,7 +179,7 @@ namespace IBM.Data.Tools.VSCache
 						{
 							// With two parts the first is the schema and the second the routine
 							// name.
-							rc = DotBracketUtil.FindMatchingObjects((string)ids[0], (string)ids[1], objectTypes, cs, ref dbObjectList);
+							rc = DotBracketUtil.GetRoutines((string)ids[0], (string)ids[1], objectTypes, cs, ref dbObjectList);
 						}
 						break;
 					default:
@@ -238,7 +237,7 @@ namespace IBM.Data.Tools.VSCache
 						if (IdentifierUtils.IsSQLIdentifier((string)ids[0]) &&
 								IdentifierUtils.IsSQLIdentifier((string)ids[1]))
 						{
-							rc = DotBracketUtil.FindMatchingObjects((string)ids[0], (string)ids[1], objectTypes, cs, ref dbObjectList);
+							rc = DotBracketUtil.GetObjects((string)ids[0], (string)ids[1], objectTypes, cs, ref dbObjectList);
 						}
 						break;
 					// All three parts must be valid identifiers, but only the first two, schema
@@ -248,7 +247,7 @@ namespace IBM.Data.Tools.VSCache
 								IdentifierUtils.IsSQLIdentifier((string)ids[1]) &&
 								IdentifierUtils.IsSQLIdentifier((string)ids[2]))
 						{
-							rc = DotBracketUtil.FindMatchingObjects((string)ids[0], (string)ids[1], objectTypes, cs, ref dbObjectList);
+							rc = DotBracketUtil.GetObjects((string)ids[0], (string)ids[1], objectTypes, cs, ref dbObjectList);
 						}
 						break;
 					default:
@@ -303,7 +302,7 @@ namespace IBM.Data.Tools.VSCache
 			}
 
 			dbObjectList = new ArrayList();
-			rc = DotBracketUtil.FindMatchingObjects(schemaName, objectName, objectTypes, connNames, ref dbObjectList);
+			rc = DotBracketUtil.GetObjects(schemaName, objectName, objectTypes, connNames, ref dbObjectList);
 			if (rc)
 			{
 				dbObjectList.Sort(new DbObjectSortComparer(new DbObjectNameComparer()));
@@ -343,7 +342,7 @@ namespace IBM.Data.Tools.VSCache
 			}
 
 			dbObjectList = new ArrayList();
-			rc = DotBracketUtil.FindMatchingObjects(schemaName, objectName, objectTypes, connGuid, ref dbObjectList);
+			rc = DotBracketUtil.GetObjects(schemaName, objectName, objectTypes, connGuid, ref dbObjectList);
 			if (rc)
 			{
 				dbObjectList.Sort(new DbObjectSortComparer(new DbObjectNameComparer()));

@@ -24,7 +24,7 @@ namespace IBM.Data.Tools.VSCache
                 string listXpath;
                 XmlDocument serverObjectDOM = new XmlDocument();
                 serverObjectDOM.LoadXml(serverObject);
-                XmlNode cachedDataForPathNode = getCachedDatablock(xPath);
+                XmlNode cachedDataForPathNode = b(xPath);
                 if (cachedDataForPathNode != null)
                 {
                     listXpath = serverObjectName + "S";
@@ -91,7 +91,7 @@ namespace IBM.Data.Tools.VSCache
             {
                 XmlDocument serverObjectDOM = new XmlDocument();
                 serverObjectDOM.LoadXml(serverObject);
-                XmlNode cachedDataForPathNode = getCachedDatablock(xPath);
+                XmlNode cachedDataForPathNode = b(xPath);
                 if (cachedDataForPathNode != null)
                 {
                     XmlNode nameListForPathNode;
@@ -154,7 +154,7 @@ namespace IBM.Data.Tools.VSCache
 
             XmlDocument serverObjectDoc = new XmlDocument();
             serverObjectDoc.LoadXml(serverObject);
-            XmlNode cachedData = getCachedDatablock(xPath);
+            XmlNode cachedData = b(xPath);
             if (cachedData == null)
                 return outerXml;
 
@@ -236,7 +236,7 @@ namespace IBM.Data.Tools.VSCache
             string quoteString;
             string quote;
 
-            XmlNode cachedData = getCachedDatablock (xPath);
+            XmlNode cachedData = b(xPath);
             if (cachedData == null)
                 return;
 
@@ -418,7 +418,7 @@ namespace IBM.Data.Tools.VSCache
             string outerXml = null;
             string modifyStr;
             XmlNodeList xmlNodeList;
-            XmlNode cachedData = getCachedDatablock(file);
+            XmlNode cachedData = b(file);
             if (cachedData == null)
                 return outerXml;
             modifyStr = key + "S" + "/" + key;

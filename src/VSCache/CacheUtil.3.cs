@@ -2,7 +2,6 @@ using System;
 using System.Data.Common;
 using System.IO;
 using System.Xml;
-using Microsoft.VisualStudio.Data;
 using IBM.Data.Tools.Provider;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities;
@@ -26,11 +25,11 @@ namespace IBM.Data.Tools.VSCache
             string platformText = null;
             if (instanceNode != null)
             {
-                platformText = IBM.Data.Tools.db2vcxml.x.a(instanceNode);
+                platformText = XMLHandler.getPlatformName(instanceNode);
             }
             if (platformText != null)
             {
-                cacheInfo.a(IBM.Data.Tools.db2vcxml.x.b(platformText));
+                cacheInfo.a(getPlatformNameFromString(platformText));
             }
         }
 
@@ -107,7 +106,7 @@ namespace IBM.Data.Tools.VSCache
             return filePath;
         }
 
-        XmlAttribute fileAttribute = nodeFound.Attributes[CacheElem.FP.ToString()];
+        XmlAttribute fileAttribute = nodeFound.Attributes[CacheElem.VSDB_DBOBJECT_CACHING_FILE.ToString()];
         if (fileAttribute == null)
         {
             return filePath;
@@ -151,7 +150,7 @@ namespace IBM.Data.Tools.VSCache
         // Functions are keyed by FUNCNAME and everything else by PROCNAME. PARM_COUNT tells
         // overloads apart. For example, two routines named P with 2 and 3 parameters give
         // different specific names.
-        if (ObjToFind.VSCacheElementStr.Equals("UDF"))
+        if (ObjToFind.VSCacheElementStr.Equals(ObjectType.FUNCTION.ToString()))
         {
             strXPath = ObjToFind.VSCacheElementStr + "S/" + ObjToFind.VSCacheElementStr + "[" + ObjToFind.SchemaColumnName + "=" + schemaQuote + SchemaToFind + schemaQuote + " and FUNCNAME=" + nameQuote + ProcNameToFind + nameQuote + " and PARM_COUNT=" + parmCountToFind.ToString() + "]";
         }

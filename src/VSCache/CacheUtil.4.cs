@@ -98,7 +98,7 @@ namespace IBM.Data.Tools.VSCache
 					obElement.Attributes.Append(fileAttribute);
 				}
 
-				if (!isCachingEnabled(true))
+				if (!isCacheED(true))
 					return null;
 
 				if (schemaDNRSplit.Length > 1)
@@ -360,7 +360,7 @@ namespace IBM.Data.Tools.VSCache
 
         public XmlNode getConnectionNode(string connGuid)
         {
-            return loadConnectionNode(connGuid);
+            return b(connGuid);
         }
 	}
 }

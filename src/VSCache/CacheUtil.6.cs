@@ -22,7 +22,7 @@ namespace IBM.Data.Tools.VSCache
             XmlNode pnode = null;
             string sStmt;
             sStmt = null;
-            pnode = this.getElemNode(sElemname);
+            pnode = this.b(sElemname);
             if (pnode != null)
                 sStmt = pnode.Attributes[CacheElem.Filename.ToString()].Value;
             return sStmt;
@@ -46,12 +46,12 @@ namespace IBM.Data.Tools.VSCache
             {
                 sDummyChar = "'";
             }
-            pnode = this.getDBObjectSchemaNode(sObjectName);
+            pnode = this.b(sObjectName);
             if (pnode != null)
             {
-                // Builds, for example, SPS/SP[SPECIFICNAME="SQL123"] relative to the object's
-                // schema node.
-                sHelper = new string[] { "SPS/SP[SPECIFICNAME=", sDummyChar, sSpecificName, sDummyChar, "]" };
+                // Builds, for example, PROCEDURES/PROCEDURE[SPECIFICNAME="SQL123"] relative to the
+                // connection node, where the procedure list is cached.
+                sHelper = new string[] { ObjectType.PROCEDURE + "S/" + ObjectType.PROCEDURE + "[SPECIFICNAME=", sDummyChar, sSpecificName, sDummyChar, "]" };
                 pspNode = pnode.SelectSingleNode(String.Concat(sHelper));
                 if (pspNode != null)
                 {

@@ -36,7 +36,7 @@ namespace IBM.Data.Tools.VSCache
                 XmlNode cachenode = b(conxml);
                 if (cachenode == null)
                 {
-                    XmlNode tempCode = this.a(fInfo, info);
+                    XmlNode tempCode = BuildXML4UDBOptions(fInfo, info);
                     db2vcxml.x.a(domInstance, info, ref tempCode);
                     // The node is imported without its children, so the returned XML holds only
                     // the connection element and its attributes.
@@ -47,7 +47,7 @@ namespace IBM.Data.Tools.VSCache
                 {
                     //Remove the old node and add the new node
                     cachenode.ParentNode.RemoveChild(cachenode);
-                    XmlNode tempCode = this.a(fInfo, info);
+                    XmlNode tempCode = BuildXML4UDBOptions(fInfo, info);
                     db2vcxml.x.a(domInstance, info, ref tempCode);
                     XmlNode newNode = domInstance.ImportNode(tempCode, false);
                     rtnValue = newNode.OuterXml;
@@ -60,8 +60,8 @@ namespace IBM.Data.Tools.VSCache
                 // Both a null and an empty XML string count as failure.
                 if (rtnValue == null || rtnValue.Length == 0)
                     throw new Provider.Common.VSCacheException("Could not addConnection to VSCache");
-                // qz runs only after a non-empty result has been produced.
-                qz();
+                // clearAll runs only after a non-empty result has been produced.
+                clearAll();
             }
             catch (Exception ex)
             {
@@ -95,6 +95,7 @@ namespace IBM.Data.Tools.VSCache
                 XmlNode messageNodebydate = domInstance.SelectSingleNode(node);
                 if (messageNodebydate != null)
                     messageNodebydate.ParentNode.RemoveChild(messageNodebydate);
+                am = getObjectCacheFileDir(dbconnname);
                 RemoveCache();
             }
 
@@ -159,9 +160,7 @@ namespace IBM.Data.Tools.VSCache
         {
             String node;
             node = "\"";
-            // The quote character is chosen from an, not from dbconnname, so it fits the name
-            // passed in only when both contain the same kinds of quotes.
-            db2vcxml.q.a(an, out node);
+            db2vcxml.q.a(dbconnname, out node);
             String[] str = new String[6] { ae, "[@DBCONNNAME=", node, dbconnname, node, "]" };
             node = string.Concat(str);
             XmlNode messageNodebydate = domInstance.SelectSingleNode(node);
@@ -248,9 +247,9 @@ namespace IBM.Data.Tools.VSCache
                 XmlNode rootNode = domInstance.SelectSingleNode(ai);
                 String platformStr = null;
                 if (rootNode != null)
-                    platformStr = db2vcxml.x.a(rootNode);
+                    platformStr = XMLHandler.getPlatformName(rootNode);
                 if (platformStr != null && platformStr.Length > 0)
-                    fInfo.a(db2vcxml.x.b(platformStr));
+                    fInfo.a(getPlatformNameFromString(platformStr));
             }
             getObjectColumnForPlatform(VSCacheElementInt, fInfo.a(), out pschemaColumnName, out pnameColumnName);
             String closequotesp = "\"";
@@ -328,6 +327,122 @@ namespace IBM.Data.Tools.VSCache
             if (existingObject == null)
                 return;
             existingObject.ParentNode.RemoveChild(existingObject);
+        }
+
+        /// <summary>
+        /// The cached connection node of a key: the connection GUID, or a connection string, whose
+        /// ToolsOptions segment is then the GUID. Null when the connection is not cached.
+        /// </summary>
+        internal XmlNode b(string key)
+        {
+            string quote;
+            db2vcxml.q.a(key, out quote);
+            XmlNode node = domInstance.SelectSingleNode(ae + "[@DBCONNNAME=" + quote + key + quote + "]");
+            if (node == null && StringUtil.hasValue(key))
+            {
+                string connGuid = VSProviderUtil.GetConnGuidFromConnStr(key);
+                if (connGuid != key)
+                    node = b(connGuid);
+            }
+            return node;
+        }
+
+        /// <summary>
+        /// Adds a connection under its GUID and keeps its display name in the CONNNAME attribute.
+        /// </summary>
+        internal string VSAddConnection(string connGuid, af info, FilterInfo fInfo)
+        {
+            string connName = info.e();
+            info.f(connGuid);
+            string connXml = addConnection(connGuid, info, fInfo);
+            RenameVSConnection(connGuid, connName);
+            return connXml;
+        }
+
+        internal void RenameVSConnection(string connGuid, string newConnName)
+        {
+            XmlElement connNode = (XmlElement)b(connGuid);
+            if (connNode != null && newConnName != null)
+                connNode.SetAttribute(CacheElem.CONNNAME.ToString(), newConnName);
+        }
+
+        internal void SetVSConnectionString(string connStr, string connGuid)
+        {
+            XmlElement connNode = (XmlElement)b(connGuid);
+            if (connNode != null)
+                connNode.SetAttribute(CacheElem.CONNSTRING.ToString(), connStr);
+        }
+
+        internal string GetVSConnString(string key)
+        {
+            XmlElement connNode = (XmlElement)b(key);
+            return connNode == null ? null : connNode.GetAttribute(CacheElem.CONNSTRING.ToString());
+        }
+
+        internal System.Collections.Generic.List<string> GetAllVSConnectionStrings()
+        {
+            System.Collections.Generic.List<string> connStrings = new System.Collections.Generic.List<string>();
+            foreach (XmlElement connNode in domInstance.SelectNodes(ae))
+            {
+                if (StringUtil.hasValue(connNode.GetAttribute(CacheElem.CONNSTRING.ToString())))
+                    connStrings.Add(connNode.GetAttribute(CacheElem.CONNSTRING.ToString()));
+            }
+            return connStrings;
+        }
+
+        /// <summary>The connection's Filter element as XML, or null.</summary>
+        internal string GetVSFilterInfo(string key)
+        {
+            XmlNode connNode = b(key);
+            XmlNode filterNode = connNode == null ? null : connNode.SelectSingleNode("Filter");
+            return filterNode == null ? null : filterNode.OuterXml;
+        }
+
+        /// <summary>Caches an object list of a connection, making its list element when it has none.</summary>
+        internal string setServerObjectXmlStr(string element, string xml, string connGuid)
+        {
+            XmlNode connNode = b(connGuid);
+            if (connNode != null && connNode.SelectSingleNode(element + "S") == null)
+                connNode.AppendChild(domInstance.CreateElement(element + "S"));
+            return setServerObject(element, xml, connGuid);
+        }
+
+        /// <summary>Caches a routine's source in its file; returns the source, or null.</summary>
+        internal string SetVSRoutineSource(System.Data.DataSet ds, VSDbProviderObjectBase ob, string owner, string uniqueName, string friendlyName, string connGuid)
+        {
+            string file = putObjectToCache(ds, ob, owner, uniqueName, friendlyName, connGuid);
+            return file == null ? null : File.ReadAllText(file);
+        }
+
+        internal string GetVSRoutineSource(VSDbProviderObjectBase ob, string owner, string uniqueName, string friendlyName, string connGuid)
+        {
+            string file = getCachedObjectFilePath(ob, owner, uniqueName, friendlyName, connGuid);
+            return file == null ? null : File.ReadAllText(file);
+        }
+
+        /// <summary>The keys (DBCONNNAME) of the cached connections as a serialized list.</summary>
+        internal string getSerializedConnectionNames()
+        {
+            System.Collections.ArrayList names = new System.Collections.ArrayList();
+            foreach (XmlElement connNode in domInstance.SelectNodes(ae))
+                names.Add(connNode.GetAttribute("DBCONNNAME"));
+            return names.Count == 0 ? null : XmlUtil.serializeList(names);
+        }
+
+        /// <summary>Whether object source is cached in files: the CACHING user option, else defaultValue.</summary>
+        internal bool isCacheED(bool defaultValue)
+        {
+            string option;
+            bool enabled;
+            return al.v("CACHING", out option) && bool.TryParse(option, out enabled) ? enabled : defaultValue;
+        }
+
+        /// <summary>The folder of a connection's object files: server_files\&lt;key&gt; in the cache folder.</summary>
+        internal string getObjectCacheFileDir(string connGuid)
+        {
+            string folderName = connGuid;
+            FileUtil.fixNameToFileFriendly(ref folderName);
+            return FileUtil.getDefaultCacheLocation(false) + "\\server_files\\" + folderName;
         }
 
         #endregion Public Methods

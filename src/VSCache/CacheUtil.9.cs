@@ -6,7 +6,6 @@ namespace IBM.Data.Tools.VSCache
 	using System.Xml.Serialization;
 	using IBM.Data.Tools.db2vcxml;
 	using System.Windows.Forms;
-	using Microsoft.VisualStudio.Data;
 	using System.IO;
 	using IBM.Data.Tools.Task.Common;
 	using IBM.Data.Tools.Provider.Package.Common;
@@ -14,7 +13,7 @@ namespace IBM.Data.Tools.VSCache
 
 	public partial class CacheUtil{
 
-		internal void addObjectOverride(string vSrcQualifier, string vSrcObject, ObjectType sDestLevel, ObjectType sSrcLevel, FilterInfo fInfo, string vDestQualifier, string vDestObject)
+		internal void addObjectOverride(string vSrcQualifier, string vSrcObject, ObjectType sDestLevel, ObjectType sSrcLevel, af fInfo, string vDestQualifier, string vDestObject)
 		{
 			XmlNode nSchemaNodes;
 			string sPlatform;
@@ -32,7 +31,7 @@ namespace IBM.Data.Tools.VSCache
 			XmlNode xmlElem;
 
 			// take the platform from the root node when the filter does not know it
-			if (fInfo.getDbType() == DbPlatformName.zOS)
+			if (fInfo.a() == DbPlatformName.Unknown)
 			{
 				nSchemaNodes = domInstance.SelectSingleNode(ai);
 				sPlatform = null;
@@ -41,13 +40,13 @@ namespace IBM.Data.Tools.VSCache
 					sPlatform = XMLHandler.getPlatformName(nSchemaNodes);
 
 				if (sPlatform != null && sPlatform.Length != 0)
-					fInfo.setDbType(XMLHandler.toPlatformName(sPlatform));
+					fInfo.a(getPlatformNameFromString(sPlatform));
 			}
 
 			// Column names depend on both object level and platform, so they must be looked up
 			// after the platform may have changed.
-			getObjectColumnForPlatform (sSrcLevel, fInfo.getDbType(), out sSrcNameColumn, out sSrcQualColumn);
-			getObjectColumnForPlatform (sDestLevel, fInfo.getDbType(), out sDestNameColumn, out sDestQualColumn);
+			getObjectColumnForPlatform (sSrcLevel, fInfo.a(), out sSrcNameColumn, out sSrcQualColumn);
+			getObjectColumnForPlatform (sDestLevel, fInfo.a(), out sDestNameColumn, out sDestQualColumn);
 
 			sSrcQualifierQuote = @""""; // one quote
 			sSrcObjectQuote = @"""";
@@ -154,7 +153,7 @@ namespace IBM.Data.Tools.VSCache
 
 			// The quote mark is chosen from the name, so a connection name holding one kind of
 			// quote can still be matched by @DBCONNNAME.
-			QuotationSelector.getValidQuotationMarks(sDBName,out sQualifier);
+			q.a(sDBName,out sQualifier);
 			sDBInfo = ae +  "[@DBCONNNAME=" + sQualifier + sDBName + sQualifier + "]";
 
 			return sDBInfo;
@@ -175,7 +174,7 @@ namespace IBM.Data.Tools.VSCache
 		{
 			string sQualifier = @"""";
 
-			QuotationSelector.getValidQuotationMarks(sDBName, out sQualifier);
+			q.a(sDBName, out sQualifier);
 			return ae + "[@DBCONNNAME=" + sQualifier + sDBName + sQualifier + "]";
 		}
 
@@ -192,7 +191,7 @@ namespace IBM.Data.Tools.VSCache
 			// The output always carries the meta info, so an input without a root element still
 			// gives a usable empty document.
 			outputDoc = new XmlDocument();
-			createNewXmlDocumentWithCorrectMetaInfo(ref outputDoc);
+			open(ref outputDoc);
 
 			if(inputDoc.DocumentElement == null)
 				return;
@@ -407,10 +406,10 @@ namespace IBM.Data.Tools.VSCache
 				}
 
 				// User options are saved even when the cache itself was skipped.
-				if (db2vssvr.getUserOptions() != null)
+				if (al.a().DocumentElement != null)
 				{
 					string optionsPath = FileUtil.getDefaultCacheLocation(false) + "\\userOptions.xml";
-					TaskSaveToFile TSTF_options = TSDA_inst.createTaskSaveToFile(db2vssvr.getUserOptions(), optionsPath, VSServiceProvider.TaskManagerInst);
+					TaskSaveToFile TSTF_options = TSDA_inst.createTaskSaveToFile(al.a(), optionsPath, VSServiceProvider.TaskManagerInst);
 					if (TSTF_options != null)
 						TSTF_options.RunAsync();
 				}
@@ -457,10 +456,10 @@ namespace IBM.Data.Tools.VSCache
 					}
 				}
 
-				if (db2vssvr.getUserOptions() != null)
+				if (al.a().DocumentElement != null)
 				{
 					string optionsPath = FileUtil.getDefaultCacheLocation(false) + "\\userOptions.xml";
-					TaskSaveToFile TSTF_options = TSDA_inst.createTaskSaveToFile(db2vssvr.getUserOptions(), optionsPath, VSServiceProvider.TaskManagerInst);
+					TaskSaveToFile TSTF_options = TSDA_inst.createTaskSaveToFile(al.a(), optionsPath, VSServiceProvider.TaskManagerInst);
 					if (TSTF_options != null)
 					{
 						string dontCare = null;

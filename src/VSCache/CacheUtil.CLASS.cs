@@ -8,7 +8,6 @@ using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Extension.Common;
-using IBM.Data.Tools.Controller.Filter;
 
 namespace IBM.Data.Tools.VSCache
 { 
@@ -17,7 +16,6 @@ namespace IBM.Data.Tools.VSCache
       internal bool Read()
       {
          bool init = false;
-         domInstance = new XmlDocument();
          try
          {
              // Once the cache location is known, later calls return true at once and do not reload
@@ -26,6 +24,7 @@ namespace IBM.Data.Tools.VSCache
              {
                  return true;
              }
+             domInstance = new XmlDocument();
 
              init = LoadUserOptions();
              this.aj = FileUtil.getDefaultCacheLocation(true);
@@ -39,9 +38,9 @@ namespace IBM.Data.Tools.VSCache
                  //Check file size and pop up the User Option Dlg with open file warning msg
                  if (file.Length > 60000000)
                  {
-                     // The warning appears at most once per instance, and only when qh() allows
+                     // The warning appears at most once per instance, and only when the stored preference allows
                      // it.
-                     if (!cacheFileSizeMsgShown && qh())
+                     if (!cacheFileSizeMsgShown && getDataConnectionXMLMsgStatus())
                      {
                          CacheFileSizeMsgBox fileSizeMsgBox = new CacheFileSizeMsgBox();
                          string msg = IBM.Data.Tools.Utilities.Common.CNLS.loadString("CACHE_FILE_SIZE_MESSAGE");
@@ -54,7 +53,7 @@ namespace IBM.Data.Tools.VSCache
                          // lets the warning appear again on the next Read.
                          if (doNotShowThisMsgAgain == DialogResult.OK)
                          {
-                             this.a(fileSizeMsgBox.doNotShowMsgAgain());
+                             setDataConnectionXMLMsgStatus(fileSizeMsgBox.doNotShowMsgAgain());
                              cacheFileSizeMsgShown = true;
                          }
                      }
@@ -72,17 +71,17 @@ namespace IBM.Data.Tools.VSCache
                      init = IBM.Data.Tools.db2vcxml.x.a(passwords, ref domInstance);
                  }
              }
-             else if (qv(false))
+             else if (populateDirForCache(false))
              {
-                 b();
+                 unlock();
                  init = true;
              }
 
              // Sets the static key at the start of the runtime
              if (init)
              {
-                 DotBracketUtil.qc = this.ae;
-                 DotBracketUtil.qd = domInstance;
+                 DotBracketUtil.AliasXPath = this.ae;
+                 DotBracketUtil.MasterDom = domInstance;
              }
          }
          catch (Exception)
@@ -118,16 +117,16 @@ namespace IBM.Data.Tools.VSCache
                       init = IBM.Data.Tools.db2vcxml.x.a(passwords, ref domInstance);
                   }
               }
-              else if (qv(false))
+              else if (populateDirForCache(false))
               {
-                  b();
+                  unlock();
                   init = true;
               }
 
               if (init)
               {
-                  DotBracketUtil.qc = this.ae;
-                  DotBracketUtil.qd = domInstance;
+                  DotBracketUtil.AliasXPath = this.ae;
+                  DotBracketUtil.MasterDom = domInstance;
               }
           }
           catch (Exception)

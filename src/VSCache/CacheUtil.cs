@@ -1,9 +1,7 @@
 using System;
 using System.Data.Common;
 using System.Xml;
-using Microsoft.VisualStudio.Data;
 using Microsoft.VisualStudio;
-using IBM.Data.DB2;
 using Microsoft.Win32;
 using EnvDTE;
 using IBM.Data.Tools;
@@ -22,9 +20,12 @@ namespace IBM.Data.Tools.VSCache
     public partial class CacheUtil
     {
         private const string IGNORE_MODULE_ID = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504";
-        private string connectionRootElemName;
+        private string ae;
+        private string ai;
+        private string am;
+        private string an;
         private string strCFGDir;
-        private string strCacheFile;
+        private string aj;
         private string strBackupFile;
         private string CFGCACHEFILENAME;
         public static bool cacheFileSizeMsgShown;
@@ -34,9 +35,9 @@ namespace IBM.Data.Tools.VSCache
 
         public CacheUtil()
         {
-            // Relative path from the root to each connection entry. For example,
-            // "CONNECTIONS/CONNECTION" when the enum member's name is CONNECTION.
-            connectionRootElemName = IBM.Data.Tools.db2vcxml.CacheElem.CONNECTION.ToString() + "S/" + IBM.Data.Tools.db2vcxml.CacheElem.CONNECTION.ToString();
+            // Path from the document to each connection entry: the CACHECONNECTION children of the
+            // root that BuildXML4UDBOptions appends, whatever the root's name.
+            ae = "/*/" + IBM.Data.Tools.db2vcxml.CacheElem.CACHECONNECTION.ToString();
             strCFGDir = null;
             CFGCACHEFILENAME = null;
         }

@@ -140,10 +140,10 @@ namespace IBM.Data.Tools.VSCache
             bool _retValue = false;
             try
             {
-                DotBracketUtil.GetObjectColumnsByConnName(schemaName, objectName, DbObjectType.Table, connection, ref results);
-                DotBracketUtil.GetObjectColumnsByConnName(schemaName, objectName, DbObjectType.View, connection, ref results);
-                DotBracketUtil.GetObjectColumnsByConnName(schemaName, objectName, DbObjectType.ProcSchemaObject, connection, ref results);
-                DotBracketUtil.GetObjectColumnsByConnName(schemaName, objectName, DbObjectType.FuncSchemaObject, connection, ref results);
+                DotBracketUtil.GetObjectColumnsByConnString(schemaName, objectName, DbObjectType.Table, connection, ref results);
+                DotBracketUtil.GetObjectColumnsByConnString(schemaName, objectName, DbObjectType.View, connection, ref results);
+                DotBracketUtil.GetObjectColumnsByConnString(schemaName, objectName, DbObjectType.ProcSchemaObject, connection, ref results);
+                DotBracketUtil.GetObjectColumnsByConnString(schemaName, objectName, DbObjectType.FuncSchemaObject, connection, ref results);
                 _retValue = false;
             }
             catch

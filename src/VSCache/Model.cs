@@ -12,8 +12,8 @@ using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.ModelExtension.Common;
-using Microsoft.VisualStudio.Data;
 using IBM.Data.Tools.Provider.Package.Common;
+using DB2ConnectionInfo = IBM.Data.Tools.db2vcxml.af;
 
 namespace IBM.Data.Tools.VSCache
 {
@@ -54,12 +54,12 @@ namespace IBM.Data.Tools.VSCache
         //initializers
         public bool Initialize()
         {
-            return CacheDom.Initialize();
+            return CacheDom.Read();
         }
 
         public bool InitializeTestMode()
         {
-            return CacheDom.InitializeTestMode();
+            return CacheDom.BuildConfFileReader();
         }
 
         public static bool InitializeModel()
@@ -186,7 +186,7 @@ namespace IBM.Data.Tools.VSCache
             // This saves the cache asynchronously. The method returns before the file write has
             // necessarily finished; use SaveToFileSystemSync when the file must be complete on
             // return.
-            return CacheDom.writeToFileAsync();
+            return CacheDom.backupPasswordCacheAndOptionsToClose();
         }
 
 
@@ -197,7 +197,7 @@ namespace IBM.Data.Tools.VSCache
 
         public bool SaveToFileSystemSync()
         {
-            return CacheDom.writeToFile();
+            return CacheDom.backupPasswordCacheToCloseSynch();
         }
         /////////////////////////////////////////////////////////////////////////////
         //class utils
@@ -225,7 +225,7 @@ namespace IBM.Data.Tools.VSCache
             {
                 // The cache is keyed by connection GUID, not by display name.
                 string connGuid = vsConn.GetConnGuid();
-                result = CacheDom.GetVSConnectionInfoString(connGuid);
+                result = CacheDom.g(connGuid);
             }
             catch (Exception e)
             {
@@ -253,7 +253,7 @@ namespace IBM.Data.Tools.VSCache
             {
                 try
                 {
-                    result = CacheDom.GetConnectionInfoString(connName);
+                    result = CacheDom.j(connName);
                 }
                 catch (Exception e)
                 {
@@ -292,7 +292,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("GetVSServerObjectDetails");
 
             string connGuid = vsProviderFolder.VsConnectionInst.GetConnGuid();
-            return CacheDom.GetVSServerObjectDetails(vsProviderFolder, owner, uniqueName, connGuid);
+            return CacheDom.getObjectFromCache(vsProviderFolder, owner, uniqueName, connGuid);
         }
 
 
@@ -371,8 +371,26 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("GetVSRoutineSource");
 
             String connGuid = vsProviderFolder.VsConnectionInst.GetConnGuid();
-            return CacheDom.GetVSSpcName(vsProviderFolder, owner, friendlyName, noOfParams, connGuid);
+            return CacheDom.getSpecificName(vsProviderFolder, owner, friendlyName, noOfParams, connGuid);
 
+        }
+
+        /// <summary>
+        /// Gets a routine's specific name when its number of parameters is not known
+        /// </summary>
+        public String GetVSSpcName(VSDbProviderObjectBase vsProviderFolder, String owner, String friendlyName)
+        {
+            return CacheDom.getSpecificName(vsProviderFolder, owner, friendlyName, vsProviderFolder.VsConnectionInst.GetConnGuid());
+        }
+
+        /// <summary>
+        /// Gets the cached connection of a connection name
+        /// </summary>
+        internal DB2ConnectionInfo getConnectionInfo(string connName)
+        {
+            DB2ConnectionInfo connInfo;
+            CacheDom.b(connName, out connInfo);
+            return connInfo;
         }
 
         /// <summary>
@@ -394,7 +412,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("GetVSFriendlyName");
 
             String connGuid = vsProviderFolder.VsConnectionInst.GetConnGuid();
-            return CacheDom.GetVSFriendlyName(vsProviderFolder, owner, spcName, connGuid);
+            return CacheDom.getProcNameBySpecificName(owner, spcName, 0, connGuid, vsProviderFolder.VsConnectionInst.GetFormatFlags());
 
         }
 
@@ -416,7 +434,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("GetVSRoutineSource");
 
             String connGuid = vsProviderFolder.VsConnectionInst.GetConnGuid();
-            return CacheDom.GetVSRoutinesFriendlyNames(vsProviderFolder, owner, friendlyName, connGuid);
+            return CacheDom.resolveProcName(vsProviderFolder, owner, friendlyName, connGuid);
 
         }
         //GetVSServerObjects
@@ -459,7 +477,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("getServerObjects");
 
             String connGuid = vsProviderFolder.VsConnectionInst.GetConnGuid();
-            return CacheDom.GetVSServerObject(vsProviderFolder, schemaName, uniqueName, connGuid);
+            return CacheDom.getObjectAsNodeFromCache(vsProviderFolder, schemaName, uniqueName, connGuid);
 
         }
 
@@ -474,7 +492,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("GetVSSpecialServerObject");
 
             String connGuid = vsProviderFolder.VsConnectionInst.GetConnGuid();
-            return CacheDom.GetVSSpecialServerObject(vsProviderFolder, objectName, connGuid);
+            return CacheDom.getObjectByNameFromCache(vsProviderFolder, objectName, connGuid);
 
         }
 
@@ -487,7 +505,7 @@ namespace IBM.Data.Tools.VSCache
         /// <returns></returns>
         internal string GetServerObjectXmlStr(String element, String connGuid)
         {
-            return CacheDom.GetServerObjectSchemaList(element, connGuid);
+            return CacheDom.getLastModifiedTimes(element, connGuid);
 
         }
 
@@ -507,7 +525,7 @@ namespace IBM.Data.Tools.VSCache
                 vsConn == null
                 )
                 throw new System.ArgumentException("GetSchemaFromSpcName");
-            return CacheDom.GetSchemaFromSpcName(
+            return CacheDom.getProcedureSchema(
                 specificName, vsConn.GetConnGuid());
 
         }
@@ -539,7 +557,7 @@ namespace IBM.Data.Tools.VSCache
             setVSDefaultConnection(vsProviderFolder.VsConnectionInst.DataConn.ConnectionName);
             // No connection GUID is passed. The removal depends on the default connection set on
             // the previous line.
-            CacheDom.RemoveVSObject(owner, uniqueName, vsProviderFolder);
+            CacheDom.removeObject(owner, uniqueName, vsProviderFolder);
         }
 
         /// <summary>
@@ -562,7 +580,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("RemoveVSObject");
 
             String connGuid = vsProviderFolder.VsConnectionInst.GetConnGuid();
-            CacheDom.RemoveVSSpecialObject(vsProviderFolder, objectName, connGuid);
+            CacheDom.refreshObject(vsProviderFolder, objectName, connGuid);
         }
         #endregion
 
@@ -589,7 +607,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("SetServerObjectDetails");
 
             String connGuid = vsProviderFolder.VsConnectionInst.GetConnGuid();
-            return CacheDom.SetVSServerObjectDetails(vsProviderFolder, owner, uniqueName, xmlStr, connGuid);
+            return CacheDom.updateTableColumn(vsProviderFolder, owner, uniqueName, xmlStr, connGuid);
 
         }
 
@@ -613,9 +631,9 @@ namespace IBM.Data.Tools.VSCache
             string connGuid = vsConn.GetConnGuid();
             FormatFlags formatFlags = vsConn.GetFormatFlags();
             return CacheDom.getVSMatchList(
+                connGuid,
                 schemaName,
                 objectName,
-                connGuid,
                 objectTypes,
                 formatFlags,
                 out dbObjectList
@@ -697,7 +715,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("SetServerObjectDetails");
 
             String connGuid = vsProviderFolder.VsConnectionInst.GetConnGuid();
-            CacheDom.SetVSServerObjectDetails(vsProviderFolder, xmlStr,connGuid);
+            CacheDom.updateServerObject(vsProviderFolder, xmlStr,connGuid);
         }
 
         /// <summary>
@@ -729,7 +747,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("SetServerObjects");
 
             String connGuid = vsProviderFolder.VsConnectionInst.GetConnGuid();
-            return CacheDom.SetVSSpecialServerObjects(vsProviderFolder.VSCacheElementStr, xmlStr, connGuid);
+            return CacheDom.setTableNameList(vsProviderFolder.VSCacheElementStr, xmlStr, connGuid);
         }
 
         /// <summary>
@@ -749,13 +767,13 @@ namespace IBM.Data.Tools.VSCache
         /// </summary>
         /// <param name="connName"></param>
         /// <returns></returns>
-        public db2vcxml.DB2ConnectionInfo setVSDefaultConnection( String connName)
+        public DB2ConnectionInfo setVSDefaultConnection( String connName)
         {
             if ((null == connName) || (connName.Length == 0))
                 throw new System.ArgumentException("setDefaultConnection");
-            db2vcxml.DB2ConnectionInfo connInfo = null;
+            DB2ConnectionInfo connInfo = null;
             // connInfo stays null unless CacheUtil fills it.
-            CacheDom.setDefaultConnection(connName, out connInfo);
+            CacheDom.getServerObjectsXMLDOM(connName, out connInfo);
             return connInfo;
         }
 
@@ -781,7 +799,7 @@ namespace IBM.Data.Tools.VSCache
 
         public static bool InitializeUserOptions()
         {
-            return CacheUtil.InitializeUserOptions();
+            return CacheUtil.LoadUserOptions();
         }
 
         /// <summary>
@@ -813,8 +831,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("SetVSFilterInfo");
             }
 
-            // This returns the same filter info as GetVSFilterInfoStr, not the connection XML.
-            return CacheDom.GetVSFilterInfo( connGuid);
+            return CacheDom.g(connGuid);
         }
 
         public String GetVSConnStr( String connGuid)
@@ -826,7 +843,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("SetVSFilterInfo");
             }
 
-            return CacheDom.GetVSConnString( connGuid);
+            return CacheDom.GetVSConnString(connGuid);
         }
 
         public String GetVSConnStrFromConnName( String connName)
@@ -838,7 +855,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("SetVSFilterInfo");
             }
 
-            return CacheDom.GetVSConnectionString( connName);
+            return CacheDom.GetVSConnString(connName);
 
         }
 
@@ -888,7 +905,7 @@ namespace IBM.Data.Tools.VSCache
             if ((null == connGuid) || (connGuid.Length == 0))
                 throw new System.ArgumentException("RemoveVSConnection");
 
-            CacheDom.RemoveVSConnction(connGuid);
+            CacheDom.RemoveConnection(connGuid);
         }
 
         /// <summary>
@@ -911,12 +928,12 @@ namespace IBM.Data.Tools.VSCache
             // A connection string that yields no GUID is silently ignored, so nothing is removed.
             String connGuid = VSProviderUtil.GetConnGuidFromConnStr(connStr);
             if (connGuid != null && connGuid.Length > 0)
-                CacheDom.RemoveVSConnction(connGuid);
+                CacheDom.RemoveConnection(connGuid);
         }
 
         public void RemoveVSConnectionGoneBad()
         {
-            CacheDom.RemoveVSConnectionGoneBad();
+            CacheDom.clearAll();
         }
 
         /// <summary>
@@ -988,7 +1005,7 @@ namespace IBM.Data.Tools.VSCache
         public List<String> GetAllVSConnectionConnGuids()
         {
             // Unlike GetAllVSConnectionNames, this call does not prune unknown connections first.
-            return CacheDom.GetAllConnectionGuids();
+            return CacheDom.getAllVSConnectionNames();
         }
 
         public List<String> GetAllVSConnectionStrings()
@@ -1078,7 +1095,7 @@ namespace IBM.Data.Tools.VSCache
                 // This walks every cached connection and parses each one's connection string with
                 // DbConnectionStringBuilder. It looks only at the "server", "user id" and
                 // "database" keys.
-                ArrayList connList = CacheDom.GetAllVSConnections();
+                ArrayList connList = CacheDom.ql();
                 // walk the list of connection strings
                 foreach (DB2ConnectionInfo dbConn in connList)
                 {
@@ -1099,27 +1116,27 @@ namespace IBM.Data.Tools.VSCache
                         dbNameVal = dbObject.ToString();
 
                     // the database has to be given on both sides and has to match
-                    if (!CommonUtils.IsNotNullOrEmpty(dbName) ||
-                        !CommonUtils.IsNotNullOrEmpty(dbNameVal) ||
+                    if (!StringUtil.hasValue(dbName) ||
+                        !StringUtil.hasValue(dbNameVal) ||
                         string.Compare(dbName, dbNameVal, true) != 0)
                         continue;
 
                     // the server has to match or be missing on both sides
-                    if (CommonUtils.IsNotNullOrEmpty(serverName) && CommonUtils.IsNotNullOrEmpty(serverVal))
+                    if (StringUtil.hasValue(serverName) && StringUtil.hasValue(serverVal))
                     {
                         if (string.Compare(serverName, serverVal, true) != 0)
                             continue;
                     }
-                    else if (CommonUtils.IsNotNullOrEmpty(serverName) || CommonUtils.IsNotNullOrEmpty(serverVal))
+                    else if (StringUtil.hasValue(serverName) || StringUtil.hasValue(serverVal))
                         continue;
 
                     // the user has to match or be missing on both sides
-                    if (CommonUtils.IsNotNullOrEmpty(userName) && CommonUtils.IsNotNullOrEmpty(userNameVal))
+                    if (StringUtil.hasValue(userName) && StringUtil.hasValue(userNameVal))
                     {
                         if (string.Compare(userName, userNameVal, true) != 0)
                             continue;
                     }
-                    else if (CommonUtils.IsNotNullOrEmpty(userName) || CommonUtils.IsNotNullOrEmpty(userNameVal))
+                    else if (StringUtil.hasValue(userName) || StringUtil.hasValue(userNameVal))
                         continue;
 
                     // The cached node is cloned into a fresh document so that the returned
@@ -1127,12 +1144,12 @@ namespace IBM.Data.Tools.VSCache
                     // CacheElem.Connnode.
                     connStrDoc = new XmlDocument();                        
                     connNode = connStrDoc.CreateElement(CacheElem.Connnode.ToString());
-                    XmlUtils.CloneNode(connStrDoc, dbConn, ref connNode);
+                    x.a(connStrDoc, dbConn, ref connNode);
 
                     // The first cached connection that matches and yields non-empty XML wins, and
                     // the loop stops. A match whose clone comes out empty is skipped, and the
                     // search goes on.
-                    if (connNode != null && CommonUtils.IsNotNullOrEmpty(connNode.OuterXml))
+                    if (connNode != null && StringUtil.hasValue(connNode.OuterXml))
                     {
                         xmlConnection = connNode.OuterXml;
                         bRet = true;

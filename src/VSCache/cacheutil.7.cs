@@ -356,7 +356,7 @@ namespace IBM.Data.Tools.VSCache
 			string outerXml = null;
 
             string sQuote = "\"";
-            q.a(an, out sQuote);
+            q.a(connectionInfo.e(), out sQuote);
             string xPath = ae + "[@DBCONNNAME=" + sQuote + connectionInfo.e() + sQuote + "]";
             XmlNode connNode;
             connNode = domInstance.SelectSingleNode(xPath);
@@ -380,7 +380,7 @@ namespace IBM.Data.Tools.VSCache
 		internal string a(string key, af connectionInfo)
 		{
             string sQuote = "\"";
-            q.a(an, out sQuote);
+            q.a(key, out sQuote);
             string xPath;
             XmlNode node;
 			xPath = ae + "[@DBCONNNAME=" + sQuote + key + sQuote + "]";
@@ -488,7 +488,8 @@ namespace IBM.Data.Tools.VSCache
 			try
 			{
 				//get connection node from cache
-				this.a(connectionInfo.e(), out existingConnection);	
+				this.b(connectionInfo.e(), out existingConnection);
+                q.a(connectionInfo.e(), out sQuote);	
             
                 string xPath = ae + "[@DBCONNNAME=" + sQuote + connectionInfo.e() + sQuote + "]";
                 XmlNode connNode = domInstance.SelectSingleNode(xPath);
@@ -500,25 +501,25 @@ namespace IBM.Data.Tools.VSCache
 					//connection node already exists in cache, remove it..
 					connNode.ParentNode.RemoveChild(connNode);
 
-					this.d();
+					RemoveCache();
 				}
 
 				//New connection added to the cache
-				connNode = this.a(connectionOptions, connectionInfo);
+				connNode = BuildXML4UDBOptions(connectionOptions, connectionInfo);
 
 				x.a(domInstance, connectionInfo, ref connNode);
 				
 				XmlNode importedConnNode = domInstance.ImportNode(connNode, false);
 				xmlData = importedConnNode.OuterXml;
 
-                // An empty export is treated as a failure, and qz() runs only after the new node
+                // An empty export is treated as a failure, and clearAll() runs only after the new node
                 // has been built and exported.
                 if (xmlData == null || xmlData.Length == 0)
                 {
                     throw new VSCacheException("Could not addConnection to VSCache");
                 }
 
-				qz();
+				clearAll();
 			}
 			catch(Exception _se)
 			{

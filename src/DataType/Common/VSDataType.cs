@@ -122,9 +122,9 @@ namespace IBM.Data.Tools.DataType.Common
 		/// or precision.
 		/// </summary>
 		public static int      SQL_NOT_APPLICABLE               = -1; //to indicate that parameter is need not be bound
-		public static int      MAX_BLOB_LENGTH                  = 2147483467;
+		public static int      MAX_BLOB_LENGTH                  = 2147483647;
 		public static int      MAX_DBCLOB_LENGTH                = 1073741823;
-		public static int      MAX_CLOB_LENGTH                  = 2147483467;
+		public static int      MAX_CLOB_LENGTH                  = 2147483647;
 		public static int      MAX_LONGVARCHAR_LENGTH           = 32700;
 		public static int      MAX_LONGVARGRAPHIC_LENGTH        = 32672;
 		public static int      SQL_DEFAULT_GRAPHIC_LENGTH       = 127; 
@@ -192,10 +192,10 @@ namespace IBM.Data.Tools.DataType.Common
 		/// rather than tracking the current clock.
 		/// </summary>
 		public static string   SQL_DEFAULT_VALUE_DATE           = "'" + DateTime.Today.ToString("yyyy-MM-dd",System.Globalization.DateTimeFormatInfo.CurrentInfo) + "'"; 
-		public static string   SQL_DEFAULT_VALUE_TIME           = "'" + DateTime.Now.ToString("hh:mm:ss",System.Globalization.DateTimeFormatInfo.CurrentInfo) + "'"; 
-		public static string   SQL_DEFAULT_VALUE_TIMESTAMP      = "'" + DateTime.Now.ToString("yyy-MM-dd-hh.mm.ss.ffffff",System.Globalization.DateTimeFormatInfo.CurrentInfo) + "'"; 
-		public static string   SQL_DEFAULT_VALUE_TIMESTMP       = "'" + DateTime.Now.ToString("yyy-MM-dd-hh.mm.ss.ffffff",System.Globalization.DateTimeFormatInfo.CurrentInfo) + "'"; 
-		public static string   SQL_DEFAULT_VALUE_TIMESTAMP_WITH_TIMEZONE	= "'" + DateTime.Now.ToString("yyyy-mm-dd-hh.mm.ss.ffffff±th",System.Globalization.DateTimeFormatInfo.CurrentInfo) + "'";
+		public static string   SQL_DEFAULT_VALUE_TIME           = "'" + DateTime.Now.ToString("HH:mm:ss",System.Globalization.DateTimeFormatInfo.CurrentInfo) + "'"; 
+		public static string   SQL_DEFAULT_VALUE_TIMESTAMP      = "'" + DateTime.Now.ToString("yyyy-MM-dd-HH.mm.ss.ffffff",System.Globalization.DateTimeFormatInfo.CurrentInfo) + "'"; 
+		public static string   SQL_DEFAULT_VALUE_TIMESTMP       = "'" + DateTime.Now.ToString("yyyy-MM-dd-HH.mm.ss.ffffff",System.Globalization.DateTimeFormatInfo.CurrentInfo) + "'"; 
+		public static string   SQL_DEFAULT_VALUE_TIMESTAMP_WITH_TIMEZONE	= "'" + DateTime.Now.ToString("yyyy-MM-dd-HH.mm.ss.ffffffzzz",System.Globalization.DateTimeFormatInfo.CurrentInfo) + "'";
 
         //Informix IDS defaults
         public static int      SQL_DEFAULT_VARCHAR_LENGTH       {
@@ -269,7 +269,7 @@ namespace IBM.Data.Tools.DataType.Common
 
 		//Informix IDS startSWIndicator....
 		public static int      RESERVE_IDS_NVARCHAR_DEFAULT     = 0;
-		public static string   SQL_DEFAULT_IDS_VALUE_DATETIME   = "'" + DateTime.Today.ToString("yyy-MM-dd-hh.mm.ss.ffffff",System.Globalization.DateTimeFormatInfo.CurrentInfo) + "'"; 
+		public static string   SQL_DEFAULT_IDS_VALUE_DATETIME   = "'" + DateTime.Now.ToString("yyyy-MM-dd-HH.mm.ss.ffffff",System.Globalization.DateTimeFormatInfo.CurrentInfo) + "'"; 
 		public static 	int    SQL_DEFAULT_IDS_VALUE_LVARCHAR   = 0; 
 		public static int      MAX_IDS_CHARACTER_LENGTH         = 32672; 
 		/// <summary>

@@ -200,6 +200,13 @@ namespace IBM.Data.Tools.Extension.Common
         }
 
         /// <summary>
+        /// Fills the feature lists; the base has none.
+        /// </summary>
+        protected virtual void InitializeFeatureList()
+        {
+        }
+
+        /// <summary>
         /// Always returns true; whether the feature list initialized properly is not reported here.
         /// </summary>
         internal virtual bool Initialize()

@@ -409,6 +409,29 @@ namespace IBM.Data.Tools.Extension.Common
         }
 
         /// <summary>
+        /// Creates the extension of one assembly, initializes it under the extension name and
+        /// adds it to the extensions of that name.
+        /// </summary>
+        /// <param name="extensionName">name of the extension</param>
+        /// <param name="assemblyDefn">assembly definition</param>
+        public virtual bool RegisterExtension(string extensionName, AssemblyDefinition assemblyDefn)
+        {
+            T extension = this.CreateExtension(extensionName, assemblyDefn);
+            if (!extension.Initialize(extensionName, assemblyDefn.friendlyName))
+            {
+                return false;
+            }
+
+            List<T> extensions;
+            if (!this.extensionList.TryGetValue(extensionName, out extensions))
+            {
+                this.extensionList[extensionName] = extensions = new List<T>();
+            }
+            extensions.Add(extension);
+            return true;
+        }
+
+        /// <summary>
         /// Get the assembly from list of loaded assemblies
         /// </summary>
         /// <param name="assemblyName">name of the assembly</param>

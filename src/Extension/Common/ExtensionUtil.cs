@@ -10,6 +10,7 @@ using EnvDTE80;
 using IBM.Data.Tools.Provider.Package.Common;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.VSCache;
+using IBM.Data.Tools.db2vstrt;
 using IBM.Data.Tools.db2vcxml;
 using IBM.Data.Tools.Extension.Common;
 
@@ -212,11 +213,11 @@ namespace IBM.Data.Tools.Extension.Common
                 if (rk != null)
                 {
                     string strCodeBase = (string) rk.GetValue("Codebase");
-                    // Keeps the folder of the Codebase value, e.g. "C:\a\b\x.dll" -> "C:\a\b". A
-                    // value with no backslash makes LastIndexOf return -1, and a missing value
+                    // Keeps the folder of the Codebase value, e.g. "C:\a\b\x.dll" -> "C:\a\b" (or "/a/b/x.dll" -> "/a/b"). A
+                    // value with no separator makes LastIndexOfAny return -1, and a missing value
                     // makes strCodeBase null. Both throw here, are traced in the catch, and end in
                     // the ExtensionException below.
-                    strToolsLocation = strCodeBase.Substring(0, strCodeBase.LastIndexOf(@"\"));
+                    strToolsLocation = strCodeBase.Substring(0, strCodeBase.LastIndexOfAny(new char[] { '\\', '/' }));
 
                 }
             }
@@ -253,7 +254,7 @@ namespace IBM.Data.Tools.Extension.Common
             string strVSNetLocation = ExtensionUtil.GetIBMVSToolsInstallLocation();
 
             if (strVSNetLocation != null && strVSNetLocation.Length != 0)
-                strVSNetLocation = (strVSNetLocation.Substring(0, strVSNetLocation.LastIndexOf(@"\") + 1)) + @"tools\vsnet\vs2005";
+                strVSNetLocation = (strVSNetLocation.Substring(0, strVSNetLocation.LastIndexOfAny(new char[] { '\\', '/' }) + 1)) + @"tools\vsnet\vs2005";
 
             return strVSNetLocation;
         }
@@ -305,7 +306,7 @@ namespace IBM.Data.Tools.Extension.Common
                 if (rk != null)
                 {
                     string strCodeBase = (string)rk.GetValue("Codebase");
-                    strRegLocation = strCodeBase.Substring(0, strCodeBase.LastIndexOf(@"\"));
+                    strRegLocation = strCodeBase.Substring(0, strCodeBase.LastIndexOfAny(new char[] { '\\', '/' }));
                 }
 
                 if (strRegLocation != null && strRegLocation.Length != 0)

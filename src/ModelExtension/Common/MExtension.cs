@@ -94,7 +94,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
 				else if (typeNameFromHier != null && typeNameFromHier.Length > 0
 					&& typeNameFromHier.StartsWith("View_WB", true, null))
 				{
-					if (vsConnection.TablesFolderProvider != null)
+					if (vsConnection.ViewsFolderProvider != null)
 						dataReader = vsConnection.ViewsFolderProvider.GetDataReaderDbObjectLookupCacheWB();
 				}
 				else if (typeName.StartsWith("View", true, null))
@@ -111,7 +111,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
 				else if (typeNameFromHier != null && typeNameFromHier.Length > 0
 					&& typeNameFromHier.StartsWith("Procedure_WB", true, null))
 				{
-					if (vsConnection.TablesFolderProvider != null)
+					if (vsConnection.ProceduresFolderProvider != null)
 						dataReader = vsConnection.ProceduresFolderProvider.GetDataReaderDbObjectLookupCacheWB();
 				}
 				else if (typeName.StartsWith("Proc", true, null))

@@ -63,9 +63,9 @@ namespace IBM.Data.Tools.ModelExtension.Common
             // The manager's list replaces the model feature list first. The design manager then
             // adjusts that same list in place through ref. Swapping these two lines would let the
             // replacement discard the design manager's changes.
-            ListOfFeatures = MExtensionManager.GetManager().InitializeFeatureList();
-            MExtensionDesignManager.GetManager().InitializeFeatureList(ref _ListOfModelFeatures);
-            ListOfProviderFeatures = ProviderManager.GetManager().InitializeFeatureList();
+            ListOfFeatures = MExtensionManager.GetManager().GetSupportedFeatures();
+            MExtensionDesignManager.GetManager().GetFeatureList(ref _ListOfModelFeatures);
+            ListOfProviderFeatures = ProviderManager.GetManager().getFeatures();
         }
 
         public override void SignUpFeatureList()
@@ -99,7 +99,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
 
         public void InitializeDesignMetaData(XPathDocument xPathDoc)
         {
-            this.InitializeDesignMetaData(xPathDoc);
+            new MExtensionDesignFactory().LoadMetaData(xPathDoc);
         }
 
         public void InitializeDesignMetaData(XmlDocument xPathDoc)

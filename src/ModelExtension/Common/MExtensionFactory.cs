@@ -26,11 +26,10 @@ namespace IBM.Data.Tools.ModelExtension.Common
         /// <summary>
         /// Data hierarchy accessor to invoke context menu commands
         /// </summary>
-        internal static DataViewHierarchyAccessor hierarchyObj = null;
+        internal static DataViewHierarchyAccessor pp = null;
 
         /// <summary>
-        /// Caches Click_ methods resolved by reflection, keyed by menu name and shared by all
-        /// extensions.
+        /// Caches Click_ methods resolved by reflection, keyed by extension type and menu name.
         /// </summary>
         private static Dictionary<string, MethodInfo> _menuCallbacks = new Dictionary<string, MethodInfo>();
         public static Dictionary<string, MethodInfo> MenuCallbacks
@@ -40,7 +39,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
         }
 
         /// <summary>
-        /// Caches Enable_ methods resolved by reflection, keyed by menu name.
+        /// Caches Enable_ methods resolved by reflection, keyed by extension type and menu name.
         /// </summary>
         private static Dictionary<string, MethodInfo> _menuEnableCallbacks = new Dictionary<string, MethodInfo>();
         public static Dictionary<string, MethodInfo> MenuEnableCallbacks
@@ -50,7 +49,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
         }
 
         /// <summary>
-        /// Caches Visible_ methods resolved by reflection, keyed by menu name.
+        /// Caches Visible_ methods resolved by reflection, keyed by extension type and menu name.
         /// </summary>
         private static Dictionary<string, MethodInfo> _menuVisibleCallbacks = new Dictionary<string, MethodInfo>();
         public static Dictionary<string, MethodInfo> MenuVisibleCallbacks
@@ -759,10 +758,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
                             // if set status callback not implemented, assume the menu is enabled and visible
                             bool result;
                             MethodInfo m;
-                            // The cache is keyed by menu name only, so the callback resolved for
-                            // the first extension type is reused for every later extension asking
-                            // about the same menu.
-                            if (MenuEnableCallbacks.TryGetValue(menuName, out m) && m != null)
+                            if (MenuEnableCallbacks.TryGetValue(ext.GetType() + menuName, out m) && m != null)
                                 result = (bool)m.Invoke(ext, args);
                             else
                             {
@@ -770,7 +766,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
                                 if (m != null)
                                 {
                                     result = (bool)m.Invoke(ext, args);
-                                    MenuEnableCallbacks.Add(menuName, m);
+                                    MenuEnableCallbacks.Add(ext.GetType() + menuName, m);
                                 }
                                 else
                                     result = true;
@@ -786,7 +782,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
                             // hidden.
                             status.Visible = false;
 
-                            if (MenuVisibleCallbacks.TryGetValue(menuName, out m) && m != null)
+                            if (MenuVisibleCallbacks.TryGetValue(ext.GetType() + menuName, out m) && m != null)
                                 result = (bool)m.Invoke(ext, args);
                             else
                             {
@@ -794,7 +790,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
                                 if (m != null)
                                 {
                                     result = (bool)m.Invoke(ext, args);
-                                    MenuVisibleCallbacks.Add(menuName, m);
+                                    MenuVisibleCallbacks.Add(ext.GetType() + menuName, m);
                                 }
                                 else
                                     result = true;
@@ -878,13 +874,13 @@ namespace IBM.Data.Tools.ModelExtension.Common
                             // reflection and the result is cached only when a Click_ method
                             // exists.
                             if (MenuCallbacks != null && MenuCallbacks.Count != 0)
-                                MenuCallbacks.TryGetValue(menuName, out m);
+                                MenuCallbacks.TryGetValue(ext.GetType() + menuName, out m);
 
                             if (m == null)
                             {
                                 m = ext.GetType().GetMethod("Click_" + menuName);
                                 if (m != null)
-                                    MenuCallbacks.Add(menuName, m);
+                                    MenuCallbacks.Add(ext.GetType() + menuName, m);
                             }
 
                             if (m != null)

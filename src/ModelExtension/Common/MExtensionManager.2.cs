@@ -50,7 +50,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
 		/// <returns></returns>
 		internal FeatureList<ModelFeature> GetSupportedFeatures()
 		{
-			FeatureList<ModelFeature> mFeatureList = GetSupportedFeatures<ModelFeature>();
+			FeatureList<ModelFeature> mFeatureList = GetFeatureListForKeys<ModelFeature>();
 
 			// Looks up the enum by its full name; Type.GetType returns null if the name no longer
 			// matches, and Enum.GetNames then throws rather than returning null.

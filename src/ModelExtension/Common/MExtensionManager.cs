@@ -25,7 +25,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
 
     internal FeatureList<ModelFeature> GetFeatureList()
     {
-      FeatureList<ModelFeature> list = this.GetList<ModelFeature>();
+      FeatureList<ModelFeature> list = this.GetFeatureListForKeys<ModelFeature>();
       string[] names =
         Enum.GetNames(Type.GetType("IBM.Data.Tools.ModelExtension.Common.ModelFeature"));
       foreach (string item in names)
@@ -215,11 +215,9 @@ namespace IBM.Data.Tools.ModelExtension.Common
         {
           featureList.Add(item, SupportEnum.NA);
 
-          // The key is the numeric command ID as a string, mapped back to the enum member name; a
-          // value shared by two members, or a second call over the same list, makes Add throw on
-          // the duplicate key.
-          this.MenuStringIDList.Add(MExtensionCommon.StringToCommandIDInt(item,
-            Type.GetType(concatTypeName)).ToString(), item);
+          // The key is the numeric command ID as a string, mapped back to the enum member name.
+          this.MenuStringIDList[MExtensionCommon.StringToCommandIDInt(item,
+            Type.GetType(concatTypeName)).ToString()] = item;
         }
       }
       #endregion

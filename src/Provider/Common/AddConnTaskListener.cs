@@ -37,9 +37,9 @@ namespace IBM.Data.Tools.Provider.Common
                             // The sender must be a Task; any other object makes the cast throw,
                             // which lands in the catch below.
                             if (((IBM.Data.Tools.Task.Common.Task)sender).Type == TaskType.GET_DB_DATA)
-                                addConnDlg.OnGetDBDataLoaded(resultSet);
+                                addConnDlg.PopulateDatabases(resultSet);
                             else
-                                addConnDlg.runOnDBInfo(resultSet);
+                                addConnDlg.PopulateServers(resultSet);
                         }
                     }
                 }
@@ -58,7 +58,7 @@ namespace IBM.Data.Tools.Provider.Common
 		{
 			// The dialog is taken out of its in-progress state on every completion code, before
 			// the button label is restored.
-			addConnDlg.dlgNotInProgress = false;
+			addConnDlg.discoveryRunning = false;
 
 			addConnDlg.setRefreshButtonLabel(CNLS.loadString("RefreshButtonAddConn"));
 
@@ -70,9 +70,9 @@ namespace IBM.Data.Tools.Provider.Common
 				// result even though no rows came back. Pass and abort add nothing here.
 				case TaskCompletionCode.FAIL:
 					if (((IBM.Data.Tools.Task.Common.Task)sender).Type == TaskType.GET_DB_DATA)
-							addConnDlg.OnGetDBDataLoaded(new DataSet());
+							addConnDlg.PopulateDatabases(new DataSet());
 						else
-							addConnDlg.runOnDBInfo(new DataSet());
+							addConnDlg.PopulateServers(new DataSet());
 					break;
                 case TaskCompletionCode.ABORT:
                     break;

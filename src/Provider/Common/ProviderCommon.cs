@@ -25,7 +25,7 @@ namespace IBM.Data.Tools.Provider.Common
         /// Unlike the string fields this has no initializer and keeps the default value of
         /// FilterInfo until first set.
         /// </summary>
-        private static IDEUtils.FilterInfo addConnfilterOptions;
+        private static FilterInfo addConnfilterOptions;
         #endregion
 
         #region Static Properties
@@ -93,7 +93,7 @@ namespace IBM.Data.Tools.Provider.Common
             }
         }
 
-        public static IDEUtils.FilterInfo AddConnfilterOptions
+        public static FilterInfo AddConnfilterOptions
         {
             get
             {

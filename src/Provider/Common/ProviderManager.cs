@@ -7,7 +7,10 @@ namespace IBM.Data.Tools.Provider.Common
     public enum ProviderFeature
     {
         ProviderLocks,
-        DatabaseSpecificSQL
+        DatabaseSpecificSQL,
+        Discovery, CurrentSchema, Index, Trigger, Schema, Filter, UniqueKey, ForeignKey, PrimaryKey, CheckConstraint,
+        XmlSchemas, Tablespaces, Authorization, Execute_SP, XmlDataType, XML, ToolsOption, Privilgetype_Group, PreRefresh,
+        ModuleSupported, Informix, DefaultCatalog, CatalogSupported, CatalogSupportedInDml, CatalogIsSuffixed
     }
     /// <summary>
     /// Single shared registry of providers, reached only through GetManager because the constructor
@@ -47,9 +50,8 @@ namespace IBM.Data.Tools.Provider.Common
         public VSProvider GetProvider(String providerInvariantName)
         {
             List<VSProvider> olistOfProviders = base.GetExtensions(providerInvariantName);
-            // Throws when no extension matches the name, so the null check in IsFeatureSupported
-            // never sees a missing provider.
-            return olistOfProviders[0];
+            // Null when no extension matches the name: the callers fall back or skip.
+            return olistOfProviders.Count > 0 ? olistOfProviders[0] : null;
         }
 
         public String GetMinAssemblyFileVersion(String providerInvariantName)
@@ -80,7 +82,7 @@ namespace IBM.Data.Tools.Provider.Common
             IBM.Data.Tools.Extension.Common.FeatureList<ProviderFeature> oFeatures;
             String[] arrayOfFeatures;
 
-            oFeatures = this.CreateFeatureList<ProviderFeature>();
+            oFeatures = new IBM.Data.Tools.Extension.Common.FeatureList<ProviderFeature>();
             arrayOfFeatures = System.Enum.GetNames(typeof(ProviderFeature));
 
 

@@ -7,6 +7,7 @@ using System.Xml;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.Task.Common;
 using IBM.Data.Tools.Utilities.Common;
+using IBM.Data.Tools.Provider.SqlObject.UI;
 using PackageConnectionProperties = IBM.Data.Tools.Provider.Package.Common.VSConnectionProperties;
 
 namespace IBM.Data.Tools.Provider.Common
@@ -137,7 +138,7 @@ namespace IBM.Data.Tools.Provider.Common
             return;
           }
           String server = serverCombo.Text;
-          PopulateDatabases(DiscoveryDatabases.a(servers, server));
+          PopulateDatabases(DiscoveryDatabases.PostProcessDataSet(servers, server));
         }
 
         private void UserIDTxtbox_TextChanged(object sender, EventArgs e)
@@ -176,10 +177,10 @@ namespace IBM.Data.Tools.Provider.Common
           // The flag is true only while a database name is present.
           if (dbCombo.Text == null || dbCombo.Text.Length == 0)
           {
-            ((PackageConnectionProperties)ConnectionProperties).gt = false;
+            ((PackageConnectionProperties)ConnectionProperties).optimized = false;
             return;
           }
-          ((PackageConnectionProperties)ConnectionProperties).gt = true;
+          ((PackageConnectionProperties)ConnectionProperties).optimized = true;
           ConnectionProperties[VsProviderInst.DatabaseProperty] = dbCombo.Text;
         }
 
@@ -233,7 +234,7 @@ namespace IBM.Data.Tools.Provider.Common
             return;
           }
           String server = serverCombo.Text;
-          PopulateDatabases(DiscoveryDatabases.a(servers, server));
+          PopulateDatabases(DiscoveryDatabases.PostProcessDataSet(servers, server));
         }
 
         private void DbCombo_TextChanged(object sender, EventArgs e)
@@ -451,9 +452,9 @@ namespace IBM.Data.Tools.Provider.Common
             }
             try
             {
-              // The cast assumes the builder holds a bool for this key. Any other type is caught
-              // and the box is left as it is.
-              savePwdChkbox.Checked = (bool)((PackageConnectionProperties)ConnectionProperties).ConnectionStringBuilder["Persist Security Info"];
+              // The value is written as "True"/"False" text; a missing key is caught and the box
+              // is left as it is.
+              savePwdChkbox.Checked = System.Convert.ToBoolean(((PackageConnectionProperties)ConnectionProperties).ConnectionStringBuilder["Persist Security Info"]);
             }
             catch
             {
@@ -552,7 +553,7 @@ namespace IBM.Data.Tools.Provider.Common
           try
           {
             adoConnectionProperties = (Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetConnectionProperties)ConnectionProperties;
-            ((PackageConnectionProperties)ConnectionProperties).gt = false;
+            ((PackageConnectionProperties)ConnectionProperties).optimized = false;
             // The host form may not exist yet, which is why it is checked for null here.
             if (base.ParentForm != null)
             {
@@ -624,7 +625,7 @@ namespace IBM.Data.Tools.Provider.Common
               if (IBM.Data.Tools.VSCache.Model.getToolsSetting("SERVERS", out servers) && servers != null && servers.Trim().Length != 0)
               {
                 DiscoverDatabases(serverCombo.Text);
-                PopulateDatabases(DiscoveryDatabases.a(servers, serverCombo.Text.Trim()));
+                PopulateDatabases(DiscoveryDatabases.PostProcessDataSet(servers, serverCombo.Text.Trim()));
               }
               else
               {
@@ -742,8 +743,8 @@ namespace IBM.Data.Tools.Provider.Common
             }
             object[] arr = new object[3];
             arr[0] = true; //ck
-            // WebServices is listed but left unticked by default.
-            if (fc.Key == "WebServices")
+            // WebService is listed but left unticked by default.
+            if (fc.Key == "WebService")
             {
               arr[0] = false;
             }
@@ -904,11 +905,11 @@ namespace IBM.Data.Tools.Provider.Common
           }
           var dataAccess = new TaskServerDataAccess();
           var tds = dataAccess.createTaskDiscoverServers(DiscoveryServers, taskListener, IBM.Data.Tools.Provider.Package.Common.VSServiceProvider.TaskManagerInst);
-          tds.VsDiscoveryInst.DbDataSourcesTable = null;
           if (tds == null)
           {
             return;
           }
+          tds.VsDiscoveryInst.DbDataSourcesTable = null;
           tds.RunAsync();
           discoveryRunning = true;
           serverRefreshButton.Text = CNLS.loadString("Refreshing");
@@ -983,7 +984,7 @@ namespace IBM.Data.Tools.Provider.Common
             DiscoverServers();
             return;
           }
-          PopulateServers(DiscoveryServers.a(servers));
+          PopulateServers(DiscoveryServers.parseCacheObj(servers));
         }
 
         /*************************************************************/
@@ -1005,7 +1006,7 @@ namespace IBM.Data.Tools.Provider.Common
             && serversDoc.DocumentElement.ChildNodes != null
             && serversDoc.DocumentElement.ChildNodes.Count != 0)
           {
-            PopulateDatabases(DiscoveryDatabases.a(servers, serverCombo.Text));
+            PopulateDatabases(DiscoveryDatabases.PostProcessDataSet(servers, serverCombo.Text));
           }
           // When the cache has filled the list, no network discovery is started.
           if (dbCombo.Items.Count != 0)

@@ -634,7 +634,7 @@ namespace IBM.Data.Tools.Provider.Common {
                 }
 
                 int paramCount = 0;
-                string[] columnName = new string[10];
+                string[] columnName = new string[dbCommand.Parameters.Count];
                 foreach (DbParameter param in dbCommand.Parameters) {
                     if (param.Direction != ParameterDirection.InputOutput
  && param.Direction != ParameterDirection.ReturnValue

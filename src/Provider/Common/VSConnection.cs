@@ -558,7 +558,7 @@ namespace IBM.Data.Tools.Provider.Common
 
             try
             {
-                vsProviderInst.ListOfDatabaseTypeToDbTypeInst.Add("INT8", DbType.Int32);
+                vsProviderInst.ListOfDatabaseTypeToDbTypeInst.Add("INT8", DbType.Int64);
             }
             catch { }
 
@@ -585,7 +585,7 @@ namespace IBM.Data.Tools.Provider.Common
             Dictionary<string, SupportEnum>.Enumerator listSupportedFeaturesEnumerator;
             // The connection-level features come from the shared connection manager. Add throws on
             // a key already present in listOfFeatures.
-            listSupportedFeaturesEnumerator = VSConnectionManager.GetManager().GetConnectionFeatures().GetEnumerator();
+            listSupportedFeaturesEnumerator = VSConnectionManager.GetManager().ListOfFeatureList.GetEnumerator();
             while (listSupportedFeaturesEnumerator.MoveNext())
             {
                 KeyValuePair<string, SupportEnum> item = listSupportedFeaturesEnumerator.Current;
@@ -1106,7 +1106,7 @@ namespace IBM.Data.Tools.Provider.Common
                 // A transaction is opened only when one is requested, and the connection is opened
                 // first if it is closed. The transaction is handed to the task; this method
                 // neither commits nor rolls it back.
-                if (transactionOption != VSTransactionOption.none)
+                if (transactionOption != VSTransactionOption.None)
                 {
                     if (DbConnectionInst.State == System.Data.ConnectionState.Closed)
                         DbConnectionInst.Open();
@@ -1135,7 +1135,7 @@ namespace IBM.Data.Tools.Provider.Common
             errorMessage = null;
             try
             {
-                if (transactionOption != VSTransactionOption.none)
+                if (transactionOption != VSTransactionOption.None)
                 {
                     if (DbConnectionInst.State == System.Data.ConnectionState.Closed)
                         DbConnectionInst.Open();
@@ -1164,7 +1164,7 @@ namespace IBM.Data.Tools.Provider.Common
                 throw new ArgumentException("ExecuteScript");
             try
             {
-                if (transactionOption != VSTransactionOption.none)
+                if (transactionOption != VSTransactionOption.None)
                 {
                     if (DbConnectionInst.State == System.Data.ConnectionState.Closed)
                         DbConnectionInst.Open();
@@ -1813,6 +1813,38 @@ namespace IBM.Data.Tools.Provider.Common
         public virtual int GetKeywordListID()
         {
             return 0;
+        }
+
+        /// <summary>
+        /// One row describing the open connection (server, database, server version), for the
+        /// connection node of the object enumeration.
+        /// </summary>
+        public virtual DataReader GetDataReaderDbObject()
+        {
+            DataTable dt = new DataTable("Connection");
+            dt.Columns.Add("Server");
+            dt.Columns.Add("Database");
+            dt.Columns.Add("ServerVersion");
+            dt.Rows.Add(DbConnectionInst.DataSource, DbConnectionInst.Database, DbConnectionInst.ServerVersion);
+            return VSProviderUtil.GetDataReader(dt);
+        }
+
+        /// <summary>
+        /// SQL type text that a routine parameter is cast to in a call; the platform connections
+        /// give it.
+        /// </summary>
+        public virtual string GetCastAsStringForType(VSParameter param)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Runs the WLM refresh that a script option asks for and returns its return code; only
+        /// the z/OS connections can.
+        /// </summary>
+        public virtual int handleWLMRefresh(VSCommand command, string wlmRefreshOption, out string warnings)
+        {
+            throw new NotImplementedException();
         }
 
         public virtual DebuggerCommandBuilder GetDebuggerCommandBuilder()

@@ -177,7 +177,10 @@ namespace IBM.Data.Tools.Provider.Common
 
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Before assign value to vsConnectionToReturn :" + availableExtensions[0].ToString());
                 VsaiDB2Trace.FncData(782, 6, "Before assign value to vsConnectionToReturn :" + availableExtensions[0].ToString());
-                vsConnectionToReturn = availableExtensions[0];
+                // Each connection gets its own instance of the registered extension's class, so two
+                // open connections of one server signature do not share state.
+                vsConnectionToReturn = (VSConnection)Activator.CreateInstance(availableExtensions[0].GetType());
+                vsConnectionToReturn.Initialize(availableExtensions[0].ExtensionName, availableExtensions[0].AssemblyName);
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "vsConnectionToReturn :" + vsConnectionToReturn.ToString());
                 VsaiDB2Trace.FncData(782, 7, "vsConnectionToReturn :" + vsConnectionToReturn.ToString());
                 // Initialization must come before reading DbConnectionInst. The filter cache is
@@ -258,7 +261,7 @@ namespace IBM.Data.Tools.Provider.Common
         {
             get
             {
-                return base.GetFeatureList<ProviderFeature>();
+                return base.GetFeatureListForKeys<ProviderFeature>();
             }
         }
 

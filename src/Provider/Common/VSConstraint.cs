@@ -9,7 +9,6 @@ using IBM.Data.Tools.db2vcxml;
 
 using IBM.Data.Tools.Provider.Package.Common;
 
-using of = IBM.Data.Tools.ObjectFactory;
 
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
@@ -61,7 +60,7 @@ namespace IBM.Data.Tools.Provider.Common
     /// </summary>
     protected override IBM.Data.Tools.Task.Common.TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)
     {
-      return of.createTaskGetConstraints( schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst );
+      return taskServerDataAccess.createTaskGetConstraints( schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst );
     }
     
     /// <summary>
@@ -99,9 +98,8 @@ namespace IBM.Data.Tools.Provider.Common
           try { VSServiceProvider.OutputManagerInst.AddMessage(CNLS.loadString("TaskRetrievedFromDatabase", str2)); }
           catch { }
 
-          // Context parameters are added before the XML is produced so that they appear in the
-          // output.
-          AddContextParameters(schemaName, uniqueName, dt1);
+          // The details are cached before the XML is produced.
+          SetDataTableDetailsToVSCache(schemaName, uniqueName, dt1);
           // A table that already belongs to a DataSet cannot be added to another one, so the
           // existing set is renamed and used instead.
           if (dt1.DataSet != null)

@@ -40,7 +40,7 @@ namespace IBM.Data.Tools.Provider.Common
 			try{
 				// When this check is true the cached connection is kept and only a trace line
 				// records that it stayed.
-				if ( !VSServiceProvider.c() ){
+				if ( !VSServiceProvider.isSEDataToolOnly() ){
 					IBM.Data.Tools.VSCache.Model.createMaster().RemoveVSConnectionUsingConnStr(aString);
 					VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, traceString + " REMOVED from cache");
 					VsaiDB2Trace.FncData(776, 1, traceString + " removed from cache");
@@ -86,11 +86,11 @@ namespace IBM.Data.Tools.Provider.Common
 				if(hier == null )
 					throw new InvokeExtensionCommandException("DataViewHierarchyAccessor is null");
 
-				// The command is handed to the extension handlers first; the hierarchy is stored
-				// on the factory only after that call returns without an exception.
-				ModelExtension.Common.MExtensionFactory.InvokeCommandHandler(hier, itemId, id);
-
+				// The hierarchy is stored on the factory before the command reaches the extension
+				// handlers, which add nodes to the tree through it.
 				ModelExtension.Common.MExtensionFactory.pp = hier;
+
+				ModelExtension.Common.MExtensionFactory.InvokeCommandHandler(hier, itemId, id);
 			}
 			catch(Exception exc)
 			{
@@ -107,7 +107,7 @@ namespace IBM.Data.Tools.Provider.Common
             visible = enabled = false;
 			VSProviderFactory factory = new VSProviderFactory();
 			VSConnection vsConn = factory.CreateProvider(connSupport.InvariantName).CreateConnection(connection);
-			DebugLaunch.QueryStatusDebug(vsConn,procedureSchema,procedureName,specificName, out visible, out enabled);
+			DebugLaunch.QueryStatusDebug(vsConn,procedureName,procedureSchema,specificName, out visible, out enabled);
         }
 
         public void QueryStatusLaunchUnifiedDebugger(VSConnectionSupport connSupport, System.Data.Common.DbConnection connection, string procedureName, string procedureSchema, string specificName, out bool visible, out bool enabled)
@@ -363,9 +363,7 @@ namespace IBM.Data.Tools.Provider.Common
 							break;
 
 						case 1408:
-							// The property name carries a trailing space here, unlike the
-							// "DEBUGMODE" lookup used for the other debug toggles.
-							if ( GetStringProperty(hier, itemIds[0], "DEBUGMODE ").Equals("0") ){
+							if ( GetStringProperty(hier, itemIds[0], "DEBUGMODE").Equals("0") ){
 								status.Visible = true;
 								status.Enabled = true;
 							}else{
@@ -376,7 +374,7 @@ namespace IBM.Data.Tools.Provider.Common
 							break;
 
 						case 1410:
-							if ( GetStringProperty(hier, itemIds[0], "DEBUGMODE ").Equals("1") ){
+							if ( GetStringProperty(hier, itemIds[0], "DEBUGMODE").Equals("1") ){
 								status.Visible = true;
 								status.Enabled = true;
 							}else{
@@ -470,7 +468,7 @@ namespace IBM.Data.Tools.Provider.Common
 									// later.
 									if ( serverType.IndexOf("DB2") > -1 ){
 										if ( major == 8 ){
-											QueryStatusDebug( cs, conn, QuerySchema, QuerySpecificName, conn.ConnectionString, out processTypeSupported, out processVersionSupported);
+											QueryStatusDebug( cs, conn, hier.GetNodeName(itemIds[0]), QuerySchema, QuerySpecificName, out processTypeSupported, out processVersionSupported);
 										}else if ( major >= 9 ){
 											QuerySchema = FncQuerySchemaModuleAppend(QuerySchema, hier, itemIds[0]);
 											QueryStatusLaunchUnifiedDebugger(cs, conn, hier.GetNodeName(itemIds[0]), QuerySchema, QuerySpecificName, out processTypeSupported, out processVersionSupported);
@@ -729,8 +727,7 @@ namespace IBM.Data.Tools.Provider.Common
 		}
 
 		/// <summary>
-		/// Non-LUW platforms give false. Both parts are compared separately: 9.5 and 9.7 pass, 9.1
-		/// does not.
+		/// Non-LUW platforms give false. 9.5, 9.7 and 10.1 pass, 9.1 does not.
 		/// </summary>
 		private bool IsLuwAtLeastV95(DbConnection connection, string platformName){
 			int major = 0, minor = 0;
@@ -738,7 +735,7 @@ namespace IBM.Data.Tools.Provider.Common
 			if ( string.Compare(platformName, "UW", true) != 0 && platformName.IndexOf("DB2/") <= -1 ){
 				return false;
 			}
-			return major >= 9 && minor >= 5;
+			return major > 9 || (major == 9 && minor >= 5);
 		}
 
 		/// <summary>

@@ -20,6 +20,8 @@ namespace IBM.Data.Tools.Provider.Common
 	{
         public string VSCacheElementColumnStr = "COLUMN";
         internal string objectSource;
+        internal string nz;
+        internal string ob;
 		public string VSCacheElementStr;
 		public string FolderName;
         internal string sqlScript;
@@ -271,7 +273,7 @@ namespace IBM.Data.Tools.Provider.Common
             throw new NotImplementedException();
         }
 
-        public virtual VSCommand GetDbObjectDetails(string catalogName, string owner, string uniqueName)
+        public virtual VSCommand GetDbObjectDetails(string schemaName, string uniqueName, string procId)
         {
             throw new NotImplementedException();
         }
@@ -656,7 +658,7 @@ namespace IBM.Data.Tools.Provider.Common
             throw new NotImplementedException();
         }
 
-        public virtual VSCommand GetDbObjectDrop(String catalogName, string owner, string uniqueName)
+        public virtual VSCommand GetDbObjectDrop(string schemaName, string uniqueName, string versionID)
         {
             throw new NotImplementedException();
         }
@@ -1494,10 +1496,10 @@ namespace IBM.Data.Tools.Provider.Common
             }
             else
             {
-                Filter.RefreshFilter();
+                Filter.InitFilterOptions();
             }
 
-            return taskServerDataAccess.CreateTask(this, Package.Common.VSServiceProvider.TaskManagerInst, VsConnectionInst);
+            return taskServerDataAccess.createTaskGetObjectsDetails(this, Package.Common.VSServiceProvider.TaskManagerInst, VsConnectionInst);
         }
 
         protected virtual IBM.Data.Tools.Task.Common.TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)

@@ -90,12 +90,14 @@ namespace IBM.Data.Tools.Provider.Common
 				// Renaming to DISCOVERY is required because PostProcessDataSet selects DISCOVERY
 				// elements; without it nothing would match.
 				DbDataSourcesTable.TableName = "DISCOVERY";
-				// A DataTable can belong to only one DataSet. If the table already has one, it is
-				// not added, so GetXml on the new set yields no rows.
+				// A DataTable can belong to only one DataSet, so a table that already has one is
+				// used through its own set.
 				if (DbDataSourcesTable.DataSet == null)
 				{
 					dsDiscovery.Tables.Add(DbDataSourcesTable);
 				}
+				else
+					dsDiscovery = DbDataSourcesTable.DataSet;
 			}
 			else
 			{
@@ -174,6 +176,8 @@ namespace IBM.Data.Tools.Provider.Common
 				{
 					dsDiscovery.Tables.Add(DbDataSourcesTable);
 				}
+				else
+					dsDiscovery = DbDataSourcesTable.DataSet;
 			}
 
 			else

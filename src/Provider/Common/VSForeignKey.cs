@@ -29,7 +29,7 @@ namespace IBM.Data.Tools.Provider.Common
 
     protected override IBM.Data.Tools.Task.Common.TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)
     {
-      return ( of.createTaskGetForeignKeys(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst) );
+      return ( taskServerDataAccess.createTaskGetForeignKeys(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst) );
     }//getGetObjectDetailsTask
 
     /// <summary>
@@ -86,7 +86,7 @@ namespace IBM.Data.Tools.Provider.Common
             VSServiceProvider.OutputManagerInst.AddMessage(CNLS.loadString(@"TaskRetrievedFromDatabase", xPathTask));
           }
           catch{}
-          ProcessDbObjectDetails(schemaName, uniqueName, dataTable);
+          SetDataTableDetailsToVSCache(schemaName, uniqueName, dataTable);
           if ( dataTable.DataSet != null )
           {
             // A DataTable can belong to only one DataSet, so an existing one is renamed rather

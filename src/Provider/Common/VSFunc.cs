@@ -31,7 +31,7 @@ namespace IBM.Data.Tools.Provider.Common
     /// <param name="vsConnection">VSConnection</param>
     public VSFunc(VSConnection vsConnection) : base(vsConnection)
     {
-      this.objectClassName = "IBM.Data.Tools.IBMObjects.Function";
+      this.nz = "IBM.Data.Tools.IBMObjects.Function";
 
       this.VSCacheElementStr = ObjectType.FUNCTION.ToString();
 
@@ -41,8 +41,8 @@ namespace IBM.Data.Tools.Provider.Common
       SchemaColumnName = "FUNCSCHEMA";
       NameColumnName = "SPECIFICNAME";
       FolderName = CNLS.loadString("FUNCTIONS");
-      Filter.Reset();
-      cacheElementName = CacheElem.CacheElem_UDF.ToString();
+      Filter.InitFilterOptions();
+      ob = CacheElem.CacheElem_UDF.ToString();
     }
     /// <summary>
     /// The platform name is compared exactly, so only "IDS" with that exact spelling reports that
@@ -209,7 +209,7 @@ namespace IBM.Data.Tools.Provider.Common
       ss = "-- DROP ";
 
       // use the default terminator if none is set
-      if (!DelimiterSettings.GetTerminator(out termChar))
+      if (!al.r(out termChar))
       {
         termChar = "@";
       }
@@ -382,7 +382,7 @@ namespace IBM.Data.Tools.Provider.Common
 
     protected override TaskGetRoutineSource getRoutineSourceTask(string schemaName, string uniqueName)
     {
-      return this.taskFactory.createTaskGetFuncSource(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
+      return this.taskServerDataAccess.createTaskGetFuncSource(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
     }
 
     protected override TaskGetObjects getGetObjectsTask()
@@ -396,15 +396,15 @@ namespace IBM.Data.Tools.Provider.Common
       }
       else
       {
-        this.Filter.Reset();
+        this.Filter.InitFilterOptions();
       }
 
-      return this.taskFactory.createTaskGetFuncs(VSServiceProvider.TaskManagerInst, VsConnectionInst);
+      return this.taskServerDataAccess.createTaskGetFuncs(VSServiceProvider.TaskManagerInst, VsConnectionInst);
     }
 
     protected override TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)
     {
-      return this.taskFactory.createTaskGetFuncDetails(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
+      return this.taskServerDataAccess.createTaskGetFuncDetails(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
     }
 
     /// <summary>

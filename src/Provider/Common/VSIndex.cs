@@ -29,7 +29,7 @@ namespace IBM.Data.Tools.Provider.Common
     } //VSIndex
 
     protected override IBM.Data.Tools.Task.Common.TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName){
-      return ( of.createTaskGetIndexes(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst) );
+      return ( taskServerDataAccess.createTaskGetIndexes(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst) );
     }//getGetObjectDetailsTask
 
     public override string GetXmlDbObjectDetails(string schemaName, string uniqueName)
@@ -122,7 +122,7 @@ namespace IBM.Data.Tools.Provider.Common
           {
             // A failure in processing or XML building is swallowed, leaving xmlStr null; the
             // caller then gets null after the trace below rather than an exception.
-            ProcessDbObjectDetails(schemaName, uniqueName, dataTable);
+            SetDataTableDetailsToVSCache(schemaName, uniqueName, dataTable);
             if ( dataTable.DataSet != null )
             {
               // Reuses the DataSet the table already belongs to, because a DataTable can belong to

@@ -28,7 +28,7 @@ namespace IBM.Data.Tools.Provider.Common
         } //VSPrimaryKey
 
         protected override IBM.Data.Tools.Task.Common.TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName){
-            return ( of.createTaskGetPrimaryKeys(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst) );
+            return ( taskServerDataAccess.createTaskGetPrimaryKeys(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst) );
         }//getGetObjectDetailsTask
 
         public override string GetXmlDbObjectDetails(string schemaName, string uniqueName)
@@ -72,7 +72,7 @@ namespace IBM.Data.Tools.Provider.Common
                         VSServiceProvider.OutputManagerInst.AddMessage(CNLS.loadString(@"TaskRetrievedFromDatabase", xPathTask));
                     }
                     catch{}
-                    ProcessDbObjectDetails(schemaName, uniqueName, dataTable);
+                    SetDataTableDetailsToVSCache(schemaName, uniqueName, dataTable);
                     if ( dataTable.DataSet != null )
                     {
                         // A DataTable can belong to only one DataSet, so an existing one is

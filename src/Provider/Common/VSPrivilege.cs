@@ -5,7 +5,6 @@ using IBM.Data.Tools.db2vcxml;
 
 using IBM.Data.Tools.Provider.Package.Common;
 
-using of = IBM.Data.Tools.ObjectFactory;
 
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.ModelExtension.Common;
@@ -153,7 +152,7 @@ namespace IBM.Data.Tools.Provider.Common
     {
       // Fetches the users that hold privileges. No filter is applied here, unlike the schema and
       // tablespace folders.
-      return ObjectFactory.createTaskGetPrivUsers( VSServiceProvider.TaskManagerInst, VsConnectionInst );
+      return taskServerDataAccess.createTaskGetPrivUsers( VSServiceProvider.TaskManagerInst, VsConnectionInst );
     }
     #endregion
   }
@@ -196,7 +195,7 @@ namespace IBM.Data.Tools.Provider.Common
     protected override TaskGetObjects getGetObjectsTask()
     {
       // Fetches the groups that hold privileges. No filter is applied here.
-      return ObjectFactory.createTaskGetPrivGroups( VSServiceProvider.TaskManagerInst, VsConnectionInst );
+      return taskServerDataAccess.createTaskGetPrivGroups( VSServiceProvider.TaskManagerInst, VsConnectionInst );
     }
     #endregion
   }

@@ -57,7 +57,7 @@ namespace IBM.Data.Tools.Provider.Common
         {
             // VSCacheElementStr doubles as the XML element name for cached procedure details.
             // Changing it breaks lookups of existing cache entries.
-            obName = "IBM.Data.Tools.IBMObjects.Procedure";
+            nz = "IBM.Data.Tools.IBMObjects.Procedure";
             VSCacheElementStr = ObjectType.PROCEDURE.ToString();
             SetModelFeatureType(ModelFeature.Procedures); // This is for Bug 2290309
             ObjectTypeVal = ObjectType.PROCEDURE;
@@ -65,8 +65,8 @@ namespace IBM.Data.Tools.Provider.Common
             NameColumnName = "SPECIFICNAME";
             FolderName = CNLS.loadString("SPS");
             // The filter is applied only after the column names above are set.
-            Filter.ApplyFilter();
-            FilterForBodyStr = CacheElem.BODY.ToString();
+            Filter.InitFilterOptions();
+            ob = CacheElem.BODY.ToString();
             new SPParamProperties();
         }
         #region implementation of UpdateMonikerAdapter
@@ -76,11 +76,11 @@ namespace IBM.Data.Tools.Provider.Common
         /// </summary>
         public override int AddNodeToTree()
         {
-            if (MExtensionFactory.HierarchyAccessor != null)
+            if (MExtensionFactory.pp != null)
             {
-                int i = MExtensionFactory.HierarchyAccessor.GetItemIdFromNodePath("/Connection/Procedures");
+                int i = MExtensionFactory.pp.GetItemIdFromNodePath("/Connection/Procedures");
 
-                MExtensionFactory.HierarchyAccessor.ExecuteCommand(i, new OleCommand(new Guid("{5EFC7975-14BC-11cf-9B2B-00AA00573819}"), (int)0xBD));
+                MExtensionFactory.pp.ExecuteCommand(i, new OleCommand(new Guid("{5EFC7975-14BC-11cf-9B2B-00AA00573819}"), (int)0xBD));
                 PreRefresh();
                 return i;
             }
@@ -91,10 +91,10 @@ namespace IBM.Data.Tools.Provider.Common
         /// </summary>
         public override int AddNodeToTree(string schemaname, string uniquename)
         {
-            if (MExtensionFactory.HierarchyAccessor != null)
+            if (MExtensionFactory.pp != null)
             {
-                int i = MExtensionFactory.HierarchyAccessor.GetItemIdFromNodePath("/Connection/Procedures");
-                MExtensionFactory.HierarchyAccessor.ExecuteCommand(i,
+                int i = MExtensionFactory.pp.GetItemIdFromNodePath("/Connection/Procedures");
+                MExtensionFactory.pp.ExecuteCommand(i,
                     new OleCommand(
                     new Guid("{5EFC7975-14BC-11cf-9B2B-00AA00573819}"), (int)0xBD));
                 PreRefresh();
@@ -122,11 +122,11 @@ namespace IBM.Data.Tools.Provider.Common
 
         protected override TaskGetRoutineSource getRoutineSourceTask(string schemaName, string uniqueName)
         {
-            return objectFactory.createTaskGetProcedureSource(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
+            return taskServerDataAccess.createTaskGetProcedureSource(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
         }
         protected override TaskGetRoutineSource getRoutineSourceTask(string schemaName, string uniqueName, string version)
         {
-            return objectFactory.createTaskGetProcedureSource(schemaName, uniqueName, version, VSServiceProvider.TaskManagerInst, VsConnectionInst);
+            return taskServerDataAccess.createTaskGetProcedureSource(schemaName, uniqueName, version, VSServiceProvider.TaskManagerInst, VsConnectionInst);
         }
 
         /// <summary>
@@ -138,17 +138,17 @@ namespace IBM.Data.Tools.Provider.Common
             if ((Filter == null) || (Filter.DbObjectBase.VsConnectionInst == null) || (Filter.DbObjectBase.VsConnectionInst.ConnFilterInfo == null))
             {
                 Filter = new VSFilter(this);
-                return objectFactory.createTaskGetProcs(VSServiceProvider.TaskManagerInst, VsConnectionInst);
+                return taskServerDataAccess.createTaskGetProcs(VSServiceProvider.TaskManagerInst, VsConnectionInst);
             }
 
-            Filter.ApplyFilter();
+            Filter.InitFilterOptions();
 
-            return objectFactory.createTaskGetProcs(VSServiceProvider.TaskManagerInst, VsConnectionInst);
+            return taskServerDataAccess.createTaskGetProcs(VSServiceProvider.TaskManagerInst, VsConnectionInst);
         }
 
         protected override TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)
         {
-            return objectFactory.createTaskGetProcDetails(schemaName, uniqueName,VSServiceProvider.TaskManagerInst, VsConnectionInst);
+            return taskServerDataAccess.createTaskGetProcDetails(schemaName, uniqueName,VSServiceProvider.TaskManagerInst, VsConnectionInst);
         }
 
         /// <summary>
@@ -850,10 +850,10 @@ namespace IBM.Data.Tools.Provider.Common
 
             rsAsXml = rsXmlDoc.OuterXml;
 
-            VSRoutineRS spRs = new VSRoutineRS(VsConnectionInst);
-            spRs.NameColumnName = NameColumnName;
-            spRs.SchemaColumnName = SchemaColumnName;
-            setEmbeddedObjectsVSCacheStr(spRs, schemaName, uniqueName, rsAsXml);
+            VSVersion spVersion = new VSVersion(VsConnectionInst);
+            spVersion.NameColumnName = NameColumnName;
+            spVersion.SchemaColumnName = SchemaColumnName;
+            setEmbeddedObjectsVSCacheStr(spVersion, schemaName, uniqueName, rsAsXml);
         }
 
 
@@ -1966,7 +1966,7 @@ namespace IBM.Data.Tools.Provider.Common
             string src;
 
             // Falls back to "@" when no terminator is set.
-            if (!StatementTerminator.TryGetTerminator(out atStr))
+            if (!al.r(out atStr))
             {
                 atStr = "@";
             }

@@ -91,7 +91,7 @@ namespace IBM.Data.Tools.Provider.Common {
 			}
 			public virtual IRunRoutineUI GetRunRoutineUI(VSConnection vsConn, DataTable dt)
 			{
-				throw new NotImplementedException();
+				return new VSRunRoutineUIDefault(vsConn, dt);
 			}
 			public virtual void CreateProviderToolbars()
 			{
@@ -226,6 +226,7 @@ namespace IBM.Data.Tools.Provider.Common {
 						{
 							dataConn.InitializeDbConnection(ref dbConn);
 							vsConnRet = VSConnectionManager.GetManager().GetConnection(dataConn.ServerPlatform, dataConn.ServerVersion, this, dbConn);
+							vsConnRet.DataConn = dataConn;
 						}
 						else
 						{
@@ -535,8 +536,8 @@ namespace IBM.Data.Tools.Provider.Common {
 			{
 				// The feature lists are replaced with the managers' master lists before
 				// SignUpFeatureList sets individual entries on them.
-				ListOfModelFeatures= MExtensionManager.GetManager().GetListOfModelFeatures();
-				ListOfFeatures = ProviderManager.GetManager().GetMasterListOfFeatures();
+				ListOfModelFeatures= MExtensionManager.GetManager().GetSupportedFeatures();
+				ListOfFeatures = ProviderManager.GetManager().getFeatures();
 
 				//Initialize the DB data type (the sql type mapping)
 
@@ -582,7 +583,7 @@ namespace IBM.Data.Tools.Provider.Common {
 				listOfDatabaseTypeToFWType.Add ( "DOUBLE" , "System.Double");
 				listOfDatabaseTypeToFWType.Add ( "REAL" , "System.Single");
 				listOfDatabaseTypeToFWType.Add ( "SINGLE" , "System.Single");
-				listOfDatabaseTypeToFWType.Add ( "BLOB" ,  "System.Byte");
+				listOfDatabaseTypeToFWType.Add ( "BLOB" ,  "System.Byte[]");
 			}
 			#endregion
 			#region Feature (supported or not) related code

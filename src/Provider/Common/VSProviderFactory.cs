@@ -163,10 +163,11 @@ namespace IBM.Data.Tools.Provider.Common
         if (provider == null)
         {
           provider = new VSProviderDefault();
+          provider.Initialize(invariantName, null);
         }
         // A failure here also surfaces as a CreateProviderException, even when the provider itself
         // was found.
-        VSCache.Model.createMaster().a();
+        VSCache.Model.createMaster().initializeMEDirtyList();
       }
       catch (Exception ex)
       {
@@ -292,9 +293,10 @@ namespace IBM.Data.Tools.Provider.Common
         if (provider == null)
         {
           provider = new VSProviderDefault();
+          provider.Initialize(invariantName, null);
         }
         VSCache.Model.InitializeModelTestMode();
-        VSCache.Model.createMaster().a();
+        VSCache.Model.createMaster().initializeMEDirtyList();
       }
       catch (Exception ex)
       {

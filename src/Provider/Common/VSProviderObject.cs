@@ -19,6 +19,61 @@ namespace IBM.Data.Tools.Provider.Common
         {
         }
 
+        protected virtual TaskGetRoutineSource getRoutineSourceTask(string schemaName, string uniqueName)
+        {
+            throw new NotImplementedException();
+        }
+
+        protected virtual TaskGetRoutineSource getRoutineSourceTask(string schemaName, string uniqueName, string version)
+        {
+            throw new NotImplementedException();
+        }
+
+        public virtual string GetSpecificName(string schemaName, string friendlyName, int noOfParams)
+        {
+            throw new NotImplementedException();
+        }
+
+        public virtual string GetSpecificName(string schemaName, string friendlyName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public virtual VSCommand GetRunRoutineCmd(string schemaName, string specificName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public virtual VSCommand GetRunRoutineCmd(string schemaName, string routineName, string specificName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public virtual VSCommand GetDeriveResultSetRoutineCmd(string schemaName, string specificName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public virtual VSCommand GetDeriveResultSetRoutineCmd(string schemaName, string routineName, string specificName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public virtual VSCommand GetVersionRoutineCmd(string schemaName, string specificName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public virtual VSCommand GetVersionRoutineCmd(string schemaName, string routineName, string specificName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public virtual VSCommand GetDbObject(string schemaName, string uniqueName, string procId)
+        {
+            throw new NotImplementedException();
+        }
+
         #region Stored Procedures
         public virtual string GetRoutineSource(string schemaName, string uniqueName, string friendlyName)
         {

@@ -115,11 +115,11 @@ namespace IBM.Data.Tools.Provider.Common {
             throw new NotImplementedException();
         }
 
-        public virtual string GetSourceSQL(string catalogName, string owner, string uniqueName) {
+        public virtual VSCommand GetSourceSQL(string owner, string uniqueName, string version) {
             throw new NotImplementedException();
         }
 
-        public virtual string GetSourceSQL(string owner, string uniqueName) {
+        public virtual VSCommand GetSourceSQL(string owner, string uniqueName) {
             throw new NotImplementedException();
         }
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Data;
 using System.ComponentModel.Design.Serialization;
-using IBM.Data.Tools.Provider.db2.Common;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.db2vcxml;
 using Microsoft.VisualStudio.Data;
@@ -470,7 +469,7 @@ namespace IBM.Data.Tools.Provider.Common
             string statementSeparator;
             // When no separator is configured, "@" is used. The same fallback appears in the
             // generators below.
-            if (QueryStmt.GetStatementSeparator(out statementSeparator) == false)
+            if (al.r(out statementSeparator) == false)
             {
                 statementSeparator = "@";
             }
@@ -482,7 +481,7 @@ namespace IBM.Data.Tools.Provider.Common
         public static string GenerateDrop(string dropDDL)
         {
             string statementSeparator;
-            if (QueryStmt.GetStatementSeparator(out statementSeparator) == false)
+            if (al.r(out statementSeparator) == false)
             {
                 statementSeparator = "@";
             }
@@ -492,7 +491,7 @@ namespace IBM.Data.Tools.Provider.Common
             retVal = retVal + "\r\n" + statementSeparator + "\r\n";
                 retVal += dropDDL;
                 retVal = retVal + "\r\n" + statementSeparator + "\r\n";
-                retVal += "-- <ScriptOptions errors=\"o\u0006\"/>";
+                retVal += "-- <ScriptOptions errors=\"on\"/>";
                 retVal += "\r\n";
 
             return retVal;
@@ -501,7 +500,7 @@ namespace IBM.Data.Tools.Provider.Common
         public static string GenerateCreate(string createDDL)
         {
             string statementSeparator;
-            if (QueryStmt.GetStatementSeparator(out statementSeparator) == false)
+            if (al.r(out statementSeparator) == false)
             {
                 statementSeparator="@";
             }

@@ -8,7 +8,7 @@ namespace IBM.Data.Tools.Provider.Common
 	/// <summary>
 	/// Summary description for VSRunRoutineUI.
 	/// </summary>
-	public class VSRunRoutineUI : System.Windows.Forms.Form
+	public class VSRunRoutineUI : System.Windows.Forms.Form, IRunRoutineUI
 	{
         /// <summary>
         /// VsConnection Private variable

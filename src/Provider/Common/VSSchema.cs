@@ -5,7 +5,6 @@ using IBM.Data.Tools.db2vcxml;
 
 using IBM.Data.Tools.Provider.Package.Common;
 
-using of = IBM.Data.Tools.ObjectFactory;
 
 using IBM.Data.Tools.ModelExtension.Common;
 using IBM.Data.Tools.Utilities.Common;
@@ -63,10 +62,10 @@ namespace IBM.Data.Tools.Provider.Common
         Filter = new VSFilter(this);
       }
       else
-        Filter.ScopeFilter();
+        Filter.InitFilterOptions();
 
       // The task fetches every schema visible to this connection.
-      return ObjectFactory.createTaskGetSchemas( VSServiceProvider.TaskManagerInst, VsConnectionInst );
+      return taskServerDataAccess.createTaskGetSchemas( VSServiceProvider.TaskManagerInst, VsConnectionInst );
     }
     #endregion
   }

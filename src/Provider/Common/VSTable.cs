@@ -65,7 +65,7 @@ namespace IBM.Data.Tools.Provider.Common
             : base(vsConnection)
         {
             // Need to set these here for DataViewControl
-            VSObjectType = "IBM.Data.Tools.IBMObjects.Table";
+            nz = "IBM.Data.Tools.IBMObjects.Table";
             VSCacheElementStr = IBM.Data.Tools.db2vcxml.ObjectType.Table.ToString();
             ObjectTypeVal = IBM.Data.Tools.db2vcxml.ObjectType.Table;
 
@@ -73,7 +73,7 @@ namespace IBM.Data.Tools.Provider.Common
             SchemaColumnName = "TABSCHEMA";
             NameColumnName = "TABNAME";
             FolderName = CNLS.loadString("TABLES");
-            Filter.init();
+            Filter.InitFilterOptions();
             tableConnection = vsConnection;
         }
 
@@ -318,18 +318,18 @@ namespace IBM.Data.Tools.Provider.Common
                 Filter = new VSFilter((VSDbProviderObjectBase)this);
             }
             else
-                Filter.init();
-            return ServerDataAccess.createTaskGetTables(VSServiceProvider.TaskManagerInst, VsConnectionInst);
+                Filter.InitFilterOptions();
+            return taskServerDataAccess.createTaskGetTables(VSServiceProvider.TaskManagerInst, VsConnectionInst);
         }
 
         // prepare task to get object details
         protected override TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)
         {
-            return ServerDataAccess.createTaskGetTableDetails(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
+            return taskServerDataAccess.createTaskGetTableDetails(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
         }
         protected override TaskGetRoutineSource getRoutineSourceTask(string schemaName, string uniqueName)
         {
-            return ServerDataAccess.createTaskGetFuncSource(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
+            return taskServerDataAccess.createTaskGetFuncSource(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
         }
 
         ///////////////////////////////////////////////////////////////////
@@ -1330,6 +1330,9 @@ namespace IBM.Data.Tools.Provider.Common
             for (int j = 0; j < nodeList.Count; j++)
             {
                 constraint = nodeList.Item(j);
+                // Parts already merged into an earlier node are no longer in the document.
+                if (constraint.ParentNode == null)
+                    continue;
 
                 for (i = j + 1; i < nodeList.Count; i++)
                 {
@@ -1377,7 +1380,7 @@ namespace IBM.Data.Tools.Provider.Common
 
                 // When no statement terminator is configured, "@" is used to separate the COMMENT
                 // statements.
-                if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out tabCmt))
+                if (!IBM.Data.Tools.db2vcxml.al.r(out tabCmt))
                 {
                     tabCmt = "@";
                 }
@@ -1465,7 +1468,7 @@ namespace IBM.Data.Tools.Provider.Common
 
                 string tabCmt = null;
 
-                if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out tabCmt))
+                if (!IBM.Data.Tools.db2vcxml.al.r(out tabCmt))
                 {
                     tabCmt = "@";
                 }

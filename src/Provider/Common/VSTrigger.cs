@@ -28,7 +28,7 @@ namespace IBM.Data.Tools.Provider.Common
     protected override IBM.Data.Tools.Task.Common.TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)
     {
       // Only the task factory differs per object type.
-      return ( of.createTaskGetTriggers(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst) );
+      return ( taskServerDataAccess.createTaskGetTriggers(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst) );
     }
   } //VSTrigger
 } //IBM.Data.Tools.Provider.Common

@@ -28,13 +28,13 @@ namespace IBM.Data.Tools.Provider.Common
 		public VSView( VSConnection vsConnection ) : base( vsConnection) 
 		{
 		   VSCacheElementStr = ObjectType.View.ToString();
-		   obj = "IBM.Data.Tools.IBMObjects.View";
+		   nz = "IBM.Data.Tools.IBMObjects.View";
 		   base.SetModelFeatureType(ModelFeature.Views);   
 		   ObjectTypeVal = ObjectType.View;
 		   SchemaColumnName = "TABSCHEMA";
 		   NameColumnName = "TABNAME";
 		   FolderName = CNLS.loadString("VIEWS");
-		   Filter.setViewDefaults();
+		   Filter.InitFilterOptions();
 		}
 
 		/// <summary>
@@ -95,15 +95,15 @@ namespace IBM.Data.Tools.Provider.Common
 			try 
 			{
 				TaskServerDataAccess tsda = new TaskServerDataAccess();
-				TaskExecuteView taskExecuteView = tsda.createTaskExecuteView(schemaName,uniqueName,VSServiceProvider.TaskManagerInst,VsConnectionInst);
+				TaskExecuteView taskExecuteView = tsda.createTaskExecuteView(schemaName,uniqueName,VSServiceProvider.TaskManagerInst,null,VsConnectionInst);
 				// If no task is created, the method returns null rather than throwing.
 				if (taskExecuteView != null)
 				{
 					string runMessage = null;
-					// The task result is expected to be an object array whose first item is a
-					// DataSet. Only the first table of that DataSet is returned.
-					object retObj = taskExecuteView.RunSync(out runMessage);
-     			    DataSet dsRet = (System.Data.DataSet)(((object[])retObj))[0];
+					// The task result is a list whose first item is a DataSet. Only the first
+					// table of that DataSet is returned.
+					System.Collections.ArrayList retObj = taskExecuteView.RunSync(out runMessage);
+     			    DataSet dsRet = (System.Data.DataSet)retObj[0];
 					dataTable = dsRet.Tables[0];
 				}
 			} 
@@ -165,10 +165,10 @@ namespace IBM.Data.Tools.Provider.Common
 		    }
 			else
 			{
-		        Filter.setViewDefaults();
+		        Filter.InitFilterOptions();
 			}
 
-			return of.createTaskGetViews(VSServiceProvider.TaskManagerInst,VsConnectionInst);
+			return taskServerDataAccess.createTaskGetViews(VSServiceProvider.TaskManagerInst,VsConnectionInst);
 		}
 
 		/// <summary>
@@ -176,7 +176,7 @@ namespace IBM.Data.Tools.Provider.Common
 		/// </summary>
 		protected override TaskGetObjectDetails getGetObjectDetailsTask(string schemaName,string uniqueName)
 		{
-			return of.createTaskGetViewDetails(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
+			return taskServerDataAccess.createTaskGetViewDetails(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
 		}
 
 		/// <summary>

@@ -6,7 +6,6 @@ using System.Data;
 using System.Xml;
 using Microsoft.VisualStudio;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Utilities.ComTypes;
 using IBM.Data.Tools.IBMObjects;
 
 
@@ -18,7 +17,7 @@ namespace IBM.Data.Tools.Provider.Common
 
 		public VSWebService( VSConnection vsConnection ):base(vsConnection)
 		{
-			nodeType = "IBM.Data.Tools.IBMObjects.WebService";
+			nz = "IBM.Data.Tools.IBMObjects.WebService";
 			VSCacheElementStr = "WEB_SERVICE";
 			SetModelFeatureType(ModelExtension.Common.ModelFeature.WebService);
 			ObjectTypeVal = db2vcxml.ObjectType.WebService;
@@ -32,7 +31,7 @@ namespace IBM.Data.Tools.Provider.Common
 			if( ModelExtension.Common.MExtensionFactory.pp != null )
 			{
 				int lIndex = ModelExtension.Common.MExtensionFactory.pp.GetItemIdFromNodePath("/Connection/XmlSchemas");
-				ModelExtension.Common.MExtensionFactory.pp.ExecuteCommand(lIndex, new Microsoft.VisualStudio.Data.OleCommand(new Guid(VSConstants.GUID_VSStd97CmdID.ToString()), (int)VSConstants.VSStd97CmdID.Refresh));
+				ModelExtension.Common.MExtensionFactory.pp.ExecuteCommand(lIndex, new Microsoft.VisualStudio.Data.OleCommand(new Guid(VSConstants.GUID_VSStandardCommandSet97.ToString()), (int)VSConstants.VSStd97CmdID.Refresh));
 				return lIndex;
 			}
 			else

@@ -34,7 +34,7 @@ namespace IBM.Data.Tools.Provider.Common
 			this.NameColumnName = "OBJECTNAME";
 			this.FolderName = CNLS.loadString("Xml Schema Repositrory");
 
-			this.Filter.init();
+			this.Filter.InitFilterOptions();
 		}
         #endregion Constructor
 
@@ -89,7 +89,7 @@ namespace IBM.Data.Tools.Provider.Common
 			try
 			{
 				TaskServerDataAccess of = new TaskServerDataAccess();
-				TaskExecuteView tev = of.createTaskExecuteView(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
+				TaskExecuteView tev = of.createTaskExecuteView(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, null, VsConnectionInst);
 				if (tev != null)
 				{
 					string err;
@@ -169,12 +169,12 @@ namespace IBM.Data.Tools.Provider.Common
 			}
 			else
 			{
-				Filter.init();
+				Filter.InitFilterOptions();
 			}
 
 			// Objects are listed through the view listing task, so xml schema listings share the
 			// view query path.
-			return of.createTaskGetViews(VSServiceProvider.TaskManagerInst, this.VsConnectionInst);
+			return taskServerDataAccess.createTaskGetViews(VSServiceProvider.TaskManagerInst, this.VsConnectionInst);
 		}
 
 		/// <summary>
@@ -185,7 +185,7 @@ namespace IBM.Data.Tools.Provider.Common
 		/// <returns></returns>
 		protected override TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)
 		{
-			return of.createTaskGetViewDetails
+			return taskServerDataAccess.createTaskGetViewDetails
 				(schemaName, uniqueName, VSServiceProvider.TaskManagerInst, VsConnectionInst);
 		}
 

@@ -5,8 +5,6 @@ using IBM.Data.Tools.db2vcxml;
 
 using IBM.Data.Tools.Provider.Package.Common;
 
-using of = IBM.Data.Tools.ObjectFactory;
-
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
 
@@ -41,7 +39,7 @@ namespace IBM.Data.Tools.Provider.Common
     protected override IBM.Data.Tools.Task.Common.TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)
     {
       // Builds the details task through createTaskGetTriggers, passing the schema and unique name.
-      return of.createTaskGetTriggers(schemaName, uniqueName, IBM.Data.Tools.Provider.Package.Common.VSServiceProvider.TaskManagerInst, VsConnectionInst);
+      return taskServerDataAccess.createTaskGetTriggers(schemaName, uniqueName, IBM.Data.Tools.Provider.Package.Common.VSServiceProvider.TaskManagerInst, VsConnectionInst);
     }
 
     #endregion

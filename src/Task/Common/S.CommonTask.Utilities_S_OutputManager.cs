@@ -116,14 +116,14 @@ namespace IBM.Data.Tools.Task.Common
         {
             Task task = (Task)eventData.NewTask;
             task.AddListener(this);
-            return false;
+            return true;
         }
         public override bool TaskRemoved(Object sender, AddRemoveTaskEventArgs eventData)
         {
             // The removed task is read from NewTask as well.
             Task task = (Task)eventData.NewTask;
             task.RemoveListener(this);
-            return false;
+            return true;
         }
 
         public override bool TaskMessageAdded(Object sender, MessageEventArgs eventData)

@@ -21,6 +21,7 @@ namespace IBM.Data.Tools.Task.Common
 		private ArrayList _Listeners = new ArrayList();
 		private ArrayList _errorMessages = new ArrayList();
 		protected int completionCode = 0;
+		private bool _notified = false;
 
 		private TaskDelegate _SwissArmyKnife = null;
 		private AsyncCallback _SubroutineDone = null; 
@@ -165,6 +166,7 @@ namespace IBM.Data.Tools.Task.Common
 		/// </summary>
 		public void NotifyCompleted(int completionCode)
 		{
+			_notified = true;
 			TaskCompletedEventArgs e = new TaskCompletedEventArgs(completionCode);
 			this.OnTaskCompleted(e);
 			if (_taskManager != null)
@@ -198,13 +200,14 @@ namespace IBM.Data.Tools.Task.Common
 			_SwissArmyKnife.BeginInvoke(_SubroutineDone, this);
 		}
 		/// <summary>
-		/// Reports the completionCode field as it stands once Run returns, so Run must set it
-		/// before returning.
+		/// Reports the completionCode field as it stands once Run returns, unless Run has
+		/// reported completion itself.
 		/// </summary>
 		private void AsyncCompleted( IAsyncResult ar)
 		{
 			Task t = (Task)ar.AsyncState;
-			this.NotifyCompleted(CompletionCode);
+			if (!_notified)
+				this.NotifyCompleted(CompletionCode);
 		}
 		
 		public virtual void OnResult(ResultsetEventArgs eventData)

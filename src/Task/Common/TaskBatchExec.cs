@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using IBM.Data.DB2;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Common; 
 
@@ -58,6 +57,7 @@ namespace IBM.Data.Tools.Task.Common
         override public void Run()
         {
             String errorResult = null;
+            completionCode = (int)TaskCompletionCode.PASS;
             // Tasks run in list order. An empty list adds no message.
             foreach (IBM.Data.Tools.Task.Common.Task task in exec_tasks)
             {
@@ -68,6 +68,7 @@ namespace IBM.Data.Tools.Task.Common
                 if (errorResult != null && errorResult.Length != 0)
                 {
                     AddMessage(CNLS.loadString("ErrorwhileexecutingBatchscript") + ":" + errorResult);
+                    completionCode = (int)TaskCompletionCode.FAIL;
                     break;
                 }
                

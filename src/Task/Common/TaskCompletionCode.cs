@@ -3,6 +3,15 @@ using System.Data;
 
 namespace IBM.Data.Tools.Task.Common 
 {
+	/// <summary>
+	/// How a task ended; the int passed to NotifyCompleted.
+	/// </summary>
+	public enum TaskCompletionCode
+	{
+		PASS = 1,
+		FAIL = 2,
+		ABORT = 3
+	}
 
 	public class ResultsetEventArgs:EventArgs
 	{

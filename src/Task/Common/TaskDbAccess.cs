@@ -529,7 +529,7 @@ namespace IBM.Data.Tools.Task.Common
             // when it is indexed below.
             if (null == statementSeperator || 0 == statementSeperator.Length)
             {
-                IBM.Data.Tools.db2vcxml.ScriptSettings.GetStatementSeparator(out statementSeperator);
+                IBM.Data.Tools.db2vcxml.al.r(out statementSeperator);
                 if (null == statementSeperator || 0 == statementSeperator.Length)
                     statementSeperator = "@";
             }
@@ -599,11 +599,8 @@ namespace IBM.Data.Tools.Task.Common
                                         // script and never sets bIgnoreErrors.
                                         try
                                         {
-                                            int returnValue = 0;
                                             string wlmWarnings = "";
-                                            VsConnInst.handleWLMRefresh(command, wlmRefreshOption, out wlmWarnings);
-                                            // The reported value comes from the local returnValue,
-                                            // not from the handleWLMRefresh call.
+                                            int returnValue = VsConnInst.handleWLMRefresh(command, wlmRefreshOption, out wlmWarnings);
                                             AddMessage("SYSPROC.WLM_REFRESH : " + returnValue.ToString() + " " + wlmWarnings);
                                         }
                                         catch (Exception ee)

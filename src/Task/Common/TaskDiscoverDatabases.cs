@@ -2,16 +2,12 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Shell.Interop;
-using IBM.Data.Tools.Diagnostics;
 using IBM.Data.Tools;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Core.Common;
 using IBM.Data.Tools.Task;
 using IBM.Data.Tools.Task.Common;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.db2vcxml;              // For MessageDialog
-using IBM.Data.Tools.db2vutlx;
 
 
 namespace IBM.Data.Tools.Task.Common  {
@@ -155,8 +151,8 @@ namespace IBM.Data.Tools.Task.Common  {
                 // message.
                 if (dataset == null) {
                     AddMessage(CNLS.loadString("TaskDiscoveryNoDbsDiscovered", new String[1]{mServerName}));
-                    completionCode = TaskCompleted.ERROR;
-                    NotifyCompleted(TaskCompleted.ERROR);
+                    completionCode = (int)TaskCompletionCode.FAIL;
+                    NotifyCompleted((int)TaskCompletionCode.FAIL);
                 }else {
                     if (dataset.Tables.Count > 0) {
                         if (dataset.Tables[0].Rows.Count > 0) {
@@ -166,24 +162,24 @@ namespace IBM.Data.Tools.Task.Common  {
                             msgParams = new string[1];
                             msgParams[0] = mServerName;
                             AddMessage(CNLS.loadString("TaskRetrievedDatabases", msgParams));
-                            completionCode = TaskCompleted.COMPLETE;
-                            NotifyCompleted(TaskCompleted.COMPLETE);
+                            completionCode = (int)TaskCompletionCode.PASS;
+                            NotifyCompleted((int)TaskCompletionCode.PASS);
                         }else {
                             AddMessage(CNLS.loadString("TaskDiscoveryNoDbsDiscovered", new String[1]{mServerName}));
-                            completionCode = TaskCompleted.ERROR;
-                            NotifyCompleted(TaskCompleted.ERROR);
+                            completionCode = (int)TaskCompletionCode.FAIL;
+                            NotifyCompleted((int)TaskCompletionCode.FAIL);
                         }
                     }else {
                         AddMessage(CNLS.loadString("TaskDiscoveryNoDbsDiscovered", new String[1]{mServerName}));
-                        completionCode = TaskCompleted.ERROR;
-                        NotifyCompleted(TaskCompleted.ERROR);
+                        completionCode = (int)TaskCompletionCode.FAIL;
+                        NotifyCompleted((int)TaskCompletionCode.FAIL);
                     }
                 }
             }catch (Exception e) {
                 string message = e.Message;
                 AddMessage(CNLS.loadString("TaskErrorRetrievingDbs", new String[1]{mServerName}));
-                completionCode = TaskCompleted.ERROR;
-                NotifyCompleted(TaskCompleted.ERROR);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
                 return;
             }
         }

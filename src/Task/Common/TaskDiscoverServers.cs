@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using System.Web.Services.Protocols;
-using Microsoft.VisualStudio.Data;
 
 using EnvDTE;
 using IBM.Data.Tools.Provider.Common;
@@ -11,7 +10,6 @@ using IBM.Data.Tools.Provider.Package;
 using System.DirectoryServices;
 
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Wizard.CommonUI;
 
 
 namespace IBM.Data.Tools.Task.Common
@@ -79,23 +77,21 @@ namespace IBM.Data.Tools.Task.Common
 				if (resultDS == null || resultDS.Tables.Count == 0 || resultDS.Tables[0].Rows.Count == 0)
 				{
 					AddMessage(CNLS.loadString("TaskErrorRetrievingInstances"));
-					// Run calls NotifyCompleted itself, and AsyncCompleted calls it again after a
-					// RunAsync, so listeners may be told about completion twice.
-					completionCode = (int)COMPLETIONCODE.ERRORS;
+					completionCode = (int)TaskCompletionCode.FAIL;
 					NotifyCompleted(completionCode);
 				}
 				else
 				{
 					AddResultSet(resultDS);
 					AddMessage(CNLS.loadString("TaskRetrievedInstances"));
-					completionCode = (int)COMPLETIONCODE.SUCCESS;
+					completionCode = (int)TaskCompletionCode.PASS;
 					NotifyCompleted(completionCode);
 				}
 			}
 			catch (Exception)
 			{
 				AddMessage(CNLS.loadString("TaskErrorRetrievingInstances"));
-				completionCode = (int)COMPLETIONCODE.ERRORS;
+				completionCode = (int)TaskCompletionCode.FAIL;
 				NotifyCompleted(completionCode);
 			}
 		}

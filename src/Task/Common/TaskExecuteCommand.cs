@@ -1,14 +1,11 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using IBM.Data.Tools.Diagnostics;
 using IBM.Data.Tools;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Core.Common;
 using IBM.Data.Tools.Task;
 using IBM.Data.Tools.Task.Common;
-using IBM.Data.Tools.db2vcxml;
 
 
 namespace IBM.Data.Tools.Task.Common {
@@ -79,22 +76,22 @@ namespace IBM.Data.Tools.Task.Common {
 
             try {
                 this.executeCommand(out err);
-                if(ManagedProviderFactory.IsEmptyOrNull(err)) {
-                    completionCode = TaskCompleted.COMPLETE;
-                    NotifyCompleted(TaskCompleted.COMPLETE);
+                if(string.IsNullOrEmpty(err)) {
+                    completionCode = (int)TaskCompletionCode.PASS;
+                    NotifyCompleted((int)TaskCompletionCode.PASS);
                 }else {
-                    completionCode = TaskCompleted.ERROR;
+                    completionCode = (int)TaskCompletionCode.FAIL;
                     // Completion is signalled before the error text is added, so a listener that
                     // stops listening on completion may not see that message.
-                    NotifyCompleted(TaskCompleted.ERROR);
+                    NotifyCompleted((int)TaskCompletionCode.FAIL);
                     AddMessage(err);
                 }
             }catch (Exception e) {
                 msgParams = new string[1];
                 msgParams[0] = e.Message;
                 AddMessage(CNLS.loadString("GeneralErrorWindow", msgParams));
-                completionCode = TaskCompleted.ERROR;
-                NotifyCompleted(TaskCompleted.ERROR);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
         }
 
@@ -107,12 +104,12 @@ namespace IBM.Data.Tools.Task.Common {
             string[] msgParams;
             try {
                 this.executeCommand(out errorMessage);
-                if(ManagedProviderFactory.IsEmptyOrNull(errorMessage)) {
-                    completionCode = TaskCompleted.COMPLETE;
-                    NotifyCompleted(TaskCompleted.COMPLETE);
+                if(string.IsNullOrEmpty(errorMessage)) {
+                    completionCode = (int)TaskCompletionCode.PASS;
+                    NotifyCompleted((int)TaskCompletionCode.PASS);
                 }else {
-                    completionCode = TaskCompleted.ERROR;
-                    NotifyCompleted(TaskCompleted.ERROR);
+                    completionCode = (int)TaskCompletionCode.FAIL;
+                    NotifyCompleted((int)TaskCompletionCode.FAIL);
                     AddMessage(errorMessage);
                 }
             }catch (Exception e) {
@@ -120,8 +117,8 @@ namespace IBM.Data.Tools.Task.Common {
                 msgParams = new string[1];
                 msgParams[0] = e.Message;
                 AddMessage(CNLS.loadString("GeneralErrorWindow", msgParams));
-                completionCode = TaskCompleted.ERROR;
-                NotifyCompleted(TaskCompleted.ERROR);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             return null;
         }
@@ -137,8 +134,8 @@ namespace IBM.Data.Tools.Task.Common {
             string[] msgParams;
             errorMessage = null;
             try {
-                if (ManagedProviderFactory.IsEmptyOrNull(mCmdName)) return;
-                if (ManagedProviderFactory.IsEmptyOrNull(mCmdArgs)) return;
+                if (string.IsNullOrEmpty(mCmdName)) return;
+                if (string.IsNullOrEmpty(mCmdArgs)) return;
                 ProcessStartInfo info = new ProcessStartInfo();
                 
                 info.FileName = mCmdName;

@@ -212,8 +212,8 @@ namespace IBM.Data.Tools.Task.Common
 
 				// completionCode is set before listeners are notified, so a handler that reads it
 				// sees the final status.
-				completionCode = TaskCompletedEventArgs.PASSED;
-				NotifyCompleted(TaskCompletedEventArgs.PASSED);
+				completionCode = (int)TaskCompletionCode.PASS;
+				NotifyCompleted((int)TaskCompletionCode.PASS);
 				AddMessage(IBM.Data.Tools.Utilities.Common.CNLS.loadString("executedSuccessfully")); 
 			}
 			catch(System.Data.Common.DbException dbe)
@@ -228,8 +228,8 @@ namespace IBM.Data.Tools.Task.Common
 				AddMessage(errorMessage);
 				if (conTransaction != null)
 				    conTransaction.Rollback();
-				completionCode = TaskCompletedEventArgs.FAILED;
-				NotifyCompleted(TaskCompletedEventArgs.FAILED);
+				completionCode = (int)TaskCompletionCode.FAIL;
+				NotifyCompleted((int)TaskCompletionCode.FAIL);
 			}
 			catch (IBM.Data.Tools.Provider.Common.VSCommandException cee)
 			{
@@ -255,8 +255,8 @@ namespace IBM.Data.Tools.Task.Common
 				if (conTransaction != null)
 				    conTransaction.Rollback();
 				AddMessage(errorMessage);
-				completionCode = TaskCompletedEventArgs.FAILED;
-				NotifyCompleted(TaskCompletedEventArgs.FAILED);
+				completionCode = (int)TaskCompletionCode.FAIL;
+				NotifyCompleted((int)TaskCompletionCode.FAIL);
 			}
 			catch (System.Exception e)
 			{
@@ -265,8 +265,8 @@ namespace IBM.Data.Tools.Task.Common
 				AddMessage(Common.CNLS.loadString("GeneralErrorWindow", resourceArgs));
 				if (conTransaction != null)
 				    conTransaction.Rollback();
-				completionCode = TaskCompletedEventArgs.FAILED;
-				NotifyCompleted(TaskCompletedEventArgs.FAILED);
+				completionCode = (int)TaskCompletionCode.FAIL;
+				NotifyCompleted((int)TaskCompletionCode.FAIL);
 			}
 			finally
 			{

@@ -139,7 +139,7 @@ namespace IBM.Data.Tools.Task.Common
 				}
 
 				SuccessMessage();
-				completionCode = COMPLETION_CODE_OK;
+				completionCode = (int)TaskCompletionCode.PASS;
 				NotifyCompleted(completionCode);
 			}
 			catch (System.Data.Common.DbException e)
@@ -147,7 +147,7 @@ namespace IBM.Data.Tools.Task.Common
 				error = "";
 				error = error + CNLS.loadString("GeneralError") + ": " + e.Message + ": " + e.ErrorCode.ToString() + ": " + e.Source;
 				AddMessage(error);
-				completionCode = COMPLETION_CODE_ERROR;
+				completionCode = (int)TaskCompletionCode.FAIL;
 				NotifyCompleted(completionCode);
 			}
 			catch (VSCommandException e)
@@ -180,7 +180,7 @@ namespace IBM.Data.Tools.Task.Common
 				}
 
 				AddMessage(error);
-				completionCode = COMPLETION_CODE_ERROR;
+				completionCode = (int)TaskCompletionCode.FAIL;
 				NotifyCompleted(completionCode);
 			}
 			catch (Exception e)
@@ -189,7 +189,7 @@ namespace IBM.Data.Tools.Task.Common
 				string[] s_array = new string[1];
 				s_array[0] = error;
 				AddMessage(CNLS.loadString("GeneralErrorWindow", s_array));
-				completionCode = COMPLETION_CODE_ERROR;
+				completionCode = (int)TaskCompletionCode.FAIL;
 				NotifyCompleted(completionCode);
 			}
 			return ds;
@@ -321,7 +321,7 @@ namespace IBM.Data.Tools.Task.Common
 				}
 				AddMessage(CNLS.loadString("EditGrid_UpdatingTable") + cmdRequest.DbCommandInst.CommandText);
 				
-				VSDbAdapter sqlda = VsConnInst.VsProviderInst.CreateDASetAllCommands( cmdRequest );
+				VSDataAdapter sqlda = VsConnInst.VsProviderInst.CreateDASetAllCommands( cmdRequest );
 
 				// Only the first table is written back, and only the rows that changed; GetChanges
 				// returns null when nothing changed.
@@ -334,7 +334,7 @@ namespace IBM.Data.Tools.Task.Common
 				dsToUpdate.AcceptChanges();
 				
 				SuccessMessage();
-				completionCode = TaskBase.COMPLETION_CODE_OK;
+				completionCode = (int)TaskCompletionCode.PASS;
 				NotifyCompleted(completionCode);
 			}
 			catch (System.Data.Common.DbException e)
@@ -342,7 +342,7 @@ namespace IBM.Data.Tools.Task.Common
 				error = "";
 				error = error + CNLS.loadString("GeneralError") + ": " + e.Message + ": " + e.ErrorCode.ToString() + ": " + e.Source;
 				AddMessage(error);
-				completionCode = TaskBase.COMPLETION_CODE_ERROR;
+				completionCode = (int)TaskCompletionCode.FAIL;
 				NotifyCompleted(completionCode);
 			}
 			catch (VSCommandException e)
@@ -372,7 +372,7 @@ namespace IBM.Data.Tools.Task.Common
 				}
 
 				AddMessage(error);
-				completionCode = TaskBase.COMPLETION_CODE_ERROR;
+				completionCode = (int)TaskCompletionCode.FAIL;
 				NotifyCompleted(completionCode);
 			}
 			catch (Exception e)
@@ -381,7 +381,7 @@ namespace IBM.Data.Tools.Task.Common
 				string[] s_array = new string[1];
 				s_array[0] = error;
 				AddMessage(CNLS.loadString("GeneralErrorWindow", s_array));
-				completionCode = TaskBase.COMPLETION_CODE_ERROR;
+				completionCode = (int)TaskCompletionCode.FAIL;
 				NotifyCompleted(completionCode);
 			}
 			// Never assigned, so this always returns null, even after a successful update.

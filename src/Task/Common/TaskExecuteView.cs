@@ -1,7 +1,6 @@
 using IBM.Data.Tools.Task.Common;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.db2vcxml;
 
 namespace IBM.Data.Tools.Task.Common
 {

@@ -187,8 +187,8 @@ namespace IBM.Data.Tools.Task.Common
 				ds = getSource();
 				// PASSED is sent before the retrieved message, so listeners see completion before
 				// that last message.
-				completionCode = TaskCompletedEventArgs.PASSED;
-				NotifyCompleted(TaskCompletedEventArgs.PASSED);
+				completionCode = (int)TaskCompletionCode.PASS;
+				NotifyCompleted((int)TaskCompletionCode.PASS);
 				// The array is reused with an empty first argument, so the retrieved message does
 				// not repeat the routine name.
 				resourceArgs[0] = "";
@@ -204,8 +204,8 @@ namespace IBM.Data.Tools.Task.Common
 										+ ": " + dbe.ErrorCode
 										+ ": " + dbe.Source;
 				AddMessage(errorMessage);
-				completionCode = TaskCompletedEventArgs.FAILED;
-				NotifyCompleted(TaskCompletedEventArgs.FAILED);
+				completionCode = (int)TaskCompletionCode.FAIL;
+				NotifyCompleted((int)TaskCompletionCode.FAIL);
 			}
 			catch (IBM.Data.Tools.Provider.Common.VSCommandException cee)
 			{
@@ -229,8 +229,8 @@ namespace IBM.Data.Tools.Task.Common
 				 errorMessage=Utilities.Common.CNLS.loadString("GeneralErrorWindow", resourceArgs); 
 				}
 				AddMessage(errorMessage);
-				completionCode = TaskCompletedEventArgs.FAILED;
-				NotifyCompleted(TaskCompletedEventArgs.FAILED);
+				completionCode = (int)TaskCompletionCode.FAIL;
+				NotifyCompleted((int)TaskCompletionCode.FAIL);
 			}
 			catch (System.Exception e)
 			{
@@ -239,8 +239,8 @@ namespace IBM.Data.Tools.Task.Common
 				errorMessage = e.Message;
 				string[] resourceArgs = {errorMessage};
 				AddMessage(Utilities.Common.CNLS.loadString("GeneralErrorWindow", resourceArgs));
-				completionCode = TaskCompletedEventArgs.FAILED;
-				NotifyCompleted(TaskCompletedEventArgs.FAILED);
+				completionCode = (int)TaskCompletionCode.FAIL;
+				NotifyCompleted((int)TaskCompletionCode.FAIL);
 			}
 			// Null whenever any catch ran, and RunSync then returns a one-item list that holds
 			// null.

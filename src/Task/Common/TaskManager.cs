@@ -137,12 +137,13 @@ namespace IBM.Data.Tools.Task.Common
 		}
 
 		/// <summary>
-		/// The task is not taken out of the tasks list, and the result is always true whatever the
+		/// The task is taken out of the tasks list, and the result is always true whatever the
 		/// handlers return.
 		/// </summary>
 		public bool RemoveTask(Task oldTask)
 		{
 			bool ret = true;
+			tasks.Remove(oldTask);
 			AddRemoveTaskEventArgs eventData = new AddRemoveTaskEventArgs(oldTask);
 			OnRemoveTask(eventData);
 			return ret;

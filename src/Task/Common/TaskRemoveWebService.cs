@@ -1,17 +1,13 @@
 using System;
 using System.Data;
 using System.Collections;
-using IBM.Data.Tools.Diagnostics;
 using IBM.Data.Tools;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Core.Common;
 using IBM.Data.Tools.Task;
 using IBM.Data.Tools.Task.Common;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.Package.Common;
-using IBM.Data.Tools.db2vcxml;
-using IBM.Data.Tools.db2vutlx;
 
 namespace IBM.Data.Tools.Task.Common {
   /// <summary>
@@ -36,7 +32,7 @@ namespace IBM.Data.Tools.Task.Common {
       // its parameters.
       dCmd = vsConn.CreateCommand("select dummy from dummy",CommandType.StoredProcedure);
       dCmd.DbCommandInst.CommandType = CommandType.StoredProcedure;
-      vsConn.VsProviderInst.SetupParams_IBMWSDelete(dadxFileName, group, vsConn, ref dCmd);
+      vsConn.VsProviderInst.SetupParams_IBMWSDelete(group, dadxFileName, vsConn, ref dCmd);
       mVSConn = vsConn;
     }
 
@@ -86,7 +82,7 @@ namespace IBM.Data.Tools.Task.Common {
       if(outRc != 0) {
         errorMessage = dCmd.DbCommandInst.Parameters["outmsg"].Value.ToString();
         errorMessage += "outRc:" + outRc;
-        if(!StringUtil.emptyOrNull(errorMessage)) {
+        if(!string.IsNullOrEmpty(errorMessage)) {
           VSServiceProvider.OutputManagerInst.AddMessage(errorMessage);
         }
       }

@@ -2,17 +2,13 @@ using System;
 using System.Collections;
 using System.Data;
 
-using IBM.Data.Tools.Diagnostics;
 using IBM.Data.Tools;
 using IBM.Data.Tools.Task;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Core.Common;
 using IBM.Data.Tools.Task.Common;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.Package.Common;
-using IBM.Data.Tools.db2vcxml;
-using IBM.Data.Tools.db2vutlx;
 namespace IBM.Data.Tools.Task.Common {
   /// <summary>
   /// Redeploys a web service from the given file name and content, then restarts its application so
@@ -80,7 +76,7 @@ namespace IBM.Data.Tools.Task.Common {
       }
       // An empty returned URL is taken as failure; outrc and outmsg are only read in that case.
       url = dCmd.DbCommandInst.Parameters["url"].Value.ToString();
-      if(StringUtil.emptyOrNull(url)) {
+      if(string.IsNullOrEmpty(url)) {
         //error on replace
         outRc = Convert.ToInt32(dCmd.DbCommandInst.Parameters["outrc"].Value);
         errorMessage = dCmd.DbCommandInst.Parameters["outmsg"].Value.ToString();

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Xml;
-using IBM.Data.Tools.Diagnostics;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Core.Common;
 using IBM.Data.Tools.Task;
 using IBM.Data.Tools.Task.Common;
 
@@ -89,12 +87,12 @@ namespace IBM.Data.Tools.Task.Common {
         public override void Run()  {
             try {
                 mDOM.Save(mFileName);
-                completionCode = TaskCompleted.COMPLETE;
-                NotifyCompleted(TaskCompleted.COMPLETE);
+                completionCode = (int)TaskCompletionCode.PASS;
+                NotifyCompleted((int)TaskCompletionCode.PASS);
             }catch (Exception e) {
                 string message = e.Message;
-                completionCode = TaskCompleted.ERROR;
-                NotifyCompleted(TaskCompleted.ERROR);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
                 return;
             }
         }
@@ -107,12 +105,12 @@ namespace IBM.Data.Tools.Task.Common {
             errorMessage = "";
             try {
                 mDOM.Save(mFileName);
-                completionCode = TaskCompleted.COMPLETE;
-                NotifyCompleted(TaskCompleted.COMPLETE);
+                completionCode = (int)TaskCompletionCode.PASS;
+                NotifyCompleted((int)TaskCompletionCode.PASS);
             }catch (Exception e) {
                 errorMessage = e.Message;
-                completionCode = TaskCompleted.ERROR;
-                NotifyCompleted(TaskCompleted.ERROR);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
                 return null;
             }
             return null;

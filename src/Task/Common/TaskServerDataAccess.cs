@@ -708,8 +708,7 @@ namespace IBM.Data.Tools.Task.Common
          try
          {
             CleanDelimitedName(ref schemaName, ref uniqueName);
-            // The extra true argument goes with the version overload of this constructor. The
-            // requestor version overload below does not pass it.
+            // The extra true argument goes with the version overload of this constructor.
             retTaskGetProcedureSource = new TaskGetProcedureSource(
                                                              schemaName, 
                                                              uniqueName,
@@ -875,6 +874,7 @@ namespace IBM.Data.Tools.Task.Common
                                                              schemaName, 
                                                              uniqueName,
                                                              version,
+                                                             true,
                                                              this,
                                                              taskRequestorBase,
                                                              taskManager,
@@ -1088,9 +1088,7 @@ namespace IBM.Data.Tools.Task.Common
              vsDbProviderObject == null ||
              vsConn == null)
          {
-            // This overload reports the name "createTaskGetObjects" in its ArgumentException, not
-            // its own method name.
-            throw new System.ArgumentException("createTaskGetObjects");
+            throw new System.ArgumentException("createTaskGetObjectDetails");
          }
          try
          {
@@ -1244,9 +1242,8 @@ namespace IBM.Data.Tools.Task.Common
                                        TaskManager taskManager,
                                        VSConnection vsConn)
       {
-         // The requestor argument is not forwarded; this overload calls the helper without one,
-         // the same as the two-argument createTaskGetTables.
          return createTaskGetObjects(vsConn.TablesFolderProvider, 
+                                     taskRequestorBase,
                                      taskManager, 
                                      vsConn);
       }                                     

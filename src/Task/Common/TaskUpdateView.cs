@@ -158,8 +158,8 @@ namespace IBM.Data.Tools.Task.Common
                     // completionCode is set before NotifyCompleted so listeners reacting to the
                     // event already read the final code. The success message is added after
                     // notification, so listeners that return early miss it.
-                    completionCode = (int)NotifyTypesEnum.SUCCESS;
-                    NotifyCompleted((int)NotifyTypesEnum.SUCCESS);
+                    completionCode = (int)TaskCompletionCode.PASS;
+                    NotifyCompleted((int)TaskCompletionCode.PASS);
                     
                 
                 string[] args = { _vsDbObject.FolderName };
@@ -177,8 +177,8 @@ namespace IBM.Data.Tools.Task.Common
                         + dbE.ErrorCode + ": " + dbE.Source;
                 }
                 AddMessage(errorMessage);
-                completionCode = (int)NotifyTypesEnum.FAILED;
-                NotifyCompleted((int)NotifyTypesEnum.FAILED);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (VSCommandException vscE)
             {
@@ -204,8 +204,8 @@ namespace IBM.Data.Tools.Task.Common
                     errorMessage = CNLS.loadString("GeneralErrorWindow", args);
                 }
                 AddMessage(errorMessage);
-                completionCode = (int)NotifyTypesEnum.FAILED;
-                NotifyCompleted((int)NotifyTypesEnum.FAILED);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (System.Exception e)
             {
@@ -214,8 +214,8 @@ namespace IBM.Data.Tools.Task.Common
                 errorMessage = e.Message;
                 string[] args = { errorMessage };
                 AddMessage(CNLS.loadString("GeneralErrorWindow", args));
-                completionCode = (int)NotifyTypesEnum.FAILED;
-                NotifyCompleted((int)NotifyTypesEnum.FAILED);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
            
            return dsFolderObjects ;
@@ -357,11 +357,11 @@ namespace IBM.Data.Tools.Task.Common
                     // the query produced.
                     dt.TableName = _dbDetailObj.VSCacheElementColumnStr;
 
-                    _dbDetailObj.SetDetailsDataTableToVSCache(_schemaName, _uniqueName, dt);//set the datatable to the corresponding cache:obj details
+                    _dbDetailObj.SetDataTableDetailsToVSCache(_schemaName, _uniqueName, dt);//set the datatable to the corresponding cache:obj details
                 }
                 objDetails.GetXml();
-                completionCode = (int)NotifyTypesEnum.SUCCESS;
-                NotifyCompleted((int)NotifyTypesEnum.SUCCESS);
+                completionCode = (int)TaskCompletionCode.PASS;
+                NotifyCompleted((int)TaskCompletionCode.PASS);
 
                 // The label is rebuilt for the completion message with the same rules as above,
                 // except that the first schema part is not trimmed here, so surrounding spaces can
@@ -400,8 +400,8 @@ namespace IBM.Data.Tools.Task.Common
                         + dbE.ErrorCode + ": " + dbE.Source;
                 }
                 AddMessage(errorMessage);
-                completionCode = (int)NotifyTypesEnum.FAILED;
-                NotifyCompleted((int)NotifyTypesEnum.FAILED);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (VSCommandException vscE)
             {
@@ -424,16 +424,16 @@ namespace IBM.Data.Tools.Task.Common
                     errorMessage = CNLS.loadString("GeneralErrorWindow", args);
                 }
                 AddMessage(errorMessage);
-                completionCode = (int)NotifyTypesEnum.FAILED;
-                NotifyCompleted((int)NotifyTypesEnum.FAILED);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (System.Exception e)
             {
                 errorMessage = e.Message;
                 string[] args = { errorMessage };
                 AddMessage(CNLS.loadString("GeneralErrorWindow", args));
-                completionCode = (int)NotifyTypesEnum.FAILED;
-                NotifyCompleted((int)NotifyTypesEnum.FAILED);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             } 
 
             return objDetails;
@@ -519,13 +519,13 @@ namespace IBM.Data.Tools.Task.Common
 
                         dt.TableName = _dbDetailsObj.VSCacheElementColumnStr;
 
-                        _dbDetailsObj.SetDetailsDataTableToVSCache(dt);//set the datatable to the corresponding cache:obj object list
+                        _dbDetailsObj.SetDataTableDetailsToVSCache(dt);//set the datatable to the corresponding cache:obj object list
                     }
 
                     // Unlike the other two tasks, no GetXml call is made here before success is
                     // reported.
-                    completionCode = (int)NotifyTypesEnum.SUCCESS;
-                    NotifyCompleted((int)NotifyTypesEnum.SUCCESS);
+                    completionCode = (int)TaskCompletionCode.PASS;
+                    NotifyCompleted((int)TaskCompletionCode.PASS);
                     
                     string objFolderName = _dbDetailsObj.FolderName;
                     string[] args = { objFolderName };
@@ -540,8 +540,8 @@ namespace IBM.Data.Tools.Task.Common
                         + dbE.ErrorCode + ": " + dbE.Source;
                 }
                 AddMessage(errorMessage);
-                completionCode = (int)NotifyTypesEnum.FAILED;
-                NotifyCompleted((int)NotifyTypesEnum.FAILED);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (VSCommandException vscE)
             {
@@ -564,8 +564,8 @@ namespace IBM.Data.Tools.Task.Common
                     errorMessage = CNLS.loadString("GeneralErrorWindow", args);
                 }
                 AddMessage(errorMessage);
-                completionCode = (int)NotifyTypesEnum.FAILED;
-                NotifyCompleted((int)NotifyTypesEnum.FAILED);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (System.Exception e)
             {
@@ -582,8 +582,8 @@ namespace IBM.Data.Tools.Task.Common
                     errorMessage = e.Message;
                     string[] args = { errorMessage };
                     AddMessage(CNLS.loadString("GeneralErrorWindow", args));
-                    completionCode = (int)NotifyTypesEnum.FAILED;
-                    NotifyCompleted((int)NotifyTypesEnum.FAILED);
+                    completionCode = (int)TaskCompletionCode.FAIL;
+                    NotifyCompleted((int)TaskCompletionCode.FAIL);
                 } 
             }
             

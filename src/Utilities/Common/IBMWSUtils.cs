@@ -27,7 +27,7 @@ namespace IBM.Data.Tools.Utilities.Common
                 if (Model.getToolsSetting("WSEnabledConn", out strEnabledConn))
                 {
 
-                    if (!StringUtil.isEmptyString(strEnabledConn))
+                    if (!string.IsNullOrEmpty(strEnabledConn))
                     {
 
                         VSProviderFactory pfactory = new VSProviderFactory();
@@ -60,7 +60,7 @@ namespace IBM.Data.Tools.Utilities.Common
             try
             {
 
-                Model.setToolsSetting("WSEnabledConn", connStr);
+                rc = Model.setToolsSetting("WSEnabledConn", connStr);
 
 
             }
@@ -68,8 +68,6 @@ namespace IBM.Data.Tools.Utilities.Common
             {
                 rc = false;
             }
-            // rc is never set to true, so callers cannot use the result to tell success from
-            // failure.
             return rc;
 
 

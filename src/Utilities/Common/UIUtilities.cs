@@ -302,9 +302,9 @@ namespace IBM.Data.Tools.Utilities.Common
 				{
 					// Any exception from formatting or filtering a name lands in the outer catch,
 					// so the list stays null.
-					string strSchemaname = SQLIdentifierFormatter.FormatModelIdentifier(GetChildNodeToString(nodeCursorQualifier, "SCHEMANAME"));
+					string strSchemaname = GetChildNodeToString(nodeCursorQualifier, "SCHEMANAME");
 					if (!UIUtilities.IsSystemSchema(strSchemaname))
-						arrayString.Add(strSchemaname);
+						arrayString.Add(SQLIdentifierFormatter.FormatModelIdentifier(strSchemaname));
 				}
 
 				m_schemaList = arrayString;
@@ -353,11 +353,11 @@ namespace IBM.Data.Tools.Utilities.Common
 				// Add the tablespaces to our list
 				foreach (XmlNode nodeCursorTablespace in listTablespaceNodes)
 				{
-					string strTbSpace = SQLIdentifierFormatter.FormatModelIdentifier(GetChildNodeToString(nodeCursorTablespace, "TBSPACE"));
+					string strTbSpace = GetChildNodeToString(nodeCursorTablespace, "TBSPACE");
 					// Tablespace names are filtered against the same fixed name list used for
 					// schemas.
 					if (!UIUtilities.IsSystemSchema(strTbSpace))
-						arrayString.Add(strTbSpace);
+						arrayString.Add(SQLIdentifierFormatter.FormatModelIdentifier(strTbSpace));
 				}
 
 				m_tablespaceList = arrayString;

@@ -19,6 +19,14 @@ namespace IBM.Data.Tools.Utilities.Common {
     public static bool IsVsaiDb2TraceOn = false;
 
     /// <summary>
+    /// Trace function ids of the package's own code paths, after those of VSAITraceID.
+    /// </summary>
+    public static class Traceinifiles
+    {
+      public const int VSPackage_SCInt_Common = 867, VSPackage_provider = 868;
+    }
+
+    /// <summary>
     /// The client check runs first so that IsTraceOn, called next, reflects the current trace
     /// settings. Call this again to pick up a change.
     /// </summary>

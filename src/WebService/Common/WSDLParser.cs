@@ -135,12 +135,9 @@ namespace IBM.Data.Tools.WebService.Common
                     Binding binding = ServiceDescriptions.GetBinding(bindingName);
                     PortType portType = ServiceDescriptions.GetPortType(binding.Type);
 
-                    foreach (OperationBinding operationBinding in binding.Operations)
+                    foreach (Operation op in portType.Operations)
                     {
-                        foreach (Operation op in portType.Operations)
-                        {
-                            opList.Add(op.Name);
-                        }
+                        opList.Add(op.Name);
                     }
                 }
             }

@@ -67,7 +67,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
                     if (fi != null)
                     {
                         vsConn.AddConnection(fi);
-                        IBM.Data.Tools.VSCache.Model.createMaster().a(vsConn.GetConnGuid());
+                        IBM.Data.Tools.VSCache.Model.createMaster().initializeMEDirtyList(vsConn.GetConnGuid());
                         if (vsConn.IsFeatureSupported(ProviderFeature.PreRefresh) && afterConnection)
                         {
                             vsConn.PreRefresh();

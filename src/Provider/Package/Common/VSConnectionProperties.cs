@@ -71,14 +71,14 @@ namespace IBM.Data.Tools.Provider.Package.Common
         }
       }
 
-      result = VSProviderDescriptor.TestConn(test,out errtext);
+      result = providerObj.TestConn(test,out errtext);
       // The helper's "Invalid argument" error is reported as a missing database name rather than
       // as the raw text.
       if (!result && IBM.Data.Tools.db2vcxml.StringUtils.HasText(errtext) && errtext == "Invalid argument")
           throw (new System.Exception(IBM.Data.Tools.Utilities.Common.CNLS.loadString("DbNameMissing")));
 
       // Older Informix extensions validate the connection through the helper only.
-      if (!m_providerName.Equals("IBM.Data.Informix") ||
+      if (!providerName.Equals("IBM.Data.Informix") ||
           !IBM.Data.Tools.Extension.Common.ExtensionManager<IBM.Data.Tools.Provider.Common.VSProvider>.GetAssemblyVersionForExtension("IBM.Data.Informix").Equals("3.0.0.2"))
       {
         if (!ConnectionStringBuilder.ConnectionString.Contains(";NewPWD"))
@@ -145,14 +145,14 @@ namespace IBM.Data.Tools.Provider.Package.Common
         {
           // Complete needs a non-empty database name. When discovery is supported without direct
           // database connect, it also needs a non-empty Server.
-          if (((Microsoft.VisualStudio.Data.DataConnectionProperties)this)[VSProviderDescriptor.DatabaseProperty] is System.String)
+          if (((Microsoft.VisualStudio.Data.DataConnectionProperties)this)[providerObj.DatabaseProperty] is System.String)
           {
-            isComplete = (((Microsoft.VisualStudio.Data.DataConnectionProperties)this)[VSProviderDescriptor.DatabaseProperty] as String).Length > 0;
+            isComplete = (((Microsoft.VisualStudio.Data.DataConnectionProperties)this)[providerObj.DatabaseProperty] as String).Length > 0;
           }
 
           if (isComplete &&
-              VSProviderDescriptor.IsFeatureSupported(IBM.Data.Tools.Provider.Common.ProviderFeature.Discovery) &&
-              !VSProviderDescriptor.DbDirectConnectSupport())
+              providerObj.IsFeatureSupported(IBM.Data.Tools.Provider.Common.ProviderFeature.Discovery) &&
+              !providerObj.DbDirectConnectSupport())
           {
             if (((Microsoft.VisualStudio.Data.DataConnectionProperties)this)["Server"] is System.String)
               isComplete = (((Microsoft.VisualStudio.Data.DataConnectionProperties)this)["Server"] as String).Length > 0;
@@ -244,9 +244,9 @@ namespace IBM.Data.Tools.Provider.Package.Common
           int newPwdEnd = trimmed.IndexOf(";", newPwdStart + 1);
 
           if (newPwdEnd > 0)
-            withoutNewPwd = connectionString.Remove(newPwdStart, newPwdEnd - newPwdStart);
+            withoutNewPwd = trimmed.Remove(newPwdStart, newPwdEnd - newPwdStart);
           else
-            withoutNewPwd = connectionString.Substring(0, newPwdStart);
+            withoutNewPwd = trimmed.Substring(0, newPwdStart);
 
           int pwdStart = withoutNewPwd.IndexOf(";Password");
           int pwdEq = withoutNewPwd.IndexOf('=', pwdStart + 1);
@@ -267,16 +267,16 @@ namespace IBM.Data.Tools.Provider.Package.Common
           if (saved.Contains("NewPWD"))
           {
             string withoutNewPwd;
-            string trimmed = connectionString.Trim();
+            string trimmed = saved.Trim();
             int newPwdStart = trimmed.IndexOf(";NewPWD");
             int newPwdEq = trimmed.IndexOf('=', newPwdStart);
             string newPwd = trimmed.Substring(newPwdEq + 1);
             int newPwdEnd = trimmed.IndexOf(";", newPwdStart + 1);
 
             if (newPwdEnd > 0)
-              withoutNewPwd = connectionString.Remove(newPwdStart, newPwdEnd - newPwdStart);
+              withoutNewPwd = trimmed.Remove(newPwdStart, newPwdEnd - newPwdStart);
             else
-              withoutNewPwd = connectionString.Substring(0, newPwdStart);
+              withoutNewPwd = trimmed.Substring(0, newPwdStart);
 
             int pwdStart = withoutNewPwd.IndexOf(";Password");
             int pwdEq = withoutNewPwd.IndexOf('=', pwdStart + 1);

@@ -64,16 +64,16 @@ namespace IBM.Data.Tools.Provider.Package.Common
     }
 
     /// <summary>
-    /// Connections count as equivalent only when IsADOFilter accepts the other connection's full
-    /// string. Otherwise the result is false without comparing any properties.
+    /// Connections count as equivalent only when the filter lookup of the package succeeds for the
+    /// other connection's full string. Otherwise the result is false without comparing any properties.
     /// </summary>
     public override bool EquivalentTo(DataConnectionProperties conProps)
     {
       bool EqProps = false;
       FilterInfo filterInfo = null;
 
-      // filterInfo is filled by IsADOFilter and is only read inside this branch.
-      if (VSServiceProvider.IsADOFilter(conProps.ToFullString(), out filterInfo))
+      // filterInfo is filled from the cache entry of the other connection and is only read inside this branch.
+      if (VSServiceProvider.getFilterForConnection(VSProviderUtil.GetConnGuidFromConnStr(conProps.ToFullString()), out filterInfo))
       {
         if (filterInfo != null &&
             ProviderCommon.AddConnfilterOptions != null &&

@@ -272,7 +272,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
                         }
                     }
                 }
-                return new IBM.Data.Tools.Provider.Common.DB2ObjectIdentifierResolver(_vsConnection);
+                return new IBM.Data.Tools.Provider.Common.VSSqlIdentifierResolver(_vsConnection);
             }
             else if (serviceType == typeof(DataSourceInformation))
             {

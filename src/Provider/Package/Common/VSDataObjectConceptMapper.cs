@@ -340,10 +340,6 @@ namespace IBM.Data.Tools.Provider.Package.Common
                                 break;
                             case "SERIAL":
                                 objConcept = "System.Int32";
-                                // The assignment above is overwritten, so SERIAL returns the Type
-                                // object for short, not a type name string, unlike every other
-                                // case.
-                                objConcept = typeof(short);
                                 break;
                             case "SERIAL8":
                             case "BIGSERIAL":

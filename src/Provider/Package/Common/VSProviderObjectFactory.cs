@@ -15,7 +15,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
 
         public VSProviderObjectFactory() { }
 
-        public VSProviderObjectFactory(VSProvider toolsProvider) { }
+        public VSProviderObjectFactory(VSProvider toolsProvider) { provider = toolsProvider; }
         //
         // A string representation of our provider
         //

@@ -14,6 +14,7 @@ using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Task.Common;
 using IBM.Data.Tools.Designer.Common;
+using IBM.Data.Tools.ModelExtension.Common;
 using TaskException = IBM.Data.Tools.Provider.Common.TaskException;
 using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 
@@ -452,11 +453,37 @@ namespace IBM.Data.Tools.Provider.Package.Common
         }
 
         /// <summary>
+        /// The IDE sites the package: after the common start the provider object factory service
+        /// is proffered, and Close revokes it.
+        /// </summary>
+        public override int SetSite(IOleServiceProvider psp)
+        {
+            InitPackage(psp);
+            Guid factoryService = _gProviderObjectFactory;
+            return ((IProfferService)GetService(typeof(SProfferService).GUID)).ProfferService(ref factoryService, this, out _irFcnCookie);
+        }
+
+        /// <summary>
+        /// Keeps the site for GetService, then sets the registry root, the DTE, the tools, the task
+        /// system with its Output pane and the trace.
+        /// </summary>
+        internal void InitPackage(IOleServiceProvider psp)
+        {
+            ServiceProvider = psp;
+            _Instance = this;
+            SetRegistryRoot(psp);
+            DteInst = GetService(typeof(SDTE).GUID) as EnvDTE._DTE;
+            LoadTools();
+            InitTaskSystem();
+            InitDB2Trace();
+        }
+
+        /// <summary>
         /// This method is called before Visual Studio exits. This method will first call
         /// the method 'RemoveUnKnownConnectionsFromVSCache'. This is done to ensure that
         /// any new connections which were added in SE when Visual Studio is running, but
         /// were not got added to Cache, gets removed at Exit.
-        /// Secondly this method will call SaveToFileSystem().
+        /// Secondly this method will call SaveToFileSystemSync(), as the IDE is closing.
         /// </summary>
         /// <param name="pfCanClose"></param>
         /// <returns></returns>
@@ -481,7 +508,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
                 // The save result is only traced; a failed save does not change pfCanClose or the
                 // returned S_OK.
                 VSCache.Model objModel = VSCache.Model.createMaster();
-                if (objModel.SaveToFileSystem() == false)
+                if (objModel.SaveToFileSystemSync() == false)
                 {
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "SaveToFileSystem failed on exit of IDE");
                 }
@@ -683,7 +710,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
 
             // Both the fixed factory GUID and the factory type's own GUID are answered with the
             // same lazily created factory, so every caller shares one instance. Any other service
-            // GUID still returns S_OK with ppvObject left at IntPtr.Zero.
+            // GUID is answered with E_NOINTERFACE and ppvObject left at IntPtr.Zero.
             if (guidService == VSServiceProvider._gProviderObjectFactory || guidService == typeof(VSProviderObjectFactory).GUID)
             {
                 // The factory is built once; which constructor is used depends on ToolsSupport at
@@ -704,7 +731,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
                 ppvObject = Marshal.GetIUnknownForObject(this._dataObjectFactory);
             }
 
-            return VSConstants.S_OK;
+            return ppvObject == IntPtr.Zero ? VSConstants.E_NOINTERFACE : VSConstants.S_OK;
         }
 
         //function for command processing
@@ -727,7 +754,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
             if (!pguidCmdGroup.Equals(_crsid))
             {
                 strcmd += " ---> OLECMDERR_E_UNKNOWNGROUP";
-                hr = VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+                hr = (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
             }
             else
             {
@@ -739,7 +766,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
                         break;
                     default:
                         strcmd += " ---> OLECMDERR_E_NOTSUPPORTED";
-                        hr = VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                        hr = (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
                         break;
                 }
             }
@@ -771,7 +798,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
             if (!pguidCmdGroup.Equals(this._crsid))
             {
                 strcmd += " ---> OLECMDERR_E_UNKNOWNGROUP";
-                iOut = VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+                iOut = (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
             }
             else
             {
@@ -783,7 +810,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
                         break;
                     default:
                         strcmd += " ---> OLECMDERR_E_NOTSUPPORTED";
-                        iOut = VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                        iOut = (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
                         break;
                 }
             }
@@ -791,7 +818,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
             strcmd += " iOut=" + iOut;
             // Whatever the switch decided, the value returned is OLECMDERR_E_NOTSUPPORTED; the
             // switch result only reaches the trace string.
-            iOut = VSConstants.OLECMDERR_E_NOTSUPPORTED;
+            iOut = (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
             DMVSTrace.FncExit("QueryStatus");
             return iOut;
         }

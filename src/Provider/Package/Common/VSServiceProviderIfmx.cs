@@ -31,6 +31,7 @@ using IBM.Data.Tools.Provider.Common;
 using VSC = Microsoft.VisualStudio.Shell.Interop.SVsShell;
 using VSCI = Microsoft.VisualStudio.Shell.Interop.IVsShell;
 using IBM.Data.Tools.Designer.Common;
+using IBM.Data.Tools.ModelExtension.Common;
 using Microsoft.Data.ConnectionUI;
 using IBM.Data.Informix;
 
@@ -137,11 +138,11 @@ namespace IBM.Data.Tools.Provider.Package.Common
     {
       get
       {
-        return _outputManager;
+        return VSServiceProvider.OutputManagerInst;
       }
       set
       {
-        _outputManager = value;
+        VSServiceProvider.OutputManagerInst = value;
       }
     }
 
@@ -202,11 +203,11 @@ namespace IBM.Data.Tools.Provider.Package.Common
     {
       get
       {
-        return _dte;
+        return VSServiceProvider.DteInst;
       }
       set
       {
-        _dte = value;
+        VSServiceProvider.DteInst = value;
       }
     }
 
@@ -214,11 +215,11 @@ namespace IBM.Data.Tools.Provider.Package.Common
     {
       get
       {
-        return _toolbar;
+        return VSServiceProvider.ToolbarInst;
       }
       set
       {
-        _toolbar = value;
+        VSServiceProvider.ToolbarInst = value;
       }
     }
 
@@ -226,11 +227,11 @@ namespace IBM.Data.Tools.Provider.Package.Common
     {
       get
       {
-        return _taskManager;
+        return VSServiceProvider.TaskManagerInst;
       }
       set
       {
-        _taskManager = value;
+        VSServiceProvider.TaskManagerInst = value;
       }
     }
 
@@ -310,11 +311,11 @@ namespace IBM.Data.Tools.Provider.Package.Common
     {
       get
       {
-        return _RegistryRootProdInstall;
+        return VSServiceProvider.RegistryRootProductInstall;
       }
       set
       {
-        _RegistryRootProdInstall = value;
+        VSServiceProvider.RegistryRootProductInstall = value;
       }
     }
 
@@ -515,6 +516,18 @@ namespace IBM.Data.Tools.Provider.Package.Common
     }
 
     /// <summary>
+    /// The IDE sites the package: the site is kept here and for the base's GetService, the common
+    /// start runs, and the Informix provider object factory service is proffered.
+    /// </summary>
+    public override int SetSite(OLE.IServiceProvider psp)
+    {
+      serviceProvider = psp;
+      _instance = this;
+      InitPackage(psp);
+      return ((IProfferService)GetService(typeof(SProfferService).GUID)).ProfferService(ref gProfferService, this, out cookie);
+    }
+
+    /// <summary>
     /// The IDE is never blocked from closing. The two steps run in order so that the pruned and
     /// renamed list is what gets written to disk, and each step has its own try so a sync failure
     /// does not prevent the save.
@@ -542,7 +555,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
       {
         Model mo = Model.createMaster();
         // A false result is only traced; the close still goes ahead and S_OK is returned.
-        if (!mo.SaveToFileSystem())
+        if (!mo.SaveToFileSystemSync())
         {
           VSTrace.WriteLineIf(
            VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError,
@@ -799,7 +812,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
         ppvObject = Marshal.GetIUnknownForObject(_providerObjectFactory);
       }
 
-      return S_OK;
+      return ppvObject == IntPtr.Zero ? VSConstants.E_NOINTERFACE : S_OK;
     }
 
     public override int Exec(ref Guid pguidCmdGroup, uint nCmdId, uint nCmdexecopt, nint pvaIn, nint pvaOut)
@@ -822,14 +835,14 @@ namespace IBM.Data.Tools.Provider.Package.Common
             break;
           default:
             strTraceMsg = strTraceMsg + " ---> OLECMDERR_E_NOTSUPPORTED";
-            iRetVal = (int)OLE.OLECMDERR.OLECMDERR_E_NOTSUPPORTED;
+            iRetVal = (int)OLE.Constants.OLECMDERR_E_NOTSUPPORTED;
             break;
         }
       }
       else
       {
         strTraceMsg = strTraceMsg + " ---> OLECMDERR_E_UNKNOWNGROUP";
-        iRetVal = (int)OLE.OLECMDERR.OLECMDERR_E_UNKNOWNGROUP;
+        iRetVal = (int)OLE.Constants.OLECMDERR_E_UNKNOWNGROUP;
       }
 
       DMVSTrace.FncExit("DB2VSServiceProvider.Exec");
@@ -866,18 +879,18 @@ namespace IBM.Data.Tools.Provider.Package.Common
             break;
           default:
             strTraceMsg = strTraceMsg + " ---> OLECMDERR_E_NOTSUPPORTED";
-            iRetVal = (int)OLE.OLECMDERR.OLECMDERR_E_NOTSUPPORTED;
+            iRetVal = (int)OLE.Constants.OLECMDERR_E_NOTSUPPORTED;
             break;
         }
       }
       else
       {
         strTraceMsg = strTraceMsg + " ---> OLECMDERR_E_UNKNOWNGROUP";
-        iRetVal = (int)OLE.OLECMDERR.OLECMDERR_E_UNKNOWNGROUP;
+        iRetVal = (int)OLE.Constants.OLECMDERR_E_UNKNOWNGROUP;
       }
 
       strTraceMsg = strTraceMsg + " iOut=" + iRetVal;
-      iRetVal = (int)OLE.OLECMDERR.OLECMDERR_E_NOTSUPPORTED;
+      iRetVal = (int)OLE.Constants.OLECMDERR_E_NOTSUPPORTED;
       DMVSTrace.FncExit("QueryStatus");
       VsaiDB2Trace.FncData(746, 1, iRetVal);
       return iRetVal;

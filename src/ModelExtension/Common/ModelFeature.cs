@@ -1,0 +1,25 @@
+namespace IBM.Data.Tools.ModelExtension.Common
+{
+    /// <summary>
+    /// Model features (Server Explorer folders) and the model commands, whose values are the
+    /// command ids of the data-view menus. Looked up by name with Type.GetType.
+    /// </summary>
+    public enum ModelFeature
+    {
+        None,
+        Tables,
+        Views,
+        Procedures,
+        Functions,
+        Connection,
+        Schema,
+        Tablespaces,
+        XmlSchemas,
+        Priviledge_User,
+        Priviledge_Group,
+        WebService,
+        cmdIBMTableNewXaml = 640,
+        cmdIBMViewNewXaml = 896,
+        cmdIBMProcNewXaml = 1175
+    }
+}

@@ -1,0 +1,131 @@
+using System.Xml;
+
+namespace IBM.Data.Tools.db2vcxml
+{
+    /// <summary>
+    /// The user options (userOptions.xml) and the settings read from them. A setting is the text of
+    /// the element of its name; a getter returns false when the setting is absent or empty.
+    /// </summary>
+    public class al
+    {
+        private static XmlDocument userOptions;
+
+        public static XmlDocument a()
+        {
+            if (userOptions == null)
+                userOptions = new XmlDocument();
+            return userOptions;
+        }
+
+        public static void a(XmlDocument options) { userOptions = options; }
+
+        internal static bool v(string name, out string value)
+        {
+            XmlNode node = userOptions == null ? null : userOptions.SelectSingleNode("//" + name);
+            value = node == null ? null : node.InnerText.Trim();
+            return value != null && value.Length > 0;
+        }
+
+        internal static bool v(string name, out bool value)
+        {
+            string s;
+            value = false;
+            return v(name, out s) && bool.TryParse(s, out value);
+        }
+
+        /// <summary>Table types of the table filter.</summary>
+        public static bool a(out string tableTypes) { return v("TABLETYPES", out tableTypes); }
+        public static bool b(out bool sslv3) { return v(Options390.SSLV3.ToString(), out sslv3); }
+        /// <summary>Whether the object folders are refreshed right after a connection is added.</summary>
+        public static bool d(out bool afterConnection) { return v("REFRESHAFTERCONNECTION", out afterConnection); }
+        public static bool d(out string buildUtility) { return v(Options390.BUILDUTILITY.ToString(), out buildUtility); }
+        public static bool e(out string buildOwner) { return v(Options390.BUILDOWNER.ToString(), out buildOwner); }
+        public static bool f(out string wlmEnvironment) { return v(Options390.WLMENVIRONMENT.ToString(), out wlmEnvironment); }
+        /// <summary>Command timeout in seconds.</summary>
+        public static bool f(out int commandTimeout)
+        {
+            string s;
+            commandTimeout = 0;
+            return v("COMMANDTIMEOUT", out s) && int.TryParse(s, out commandTimeout);
+        }
+        public static bool g(out string collectionId) { return v(Options390.COLLECTIONID.ToString(), out collectionId); }
+        public static bool h(out string schemaGroup) { return v(Options390.SCHEMAGROUP.ToString(), out schemaGroup); }
+        public static bool i(out string db2Port) { return v(Options390.DB2PORT.ToString(), out db2Port); }
+        public static bool j(out string db2HostCcsid) { return v(Options390.DB2HOSTCCSID.ToString(), out db2HostCcsid); }
+        public static bool k(out string localHostCcsid) { return v(Options390.LOCALHOSTCCSID.ToString(), out localHostCcsid); }
+        public static bool n(out string locationName) { return v(Options390.LOCATIONNAME.ToString(), out locationName); }
+        public static bool p(out string hostName) { return v(Options390.HOSTNAME.ToString(), out hostName); }
+        public static bool q(out string packageOwner) { return v(Options390.PACKAGEOWNER.ToString(), out packageOwner); }
+        /// <summary>Statement separator of scripts.</summary>
+        public static bool r(out string separator) { return v("STATEMENTSEPARATOR", out separator); }
+    }
+
+    /// <summary>The z/OS build options of the user options, by their ServerOptions names.</summary>
+    public class Options390Values
+    {
+        public static bool CollectionID(out string s) { return al.g(out s); }
+        public static bool BuildOwner(out string s) { return al.e(out s); }
+        public static bool WLMEnvironment(out string s) { return al.f(out s); }
+        public static bool BuildUtility(out string s) { return al.d(out s); }
+        public static bool ExternalSecurity(out string s) { return al.v(Options390.ExternalSecurity.ToString(), out s); }
+        public static bool PrecompileOptions(out string s) { return al.v(Options390.PrecompileOptions.ToString(), out s); }
+        public static bool CompileOptions(out string s) { return al.v(Options390.CompileOptions.ToString(), out s); }
+        public static bool PrelinkOptions(out string s) { return al.v(Options390.PrelinkOptions.ToString(), out s); }
+        public static bool LinkOptions(out string s) { return al.v(Options390.LinkOptions.ToString(), out s); }
+        public static bool BindOptions(out string s) { return al.v(Options390.BindOptions.ToString(), out s); }
+        public static bool RuntimeOptions(out string s) { return al.v(Options390.RuntimeOptions.ToString(), out s); }
+        public static bool VerboseBuild(out bool b)
+        {
+            string s;
+            b = false;
+            return al.v(Options390.VerboseBuild.ToString(), out s) && bool.TryParse(s, out b);
+        }
+    }
+
+    public class TableBrowseSettings
+    {
+        /// <summary>Most rows shown when a table's data is browsed; 0 when not set.</summary>
+        public static bool GetMaxRows(out int maxRows)
+        {
+            string s;
+            maxRows = 0;
+            return al.v("MAXROWS", out s) && int.TryParse(s, out maxRows);
+        }
+    }
+
+    public class QueryStmt
+    {
+        /// <summary>Whether passwords are saved apart from the cache (REMOVEALLPASSWORDS option; true when not set).</summary>
+        public static bool isRemoveAllPassword(out bool removeAll)
+        {
+            if (!al.v("REMOVEALLPASSWORDS", out removeAll))
+                removeAll = true;
+            return true;
+        }
+    }
+
+    /// <summary>The tools settings kept in the cache document: ToolsSettings/TAG under its root.</summary>
+    public class ToolsSettingUtil
+    {
+        public static bool setToolsSetting(string tag, string val, ref XmlDocument doc)
+        {
+            if (doc == null || doc.DocumentElement == null)
+                return false;
+            XmlNode settings = doc.DocumentElement.SelectSingleNode("ToolsSettings");
+            if (settings == null)
+                settings = doc.DocumentElement.AppendChild(doc.CreateElement("ToolsSettings"));
+            XmlNode setting = settings.SelectSingleNode(tag);
+            if (setting == null)
+                setting = settings.AppendChild(doc.CreateElement(tag));
+            setting.InnerText = val;
+            return true;
+        }
+
+        public static bool getToolsSetting(string tag, XmlDocument doc, out string val)
+        {
+            XmlNode setting = doc == null || doc.DocumentElement == null ? null : doc.DocumentElement.SelectSingleNode("ToolsSettings/" + tag);
+            val = setting == null ? null : setting.InnerText;
+            return setting != null;
+        }
+    }
+}

@@ -1,0 +1,151 @@
+using System.Xml;
+
+namespace IBM.Data.Tools.db2vcxml
+{
+    /// <summary>
+    /// Moves a connection (af) to and from the attributes of its cache node, and merges the
+    /// passwords kept apart from the cache XML back into it.
+    /// </summary>
+    public class x
+    {
+        internal const string DBCONNNAME = "DBCONNNAME";
+        private const string DBALIAS = "DBALIAS";
+
+        private static string v(XmlNode node, object name)
+        {
+            XmlAttribute attr = node.Attributes[name.ToString()];
+            return attr == null ? null : attr.Value;
+        }
+
+        /// <summary>The connection held by a cache node, or null when the node is no connection.</summary>
+        public static af a(XmlNode node)
+        {
+            if (node == null || node.Attributes == null || v(node, DBCONNNAME) == null)
+                return null;
+            af info = new af();
+            info.f(v(node, DBCONNNAME));
+            info.c(v(node, CacheElem.CONNSTRING));
+            info.b(v(node, DBALIAS));
+            info.h(v(node, CacheElem.PROVIDER));
+            info.g(v(node, CacheElem.USERID));
+            info.a(v(node, CacheElem.PASSWORD));
+            string platform = v(node, CacheElem.SERVER_TYPE);
+            DbPlatformName p;
+            if (platform != null && System.Enum.TryParse(platform, out p))
+                info.a(p);
+            return info;
+        }
+
+        /// <summary>Writes the connection's values as attributes of node.</summary>
+        public static void a(XmlDocument doc, af info, ref XmlNode node)
+        {
+            XmlElement elem = (XmlElement)node;
+            elem.SetAttribute(DBCONNNAME, info.e() ?? "");
+            elem.SetAttribute(CacheElem.CONNSTRING.ToString(), info.getConnString() ?? "");
+            elem.SetAttribute(DBALIAS, info.Alias ?? "");
+            elem.SetAttribute(CacheElem.PROVIDER.ToString(), info.InvariantName ?? "");
+            elem.SetAttribute(CacheElem.USERID.ToString(), info.UserName ?? "");
+            elem.SetAttribute(CacheElem.PASSWORD.ToString(), info.Password ?? "");
+            elem.SetAttribute(CacheElem.SERVER_TYPE.ToString(), info.a().ToString());
+        }
+
+        /// <summary>
+        /// Puts back the passwords of the passwords file ("dummypassword", then one
+        /// "name;password" line per connection) onto the connections of doc.
+        /// </summary>
+        public static bool a(string passwords, ref XmlDocument doc)
+        {
+            XmlNodeList conns = doc.SelectNodes("//*[@" + DBCONNNAME + "]");
+            foreach (string line in passwords.Split('\n'))
+            {
+                int i = line.LastIndexOf(';');
+                if (i <= 0)
+                    continue;
+                foreach (XmlElement conn in conns)
+                {
+                    if (conn.GetAttribute(DBCONNNAME) == line.Substring(0, i))
+                        conn.SetAttribute(CacheElem.PASSWORD.ToString(), line.Substring(i + 1).TrimEnd('\r'));
+                }
+            }
+            return true;
+        }
+
+        /// <summary>The completion entry named by the text of childName under node.</summary>
+        public static n a(XmlNode node, string childName)
+        {
+            XmlNode child = node.SelectSingleNode(childName);
+            return child == null ? null : new n(child.InnerText);
+        }
+    }
+
+    /// <summary>One entry of a completion list.</summary>
+    public class n
+    {
+        internal readonly string Name;
+        internal n(string name) { Name = name; }
+        public override string ToString() { return Name; }
+    }
+
+    public class DbObjectNameComparer : System.Collections.IComparer
+    {
+        public int Compare(object o1, object o2)
+        {
+            return string.Compare(o1 == null ? null : o1.ToString(), o2 == null ? null : o2.ToString(), System.StringComparison.Ordinal);
+        }
+    }
+
+    /// <summary>Sorts completion entries with the given comparer.</summary>
+    public class DbObjectSortComparer : System.Collections.IComparer
+    {
+        private System.Collections.IComparer comparer;
+        public DbObjectSortComparer(System.Collections.IComparer c) { comparer = c; }
+        public int Compare(object o1, object o2) { return comparer.Compare(o1, o2); }
+    }
+
+    /// <summary>Platform and password handling of whole cache documents.</summary>
+    public class XMLHandler
+    {
+        /// <summary>The platform name stored on a connection node, or null.</summary>
+        public static string getPlatformName(XmlNode node)
+        {
+            XmlAttribute attr = node.Attributes == null ? null : node.Attributes[CacheElem.SERVER_TYPE.ToString()];
+            return attr == null ? null : attr.Value;
+        }
+
+        /// <summary>
+        /// Takes the passwords out of every connection of doc and gives them in the passwords-file
+        /// form that x.a(string, ref XmlDocument) reads back.
+        /// </summary>
+        public static void removePasswordsFromXml(ref XmlDocument doc, out string passwords)
+        {
+            passwords = "dummypassword\n";
+            foreach (XmlElement conn in doc.SelectNodes("//*[@" + x.DBCONNNAME + "]"))
+            {
+                string pwd = conn.GetAttribute(CacheElem.PASSWORD.ToString());
+                if (pwd.Length > 0)
+                    passwords += conn.GetAttribute(x.DBCONNNAME) + ";" + pwd + "\n";
+                conn.RemoveAttribute(CacheElem.PASSWORD.ToString());
+            }
+        }
+
+        public static ServerFileMemory readServerFileMemory(XmlNode node)
+        {
+            return new ServerFileMemory(node.OuterXml);
+        }
+
+        /// <summary>Stamps a server node with its platform and version.</summary>
+        public static void fillDBAttr(XmlDocument doc, string type, string version, ref XmlNode node)
+        {
+            ((XmlElement)node).SetAttribute(CacheElem.SERVER_TYPE.ToString(), type);
+            ((XmlElement)node).SetAttribute("SERVER_VERSION", version);
+        }
+    }
+
+    /// <summary>The server_files list of a cache node.</summary>
+    public class ServerFileMemory
+    {
+        internal readonly string Xml;
+        public ServerFileMemory() { }
+        internal ServerFileMemory(string xml) { Xml = xml; }
+    }
+}

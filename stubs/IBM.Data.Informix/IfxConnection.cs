@@ -1,0 +1,29 @@
+// Stands in for the database vendor's Informix ADO.NET driver (IBM.Data.Informix): its provider factory (invariant
+// name "IBM.Data.Informix" in system.data/DbProviderFactories), IfxConnection and IfxParameter. They work as the
+// DB2 driver stand-in does, on the same PostgreSQL server, which answers here as an Informix IDS server.
+using System.Data.Common;
+using IBM.Data.DB2;
+
+namespace IBM.Data.Informix
+{
+  public class IfxFactory : DB2Factory
+  {
+    public static new readonly IfxFactory Instance = new IfxFactory();
+
+    public override DbConnection CreateConnection() => new IfxConnection();
+    public override DbParameter CreateParameter() => new IfxParameter();
+  }
+
+  public class IfxConnection : DB2Connection
+  {
+    public IfxConnection() { }
+    public IfxConnection(string connectionString) : base(connectionString) { }
+
+    public override string ServerType => "IDS/UNIX64";
+  }
+
+  public class IfxParameter : DB2Parameter
+  {
+    public DB2Type IfxType => DB2Type;
+  }
+}

@@ -1,0 +1,20 @@
+// Stands in for the IDE's data-designer API (Microsoft.VisualStudio.Data): the base of a provider's
+// Add Connection control and of its connection prompt dialog.
+using System.Windows.Forms;
+using Microsoft.Data.ConnectionUI;
+
+namespace Microsoft.VisualStudio.Data
+{
+    public class DataConnectionUIControl : UserControl, IDataConnectionUIControl
+    {
+        public DataConnectionProperties ConnectionProperties { get; set; }
+
+        public virtual void LoadProperties()
+        {
+        }
+    }
+
+    public class DataConnectionPromptDialog : Form
+    {
+    }
+}

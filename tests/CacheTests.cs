@@ -1,0 +1,234 @@
+using System.IO;
+using System.Xml;
+using System;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.VSCache;
+using IBM.Data.Tools.db2vcxml;
+using Xunit;
+
+namespace IBM.Data.Tools.Tests
+{
+    public class CacheXmlTests
+    {
+        static XmlNode Connection(XmlDocument doc, string key, string password)
+        {
+            if (doc.DocumentElement == null)
+                doc.AppendChild(doc.CreateElement("root"));
+            XmlNode node = doc.DocumentElement.AppendChild(doc.CreateElement("CACHECONNECTION"));
+            af info = new af();
+            info.f(key);
+            info.c("Server=localhost:50000;Database=SAMPLE;UID=u");
+            info.a(password);
+            info.a(DbPlatformName.UDB_LUW);
+            x.a(doc, info, ref node);
+            return node;
+        }
+
+        [Fact]
+        public void ConnectionRecordReadsBackFromItsNode()
+        {
+            XmlDocument doc = new XmlDocument();
+            af back = x.a(Connection(doc, "ToolsOptions=abc", "pw"));
+            Assert.Equal("ToolsOptions=abc", back.e());
+            Assert.Equal("Server=localhost:50000;Database=SAMPLE;UID=u", back.getConnString());
+            Assert.Equal(DbPlatformName.UDB_LUW, back.a());
+            Assert.Null(x.a(doc.DocumentElement));
+        }
+
+        [Fact]
+        public void PasswordsAreKeptApartFromTheXmlAndMergedBack()
+        {
+            XmlDocument doc = new XmlDocument();
+            Connection(doc, "Database=A;Server=h", "secret");
+            Connection(doc, "ToolsOptions=b", "");
+            string passwords;
+            XMLHandler.removePasswordsFromXml(ref doc, out passwords);
+            Assert.DoesNotContain("secret", doc.OuterXml);
+            Assert.Equal("dummypassword\nDatabase=A;Server=h;secret\n", passwords);
+
+            Assert.True(x.a(passwords, ref doc));
+            Assert.Equal("secret", ((XmlElement)doc.DocumentElement.FirstChild).GetAttribute("PASSWORD"));
+        }
+
+        [Fact]
+        public void ToolsSettingIsStoredInTheCacheDocument()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.AppendChild(doc.CreateElement("root"));
+            string val;
+            Assert.False(ToolsSettingUtil.getToolsSetting("SERVERS", doc, out val));
+            Assert.True(ToolsSettingUtil.setToolsSetting("SERVERS", "one", ref doc));
+            Assert.True(ToolsSettingUtil.setToolsSetting("SERVERS", "two", ref doc));
+            Assert.True(ToolsSettingUtil.getToolsSetting("SERVERS", doc, out val));
+            Assert.Equal("two", val);
+        }
+
+        [Fact]
+        public void QuoteIsChosenSoTheXPathLiteralStaysClosed()
+        {
+            string quote;
+            q.a("plain", out quote);
+            Assert.Equal("\"", quote);
+            q.a("say \"hi\"", out quote);
+            Assert.Equal("'", quote);
+        }
+
+        [Fact]
+        public void RebuiltUserOptionsKeepTheEarlierValues()
+        {
+            XmlDocument oldOptions = new XmlDocument(), newOptions = new XmlDocument();
+            oldOptions.LoadXml("<SHOWMSG><A>5</A><B><C>x</C></B></SHOWMSG>");
+            newOptions.LoadXml("<SHOWMSG><A label='a'/><B><C/><D/></B><E/></SHOWMSG>");
+            q.a(oldOptions, newOptions);
+            Assert.Equal("5", newOptions.SelectSingleNode("/SHOWMSG/A").InnerText);
+            Assert.Equal("x", newOptions.SelectSingleNode("/SHOWMSG/B/C").InnerText);
+            Assert.Equal("", newOptions.SelectSingleNode("/SHOWMSG/E").InnerText);
+        }
+
+        [Fact]
+        public void CacheFilesGetUniqueNames()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "cachetest" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            FileStream first, second;
+            FileUtil.createUniqueFileRoutine(dir, "S", "P:1", "procextn", out first);
+            FileUtil.createUniqueFileRoutine(dir, "S", "P:1", "procextn", out second);
+            first.Close();
+            second.Close();
+            Assert.NotEqual(first.Name, second.Name);
+            Assert.EndsWith(".procextn", second.Name);
+            File.Delete(first.Name);
+            File.Delete(second.Name);
+            Directory.Delete(dir);
+        }
+    }
+
+    // The cache lives under the user's application data: point it at a fresh folder first, and
+    // start the trace as the package does.
+    public class CacheModelTests
+    {
+        static readonly string AppData = Path.Combine(Path.GetTempPath(), "cacheappdata" + Guid.NewGuid().ToString("N"));
+        const string Guid1 = "ToolsOptions=g1";
+        const string ConnStr = "Server=127.0.0.1:50000;Database=SAMPLE;UID=u;ToolsOptions=g1";
+
+        static CacheModelTests()
+        {
+            Directory.CreateDirectory(AppData);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
+            IBM.Data.Tools.Utilities.Common.VSTrace.InitializeTrace();
+        }
+
+        static Model Fresh()
+        {
+            CacheUtil.domInstance = new XmlDocument();
+            return Model.createMaster();
+        }
+
+        static void Add(Model model)
+        {
+            DataConn dc = new DataConn();
+            dc.ConnectionName = "Sample";
+            dc.ConnString = ConnStr;
+            dc.UserName = "u";
+            dc.Password = "secret";
+            model.VSAddConnection(Guid1, dc, new FilterInfo());
+        }
+
+        [Fact]
+        public void ConnectionIsFoundByGuidAndConnectionStringRenamedAndRemoved()
+        {
+            Model model = Fresh();
+            Add(model);
+            Assert.Equal(ConnStr, model.GetVSConnStr(Guid1));
+            Assert.Equal(ConnStr, model.GetVSConnStr(ConnStr));
+            Assert.Contains(Guid1, model.GetAllVSConnectionConnGuids());
+            Assert.Contains(ConnStr, model.GetAllVSConnectionStrings());
+            Assert.StartsWith("<Filter", model.GetVSFilterInfoStr(Guid1));
+
+            model.RenameVSConnection(Guid1, "Renamed");
+            Assert.Contains("CONNNAME=\"Renamed\"", model.DomInstance.OuterXml);
+
+            model.RemoveVSConnection(Guid1);
+            Assert.Null(model.GetVSConnStr(Guid1));
+            Assert.Empty(model.GetAllVSConnectionConnGuids());
+        }
+
+        static VSConnection Conn()
+        {
+            VSConnection conn = new VSConnection();
+            conn.DataConn = new DataConn();
+            conn.DataConn.ConnectionName = "Sample";
+            conn.DataConn.ConnString = ConnStr;
+            conn.DataConn.VsConnInst = conn;
+            conn.DbConnectionInst = new System.Data.Odbc.OdbcConnection();
+            return conn;
+        }
+
+        // A provider folder as VSTable and VSProc set it up.
+        static VSDbProviderObjectBase Folder(string element, string schemaColumn, string nameColumn)
+        {
+            VSDbProviderObjectBase folder = new VSDbProviderObjectBase(Conn());
+            folder.VSCacheElementStr = element;
+            folder.SchemaColumnName = schemaColumn;
+            folder.NameColumnName = nameColumn;
+            return folder;
+        }
+
+        [Fact]
+        public void ObjectListsAndDetailsAreStoredReadAndRemoved()
+        {
+            Model model = Fresh();
+            Add(model);
+            VSDbProviderObjectBase tables = Folder("Table", "TABSCHEMA", "TABNAME");
+            Assert.Null(model.GetVSServerObjects(tables));
+
+            model.SetServerObjects(tables, "<NewDataSet><Table><TABSCHEMA>S</TABSCHEMA><TABNAME>T</TABNAME></Table><Table><TABSCHEMA>S</TABSCHEMA><TABNAME>U</TABNAME></Table></NewDataSet>");
+            string list = model.GetVSServerObjects(tables);
+            Assert.Contains("<TABNAME>U</TABNAME>", list);
+            Assert.Contains("LASTMODIFYTSTAMP", list);
+
+            model.SetServerObjectDetails(tables, "S", "T", "<NewDataSet><COLUMN><COLNAME>C1</COLNAME></COLUMN></NewDataSet>");
+            Assert.Contains("<COLNAME>C1</COLNAME>", model.GetVSServerObjectDetails(tables, "S", "T"));
+            Assert.Null(model.GetVSServerObjectDetails(tables, "S", "U"));
+
+            model.RemoveVSObject(tables, "S", "T");
+            Assert.Null(model.GetVSServerObject(tables, "S", "T"));
+            Assert.NotNull(model.GetVSServerObject(tables, "S", "U"));
+        }
+
+        [Fact]
+        public void RoutineSourceIsCachedInAFileAndReadBack()
+        {
+            Model model = Fresh();
+            Add(model);
+            VSDbProviderObjectBase procs = Folder("PROCEDURE", "PROCSCHEMA", "SPECIFICNAME");
+            model.SetServerObjects(procs, "<NewDataSet><PROCEDURE><PROCSCHEMA>S</PROCSCHEMA><PROCNAME>P</PROCNAME><SPECIFICNAME>SQL1</SPECIFICNAME><PARM_COUNT>2</PARM_COUNT></PROCEDURE></NewDataSet>");
+            Assert.Equal("SQL1", model.GetVSSpcName(procs, "S", "P", 2));
+            Assert.Null(model.GetVSSpcName(procs, "S", "P", 3));
+            Assert.Null(model.GetVSRoutineSource(procs, "S", "SQL1", "P"));
+
+            System.Data.DataSet ds = new System.Data.DataSet();
+            ds.Tables.Add("PROCEDURE").Columns.Add("TEXT");
+            ds.Tables[0].Rows.Add("CREATE PROCEDURE S.P() BEGIN END");
+            Assert.Equal("CREATE PROCEDURE S.P() BEGIN END", model.SetVSRoutineSource(procs, "S", "SQL1", "P", ds));
+            Assert.Equal("CREATE PROCEDURE S.P() BEGIN END", model.GetVSRoutineSource(procs, "S", "SQL1", "P"));
+        }
+
+        [Fact]
+        public void SavedCacheReadsBackWithPasswordsKeptApart()
+        {
+            Model model = Fresh();
+            Add(model);
+            Assert.True(model.SaveToFileSystemSync());
+
+            string dir = IBM.Data.Tools.db2vcxml.FileUtil.getDefaultCacheLocation(false);
+            Assert.DoesNotContain("secret", File.ReadAllText(IBM.Data.Tools.db2vcxml.FileUtil.getDefaultCacheLocation(true)));
+            Assert.Contains("secret", File.ReadAllText(dir + "\\passwords.txt"));
+
+            model = Fresh();
+            Assert.Equal(ConnStr, model.GetVSConnStr(Guid1));
+            Assert.Contains("PASSWORD=\"secret\"", model.DomInstance.OuterXml);
+        }
+    }
+}
