@@ -88,11 +88,20 @@ namespace Example
             Print(hierarchy, 0, "  ");
         }
 
+        // A node whose objects can't be read shows why, and the rest of the tree is still printed.
         private static void Print(DataViewHierarchyAccessor hierarchy, int itemId, string indent)
         {
             object child;
-            for (hierarchy.GetProperty((uint)itemId, (int)__VSHPROPID.VSHPROPID_FirstChild, out child); (int)child >= 0;
-                 hierarchy.GetProperty((uint)(int)child, (int)__VSHPROPID.VSHPROPID_NextSibling, out child))
+            try
+            {
+                hierarchy.GetProperty((uint)itemId, (int)__VSHPROPID.VSHPROPID_FirstChild, out child);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(indent + "(" + e.GetBaseException().Message + ")");
+                return;
+            }
+            for (; (int)child >= 0; hierarchy.GetProperty((uint)(int)child, (int)__VSHPROPID.VSHPROPID_NextSibling, out child))
             {
                 Console.WriteLine(indent + hierarchy.GetNodeName((int)child));
                 Print(hierarchy, (int)child, indent + "  ");

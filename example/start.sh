@@ -5,5 +5,5 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 bash stubs/db-server.sh start
-dotnet build example/Example.csproj -v q -nologo | grep -E ' error |rror\(s\)' || true
+out=$(dotnet build example/Example.csproj -v q -nologo 2>&1) || { echo "$out" >&2; exit 1; }
 MONO_IOMAP=all exec mono example/bin/Debug/net48/Example.exe "$@"

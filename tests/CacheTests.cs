@@ -106,6 +106,13 @@ namespace IBM.Data.Tools.Tests
 
     // The cache lives under the user's application data: point it at a fresh folder first, and
     // start the trace as the package does.
+    // Model's cache is one static document: these tests run alone.
+    [CollectionDefinition("VSCache", DisableParallelization = true)]
+    public class VSCacheCollection
+    {
+    }
+
+    [Collection("VSCache")]
     public class CacheModelTests
     {
         static readonly string AppData = Path.Combine(Path.GetTempPath(), "cacheappdata" + Guid.NewGuid().ToString("N"));

@@ -10,6 +10,10 @@ using IBM.Data.Tools.WebService.Common;
 using Microsoft.Win32;
 using Xunit;
 
+// The product keeps process-wide state (trace switches, string table, registry location) that test
+// classes running side by side would set up at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace IBM.Data.Tools.Tests
 {
     public class SampleExtension : MExtensionBase

@@ -100,6 +100,17 @@ namespace IBM.Data.Tools.Tests
         }
 
         [Fact]
+        public void TableShowScriptDropsCommentedOutThenCreates()
+        {
+            var c = Conn();
+            var t = Table(c, "A");
+            Assert.Equal("DROP TABLE APP.T1", new VSTable(c).GetDropDDL(t));
+            Assert.Equal("-- <ScriptOptions statementSeparator=\"@\"/>\r\n"
+                + "-- <ScriptOptions errors=\"off\"/>\r\n@\r\n-- DROP TABLE APP.T1\r\n@\r\n-- <ScriptOptions errors=\"on\"/>\r\n"
+                + "\r\n@\r\nCREATE TABLE APP.T1 (\r\n\tA INTEGER)\r\n@\r\n", new VSTable(c).GenerateShowScript(t));
+        }
+
+        [Fact]
         public void CreateViewAddsTheCheckOption()
         {
             var c = Conn();

@@ -52,10 +52,7 @@ namespace IBM.Data.Tools.Tests
             if (string.IsNullOrEmpty(VSServiceProvider.RegistryRootProductInstall))
                 VSServiceProvider.RegistryRootProductInstall = @"SOFTWARE\IBMDataToolsTests";
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(VSServiceProvider.RegistryRootProductInstall + @"\Packages\{109809AA-6C79-4287-ACE1-F34A725EE0A9}"))
-            {
-                if (key.GetValue("Codebase") == null)
-                    key.SetValue("Codebase", typeof(TaskTests).Assembly.Location);
-            }
+                key.SetValue("Codebase", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IBM.Data.Tools.Provider.Common.dll"));
             VSTrace.InitializeTrace();
         }
 
@@ -145,6 +142,30 @@ namespace IBM.Data.Tools.Tests
             Assert.Equal(0, listener.ResultSets);
             Assert.Equal(1, listener.Completed);
             Assert.Equal(TaskCompletionCode.FAIL, listener.LastCode);
+        }
+
+        [Fact]
+        public void ScriptWithErrorsOffGoesOnAfterAFailingStatement()
+        {
+            var listener = new CountingListener();
+            ArrayList results = RunScript("--<ScriptOptions errors=\"off\"/>\nselect 1 as one from no_such_table_x@select 2 as two", listener, out string err);
+            Assert.Null(err);
+            Assert.Single(results);
+            Assert.Equal(2, Convert.ToInt32(((DataSet)results[0]).Tables[0].Rows[0]["TWO"]));
+            Assert.Equal(TaskCompletionCode.PASS, listener.LastCode);
+        }
+
+        [Fact]
+        public void ScriptRunAsyncDeliversEachResultAndCompletionOnce()
+        {
+            var listener = new CountingListener();
+            var task = new TaskServerDataAccess().createTaskExecuteScript("select 1 as one@select 2 as two", null, listener, TaskManager.createTaskManager(), Db());
+            task.RunAsync();
+            Assert.True(listener.Done.WaitOne(30000));
+            Thread.Sleep(500);
+            Assert.Equal(2, listener.ResultSets);
+            Assert.Equal(1, listener.Completed);
+            Assert.Equal(TaskCompletionCode.PASS, listener.LastCode);
         }
 
         [Fact]

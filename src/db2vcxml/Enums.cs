@@ -9,7 +9,7 @@ namespace IBM.Data.Tools.db2vcxml
         Table, View, Procedure, Function, Trigger, Index, Constraint, ForeignKey, PrimaryKey, UniqueKey, Project, Schema,
         Tablespace, PrivilegeTable, ViewPriv, PRIVILEGEROUTINE, FUNCTIONPRIV, PRIVILEGE_TABLE, PRIVILEGE_VIEW,
         PRIVILEGE_ROUTINE, PRIVILEGE_USER, PRIVILEGE_GROUP, XMLSCHEMA, XmlSchemaComponent, WebService,
-        ObjectProcedure, ObjectScalarUDF, ObjectTableUDF
+        ObjectProcedure, ObjectScalarUDF, ObjectTableUDF, CONSTRAINT, FOREIGNKEY, PRIMARYKEY, UNIQUEKEY, PRIVILEGETABLE, PRIVILEGEVIEW
     }
 
     public enum CacheElem

@@ -17,6 +17,15 @@ namespace IBM.Data.Tools.Provider.Common
 
         public AddConnTaskListener(VSAddConnUIDefault addConnDlg) { this.addConnDlg = addConnDlg; }
 
+        // Task events arrive on a worker thread; the dialog's controls are updated on their own.
+        private void OnDialog(Action action)
+        {
+            if (addConnDlg.InvokeRequired)
+                addConnDlg.Invoke(action);
+            else
+                action();
+        }
+
 
         /// <summary>
         /// Only a non-empty result is passed on: a null set, no tables or an empty first table is
@@ -37,9 +46,9 @@ namespace IBM.Data.Tools.Provider.Common
                             // The sender must be a Task; any other object makes the cast throw,
                             // which lands in the catch below.
                             if (((IBM.Data.Tools.Task.Common.Task)sender).Type == TaskType.GET_DB_DATA)
-                                addConnDlg.PopulateDatabases(resultSet);
+                                OnDialog(() => addConnDlg.PopulateDatabases(resultSet));
                             else
-                                addConnDlg.PopulateServers(resultSet);
+                                OnDialog(() => addConnDlg.PopulateServers(resultSet));
                         }
                     }
                 }
@@ -56,11 +65,13 @@ namespace IBM.Data.Tools.Provider.Common
 
 		public override bool TaskCompleted(object sender, TaskCompletedEventArgs eventData)
 		{
-			// The dialog is taken out of its in-progress state on every completion code, before
-			// the button label is restored.
-			addConnDlg.discoveryRunning = false;
-
-			addConnDlg.setRefreshButtonLabel(CNLS.loadString("RefreshButtonAddConn"));
+			// On every completion code the dialog leaves its in-progress state and gets its button
+			// label back, on its own thread, after the click that started the task set the flag.
+			OnDialog(() =>
+			{
+				addConnDlg.discoveryRunning = false;
+				addConnDlg.setRefreshButtonLabel(CNLS.loadString("RefreshButtonAddConn"));
+			});
 
 			switch(eventData.CompletionCode)
 			{
@@ -70,9 +81,9 @@ namespace IBM.Data.Tools.Provider.Common
 				// result even though no rows came back. Pass and abort add nothing here.
 				case TaskCompletionCode.FAIL:
 					if (((IBM.Data.Tools.Task.Common.Task)sender).Type == TaskType.GET_DB_DATA)
-							addConnDlg.PopulateDatabases(new DataSet());
+							OnDialog(() => addConnDlg.PopulateDatabases(new DataSet()));
 						else
-							addConnDlg.PopulateServers(new DataSet());
+							OnDialog(() => addConnDlg.PopulateServers(new DataSet()));
 					break;
                 case TaskCompletionCode.ABORT:
                     break;

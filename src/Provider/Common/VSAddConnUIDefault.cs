@@ -1632,8 +1632,8 @@ namespace IBM.Data.Tools.Provider.Common
 					this.tableLayoutPanel2.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 20F));
 					this.tableLayoutPanel2.Controls.Add(this.label2, 1, 0);
 					this.tableLayoutPanel2.Controls.Add(this.txtxpwd, 2, 0);
-					this.tableLayoutPanel2.Controls.Add(this.label3, 2, 1);
-					this.tableLayoutPanel2.Controls.Add(this.cbCommit, 2, 2);
+					this.tableLayoutPanel2.Controls.Add(this.label3, 0, 1);
+					this.tableLayoutPanel2.Controls.Add(this.cbCommit, 0, 2);
 					this.tableLayoutPanel2.Location = new System.Drawing.Point(3, 105);
 					this.tableLayoutPanel2.Name = "tableLayoutPanel2";
 					this.tableLayoutPanel2.RowCount = 2;

@@ -144,8 +144,8 @@ namespace IBM.Data.Tools.Provider.Common {
         }
 
         /// <summary>
-        /// Same as the DbDataReader overload, except that this one closes the reader when it is
-        /// done.
+        /// Same as the DbDataReader overload, except that this one moves the reader on to its next
+        /// result set, as DataTable.Load does, and closes it after the last one.
         /// </summary>
         private DataTable GetSchemaTable(IDataReader reader) {
             DataTable dt = new DataTable();
@@ -173,7 +173,9 @@ namespace IBM.Data.Tools.Provider.Common {
                 }
             }
 
-            reader.Close();
+            if (!reader.NextResult()) {
+                reader.Close();
+            }
             return dt;
         }
 

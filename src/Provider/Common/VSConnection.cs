@@ -1839,12 +1839,30 @@ namespace IBM.Data.Tools.Provider.Common
         }
 
         /// <summary>
-        /// Runs the WLM refresh that a script option asks for and returns its return code; only
-        /// the z/OS connections can.
+        /// Refreshes the WLM application environment a script option names (z/OS) through
+        /// SYSPROC.WLM_REFRESH, on the connection and transaction of the script's command.
+        /// Returns the procedure's return code; its message comes back in warnings.
         /// </summary>
         public virtual int handleWLMRefresh(VSCommand command, string wlmRefreshOption, out string warnings)
         {
-            throw new NotImplementedException();
+            DbCommand cmd = command.DbCommandInst.Connection.CreateCommand();
+            cmd.Transaction = command.DbCommandInst.Transaction;
+            cmd.CommandText = "CALL SYSPROC.WLM_REFRESH(?, ?, ?, ?)";
+            object[] values = { wlmRefreshOption, DBNull.Value, "", 0 };
+            for (int i = 0; i < values.Length; i++)
+            {
+                DbParameter p = cmd.CreateParameter();
+                p.Value = values[i];
+                if (i > 1)
+                {
+                    p.Direction = ParameterDirection.Output;
+                    p.Size = 1331;
+                }
+                cmd.Parameters.Add(p);
+            }
+            cmd.ExecuteNonQuery();
+            warnings = cmd.Parameters[2].Value.ToString();
+            return Convert.ToInt32(cmd.Parameters[3].Value);
         }
 
         public virtual DebuggerCommandBuilder GetDebuggerCommandBuilder()

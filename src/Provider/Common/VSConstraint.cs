@@ -41,7 +41,7 @@ namespace IBM.Data.Tools.Provider.Common
       // The fully qualified name of the object type is stored in nz, which the base class reads by
       // that name.
       this.nz = "IBM.Data.Tools.IBMObjects.Constraint";
-      this.VSCacheElementColumnStr = ObjectType.Constraint.ToString();
+      this.VSCacheElementColumnStr = ObjectType.CONSTRAINT.ToString();
       this.ObjectTypeVal = ObjectType.Constraint;
       // The cache element is the table while the column is the constraint, so constraints are
       // cached under their owning table.
@@ -104,7 +104,7 @@ namespace IBM.Data.Tools.Provider.Common
           // existing set is renamed and used instead.
           if (dt1.DataSet != null)
           {
-            // The root element is the column string plus "S", for example "ConstraintS".
+            // The root element is the column string plus "S", for example "CONSTRAINTS".
             dt1.DataSet.DataSetName = VSCacheElementColumnStr +"S";//could alternatively just have the cahce data model work with a datatable wit hthe added context parameters 
             dbObjectsXml = dt1.DataSet.GetXml();
           }

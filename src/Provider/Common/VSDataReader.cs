@@ -77,9 +77,10 @@ namespace IBM.Data.Tools.Provider.Common
             }
             try
             {
-                // Closing here ends this reader, so GetDataSet sees IsClosed and stops after this
-                // result set.
-                reader.Close();
+                // Moves on to the next result set as DataTable.Load does, and closes the reader
+                // after the last one, where GetDataSet stops.
+                if (!reader.NextResult())
+                    reader.Close();
             }
             catch
             {

@@ -157,7 +157,7 @@ namespace IBM.Data.Tools.Provider.Common
     {
       VSPrivilege p = this.VsConnectionInst.PrivilegeRoutineObjectProvider;
 
-      p.VSCacheElementColumnStr = ObjectType.FUNCTIONPRIV.ToString();
+      p.VSCacheElementColumnStr = ObjectType.PRIVILEGEROUTINE.ToString();
       p.ObjectTypeVal = ObjectType.FUNCTIONPRIV;
 
       p.NameColumnName = this.NameColumnName;

@@ -19,7 +19,7 @@ namespace IBM.Data.Tools.Provider.Common
     public VSIndex(VSConnection vsConnection): base ( vsConnection)
     {
       nz = "IBM.Data.Tools.IBMObjects.Index";
-      VSCacheElementColumnStr = ObjectType.Index.ToString();
+      VSCacheElementColumnStr = ObjectType.INDEX.ToString();
       ObjectTypeVal = ObjectType.Index;
       // Unlike VSTrigger, this sets VSCacheElementStr to the Project element name.
       VSCacheElementStr = ObjectType.Project.ToString();

@@ -19,7 +19,7 @@ namespace IBM.Data.Tools.Provider.Common
         public VSPrimaryKey(VSConnection vsConnection): base ( vsConnection)
         {
             nz = "IBM.Data.Tools.IBMObjects.PrimaryKey";
-            VSCacheElementColumnStr = ObjectType.PrimaryKey.ToString();
+            VSCacheElementColumnStr = ObjectType.PRIMARYKEY.ToString();
             ObjectTypeVal = ObjectType.PrimaryKey;
             VSCacheElementStr = ObjectType.Project.ToString();
             SchemaColumnName = "TABSCHEMA";

@@ -297,7 +297,7 @@ namespace IBM.Data.Tools.Provider.Common
         public virtual string GetPriv(string schemaName, string uniqueName)
         {
             VSPrivilege offp = VsConnectionInst.PrivilegeTableObjectProvider;
-            offp.VSCacheElementColumnStr = IBM.Data.Tools.db2vcxml.ObjectType.PrivilegeTable.ToString();
+            offp.VSCacheElementColumnStr = IBM.Data.Tools.db2vcxml.ObjectType.PRIVILEGETABLE.ToString();
             offp.ObjectTypeVal = IBM.Data.Tools.db2vcxml.ObjectType.PrivilegeTable;
             offp.SchemaColumnName = "TABSCHEMA";
             offp.NameColumnName = "TABNAME";
@@ -931,7 +931,7 @@ namespace IBM.Data.Tools.Provider.Common
                         validationErrors = validationErrors + IBM.Data.Tools.Utilities.Common.CNLS.loadString("USER_ERROR_PRIVILEGE_DEF") + "\r\n";
                         validationErrors = validationErrors + e.Message + "\r\n";
                         grantString = grantString + e.DDL;
-                        VsaiDB2Trace.FncData(694, 1, validationErrors);
+                        VsaiDB2Trace.FncData(821, 1, validationErrors);
                     }
                 }
             }

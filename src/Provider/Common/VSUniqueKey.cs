@@ -19,7 +19,7 @@ namespace IBM.Data.Tools.Provider.Common
         public VSUniqueKey(VSConnection vsConnection): base ( vsConnection)
         {
             nz = "IBM.Data.Tools.IBMObjects.UniqueKey";
-            VSCacheElementColumnStr = ObjectType.UniqueKey.ToString();
+            VSCacheElementColumnStr = ObjectType.UNIQUEKEY.ToString();
             ObjectTypeVal = ObjectType.UniqueKey;
             VSCacheElementStr = ObjectType.Project.ToString();
             SchemaColumnName = "TABSCHEMA";

@@ -268,7 +268,7 @@ namespace IBM.Data.Tools.Provider.Common
 			VSPrivilege prov = VsConnectionInst.PrivilegeViewObjectProvider;
 			// The shared privilege provider is set up for view privileges on each call, because
 			// other callers may set it up differently.
-			prov.VSCacheElementColumnStr = ObjectType.ViewPriv.ToString();
+			prov.VSCacheElementColumnStr = ObjectType.PRIVILEGEVIEW.ToString();
 			prov.ObjectTypeVal = ObjectType.ViewPriv;
 			prov.SchemaColumnName = "TABSCHEMA";
 			prov.NameColumnName = "TABNAME";

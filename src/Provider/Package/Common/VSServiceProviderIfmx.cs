@@ -455,7 +455,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
             // The filter info comes from the master model; the connection manager is only checked
             // for availability, and true means the manager was reachable, even if fil is null.
             Model mo = Model.createMaster();
-            fil = mo.GetVSFilterInfo(connStr);
+            fil = mo.GetVSFilterInfo(VSProviderUtil.GetConnGuidFromConnStr(connStr));
             ok = true;
           }
         }

@@ -1,0 +1,129 @@
+// The tools provider of the DB2 driver (invariant name IBM.Data.DB2 in the extension catalogue): it makes the tools
+// connection for a driver connection through the connection manager, the connection record (DataConn) of an open
+// connection, the connection test and the support answers of the Add Connection dialog.
+using System;
+using System.Data;
+using System.Data.Common;
+using IBM.Data.DB2;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Utilities.Common;
+
+namespace IBM.Data.Tools.Provider.db2.Common
+{
+    public class DB2VSProvider : VSProvider
+    {
+        public DB2VSProvider()
+        {
+            // the connection-string keywords of the DB2 driver
+            DatabaseProperty = "Database";
+            UserIDProperty = "UID";
+            PasswordProperty = "PWD";
+        }
+
+        public override VSConnection CreateConnection(DbConnection dbConnection)
+        {
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_DB2VSProvider_CreateConnection);
+            if (dbConnection == null)
+                throw new ArgumentException("CreateConnection");
+            try
+            {
+                if (dbConnection.State != ConnectionState.Open)
+                    dbConnection.Open();
+                return VSConnectionManager.GetManager().GetConnection(((DB2Connection)dbConnection).ServerType, dbConnection.ServerVersion, this, dbConnection);
+            }
+            catch (Exception e)
+            {
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_DB2VSProvider_CreateConnection, 1, e.Message);
+                throw new CreateConnectionException("Could not CreateConnection(DbConnection)", e);
+            }
+        }
+
+        /// <summary>
+        /// The connection record of an open driver connection: platform UW, OS390 or AS400 from the server type
+        /// (the raw server type stays the ServerPlatform the connection manager maps), the server's version, and
+        /// user, database, server and password from the connection string.
+        /// </summary>
+        public override DataConn CreateDataConn(DbConnection dbConnection)
+        {
+            if (dbConnection == null)
+                throw new ArgumentException("CreateDataConn");
+            if (dbConnection.State != ConnectionState.Open)
+                dbConnection.Open();
+            string serverType = ((DB2Connection)dbConnection).ServerType;
+            string platform = UIUtilities.getServerPlatformType(serverType);
+            platform = platform == "DB2/ZOS" ? "OS390" : platform == "DB2/I" ? "AS400" : "UW";
+            DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
+            builder.ConnectionString = dbConnection.ConnectionString;
+            object user, db, pwd, server;
+            builder.TryGetValue(UserIDProperty, out user);
+            builder.TryGetValue(DatabaseProperty, out db);
+            builder.TryGetValue(PasswordProperty, out pwd);
+            builder.TryGetValue("Server", out server);
+            DataConn dataConn = new DataConn(user + "@" + db + " [" + platform + " " + dbConnection.ServerVersion + "]", platform,
+                dbConnection.ServerVersion, dbConnection.ConnectionString, ExtensionName);
+            dataConn.ServerPlatform = serverType;
+            dataConn.UserName = (string)user;
+            dataConn.DatabaseAliasName = (string)db;
+            dataConn.Password = (string)pwd;
+            dataConn.ServerName = (string)server;
+            return dataConn;
+        }
+
+        public override bool DbEnumerationSupport()
+        {
+            return true;
+        }
+
+        public override bool DbDirectConnectSupport()
+        {
+            return true;
+        }
+
+        public override bool DbDiscoverySupport()
+        {
+            return true;
+        }
+
+        public override bool DbCreateDropDbSupport()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Opens and closes a driver connection on the string; false with the driver's message when it fails.
+        /// </summary>
+        public override bool TestConn(string connStr, out string errString)
+        {
+            errString = null;
+            try
+            {
+                using (DbConnection conn = DbFactory.CreateConnection())
+                {
+                    conn.ConnectionString = connStr;
+                    conn.Open();
+                }
+                return true;
+            }
+            catch (Exception e)
+            {
+                errString = e.Message;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Adds the values to the command's ? markers, in order.
+        /// </summary>
+        internal static VSCommand Bind(VSCommand cmd, params string[] values)
+        {
+            foreach (string value in values)
+            {
+                DbParameter p = cmd.DbCommandInst.CreateParameter();
+                p.Value = value;
+                cmd.DbCommandInst.Parameters.Add(p);
+            }
+            return cmd;
+        }
+    }
+}

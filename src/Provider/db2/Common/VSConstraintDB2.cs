@@ -1,0 +1,18 @@
+// The check constraints of a DB2 LUW table, from SYSCAT.CHECKS.
+using IBM.Data.Tools.Provider.Common;
+
+namespace IBM.Data.Tools.Provider.db2.Common
+{
+    public class VSConstraintDB2 : VSConstraint
+    {
+        public VSConstraintDB2(VSConnection vsConnection) : base(vsConnection)
+        {
+        }
+
+        public override VSCommand GetDbObjectDetails(string schemaName, string uniqueName)
+        {
+            return DB2VSProvider.Bind(GetSQLCommand("SELECT CONSTNAME, TABSCHEMA, TABNAME, TEXT FROM SYSCAT.CHECKS WHERE TABSCHEMA = ? AND TABNAME = ? ORDER BY CONSTNAME"),
+                schemaName, uniqueName);
+        }
+    }
+}

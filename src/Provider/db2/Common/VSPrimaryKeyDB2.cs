@@ -1,0 +1,22 @@
+// The primary key of a DB2 LUW table: one row per key column, from SYSCAT.TABCONST and SYSCAT.KEYCOLUSE.
+using IBM.Data.Tools.Provider.Common;
+
+namespace IBM.Data.Tools.Provider.db2.Common
+{
+    public class VSPrimaryKeyDB2 : VSPrimaryKey
+    {
+        // the key columns of the table's constraints of one type (P primary, U unique)
+        internal const string KeySql = "SELECT K.CONSTNAME, K.TABSCHEMA, K.TABNAME, K.COLNAME, K.COLSEQ FROM SYSCAT.TABCONST C JOIN SYSCAT.KEYCOLUSE K"
+            + " ON K.CONSTNAME = C.CONSTNAME AND K.TABSCHEMA = C.TABSCHEMA AND K.TABNAME = C.TABNAME"
+            + " WHERE C.TYPE = ? AND C.TABSCHEMA = ? AND C.TABNAME = ? ORDER BY K.CONSTNAME, K.COLSEQ";
+
+        public VSPrimaryKeyDB2(VSConnection vsConnection) : base(vsConnection)
+        {
+        }
+
+        public override VSCommand GetDbObjectDetails(string schemaName, string uniqueName)
+        {
+            return DB2VSProvider.Bind(GetSQLCommand(KeySql), "P", schemaName, uniqueName);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Utilities.Common;
+using Xunit;
+
+namespace IBM.Data.Tools.Tests
+{
+    // Through the project's code, over the driver stand-in (factory registered in App.config) and the database
+    // server that stubs/db-server.sh starts (.ci/run starts it before the tests).
+    public class DriverTests
+    {
+        public DriverTests()
+        {
+            VSTrace.InitializeTrace();
+        }
+
+        static VSCommand Command(string sql, params object[] values)
+        {
+            DbProviderFactory factory = DbProviderFactories.GetFactory("IBM.Data.DB2");
+            DbConnection conn = factory.CreateConnection();
+            conn.ConnectionString = "Server=127.0.0.1:50000;Database=SAMPLE;UID=db2test;PWD=db2test";
+            DbCommand cmd = conn.CreateCommand();
+            cmd.CommandText = sql;
+            foreach (object value in values)
+            {
+                DbParameter p = factory.CreateParameter();
+                p.Value = value;
+                cmd.Parameters.Add(p);
+            }
+            return new VSCommand(cmd);
+        }
+
+        [Fact]
+        public void QueryReturnsCatalogRowsUnderUpperCaseColumnNames()
+        {
+            DataTable t = Command("SELECT TABNAME, TYPE FROM SYSCAT.TABLES WHERE TABSCHEMA = ? AND TABNAME = ?", "SYSCAT", "TABLES").GetDataTable();
+            DataRow row = Assert.Single(t.Rows.Cast<DataRow>());
+            Assert.Equal("TABLES", row["TABNAME"]);
+            Assert.Equal("V", row["TYPE"]);
+            Assert.Equal("TABNAME", t.Columns[0].ColumnName);
+        }
+
+        [Fact]
+        public void CallReturnsTheRowsOfTheRoutine()
+        {
+            DataTable t = Command("CALL GENERATE_SERIES(?, ?)", 1, 3).GetDataTable();
+            Assert.Equal(new object[] { 1, 2, 3 }, t.Rows.Cast<DataRow>().Select(r => r[0]));
+        }
+
+        [Fact]
+        public void FailingStatementIsReportedAsCommandException()
+        {
+            Assert.Throws<VSCommandException>(() => Command("SELECT * FROM NOSUCH.NOTABLE").GetDataTable());
+        }
+
+        [Fact]
+        public void DiscoveryListsTheDatabasesOfTheServer()
+        {
+            DataSet ds = new VSDiscoveryDatabases(new VSProviderDefault()).GetDiscoveredObjectDataSet("127.0.0.1", "50000", "db2test", "db2test");
+            Assert.Contains("SAMPLE", ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["DbName"]));
+        }
+    }
+}
