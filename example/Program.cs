@@ -3,12 +3,26 @@
 // object factory it proffers, creates the connection objects through that factory, opens the connection
 // and runs the typed commands (from the command line, else one a line from the input):
 //   tree <connection string>    print the connection's Server Explorer hierarchy
+//   addconn [connection string] show the Add Connection dialog (to modify the string, if given); on OK print the
+//                               connection string, add the connection and print its tree and the filter stored
+//   cmd <connection string> <node path> <command> [values...]
+//                               run a node's context-menu command (node path: the node names as tree prints them,
+//                               e.g. Tables/EMP; command: its name, e.g. TableShowData, or its id): print the menu
+//                               label and state the IDE shows, then run it; a dialog it opens prints what it shows,
+//                               gets the values (routine parameter values, a database name) and is closed with OK
 //   close                       close the package (also done at the end)
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.Package.Common;
+using IBM.Data.Tools.VSCache;
+using IBM.Data.Tools.ModelExtension.Common;
+using Microsoft.Data.ConnectionUI;
 using Microsoft.VisualStudio.Data;
 using Microsoft.VisualStudio.Data.AdoDotNet;
 using Microsoft.VisualStudio.Shell.Interop;
@@ -45,9 +59,17 @@ namespace Example
                     {
                         Tree(shell, line.Substring(5).Trim());
                     }
+                    else if (line.Trim() == "addconn" || line.StartsWith("addconn "))
+                    {
+                        AddConn(shell, line.Substring(7).Trim());
+                    }
+                    else if (line.StartsWith("cmd "))
+                    {
+                        Cmd(shell, line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                    }
                     else if (line.Trim().Length > 0)
                     {
-                        Console.Error.WriteLine("commands: tree <connection string> | close");
+                        Console.Error.WriteLine("commands: tree <connection string> | addconn [connection string] | cmd <connection string> <node path> <command> [values...] | close");
                         exitCode = 2;
                     }
                 }
@@ -66,8 +88,119 @@ namespace Example
             return exitCode;
         }
 
+        // Shows the provider's control in the Add Connection dialog as the IDE does. On OK the IDE adds the
+        // connection to Server Explorer, where the data view support stores the filter the control left.
+        private static void AddConn(Shell shell, string connectionString)
+        {
+            DataProviderObjectFactory factory = Factory(shell);
+            AdoDotNetConnectionProperties properties = (AdoDotNetConnectionProperties)factory.CreateObject(typeof(DataConnectionProperties));
+            if (connectionString.Length > 0)
+            {
+                properties.Parse(connectionString);
+            }
+            using (DataConnectionDialog dialog = new DataConnectionDialog((IDataConnectionUIControl)factory.CreateObject(typeof(DataConnectionUIControl)), properties))
+            {
+                if (dialog.ShowDialog() != DialogResult.OK)
+                {
+                    Console.WriteLine("cancelled");
+                    return;
+                }
+            }
+            Console.WriteLine("connection: " + properties.ToDisplayString());
+            Tree(shell, properties.ToFullString());
+            Console.WriteLine("filter: " + Model.createMaster().GetVSFilterInfoStr(VSProviderUtil.GetConnGuidFromConnStr(properties.ToFullString())));
+        }
+
         // Opens the connection as the IDE's Server Explorer does and prints its hierarchy.
         private static void Tree(Shell shell, string connectionString)
+        {
+            DataViewHierarchyAccessor hierarchy = Connect(shell, connectionString);
+            Console.WriteLine(Connections[Connections.Count - 1].DisplayName);
+            Print(hierarchy, 0, "  ");
+        }
+
+        // Runs a node's context-menu command as the IDE does, after the status query that gives the menu's label.
+        private static void Cmd(Shell shell, string[] words)
+        {
+            DataViewHierarchyAccessor hierarchy = Connect(shell, words[1]);
+            int itemId = 0;
+            foreach (string name in words[2].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                object child;
+                hierarchy.GetProperty((uint)itemId, (int)__VSHPROPID.VSHPROPID_FirstChild, out child);
+                while ((int)child >= 0 && hierarchy.GetNodeName((int)child) != name)
+                {
+                    hierarchy.GetProperty((uint)(int)child, (int)__VSHPROPID.VSHPROPID_NextSibling, out child);
+                }
+                if ((int)child < 0)
+                {
+                    throw new ArgumentException("no node " + words[2]);
+                }
+                itemId = (int)child;
+            }
+            int id;
+            if (!int.TryParse(words[3], out id))
+            {
+                id = (int)Enum.Parse(typeof(ModelFeature), "cmdIBM" + words[3]);
+            }
+            OleCommand command = new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, id);
+            OleCommandStatus status = hierarchy.GetCommandStatus(itemId, command);
+            Console.WriteLine("menu: " + status.Text + (status.Visible ? "" : " (hidden)") + (status.Enabled ? "" : " (disabled)"));
+            if (status.Visible && status.Enabled)
+            {
+                Queue<string> values = new Queue<string>(words.Skip(4));
+                using (Timer timer = new Timer { Interval = 100 })
+                {
+                    timer.Tick += (sender, e) => Answer(values);
+                    timer.Start();
+                    hierarchy.ExecuteCommand(itemId, command);
+                }
+            }
+        }
+
+        // A dialog the command opens (a message, the run-routine dialog, a name prompt) prints what it shows; its
+        // fields get the given values, and it is closed with OK.
+        private static void Answer(Queue<string> values)
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+            {
+                FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                Console.WriteLine("dialog: " + form.Text + (message != null ? ": " + message.GetValue(form) : ""));
+                Stack<Control> controls = new Stack<Control>(form.Controls.Cast<Control>());
+                while (controls.Count > 0)
+                {
+                    Control control = controls.Pop();
+                    controls = new Stack<Control>(controls.Concat(control.Controls.Cast<Control>()));
+                    if (control is TextBox)
+                    {
+                        control.Text = values.Count > 0 ? values.Dequeue() : "";
+                    }
+                    foreach (DataGridViewRow row in (control as DataGridView)?.Rows.Cast<DataGridViewRow>() ?? new DataGridViewRow[0])
+                    {
+                        row.Cells["VALUE"].Value = values.Count > 0 ? values.Dequeue() : null;
+                        Console.WriteLine("  " + string.Join(" | ", row.Cells.Cast<DataGridViewCell>().Select(c => c.Value)));
+                    }
+                }
+                form.DialogResult = DialogResult.OK;
+            }
+        }
+
+        // Opens the connection as the IDE's Server Explorer does and gives its hierarchy.
+        private static DataViewHierarchyAccessor Connect(Shell shell, string connectionString)
+        {
+            DataProviderObjectFactory factory = Factory(shell);
+            AdoDotNetConnectionProperties properties = (AdoDotNetConnectionProperties)factory.CreateObject(typeof(DataConnectionProperties));
+            properties.Parse(connectionString);
+            DataConnection connection = new DataConnection(Provider, (DataConnectionSupport)factory.CreateObject(typeof(DataConnectionSupport)), shell);
+            connection.Open(properties.ToFullString(), false);
+            DataExplorerConnection explorerConnection = new DataExplorerConnection(properties.ToDisplayString(), connection);
+            Connections.Add(explorerConnection);
+            shell.Connections = new DataExplorerConnectionManager(Connections.ToArray());
+            return new DataViewHierarchyAccessor(connection);
+        }
+
+        // The provider object factory the package proffers.
+        private static DataProviderObjectFactory Factory(Shell shell)
         {
             Guid service = FactoryService;
             Guid unknown = new Guid("00000000-0000-0000-C000-000000000046");
@@ -76,16 +209,7 @@ namespace Example
             DataProviderObjectFactory factory = (DataProviderObjectFactory)Marshal.GetObjectForIUnknown(pointer);
             Marshal.Release(pointer);
             factory.DataProvider = Provider;
-            AdoDotNetConnectionProperties properties = (AdoDotNetConnectionProperties)factory.CreateObject(typeof(DataConnectionProperties));
-            properties.Parse(connectionString);
-            DataConnection connection = new DataConnection(Provider, (DataConnectionSupport)factory.CreateObject(typeof(DataConnectionSupport)), shell);
-            connection.Open(properties.ToFullString(), false);
-            DataExplorerConnection explorerConnection = new DataExplorerConnection(properties.ToDisplayString(), connection);
-            Connections.Add(explorerConnection);
-            shell.Connections = new DataExplorerConnectionManager(Connections.ToArray());
-            DataViewHierarchyAccessor hierarchy = new DataViewHierarchyAccessor(connection);
-            Console.WriteLine(explorerConnection.DisplayName);
-            Print(hierarchy, 0, "  ");
+            return factory;
         }
 
         // A node whose objects can't be read shows why, and the rest of the tree is still printed.

@@ -1,13 +1,10 @@
 using System;
-using System.Collections;
 using System.Data;
 using System.Linq;
-using System.Runtime.InteropServices;
 using IBM.Data.DB2;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.db2.Common;
 using IBM.Data.Tools.Provider.Package.Common;
-using IBM.Data.Tools.Utilities.Common;
 using Microsoft.VisualStudio.Data.AdoDotNet;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.Win32;
@@ -42,7 +39,7 @@ namespace IBM.Data.Tools.Tests
                 "CREATE FUNCTION " + s + ".bonus(p_sal numeric) RETURNS numeric LANGUAGE sql AS 'SELECT p_sal * 0.1'");
         }
 
-        static void Run(params string[] statements)
+        public static void Run(params string[] statements)
         {
             using (DB2Connection conn = new DB2Connection(ConnStr))
             {
@@ -120,6 +117,25 @@ namespace IBM.Data.Tools.Tests
             Assert.Equal(new[] { "EMP_NAME NAME D", "EMP_NAME EMPNO A", "EMP_PKEY EMPNO A" },
                 index.Rows.Cast<DataRow>().Select(r => r["INDNAME"] + " " + r["COLNAME"] + " " + r["COLORDER"]).ToArray());
             Assert.Equal(new[] { "EMP_INS" }, Column(Rows(tables.GetDataReaderTriggers(db.Schema, "EMP")), "TRIGNAME"));
+        }
+
+        [Fact]
+        public void ListedTablesOfAnAddedConnectionLandInTheCache()
+        {
+            conn.AddConnection(conn.ConnFilterInfo);
+            try
+            {
+                conn.TablesFolderProvider.GetDataReaderDbObject();
+                BrowseDatabase.Run("CREATE TABLE " + db.Schema.ToLowerInvariant() + ".later (a int)");
+                string cached = conn.TablesFolderProvider.GetXmlDbObject();
+                Assert.Contains("<TABNAME>EMP</TABNAME>", cached);
+                Assert.DoesNotContain("LATER", cached);
+            }
+            finally
+            {
+                conn.RemoveConnection();
+                BrowseDatabase.Run("DROP TABLE IF EXISTS " + db.Schema.ToLowerInvariant() + ".later");
+            }
         }
 
         [Fact]

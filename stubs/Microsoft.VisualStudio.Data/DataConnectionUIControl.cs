@@ -9,6 +9,12 @@ namespace Microsoft.VisualStudio.Data
     {
         public DataConnectionProperties ConnectionProperties { get; set; }
 
+        // The dialog hands the control the properties it edits before it loads them.
+        public virtual void Initialize(IDataConnectionProperties connectionProperties)
+        {
+            ConnectionProperties = (DataConnectionProperties)connectionProperties;
+        }
+
         public virtual void LoadProperties()
         {
         }

@@ -131,6 +131,12 @@ namespace Microsoft.VisualStudio.Data
             return commandHandler.ExecuteCommand(itemId, command, OleCommandExecutionOption.DoDefault, null);
         }
 
+        // The IDE asks the handler for a command's label and state before it shows a node's context menu.
+        public OleCommandStatus GetCommandStatus(int itemId, OleCommand command)
+        {
+            return commandHandler.GetCommandStatus(new[] { itemId }, command, default(OleCommandTextType), new OleCommandStatus());
+        }
+
         private static bool Matches(Node node, string predicate)
         {
             foreach (Match test in Regex.Matches(predicate, @"@(\w+)\s*=\s*'([^']*)'"))

@@ -20,6 +20,16 @@ namespace IBM.Data.Tools.ModelExtension.Common
         WebService,
         cmdIBMTableNewXaml = 640,
         cmdIBMViewNewXaml = 896,
-        cmdIBMProcNewXaml = 1175
+        cmdIBMProcNewXaml = 1175,
+        cmdIBMTableShowData = 528,
+        cmdIBMTableDelete = 560,
+        cmdIBMShowViewData = 784,
+        cmdIBMViewDelete = 816,
+        cmdIBMShowProcData = 1040,
+        cmdIBMProcDelete = 1072,
+        cmdIBMShowFuncData = 1552,
+        cmdIBMFuncDelete = 1584,
+        cmdIBMCreateDb = 2048,
+        cmdIBMDropDb = 2304
     }
 }

@@ -737,7 +737,9 @@ namespace IBM.Data.Tools.Provider.Common
 
           foreach (KeyValuePair<string, SupportEnum> fc in VsProviderInst.ListOfModelFeatures)
           {
-            if (fc.Value != SupportEnum.Supported)
+            // One row per supported folder; the list also holds the model extensions' own names,
+            // which are no folders.
+            if (fc.Value != SupportEnum.Supported || !Enum.IsDefined(typeof(IBM.Data.Tools.ModelExtension.Common.ModelFeature), fc.Key))
             {
               continue;
             }

@@ -42,7 +42,10 @@ namespace IBM.Data.Tools.Provider.Common
         /// <param name="dt">Datatable Object</param>
         public void InitializeParams(VSConnection vsConnection, System.Data.DataTable dt)
         {
-
+            foreach (DataRow row in dt.Rows)
+                rtnParamDataSet1.RTNPARAM.Rows.Add(row["PARMNAME"], row["TYPE"], row["DIRECTION"]);
+            dataGridView1.DataSource = rtnParamDataSet1;
+            dataGridView1.DataMember = "RTNPARAM";
         }
 
         /// <summary>
