@@ -7,9 +7,10 @@
 //                               connection string, add the connection and print its tree and the filter stored
 //   cmd <connection string> <node path> <command> [values...]
 //                               run a node's context-menu command (node path: the node names as tree prints them,
-//                               e.g. Tables/EMP; command: its name, e.g. TableShowData, or its id): print the menu
+//                               e.g. Tables/EMP, / for the connection; command: its name, e.g. TableShowData, or its id): print the menu
 //                               label and state the IDE shows, then run it; a dialog it opens prints what it shows,
-//                               gets the values (routine parameter values, a database name) and is closed with OK
+//                               gets the values (routine parameter values, a database name) and is closed with OK;
+//                               then the node's folder is printed as it now shows
 //   close                       close the package (also done at the end)
 using System;
 using System.Collections;
@@ -108,7 +109,8 @@ namespace Example
             }
             Console.WriteLine("connection: " + properties.ToDisplayString());
             Tree(shell, properties.ToFullString());
-            Console.WriteLine("filter: " + Model.createMaster().GetVSFilterInfoStr(VSProviderUtil.GetConnGuidFromConnStr(properties.ToFullString())));
+            string opened = Connections[Connections.Count - 1].Connection.ConnectionSupport.ConnectionString;
+            Console.WriteLine("filter: " + Model.createMaster().GetVSFilterInfoStr(VSProviderUtil.GetConnGuidFromConnStr(opened)));
         }
 
         // Opens the connection as the IDE's Server Explorer does and prints its hierarchy.
@@ -146,6 +148,8 @@ namespace Example
             OleCommand command = new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, id);
             OleCommandStatus status = hierarchy.GetCommandStatus(itemId, command);
             Console.WriteLine("menu: " + status.Text + (status.Visible ? "" : " (hidden)") + (status.Enabled ? "" : " (disabled)"));
+            object parent;
+            hierarchy.GetProperty((uint)itemId, (int)__VSHPROPID.VSHPROPID_Parent, out parent);
             if (status.Visible && status.Enabled)
             {
                 Queue<string> values = new Queue<string>(words.Skip(4));
@@ -154,6 +158,14 @@ namespace Example
                     timer.Tick += (sender, e) => Answer(values);
                     timer.Start();
                     hierarchy.ExecuteCommand(itemId, command);
+                }
+                int folder = (int)parent >= 0 ? (int)parent : itemId;
+                Console.WriteLine("then " + hierarchy.GetNodeName(folder) + " shows:");
+                object child;
+                for (hierarchy.GetProperty((uint)folder, (int)__VSHPROPID.VSHPROPID_FirstChild, out child); (int)child >= 0;
+                    hierarchy.GetProperty((uint)(int)child, (int)__VSHPROPID.VSHPROPID_NextSibling, out child))
+                {
+                    Console.WriteLine("  " + hierarchy.GetNodeName((int)child));
                 }
             }
         }

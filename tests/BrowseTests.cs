@@ -1,10 +1,14 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Runtime.InteropServices;
 using IBM.Data.DB2;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.db2.Common;
 using IBM.Data.Tools.Provider.Package.Common;
+using Microsoft.VisualStudio.Data;
 using Microsoft.VisualStudio.Data.AdoDotNet;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.Win32;
@@ -19,6 +23,7 @@ namespace IBM.Data.Tools.Tests
     {
         public const string ConnStr = "Server=127.0.0.1:50000;Database=SAMPLE;UID=db2test;PWD=db2test";
         public readonly string Schema = "BRT_" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
+        public readonly Shell Shell;
         readonly IVsPackage package = new VSServiceProvider();
 
         public BrowseDatabase()
@@ -26,7 +31,7 @@ namespace IBM.Data.Tools.Tests
             const string root = @"SOFTWARE\Microsoft\VisualStudio\9.0";
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(root + @"\Packages\{109809AA-6C79-4287-ACE1-F34A725EE0A9}"))
                 key.SetValue("Codebase", new Uri(typeof(VSServiceProvider).Assembly.CodeBase).LocalPath);
-            package.SetSite(new Shell(root));
+            package.SetSite(Shell = new Shell(root));
             string s = Schema.ToLowerInvariant();
             Run("CREATE SCHEMA " + s,
                 "CREATE TABLE " + s + ".dept (deptno int PRIMARY KEY, deptname varchar(30) NOT NULL UNIQUE, budget numeric(9,2) CONSTRAINT budget_ok CHECK (budget >= 0))",
@@ -154,6 +159,34 @@ namespace IBM.Data.Tools.Tests
             DataTable fparms = Rows(conn.FuncFolderProvider.GetDataReaderDbObjectDetails(db.Schema, bonus));
             Assert.Equal(new[] { "C  DECIMAL", "P P_SAL DECIMAL" }, fparms.Rows.Cast<DataRow>().Select(r => r["ROWTYPE"] + " " + r["PARMNAME"] + " " + r["TYPENAME"]).ToArray());
             Assert.Contains("p_sal * 0.1", Source(conn.FuncFolderProvider.GetRoutineSource(db.Schema, bonus, "BONUS")));
+        }
+
+        // the Server Explorer tree as the IDE reads it from the package's data view and data object XML
+        [Fact]
+        public void TreeShowsATablesColumnsAndSubObjectsAndARoutinesParameters()
+        {
+            Guid service = new Guid("{8E1E490F-8E14-4C78-A207-994344B7C84D}"), unknown = new Guid("00000000-0000-0000-C000-000000000046");
+            IntPtr pointer;
+            db.Shell.QueryService(ref service, ref unknown, out pointer);
+            DataProviderObjectFactory factory = (DataProviderObjectFactory)Marshal.GetObjectForIUnknown(pointer);
+            DataProvider provider = new DataProvider(new Guid("{39B21764-295F-4DA0-88AF-41EF43E72AFB}"), new Hashtable { { "InvariantName", "IBM.Data.DB2" } });
+            factory.DataProvider = provider;
+            DataConnection connection = new DataConnection(provider, (DataConnectionSupport)factory.CreateObject(typeof(DataConnectionSupport)), db.Shell);
+            connection.Open(BrowseDatabase.ConnStr, false);
+            DataViewHierarchyAccessor tree = new DataViewHierarchyAccessor(connection);
+            string of = "[@Schema = '" + db.Schema + "' and @Name = ";
+            Assert.Equal(new[] { "EMPNO", "NAME", "DEPTNO", "EMP_PKEY", "EMP_DEPT", "EMP_NAME", "EMP_PKEY", "EMP_INS" }, Children(tree, "/Connection/Tables/Table__SE" + of + "'EMP']"));
+            Assert.Equal(new[] { "P_EMPNO", "P_NEW" }, Children(tree, "/Connection/Procedures/Procedure__SE" + of + "'RAISE']"));
+        }
+
+        static string[] Children(DataViewHierarchyAccessor tree, string path)
+        {
+            List<string> names = new List<string>();
+            object child;
+            tree.GetProperty((uint)tree.GetItemIdFromNodePath(path), (int)__VSHPROPID.VSHPROPID_FirstChild, out child);
+            for (; (int)child >= 0; tree.GetProperty((uint)(int)child, (int)__VSHPROPID.VSHPROPID_NextSibling, out child))
+                names.Add(tree.GetNodeName((int)child));
+            return names.ToArray();
         }
     }
 }

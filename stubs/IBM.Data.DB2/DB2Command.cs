@@ -65,6 +65,14 @@ namespace IBM.Data.DB2
 
     void Translate()
     {
+      // A value given as text for a parameter of another type is converted to that type, as the DB2 driver does;
+      // text that doesn't convert fails the statement.
+      foreach (NpgsqlParameter p in pg.Parameters)
+      {
+        System.Type type = System.Type.GetType("System." + (p.DbType == DbType.Date ? "DateTime" : p.DbType.ToString()));
+        if (p.Value is string && type != null && type != typeof(string) && typeof(System.IConvertible).IsAssignableFrom(type))
+          p.Value = System.Convert.ChangeType(p.Value, type, System.Globalization.CultureInfo.InvariantCulture);
+      }
       var markers = pg.Parameters.Where(p => p.Direction != ParameterDirection.ReturnValue).ToList();
       string sql = CommandType == CommandType.StoredProcedure
         ? "CALL " + CommandText + "(" + string.Join(", ", markers.Select(p => "?")) + ")"

@@ -22,13 +22,14 @@ namespace Microsoft.Data.ConnectionUI
             connectionUIControl.Initialize(connectionProperties);
             connectionUIControl.LoadProperties();
             Control control = (Control)connectionUIControl;
+            // The control keeps its width: under Mono its right-anchored rows widen an auto-sized host without end.
             control.MaximumSize = new System.Drawing.Size(control.Width, 0);
             FlowLayoutPanel buttons = new FlowLayoutPanel { Anchor = AnchorStyles.Right, AutoSize = true };
             buttons.Controls.AddRange(new Control[] { testButton, okButton, cancelButton });
             TableLayoutPanel layout = new TableLayoutPanel { AutoSize = true, ColumnCount = 1 };
+            Controls.Add(layout);
             layout.Controls.Add(control);
             layout.Controls.Add(buttons);
-            Controls.Add(layout);
             AcceptButton = okButton;
             CancelButton = cancelButton;
             testButton.Click += (sender, e) =>

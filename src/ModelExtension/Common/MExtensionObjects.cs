@@ -189,12 +189,14 @@ namespace IBM.Data.Tools.ModelExtension.Common
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMFuncDelete, SupportEnum.Supported);
         }
 
-        // A table function (TYPE "T") runs as one, any other as a scalar function.
+        // A table function (TYPE "T") runs as one, any other as a scalar function; the SQL takes the names quoted.
         public void Click_ShowFuncData(VSConnection conn, string name, string id, IVsUIHierarchy h, string schema, DataViewHierarchyAccessor hier, int itemId, string specificName)
         {
             VSFunc func = conn.FuncFolderProvider;
             bool tableUdf = "T".Equals(hier.GetObjectProperty(itemId, "TYPE"));
-            VSCommand cmd = tableUdf ? func.GetRunRoutineCmdTableUDF(schema, specificName) : func.GetRunRoutineCmdScalarUDF(schema, specificName);
+            string sqlSchema = SQLIdentifierFormatter.FormatModelIdentifier(schema);
+            string sqlName = SQLIdentifierFormatter.FormatModelIdentifier(name);
+            VSCommand cmd = tableUdf ? func.GetRunRoutineCmdTableUDF(sqlSchema, specificName, sqlName) : func.GetRunRoutineCmdScalarUDF(sqlSchema, specificName, sqlName);
             if (MExtensionTable.AskParams(conn, cmd))
                 MExtensionTable.ShowData(tableUdf ? func.ExecuteTableUDF(null, schema, specificName, null, VSTransactionOption.None, cmd)
                     : func.ExecuteScalarUDF(null, schema, specificName, null, VSTransactionOption.None, cmd));

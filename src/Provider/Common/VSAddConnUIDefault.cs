@@ -463,7 +463,7 @@ namespace IBM.Data.Tools.Provider.Common
             {
               // A stored string without a password leads to a prompt, so that the cached
               // connection and filters can be reached.
-              if (connectionString.IndexOf("Password", StringComparison.InvariantCultureIgnoreCase) == -1)
+              if (connectionString.IndexOf(VsProviderInst.PasswordProperty, StringComparison.InvariantCultureIgnoreCase) == -1)
               {
                 connectionString = PromptForPassword(connectionString);
               }
@@ -503,7 +503,7 @@ namespace IBM.Data.Tools.Provider.Common
         //***private functions
         private String PromptForPassword(String connectionString)
         {
-          var p = connectionString.IndexOf("User ID", StringComparison.InvariantCultureIgnoreCase);
+          var p = connectionString.IndexOf(VsProviderInst.UserIDProperty, StringComparison.InvariantCultureIgnoreCase);
           if (p <= -1)
           {
             return connectionString;
@@ -513,10 +513,10 @@ namespace IBM.Data.Tools.Provider.Common
           // The ';' search starts at the key itself, so the end found is the one that closes the
           // User ID pair.
           var p2 = connectionString.IndexOf(";", p);
-          // This skips the 8 characters of "User ID=", which assumes the '=' comes straight after
-          // the key. For example, in "Server=h;User ID=bob;Pwd=x" the user ID is "bob". With no
-          // ';' after it, the value runs to the end of the string.
-          p += 8;
+          // This skips the key and its '=', which assumes the '=' comes straight after the key. For
+          // example, in "Server=h;UID=bob;PWD=x" the user ID is "bob". With no ';' after it, the
+          // value runs to the end of the string.
+          p += VsProviderInst.UserIDProperty.Length + 1;
           if (p2 != -1)
           {
             codegenDlg.UserID = connectionString.Substring(p, p2 - p);
@@ -529,7 +529,7 @@ namespace IBM.Data.Tools.Provider.Common
           {
             // The password is only appended when the prompt is confirmed. A cancelled prompt
             // leaves the string without a password.
-            connectionString = connectionString + ";Password=" + codegenDlg.Password;
+            connectionString = connectionString + ";" + VsProviderInst.PasswordProperty + "=" + codegenDlg.Password;
             passwordTxtbox.Text = codegenDlg.Password;
           }
           codegenDlg.ModifyConn = false;

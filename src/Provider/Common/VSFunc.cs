@@ -472,9 +472,9 @@ namespace IBM.Data.Tools.Provider.Common
           result = dstemp.GetXml();
           doc.LoadXml(result);
 
-          // SPECIFICNAME and LANGUAGE are read from the UDF row; a LANGUAGE of OLEDB sends the
+          // SPECIFICNAME and LANGUAGE are read from the function's row; a LANGUAGE of OLEDB sends the
           // next query to the table-function columns by specific name.
-          XmlNode node = doc.SelectSingleNode("NewDataSet/UDF");
+          XmlNode node = doc.SelectSingleNode("NewDataSet/" + this.VSCacheElementStr);
 
           returnTypeSp = IBM.Data.Tools.Utilities.Common.UIUtilities.GetChildNodeToString(node, "SPECIFICNAME");
           returnTypeLang = IBM.Data.Tools.Utilities.Common.UIUtilities.GetChildNodeToString(node, "LANGUAGE");

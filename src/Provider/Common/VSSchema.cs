@@ -35,7 +35,7 @@ namespace IBM.Data.Tools.Provider.Common
       try
       {
         this.nz = "IBM.Data.Tools.IBMObjects.Schema";        
-        this.VSCacheElementStr = ObjectType.Schema.ToString();
+        this.VSCacheElementStr = ObjectType.SCHEMA.ToString();
         this.ObjectTypeVal = ObjectType.Schema;
         this.FolderName = CNLS.loadString("SchemasFolder");
         // Links this folder to the schema feature of the model.

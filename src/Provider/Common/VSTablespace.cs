@@ -36,7 +36,7 @@ namespace IBM.Data.Tools.Provider.Common
       try
       {
         nz = "IBM.Data.Tools.IBMObjects.Tablespace";
-        this.VSCacheElementStr = ObjectType.Tablespace.ToString();
+        this.VSCacheElementStr = ObjectType.Tablespace.ToString().ToUpper();
         this.ObjectTypeVal = ObjectType.Tablespace;
         this.FolderName = CNLS.loadString("TablespacesFolder");
         this.SetModelFeatureType(ModelFeature.Tablespaces);

@@ -356,7 +356,6 @@ namespace IBM.Data.Tools.Utilities.Common
             // nothing and adds no second listener.
             if (traceSwitchList.Count == 0)
             {
-                VSCache.Model.InitializeUserOptions();
                 // This default file name is replaced by the VSTRACE read below, which yields null
                 // when that variable is unset, so no file is opened in that case.
                 String traceLoc = "vstrace_" + Process.GetCurrentProcess().Id.ToString() + ".txt";
@@ -395,6 +394,9 @@ namespace IBM.Data.Tools.Utilities.Common
                         SetTraceLevel((VSComponent)Enum.Parse(refVSCompType, tSwitcheName), TraceLevel.Info);
 
                 }
+                // The user options are loaded once the switches stand: loading them looks up the
+                // tools folder, which initializes the trace again and must find it done.
+                VSCache.Model.InitializeUserOptions();
 
                 // All four variables are read in one try block, so a bad value such as a
                 // non-numeric VSTRACEMAXFILESIZE leaves the later variables at their defaults.
