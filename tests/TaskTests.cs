@@ -148,8 +148,10 @@ namespace IBM.Data.Tools.Tests
         public void ScriptWithErrorsOffGoesOnAfterAFailingStatement()
         {
             var listener = new CountingListener();
-            RunScript("--<ScriptOptions errors=\"off\"/>\nselect 1 as one from no_such_table_x@select 2 as two", listener, out string err);
+            ArrayList results = RunScript("--<ScriptOptions errors=\"off\"/>\nselect 1 as one from no_such_table_x@select 2 as two", listener, out string err);
             Assert.Null(err);
+            Assert.Single(results);
+            Assert.Equal(2, Convert.ToInt32(((DataSet)results[0]).Tables[0].Rows[0]["TWO"]));
             Assert.Equal(1, listener.Completed);
             Assert.Equal(TaskCompletionCode.PASS, listener.LastCode);
         }

@@ -84,12 +84,13 @@ namespace IBM.Data.Tools.db2vcxml
 
     public class TableBrowseSettings
     {
-        /// <summary>Most rows shown when a table's data is browsed; 0 when not set.</summary>
+        /// <summary>Most rows shown when a table's data is browsed; 100 when not set.</summary>
         public static bool GetMaxRows(out int maxRows)
         {
             string s;
-            maxRows = 0;
-            return al.v("MAXROWS", out s) && int.TryParse(s, out maxRows);
+            if (!al.v("MAXROWS", out s) || !int.TryParse(s, out maxRows))
+                maxRows = 100;
+            return true;
         }
     }
 

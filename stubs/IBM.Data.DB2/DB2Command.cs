@@ -2,7 +2,8 @@
 // turns the DB2 forms the tools issue into PostgreSQL's: ? parameter markers, CALL of a procedure (a PostgreSQL
 // function is called by SELECT * FROM), a stored-procedure command, VALUES expr, CURRENT SCHEMA (in upper case),
 // SET CURRENT SCHEMA, CAST to DOUBLE or BLOB, FROM TABLE (udf(...)) and DROP SPECIFIC PROCEDURE/FUNCTION by the
-// catalog's specific name (SQL<oid>). All else is passed through.
+// catalog's specific name (SQL<oid>). All else is passed through. In a transaction a failing statement is rolled
+// back alone (savepoint), as on DB2.
 using System.Data;
 using System.Data.Common;
 using System.Linq;
@@ -37,22 +38,30 @@ namespace IBM.Data.DB2
 
     public new DB2DataReader ExecuteReader() => (DB2DataReader)ExecuteDbDataReader(CommandBehavior.Default);
 
-    protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
-    {
-      Translate();
-      return new DB2DataReader(pg.ExecuteReader(behavior));
-    }
+    protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => Run(() => new DB2DataReader(pg.ExecuteReader(behavior)));
 
-    public override int ExecuteNonQuery()
-    {
-      Translate();
-      return pg.ExecuteNonQuery();
-    }
+    public override int ExecuteNonQuery() => Run(pg.ExecuteNonQuery);
 
-    public override object ExecuteScalar()
+    public override object ExecuteScalar() => Run(pg.ExecuteScalar);
+
+    // Inside a transaction a statement runs after a savepoint and, when it fails, is rolled back to it, so the
+    // transaction goes on as after DB2's statement-level rollback (PostgreSQL would abort the whole transaction).
+    T Run<T>(System.Func<T> execute)
     {
-      Translate();
-      return pg.ExecuteScalar();
+      NpgsqlTransaction tx = pg.Transaction;
+      tx?.Save("db2stmt");
+      try
+      {
+        Translate();
+        T result = execute();
+        if (!(result is DbDataReader)) tx?.Release("db2stmt");
+        return result;
+      }
+      catch
+      {
+        tx?.Rollback("db2stmt");
+        throw;
+      }
     }
 
     public override void Prepare()

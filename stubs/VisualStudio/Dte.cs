@@ -16,7 +16,8 @@ namespace VisualStudio
             {
                 { "Item", a => (string)a[0] == Constants.vsWindowKindOutput ? window : throw new ArgumentException((string)a[0]) }
             });
-            return ComObject<_DTE>.Create(new Members { { "get_Windows", a => windows }, { "get_ActiveDocument", a => null },
+            // ExecuteCommand: the commands the package runs (View.ServerExplorer, View.Refresh) have no window to act on here.
+            return ComObject<_DTE>.Create(new Members { { "get_Windows", a => windows }, { "get_ActiveDocument", a => null }, { "ExecuteCommand", a => null },
                 { "get_Debugger", a => ComObject<Debugger>.Create(new Members { { "get_CurrentMode", b => dbgDebugMode.dbgDesignMode } }) } });
         }
 

@@ -1481,7 +1481,7 @@ namespace IBM.Data.Tools.Provider.Common
                 IBM.Data.Tools.VSCache.Model.createMaster();
                 string connStr = DataConn.ConnString;
 
-                if (FixConnectionStringHack(ref connStr)) //apply filter for the PASSWORD
+                if (!String.IsNullOrEmpty(ConnFilterInfo.PasswordHack) && FixConnectionStringHack(ref connStr)) //apply filter for the PASSWORD
                     DataConn.ConnString = connStr;
 
                 // The cache key is the GUID when one is present in the string, and the whole

@@ -245,7 +245,7 @@ namespace IBM.Data.Tools.Provider.Common
             else
             {
                 retVal = connStr;
-                int pos = connStr.IndexOf("ToolsOptions");
+                int pos = connStr.IndexOf("ToolsOptions", StringComparison.OrdinalIgnoreCase);
                 if (pos >= 0)
                 {
                     int endPos = connStr.Length;
