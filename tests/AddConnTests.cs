@@ -3,7 +3,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.Package.Common;
+using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Utilities.Common;
+using IBM.Data.Tools.VSCache;
 using Microsoft.Data.ConnectionUI;
 using Microsoft.Win32;
 using Xunit;
@@ -112,6 +114,34 @@ namespace IBM.Data.Tools.Tests
             Assert.False(completeWithoutDb);
             Assert.False(okEnabled);
             Assert.Null(ProviderCommon.AddConnfilterOptions);
+        }
+
+        [Fact]
+        public void ModifyShowsTheStoredFilterOfTheConnection()
+        {
+            var props = new VSConnectionProperties(Provider);
+            props.Parse("PWD=db2test;UID=db2test;Server=127.0.0.1:50000;Database=SAMPLE");
+            string connStr = props.ToFullString();
+            var stored = new FilterInfo { SchemaFilter = "DB2TEST", TableTypesFilter = "T(LUW),T(iSeries),T(zOS)" };
+            Model model = Model.createMaster();
+            model.RemoveVSConnectionUsingConnStr(connStr);
+            model.VSAddConnection(connStr, new DataConn("ADDCONNTEST", "UW", "09.07", connStr, Provider), stored);
+            string schema = null, tableTypes = null;
+            try
+            {
+                Show(props, (ui, dialog) =>
+                {
+                    schema = Field<TextBox>(ui, "schemaFilterTxt").Text;
+                    tableTypes = Field<TextBox>(ui, "tableFilterTxt").Text;
+                    Field<Button>(dialog, "cancelButton").PerformClick();
+                });
+            }
+            finally
+            {
+                model.RemoveVSConnectionUsingConnStr(connStr);
+            }
+            Assert.Equal("DB2TEST", schema);
+            Assert.Equal("T(LUW),T(iSeries),T(zOS)", tableTypes);
         }
 
         [Fact]

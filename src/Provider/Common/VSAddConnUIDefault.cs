@@ -654,7 +654,9 @@ namespace IBM.Data.Tools.Provider.Common
           {
             tableTypes = "T,H,S,U,N(LUW),T(iSeries),T,G,X,N(zOS)";
           }
-          tableFilterTxt.Text = tableTypes;
+          // The connection's own table types, loaded from its stored filter, are kept.
+          if (tableFilterTxt.Text.Length == 0)
+            tableFilterTxt.Text = tableTypes;
           tableFilterLayout.Size = new System.Drawing.Size(580, 32);
           tableFilterTxt.Size = new System.Drawing.Size(320, 22);
           tableFilterBtn.Location = new System.Drawing.Point(500, 7);
