@@ -243,6 +243,42 @@ namespace IBM.Data.Tools.Tests
             Assert.Contains("dialog: The command could not be run.", Run("/Connection", 2048, ""));
         }
 
+        // Show Script prints the drop (commented out, errors off), then the create, then the comments.
+        [Fact]
+        public void ShowTableScriptPrintsTheDropAndTheCreateOfTheTable()
+        {
+            string shown = Run(Node("Tables", "Table", "EMP"), 530);
+            Assert.Contains("-- DROP TABLE " + db.Schema + ".EMP\n@\n-- <ScriptOptions errors=\"on\"/>", shown);
+            Assert.Contains("CREATE TABLE " + db.Schema + ".EMP (\n\tEMPNO INTEGER NOT NULL, \n\tNAME VARCHAR(30), \n\tSALARY DECIMAL(9, 2))", shown);
+        }
+
+        [Fact]
+        public void ShowViewScriptPrintsTheDropAndTheViewText()
+        {
+            string shown = Run(Node("Views", "View", "RICH"), 786);
+            Assert.Contains("-- DROP VIEW " + db.Schema + ".RICH", shown);
+            Assert.Contains("CREATE VIEW \"" + db.Schema + "\".\"RICH\" AS", shown);
+            Assert.Contains("5500", shown);
+        }
+
+        [Fact]
+        public void ShowProcedureScriptPrintsTheProcedureSource()
+        {
+            string shown = Run(Node("Procedures", "Procedure", "RAISE"), 1042);
+            Assert.Contains("-- DROP PROCEDURE " + db.Schema + ".", shown);
+            Assert.Contains("PROCEDURE \"" + db.Schema + "\".\"RAISE\"", shown);
+            Assert.Contains("GET DIAGNOSTICS", shown);
+        }
+
+        [Fact]
+        public void ShowFunctionScriptPrintsTheFunctionSource()
+        {
+            string shown = Run(Node("Functions", "Function", "TWICE"), 1554);
+            Assert.Contains("-- DROP FUNCTION " + db.Schema + ".", shown);
+            Assert.Contains("FUNCTION \"" + db.Schema + "\".\"TWICE\"", shown);
+            Assert.Contains("\"X\" * 2", shown);
+        }
+
         [Fact]
         public void MenuShowsTheRunLabelAndDesignerCommandsHaveNoHandler()
         {

@@ -65,6 +65,13 @@ namespace IBM.Data.Tools.ModelExtension.Common
             base.SignUpFeatureList();
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMTableShowData, SupportEnum.Supported);
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMTableDelete, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ModelFeature.cmdIBMTableShowScript, SupportEnum.Supported);
+        }
+
+        public void Click_TableShowScript(VSConnection conn, string name, string id, IVsUIHierarchy h, string schema, DataViewHierarchyAccessor hier, int itemId)
+        {
+            VSTable table = conn.TablesFolderProvider;
+            VSServiceProvider.OutputManagerInst.AddMessage(table.GenerateShowScript(table.GetObjectModelDbObjectDetails(schema, name)));
         }
 
         public void Click_TableShowData(VSConnection conn, string name, string id, IVsUIHierarchy h, string schema, DataViewHierarchyAccessor hier, int itemId)
@@ -143,6 +150,13 @@ namespace IBM.Data.Tools.ModelExtension.Common
             base.SignUpFeatureList();
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMShowViewData, SupportEnum.Supported);
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMViewDelete, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ModelFeature.cmdIBMShowViewScript, SupportEnum.Supported);
+        }
+
+        public void Click_ShowViewScript(VSConnection conn, string name, string id, IVsUIHierarchy h, string schema, DataViewHierarchyAccessor hier, int itemId)
+        {
+            VSView view = conn.ViewsFolderProvider;
+            VSServiceProvider.OutputManagerInst.AddMessage(view.GenerateShowScript(view.GetObjectModelDbObjectDetails(schema, name)));
         }
 
         public void Click_ShowViewData(VSConnection conn, string name, string id, IVsUIHierarchy h, string schema, DataViewHierarchyAccessor hier, int itemId)
@@ -163,6 +177,14 @@ namespace IBM.Data.Tools.ModelExtension.Common
             base.SignUpFeatureList();
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMShowProcData, SupportEnum.Supported);
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMProcDelete, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ModelFeature.cmdIBMShowProcScript, SupportEnum.Supported);
+        }
+
+        // The routine source is looked up by its specific name.
+        public void Click_ShowProcScript(VSConnection conn, string name, string id, IVsUIHierarchy h, string schema, DataViewHierarchyAccessor hier, int itemId, string specificName)
+        {
+            VSProc proc = conn.ProceduresFolderProvider;
+            VSServiceProvider.OutputManagerInst.AddMessage(proc.GenerateShowScript(proc.GetObjectModelDbObjectDetails(schema, specificName), schema, specificName));
         }
 
         // Runs the procedure with the values asked for its IN parameters and shows its result sets.
@@ -187,6 +209,13 @@ namespace IBM.Data.Tools.ModelExtension.Common
             base.SignUpFeatureList();
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMShowFuncData, SupportEnum.Supported);
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMFuncDelete, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ModelFeature.cmdIBMShowFuncScript, SupportEnum.Supported);
+        }
+
+        public void Click_ShowFuncScript(VSConnection conn, string name, string id, IVsUIHierarchy h, string schema, DataViewHierarchyAccessor hier, int itemId, string specificName)
+        {
+            VSFunc func = conn.FuncFolderProvider;
+            VSServiceProvider.OutputManagerInst.AddMessage(func.GenerateShowScript(func.GetObjectModelDbObjectDetails(schema, specificName), schema, specificName));
         }
 
         // A table function (TYPE "T") runs as one, any other as a scalar function; the SQL takes the names quoted.

@@ -30,6 +30,10 @@ namespace IBM.Data.Tools.ModelExtension.Common
         cmdIBMShowFuncData = 1552,
         cmdIBMFuncDelete = 1584,
         cmdIBMCreateDb = 2048,
-        cmdIBMDropDb = 2304
+        cmdIBMDropDb = 2304,
+        cmdIBMTableShowScript = 530,
+        cmdIBMShowViewScript = 786,
+        cmdIBMShowProcScript = 1042,
+        cmdIBMShowFuncScript = 1554
     }
 }

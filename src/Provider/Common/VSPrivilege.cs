@@ -33,6 +33,20 @@ namespace IBM.Data.Tools.Provider.Common
       : base(vsConnection)
     {
     }
+
+    // The grants of each privilege held on the object, in list order (none when it lists none); each
+    // privilege is built with the object as its parent.
+    public override string GetGrantRevokeStatement(System.Collections.Generic.List<IPrivilege> listOfDbObjects, IServerCore core)
+    {
+      string statements = "";
+      if (listOfDbObjects != null)
+        foreach (IPrivilege privilege in listOfDbObjects)
+        {
+          privilege.Parent = (Core)core;
+          statements += GetGrantRevokeStatement(privilege);
+        }
+      return statements;
+    }
   }
 
   /// <summary>

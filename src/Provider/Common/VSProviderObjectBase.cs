@@ -342,7 +342,7 @@ namespace IBM.Data.Tools.Provider.Common {
 				try
 				{
 					// GET PRODUCT XML
-					xmlString = base.GetXmlDbObjectDetails(schemaName, uniqueName);
+					xmlString = GetXmlDbObjectDetails(schemaName, uniqueName);
 				}
 				catch (Exception e)
 				{
@@ -360,8 +360,9 @@ namespace IBM.Data.Tools.Provider.Common {
 						settings.XmlResolver = null;
 						XPathDocument xmlDocument = new XPathDocument(XmlReader.Create(new System.IO.StringReader(xmlString), settings));
 						XPathNavigator navigator = xmlDocument.CreateNavigator();
-						XPathNavigator elementNode = navigator.SelectSingleNode("NewDataSet");
-                        objectModelObjectType = default(ObjectModelObject);
+						// the object's row: under NewDataSet as read from the server, the document element as the cache keeps it
+						XPathNavigator elementNode = navigator.SelectSingleNode("NewDataSet/" + VSCacheElementStr + " | " + VSCacheElementStr);
+                        objectModelObjectType = (ObjectModelObject)Activator.CreateInstance(Type.GetType(nz), elementNode, VsConnectionInst.DataConn);
 					}
 					catch (Exception e)
 					{
@@ -402,7 +403,7 @@ namespace IBM.Data.Tools.Provider.Common {
                 try
                 {
                     source = VSProviderUtil.GenerateSeparatorStatement();  // add this seperator statement to seperate out scripts
-                    source += GetDropSource(serverCore, schemaName);
+                    source += GetDropSource(serverCore);
                     source += VSProviderUtil.GenerateCreate(GetSource(serverCore, schemaName, true));
                 }
                 catch (VSCreateDDLException e)
