@@ -20,11 +20,7 @@ namespace IBM.Data.Tools.Tests
 
         public AddConnTests()
         {
-            if (string.IsNullOrEmpty(VSServiceProvider.RegistryRootProductInstall))
-                VSServiceProvider.RegistryRootProductInstall = @"SOFTWARE\IBMDataToolsTests";
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(VSServiceProvider.RegistryRootProductInstall + @"\Packages\{109809AA-6C79-4287-ACE1-F34A725EE0A9}"))
-                key.SetValue("Codebase", new Uri(typeof(AddConnTests).Assembly.CodeBase).LocalPath);
-            VSTrace.InitializeTrace();
+            PackageSetup.Tools();
         }
 
         static T Field<T>(object o, string name)

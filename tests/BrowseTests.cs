@@ -29,8 +29,7 @@ namespace IBM.Data.Tools.Tests
         public BrowseDatabase()
         {
             const string root = @"SOFTWARE\Microsoft\VisualStudio\9.0";
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(root + @"\Packages\{109809AA-6C79-4287-ACE1-F34A725EE0A9}"))
-                key.SetValue("Codebase", new Uri(typeof(VSServiceProvider).Assembly.CodeBase).LocalPath);
+            PackageSetup.Register(root);
             package.SetSite(Shell = new Shell(root));
             string s = Schema.ToLowerInvariant();
             Run("CREATE SCHEMA " + s,

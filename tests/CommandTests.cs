@@ -30,8 +30,7 @@ namespace IBM.Data.Tools.Tests
         public CommandDatabase()
         {
             const string root = @"SOFTWARE\Microsoft\VisualStudio\9.0";
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(root + @"\Packages\{109809AA-6C79-4287-ACE1-F34A725EE0A9}"))
-                key.SetValue("Codebase", new Uri(typeof(VSServiceProvider).Assembly.CodeBase).LocalPath);
+            PackageSetup.Register(root);
             Shell shell = new Shell(root);
             package.SetSite(shell);
             string s = "\"" + Schema + "\".";

@@ -15,11 +15,7 @@ namespace IBM.Data.Tools.Tests
         public PackageTests()
         {
             // The package's location, registered as the IDE's registration does.
-            if (string.IsNullOrEmpty(VSServiceProvider.RegistryRootProductInstall))
-                VSServiceProvider.RegistryRootProductInstall = @"SOFTWARE\IBMDataToolsTests";
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(VSServiceProvider.RegistryRootProductInstall + @"\Packages\{109809AA-6C79-4287-ACE1-F34A725EE0A9}"))
-                key.SetValue("Codebase", new Uri(typeof(PackageTests).Assembly.CodeBase).LocalPath);
-            VSTrace.InitializeTrace();
+            PackageSetup.Tools();
         }
 
         // The tools provider registered for the Informix driver is the default one.

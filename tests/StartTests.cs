@@ -19,11 +19,7 @@ namespace IBM.Data.Tools.Tests
         public void SitedPackageProffersWorkingProviderObjectFactoryUntilClosed()
         {
             const string root = @"SOFTWARE\Microsoft\VisualStudio\9.0";
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(root + @"\Packages\{109809AA-6C79-4287-ACE1-F34A725EE0A9}"))
-            {
-                // The codebase of the package as built: the test runner loads a shadow copy.
-                key.SetValue("Codebase", new Uri(typeof(VSServiceProvider).Assembly.CodeBase).LocalPath);
-            }
+            PackageSetup.Register(root);
             Shell shell = new Shell(root);
             IVsPackage package = new VSServiceProvider();
             Assert.Equal(0, package.SetSite(shell));

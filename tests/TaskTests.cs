@@ -49,11 +49,7 @@ namespace IBM.Data.Tools.Tests
         public TaskTests()
         {
             // The package's location, registered as the IDE's registration does.
-            if (string.IsNullOrEmpty(VSServiceProvider.RegistryRootProductInstall))
-                VSServiceProvider.RegistryRootProductInstall = @"SOFTWARE\IBMDataToolsTests";
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(VSServiceProvider.RegistryRootProductInstall + @"\Packages\{109809AA-6C79-4287-ACE1-F34A725EE0A9}"))
-                key.SetValue("Codebase", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IBM.Data.Tools.Provider.Common.dll"));
-            VSTrace.InitializeTrace();
+            PackageSetup.Tools();
         }
 
         static (TaskSaveToFile, CountingListener) SaveTask(string path)
