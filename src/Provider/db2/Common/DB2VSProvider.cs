@@ -2,9 +2,12 @@
 // connection for a driver connection through the connection manager, the connection record (DataConn) of an open
 // connection, the connection test and the support answers of the Add Connection dialog.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using IBM.Data.DB2;
+using IBM.Data.Tools.DataType.Common;
+using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
@@ -68,6 +71,66 @@ namespace IBM.Data.Tools.Provider.db2.Common
             dataConn.Password = (string)pwd;
             dataConn.ServerName = (string)server;
             return dataConn;
+        }
+
+        // the fixed or maximum length of each DB2 data type (DECIMAL: its precision)
+        private static readonly Dictionary<string, int> dataTypeLengths = new Dictionary<string, int>
+        {
+            { VSDataType.SQL_TYPE_BIGINT, VSDataType.SQL_DEFAULT_BIGINT_LENGTH },
+            { VSDataType.SQL_TYPE_INTEGER, VSDataType.SQL_DEFAULT_INTEGER_LENGTH },
+            { VSDataType.SQL_TYPE_REAL, VSDataType.SQL_DEFAULT_REAL_LENGTH },
+            { VSDataType.SQL_TYPE_DATE, VSDataType.SQL_DEFAULT_DATE_LENGTH },
+            { VSDataType.SQL_TYPE_SMALLINIT, VSDataType.SQL_DEFAULT_SMALLINT_LENGTH },
+            { VSDataType.SQL_TYPE_DOUBLE, VSDataType.SQL_DEFAULT_DOUBLE_LENGTH },
+            { VSDataType.SQL_TYPE_TIME, VSDataType.SQL_DEFAULT_TIME_LENGTH },
+            { VSDataType.SQL_TYPE_TIMESTAMP, VSDataType.SQL_DEFAULT_TIMESTAMP_LENGTH },
+            { VSDataType.SQL_TYPE_TIMESTAMP_WITH_TIMEZONE, VSDataType.SQL_DEFAULT_TIMESTAMP_WITH_TIMEZONE_LENGTH },
+            { VSDataType.SQL_TYPE_BLOB, VSDataType.MAX_BLOB_LENGTH },
+            { VSDataType.SQL_TYPE_CLOB, VSDataType.MAX_CLOB_LENGTH },
+            { VSDataType.SQL_TYPE_DBCLOB, VSDataType.MAX_DBCLOB_LENGTH },
+            { VSDataType.SQL_TYPE_CHARACTER, VSDataType.MAX_CHARACTER_LENGTH },
+            { VSDataType.SQL_TYPE_VARCHAR, VSDataType.MAX_VARCHAR_LENGTH },
+            { VSDataType.SQL_TYPE_GRAPHIC, VSDataType.MAX_GRAPHIC_LENGTH },
+            { VSDataType.SQL_TYPE_VARGRAPHIC, VSDataType.MAX_VARGRAPHIC_LENGTH },
+            { VSDataType.SQL_TYPE_FLOAT, VSDataType.SQL_DEFAULT_DOUBLE_LENGTH },
+            { VSDataType.SQL_TYPE_DECIMAL, VSDataType.MAX_DECIMAL_PRECISION },
+            { VSDataType.SQL_TYPE_ROWID, VSDataType.SQL_DEFAULT_ROWID_LENGTH },
+            { VSDataType.SQL_TYPE_IDENTITY, VSDataType.SQL_DEFAULT_INTEGER_LENGTH },
+            { VSDataType.SQL_TYPE_LONGVARCHAR, VSDataType.MAX_LONGVARCHAR_LENGTH },
+            { VSDataType.SQL_TYPE_LONGVARGRAPHIC, VSDataType.MAX_LONGVARGRAPHIC_LENGTH }
+        };
+
+        /// <summary>
+        /// The DB2 data types (VSDataType.DBTYPE_LIST) as supported, each with its type info: DbType and framework
+        /// type from the provider's type maps (a type they lack keeps the default, as the connection's lookup gives),
+        /// its length, and the maximum precision and scale of DECIMAL and FLOAT.
+        /// </summary>
+        protected override void InitializeFeatureList()
+        {
+            base.InitializeFeatureList();
+            // BIGINT is mapped as the connection's GetDbTypeFromDatabaseType maps it
+            ListOfDatabaseTypeToDbTypeInst[VSDataType.SQL_TYPE_BIGINT] = DbType.Int64;
+            foreach (string type in VSDataType.DBTYPE_LIST)
+            {
+                DbType dbType;
+                string frameworkType;
+                int length;
+                ListOfDatabaseTypeToDbTypeInst.TryGetValue(type, out dbType);
+                ListOfDatabaseTypeToFWTypeInst.TryGetValue(type, out frameworkType);
+                dataTypeLengths.TryGetValue(type, out length);
+                VSDataTypeInfo info = new VSDataTypeInfo(dbType, length);
+                info.DatabaseTypeAsStr = type;
+                info.FrameworkType = frameworkType == null ? null : Type.GetType(frameworkType);
+                if (type == VSDataType.SQL_TYPE_DECIMAL)
+                {
+                    info.Precision = VSDataType.MAX_DECIMAL_PRECISION;
+                    info.Scale = VSDataType.MAX_DECIMAL_SCALE;
+                }
+                else if (type == VSDataType.SQL_TYPE_FLOAT)
+                    info.Precision = VSDataType.MAX_FLOAT_PRECISION;
+                ListOfDataTypeFeatures[type] = SupportEnum.Supported;
+                ListOfDataTypeInfoInst[type] = info;
+            }
         }
 
         public override bool DbEnumerationSupport()
