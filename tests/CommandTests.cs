@@ -19,7 +19,7 @@ using Xunit;
 namespace IBM.Data.Tools.Tests
 {
     // A schema of its own in the database stand-in (stubs/db-server.sh must be running), named in upper case as DB2
-    // keeps names: two tables, two views, two procedures, three functions; the package sited in the IDE stand-in and
+    // keeps names: three tables, two views, two procedures, three functions; the package sited in the IDE stand-in and
     // the connection's Server Explorer hierarchy, whose command handler gets the commands.
     public class CommandDatabase : IDisposable
     {
@@ -38,6 +38,12 @@ namespace IBM.Data.Tools.Tests
                 "CREATE TABLE " + s + "\"EMP\" (\"EMPNO\" int PRIMARY KEY, \"NAME\" varchar(30), \"SALARY\" numeric(9,2))",
                 "INSERT INTO " + s + "\"EMP\" VALUES (10, 'ANNA', 5000), (11, 'BEN', 6000)",
                 "CREATE TABLE " + s + "\"SCRATCH\" (\"ID\" int)",
+                "CREATE TABLE " + s + "\"ORDERS\" (\"ONO\" int, \"EMPNO\" int, \"QTY\" smallint DEFAULT 1, \"CODE\" varchar(10),"
+                    + " CONSTRAINT \"ORDERS_PK\" PRIMARY KEY (\"ONO\"), CONSTRAINT \"ORDERS_CODE\" UNIQUE (\"CODE\"), CONSTRAINT \"ORDERS_EMP\""
+                    + " FOREIGN KEY (\"EMPNO\") REFERENCES " + s + "\"EMP\" ON DELETE CASCADE, CONSTRAINT \"ORDERS_QTY\" CHECK (\"QTY\" > 0))",
+                "CREATE INDEX \"ORDERS_BY_QTY\" ON " + s + "\"ORDERS\" (\"EMPNO\", \"QTY\" DESC)",
+                "CREATE TRIGGER \"ORDERS_SAME\" BEFORE UPDATE ON " + s + "\"ORDERS\" FOR EACH ROW EXECUTE FUNCTION suppress_redundant_updates_trigger()",
+                "GRANT SELECT ON " + s + "\"ORDERS\" TO PUBLIC",
                 "CREATE VIEW " + s + "\"RICH\" AS SELECT \"NAME\" FROM " + s + "\"EMP\" WHERE \"SALARY\" > 5500",
                 "CREATE VIEW " + s + "\"OLD\" AS SELECT 1 AS \"ONE\"",
                 "CREATE PROCEDURE " + s + "\"RAISE\"(IN \"P_PCT\" int, INOUT \"P_COUNT\" int) LANGUAGE plpgsql AS "
@@ -242,13 +248,22 @@ namespace IBM.Data.Tools.Tests
             Assert.Contains("dialog: The command could not be run.", Run("/Connection", 2048, ""));
         }
 
-        // Show Script prints the drop (commented out, errors off), then the create, then the comments.
+        // Show Script prints the drops (the table's commented out, errors off), then the create: the table with its
+        // column defaults and its keys and checks, then its indexes, triggers and grants.
         [Fact]
-        public void ShowTableScriptPrintsTheDropAndTheCreateOfTheTable()
+        public void ShowTableScriptPrintsTheTableWithItsKeysChecksIndexesTriggersAndGrants()
         {
-            string shown = Run(Node("Tables", "Table", "EMP"), 530);
-            Assert.Contains("-- DROP TABLE " + db.Schema + ".EMP\n@\n-- <ScriptOptions errors=\"on\"/>", shown);
-            Assert.Contains("CREATE TABLE " + db.Schema + ".EMP (\n\tEMPNO INTEGER NOT NULL, \n\tNAME VARCHAR(30), \n\tSALARY DECIMAL(9, 2))", shown);
+            string s = db.Schema;
+            string shown = Run(Node("Tables", "Table", "ORDERS"), 530);
+            Assert.Contains("DROP INDEX " + s + ".ORDERS_BY_QTY\n@\n\n@\nDROP TRIGGER " + s + ".ORDERS_SAME\n@\n\n@\n-- DROP TABLE " + s + ".ORDERS\n@\n"
+                + "-- <ScriptOptions errors=\"on\"/>", shown);
+            Assert.Contains("CREATE TABLE " + s + ".ORDERS (\n\tONO INTEGER NOT NULL, \n\tEMPNO INTEGER, \n\tQTY SMALLINT DEFAULT 1, \n\tCODE VARCHAR(10), "
+                + "\n\tCONSTRAINT ORDERS_PK PRIMARY KEY (ONO), \n\tCONSTRAINT ORDERS_CODE UNIQUE (CODE), "
+                + "\n\tCONSTRAINT ORDERS_EMP FOREIGN KEY (EMPNO) REFERENCES " + s + ".EMP (EMPNO) ON DELETE CASCADE ON UPDATE NO ACTION, "
+                + "\n\tCONSTRAINT ORDERS_QTY CHECK ((\"QTY\" > 0)))\n\tIN PG_DEFAULT"
+                + "\n\n@\nCREATE  INDEX " + s + ".ORDERS_BY_QTY ON " + s + ".ORDERS (EMPNO ASC, QTY DESC)"
+                + "\n\n@\nCREATE TRIGGER \"ORDERS_SAME\" BEFORE UPDATE ON \"" + s + "\".\"ORDERS\" FOR EACH ROW EXECUTE FUNCTION suppress_redundant_updates_trigger()"
+                + "\n\n@\nGRANT SELECT ON TABLE " + s + ".ORDERS TO PUBLIC\n@\n", shown);
         }
 
         [Fact]

@@ -5,6 +5,7 @@ namespace IBM.Data.Tools.IBMObjects
 	public interface IConstraint : IServerCore
 	{
 		string ActionFlag { get; }
+		string Text { get; }
 	}
 
 	public interface IPrimaryKey : IServerCore
@@ -15,10 +16,17 @@ namespace IBM.Data.Tools.IBMObjects
 	public interface IUniqueKey : IServerCore
 	{
 		string ActionFlag { get; }
+		SortedList ListOfColumns { get; }
 	}
 
 	public interface IForeignKey : IServerCore
 	{
 		string ActionFlag { get; }
+		SortedList ListOfColumns { get; }
+		string RefSchemaName { get; }
+		string RefTableName { get; }
+		SortedList ListOfRefColumns { get; }
+		string DeleteRule { get; }
+		string UpdateRule { get; }
 	}
 }

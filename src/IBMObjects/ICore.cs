@@ -1,3 +1,5 @@
+using System.Collections;
+
 namespace IBM.Data.Tools.IBMObjects
 {
 	/// <summary>
@@ -28,5 +30,8 @@ namespace IBM.Data.Tools.IBMObjects
 
 	public interface IPrivilege : IServerCore
 	{
+		string Grantee { get; }
+		string GranteeType { get; }
+		SortedList ListOfAuthorities { get; }
 	}
 }

@@ -30,9 +30,12 @@ namespace IBM.Data.Tools.IBMObjects
 
 	public interface IIndex : IServerCore
 	{
+		bool IsUnique { get; }
+		SortedList ListOfColumns { get; }
 	}
 
 	public interface ITrigger : IServerCore
 	{
+		string Text { get; }
 	}
 }

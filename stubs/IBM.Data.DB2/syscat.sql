@@ -40,7 +40,8 @@ CREATE VIEW syscat.columns AS
     (CASE WHEN a.atttypmod > 4 AND t.typname IN ('bpchar', 'varchar') THEN a.atttypmod - 4
       WHEN a.atttypmod > 4 AND t.typname = 'numeric' THEN (a.atttypmod - 4) >> 16 WHEN t.typlen > 0 THEN t.typlen ELSE 0 END) AS length,
     (CASE WHEN a.atttypmod > 4 AND t.typname = 'numeric' THEN (a.atttypmod - 4) & 65535 ELSE 0 END)::smallint AS scale,
-    (CASE WHEN a.attnotnull THEN 'N' ELSE 'Y' END)::char(1) AS nulls, pg_get_expr(d.adbin, d.adrelid)::varchar AS default,
+    (CASE WHEN a.attnotnull THEN 'N' ELSE 'Y' END)::char(1) AS nulls,
+    regexp_replace(pg_get_expr(d.adbin, d.adrelid), '^(''.*'')::[a-z ]+$', '\1')::varchar AS default,
     (SELECT k.i::smallint FROM pg_constraint p, unnest(p.conkey) WITH ORDINALITY k(attnum, i)
       WHERE p.conrelid = c.oid AND p.contype = 'p' AND k.attnum = a.attnum) AS keyseq,
     col_description(c.oid, a.attnum)::varchar AS remarks
@@ -55,7 +56,8 @@ CREATE VIEW syscat.indexes AS
       FROM unnest(i.indkey::int2[], i.indoption::int2[]) WITH ORDINALITY k(attnum, opt, i)
       JOIN pg_attribute a ON a.attrelid = i.indrelid AND a.attnum = k.attnum)::varchar AS colnames,
     (CASE WHEN i.indisprimary THEN 'P' WHEN i.indisunique THEN 'U' ELSE 'D' END)::char(1) AS uniquerule,
-    'REG'::varchar AS indextype
+    'REG'::varchar AS indextype,
+    (CASE WHEN EXISTS (SELECT 1 FROM pg_constraint o WHERE o.conindid = i.indexrelid AND o.contype IN ('p', 'u')) THEN 1 ELSE 0 END)::smallint AS system_required
   FROM pg_index i JOIN pg_class ic ON ic.oid = i.indexrelid JOIN pg_namespace n ON n.oid = ic.relnamespace
     JOIN pg_class tc ON tc.oid = i.indrelid JOIN pg_namespace tn ON tn.oid = tc.relnamespace
   WHERE syscat.shown(n.oid);
@@ -85,7 +87,8 @@ CREATE VIEW syscat.keycoluse AS
 CREATE VIEW syscat.references AS
   SELECT syscat.db2name(o.conname) AS constname, syscat.db2name(n.nspname) AS tabschema, syscat.db2name(c.relname) AS tabname,
     syscat.db2name(rn.nspname) AS reftabschema, syscat.db2name(r.relname) AS reftabname,
-    (SELECT syscat.db2name(u.conname) FROM pg_constraint u WHERE u.conindid = o.conindid AND u.contype IN ('p', 'u')) AS refkeyname
+    (SELECT syscat.db2name(u.conname) FROM pg_constraint u WHERE u.conindid = o.conindid AND u.contype IN ('p', 'u')) AS refkeyname,
+    upper(o.confdeltype)::char(1) AS deleterule, upper(o.confupdtype)::char(1) AS updaterule
   FROM pg_constraint o JOIN pg_class c ON c.oid = o.conrelid JOIN pg_namespace n ON n.oid = c.relnamespace
     JOIN pg_class r ON r.oid = o.confrelid JOIN pg_namespace rn ON rn.oid = r.relnamespace
   WHERE o.contype = 'f' AND syscat.shown(n.oid);
@@ -102,6 +105,25 @@ CREATE VIEW syscat.triggers AS
     obj_description(t.oid, 'pg_trigger')::varchar AS remarks
   FROM pg_trigger t JOIN pg_class c ON c.oid = t.tgrelid JOIN pg_namespace n ON n.oid = c.relnamespace
   WHERE NOT t.tgisinternal AND syscat.shown(n.oid);
+
+-- Privileges on tables and views, a row a grantor and grantee (GRANTEETYPE G for PUBLIC, U a login, R another role):
+-- Y held, G held with the grant option, N not held. The owner's own privileges are left out; PostgreSQL grants no
+-- CONTROL, ALTER or INDEX.
+CREATE VIEW syscat.tabauth AS
+  SELECT syscat.db2name(pg_get_userbyid(a.grantor)) AS grantor,
+    (CASE WHEN a.grantee = 0 THEN 'PUBLIC' ELSE syscat.db2name(pg_get_userbyid(a.grantee)) END)::varchar AS grantee,
+    (CASE WHEN a.grantee = 0 THEN 'G' WHEN r.rolcanlogin THEN 'U' ELSE 'R' END)::char(1) AS granteetype,
+    syscat.db2name(n.nspname) AS tabschema, syscat.db2name(c.relname) AS tabname,
+    'N'::char(1) AS controlauth, 'N'::char(1) AS alterauth, 'N'::char(1) AS indexauth,
+    coalesce(max(CASE WHEN a.is_grantable THEN 'G' ELSE 'Y' END) FILTER (WHERE a.privilege_type = 'DELETE'), 'N')::char(1) AS deleteauth,
+    coalesce(max(CASE WHEN a.is_grantable THEN 'G' ELSE 'Y' END) FILTER (WHERE a.privilege_type = 'INSERT'), 'N')::char(1) AS insertauth,
+    coalesce(max(CASE WHEN a.is_grantable THEN 'G' ELSE 'Y' END) FILTER (WHERE a.privilege_type = 'REFERENCES'), 'N')::char(1) AS refauth,
+    coalesce(max(CASE WHEN a.is_grantable THEN 'G' ELSE 'Y' END) FILTER (WHERE a.privilege_type = 'SELECT'), 'N')::char(1) AS selectauth,
+    coalesce(max(CASE WHEN a.is_grantable THEN 'G' ELSE 'Y' END) FILTER (WHERE a.privilege_type = 'UPDATE'), 'N')::char(1) AS updateauth
+  FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace CROSS JOIN LATERAL aclexplode(c.relacl) a
+    LEFT JOIN pg_roles r ON r.oid = a.grantee
+  WHERE c.relkind IN ('r', 'p', 'v', 'm') AND a.grantee <> c.relowner AND syscat.shown(n.oid)
+  GROUP BY a.grantor, a.grantee, r.rolcanlogin, n.nspname, c.relname;
 
 CREATE VIEW syscat.routines AS
   SELECT syscat.db2name(n.nspname) AS routineschema, syscat.db2name(p.proname) AS routinename,

@@ -364,6 +364,22 @@ namespace IBM.Data.Tools.Provider.Common
             }
         }// method
 
+        // The design object of the table, built from its deep details, so that its scripts carry its keys, checks,
+        // indexes, triggers and privileges as well as its columns.
+        public override ITable GetObjectModelDbObjectDetails(string schemaName, string uniqueName)
+        {
+            System.Xml.XPath.XPathNavigator details;
+            try
+            {
+                details = new System.Xml.XPath.XPathDocument(new System.IO.StringReader(GetXmlDbObjectDetailsDeep(schemaName, uniqueName))).CreateNavigator();
+            }
+            catch (Exception e)
+            {
+                throw new VSGetObjectDetailsException(e.Message, e);
+            }
+            return new Table(details.SelectSingleNode("NewDataSet/" + VSCacheElementStr), VsConnectionInst.DataConn);
+        }
+
         public override string GetCreateDDL(ITable dbObject)
         {
             string sql = "";

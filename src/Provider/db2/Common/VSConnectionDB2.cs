@@ -29,6 +29,7 @@ namespace IBM.Data.Tools.Provider.db2.Common
             foreignKeysObjectProvider = new VSForeignKeyDB2(this);
             uniqueKeysObjectProvider = new VSUniqueKeyDB2(this);
             constraintsObjectProvider = new VSConstraintDB2(this);
+            privilegeTableObjectProvider = new PrivilegeTableLUW(this);
         }
 
         /// <summary>

@@ -1,5 +1,7 @@
-// The check constraints of a DB2 LUW table, from SYSCAT.CHECKS.
+// The check constraints of a DB2 LUW table, from SYSCAT.CHECKS; their clauses in a CREATE TABLE.
+using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Utilities.Common;
 
 namespace IBM.Data.Tools.Provider.db2.Common
 {
@@ -13,6 +15,12 @@ namespace IBM.Data.Tools.Provider.db2.Common
         {
             return DB2VSProvider.Bind(GetSQLCommand("SELECT CONSTNAME, TABSCHEMA, TABNAME, TEXT FROM SYSCAT.CHECKS WHERE TABSCHEMA = ? AND TABNAME = ? ORDER BY CONSTNAME"),
                 schemaName, uniqueName);
+        }
+
+        // CONSTRAINT name CHECK (condition), a clause of the CREATE TABLE
+        public override string GetCreateDDL(IConstraint dbObject)
+        {
+            return "\r\n\tCONSTRAINT " + SQLIdentifierFormatter.FormatUserIdentifier(dbObject.Name) + " CHECK (" + dbObject.Text + ")";
         }
     }
 }

@@ -1,5 +1,9 @@
-// The primary key of a DB2 LUW table: one row per key column, from SYSCAT.TABCONST and SYSCAT.KEYCOLUSE.
+// The primary key of a DB2 LUW table: one row per key column, from SYSCAT.TABCONST and SYSCAT.KEYCOLUSE; its clause in
+// a CREATE TABLE.
+using System.Collections;
+using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Utilities.Common;
 using Microsoft.VisualStudio.Data;
 
 namespace IBM.Data.Tools.Provider.db2.Common
@@ -27,6 +31,27 @@ namespace IBM.Data.Tools.Provider.db2.Common
             Filter = new VSFilter(this);
             return VSProviderUtil.GetDataReader(DB2VSProvider.Bind(GetSQLCommand("SELECT * FROM (" + KeyColumnsSql + ") AS K"
                 + Filter.GetFilterString(SchemaColumnName, NameColumnName) + " ORDER BY TABSCHEMA, TABNAME, COLSEQ"), "P").GetDataTable());
+        }
+
+        // the key's clause in a CREATE TABLE, on a line of its own as the columns are
+        public override string GetCreateDDL(IPrimaryKey dbObject)
+        {
+            return KeyClause(dbObject.Name, "PRIMARY KEY", dbObject.ListOfColumns);
+        }
+
+        // CONSTRAINT name kind (columns)
+        internal static string KeyClause(string name, string kind, SortedList columns)
+        {
+            return "\r\n\tCONSTRAINT " + SQLIdentifierFormatter.FormatUserIdentifier(name) + " " + kind + " (" + Columns(columns) + ")";
+        }
+
+        // the names of the columns in their order, separated by commas
+        internal static string Columns(SortedList columns)
+        {
+            string names = "";
+            foreach (string column in columns.Values)
+                names += (names.Length == 0 ? "" : ", ") + SQLIdentifierFormatter.FormatUserIdentifier(column);
+            return names;
         }
     }
 }

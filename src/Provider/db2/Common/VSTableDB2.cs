@@ -7,8 +7,8 @@ namespace IBM.Data.Tools.Provider.db2.Common
 {
     public class VSTableDB2 : VSTable
     {
-        internal const string ColumnsSql = "SELECT TABSCHEMA, TABNAME, COLNAME, COLNO, TYPENAME, LENGTH, SCALE, NULLS, KEYSEQ, REMARKS"
-            + " FROM SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ? ORDER BY COLNO";
+        internal const string ColumnsSql = "SELECT TABSCHEMA, TABNAME, COLNAME, COLNO, TYPENAME, LENGTH, SCALE, NULLS, C.DEFAULT, KEYSEQ, REMARKS"
+            + " FROM SYSCAT.COLUMNS C WHERE TABSCHEMA = ? AND TABNAME = ? ORDER BY COLNO";
 
         public VSTableDB2(VSConnection vsConnection) : base(vsConnection)
         {
