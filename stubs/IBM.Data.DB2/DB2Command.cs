@@ -18,6 +18,7 @@ namespace IBM.Data.DB2
     const RegexOptions I = RegexOptions.IgnoreCase | RegexOptions.Singleline;
     internal readonly NpgsqlCommand pg = new NpgsqlCommand();
     DB2Connection connection;
+    bool procedureCall;
 
     public override string CommandText { get; set; } = "";
     public override CommandType CommandType { get; set; } = CommandType.Text;
@@ -38,7 +39,19 @@ namespace IBM.Data.DB2
 
     public new DB2DataReader ExecuteReader() => (DB2DataReader)ExecuteDbDataReader(CommandBehavior.Default);
 
-    protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => Run(() => new DB2DataReader(pg.ExecuteReader(behavior)));
+    protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => Run(() => new DB2DataReader(ResultSets(pg.ExecuteReader(behavior), behavior)));
+
+    // In a transaction, the cursors that a CALL of a procedure returns (its refcursor values) are fetched and given as
+    // its result sets, as DB2 gives the cursors a procedure leaves open.
+    NpgsqlDataReader ResultSets(NpgsqlDataReader reader, CommandBehavior behavior)
+    {
+      var cursors = Enumerable.Range(0, procedureCall && pg.Transaction != null ? reader.FieldCount : 0)
+        .Where(i => reader.GetDataTypeName(i) == "refcursor").ToList();
+      if (cursors.Count == 0 || !reader.Read()) return reader;
+      string fetch = string.Join("; ", cursors.Where(i => !reader.IsDBNull(i)).Select(i => "FETCH ALL FROM \"" + reader.GetString(i).Replace("\"", "\"\"") + "\""));
+      reader.Close();
+      return new NpgsqlCommand(fetch, pg.Connection, pg.Transaction).ExecuteReader(behavior);
+    }
 
     public override int ExecuteNonQuery() => Run(pg.ExecuteNonQuery);
 
@@ -75,9 +88,10 @@ namespace IBM.Data.DB2
     void Translate()
     {
       // A value given as text for a parameter of another type is converted to that type, as the DB2 driver does;
-      // text that doesn't convert fails the statement.
+      // text that doesn't convert fails the statement. An empty (null) value is sent as NULL.
       foreach (NpgsqlParameter p in pg.Parameters)
       {
+        if (p.Value == null) p.Value = System.DBNull.Value;
         System.Type type = System.Type.GetType("System." + (p.DbType == DbType.Date ? "DateTime" : p.DbType.ToString()));
         if (p.Value is string && type != null && type != typeof(string) && typeof(System.IConvertible).IsAssignableFrom(type))
           p.Value = System.Convert.ChangeType(p.Value, type, System.Globalization.CultureInfo.InvariantCulture);
@@ -131,6 +145,7 @@ namespace IBM.Data.DB2
 
       // CALL of a PostgreSQL function (not a procedure) becomes SELECT * FROM, which returns its rows.
       Match call = Regex.Match(sql, @"^\s*CALL\s+([^\s(]+)\s*(\(.*\))?\s*$", I);
+      procedureCall = false;
       if (call.Success)
       {
         using (var isProc = new NpgsqlCommand("SELECT count(*) FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace, " +
@@ -138,7 +153,8 @@ namespace IBM.Data.DB2
           "(n.nspname = i[1] OR array_length(i, 1) = 1 AND pg_function_is_visible(p.oid))", pg.Connection, pg.Transaction))
         {
           isProc.Parameters.AddWithValue("name", call.Groups[1].Value);
-          if ((long)isProc.ExecuteScalar() == 0)
+          procedureCall = (long)isProc.ExecuteScalar() > 0;
+          if (!procedureCall)
             sql = "SELECT * FROM " + call.Groups[1].Value + (call.Groups[2].Success ? call.Groups[2].Value : "()");
         }
       }

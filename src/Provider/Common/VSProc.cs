@@ -508,12 +508,13 @@ namespace IBM.Data.Tools.Provider.Common
             string rsRtnXml = GetRoutineResultSets(schemaName, uniqueName);
             if ((rsRtnXml != null) && (rsRtnXml.Length != 0))
             {
+                DataTable dt = VSProviderUtil.GetVSDataTableFromXmlStr(rsRtnXml);
+                ds = dt.DataSet;
                 if (ds == null)
                 {
                     ds = new DataSet();
+                    ds.Tables.Add(dt);
                 }
-                DataTable dt = VSProviderUtil.GetVSDataTableFromXmlStr(rsRtnXml);
-                ds.Tables.Add(dt);
             }
             return ds;
         }
@@ -1110,7 +1111,7 @@ namespace IBM.Data.Tools.Provider.Common
                 vsDbParameter.DbParameterInst.Direction = VsConnectionInst.VsProviderInst.GetParamDirectionFromDatabaseStr(pm);
                 if ((vsDbParameter.DbParameterInst.Direction == ParameterDirection.Input) ||
                     (vsDbParameter.DbParameterInst.Direction == ParameterDirection.InputOutput))
-                    SetInputParameterValue<DbType>(vsDbParameter.DbParameterInst); // Just initializes the parameter to make some providers happy
+                    SetInputParameterValue<object>(vsDbParameter.DbParameterInst); // Just initializes the parameter to make some providers happy
 
                 try
                 {
@@ -1235,7 +1236,7 @@ namespace IBM.Data.Tools.Provider.Common
         #region RUN SP
 
         /// <summary>
-        /// For DbType, default(T) is the enum value zero, boxed.
+        /// Called with object, so the value is empty (null).
         /// </summary>
         private void SetInputParameterValue<T>(DbParameter dbInputParameter)
         {

@@ -1,0 +1,53 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using IBM.Data.DB2;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Provider.Package.Common;
+using Microsoft.VisualStudio.Data;
+using Xunit;
+
+namespace IBM.Data.Tools.Tests
+{
+    // The command schema with a procedure that returns a cursor over its EMP table.
+    public class RoutineDatabase : CommandDatabase
+    {
+        public RoutineDatabase()
+        {
+            BrowseDatabase.Run("CREATE PROCEDURE \"" + Schema + "\".\"PAID\"(IN \"P_MIN\" numeric, OUT \"RS\" refcursor) LANGUAGE plpgsql AS "
+                + "'BEGIN OPEN \"RS\" FOR SELECT \"EMPNO\", \"NAME\" FROM \"" + Schema + "\".\"EMP\" WHERE \"SALARY\" > \"P_MIN\"; END'");
+        }
+    }
+
+    // Result-set derivation of a procedure node.
+    public class RoutineTests : IClassFixture<RoutineDatabase>
+    {
+        readonly RoutineDatabase db;
+        readonly int paid;
+
+        public RoutineTests(RoutineDatabase db)
+        {
+            this.db = db;
+            paid = db.Hier.GetItemIdFromNodePath("/Connection/Procedures/Procedure__SE[@Schema = '" + db.Schema + "' and @Name= 'PAID']");
+            Assert.True(paid >= 0);
+        }
+
+        [Fact]
+        public void DerivedResultSetsAreTheCursorsColumnsAndAreCached()
+        {
+            using (DB2Connection conn = new DB2Connection(BrowseDatabase.ConnStr))
+            {
+                DB2Command cmd = conn.CreateCommand();
+                cmd.CommandText = db.Schema + ".PAID";
+                cmd.CommandType = CommandType.StoredProcedure;
+                cmd.Parameters.Add(new DB2Parameter { ParameterName = "P_MIN", Value = 5500m });
+                DataTable derived = new VSProviderFactory().DeriveResultSets("IBM.Data.DB2", cmd).Tables[0];
+                Assert.Equal(new[] { "EMPNO", "NAME" }, derived.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            }
+            VSProc procs = new VSProviderFactory().CreateProvider("IBM.Data.DB2").CreateConnection(new DB2Connection(BrowseDatabase.ConnStr)).ProceduresFolderProvider;
+            DataTable cached = procs.DeriveResultSetsFromVSCache(db.Schema, (string)db.Hier.GetObjectProperty(paid, "SpecificName")).Tables[0];
+            Assert.Equal(new[] { "EMPNO", "NAME" }, cached.Rows.Cast<DataRow>().Select(r => r["ColumnName"].ToString()));
+        }
+    }
+}
