@@ -20,7 +20,7 @@ namespace IBM.Data.Tools.Tests
         }
     }
 
-    // Result-set derivation of a procedure node.
+    // Result-set derivation and Step Into of a procedure node.
     public class RoutineTests : IClassFixture<RoutineDatabase>
     {
         readonly RoutineDatabase db;
@@ -31,6 +31,11 @@ namespace IBM.Data.Tools.Tests
             this.db = db;
             paid = db.Hier.GetItemIdFromNodePath("/Connection/Procedures/Procedure__SE[@Schema = '" + db.Schema + "' and @Name= 'PAID']");
             Assert.True(paid >= 0);
+        }
+
+        OleCommandStatus Status(int command)
+        {
+            return db.Hier.GetCommandStatus(paid, new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, command));
         }
 
         [Fact]
@@ -48,6 +53,26 @@ namespace IBM.Data.Tools.Tests
             VSProc procs = new VSProviderFactory().CreateProvider("IBM.Data.DB2").CreateConnection(new DB2Connection(BrowseDatabase.ConnStr)).ProceduresFolderProvider;
             DataTable cached = procs.DeriveResultSetsFromVSCache(db.Schema, (string)db.Hier.GetObjectProperty(paid, "SpecificName")).Tables[0];
             Assert.Equal(new[] { "EMPNO", "NAME" }, cached.Rows.Cast<DataRow>().Select(r => r["ColumnName"].ToString()));
+        }
+
+        [Fact]
+        public void StepIntoLaunchesTheDebuggerOnTheProcedure()
+        {
+            OleCommandStatus status = Status(1104);
+            Assert.True(status.Visible && status.Enabled, status.Text);
+            Assert.Equal("Step Into", status.Text);
+            StringWriter output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                db.Hier.ExecuteCommand(paid, new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, 1104));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("debugger: step into PAID schema " + db.Schema + " specific name " + db.Hier.GetObjectProperty(paid, "SpecificName"), output.ToString());
         }
     }
 }

@@ -178,6 +178,18 @@ namespace IBM.Data.Tools.ModelExtension.Common
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMShowProcData, SupportEnum.Supported);
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMProcDelete, SupportEnum.Supported);
             ListOfFeatures.SetFeature(ModelFeature.cmdIBMShowProcScript, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ModelFeature.cmdIBMProcStartDebug, SupportEnum.Supported);
+        }
+
+        // Step Into: a version 8 server's routines go to the DB2 debugger, later ones to the unified debugger.
+        public void Click_ProcStartDebug(VSConnection conn, string name, string id, IVsUIHierarchy h, string schema, DataViewHierarchyAccessor hier, int itemId, string specificName)
+        {
+            int major, minor;
+            UIUtilities.getDBMajorMinorVersion(conn.DataConn.ServerVersion, out major, out minor);
+            if (major == 8)
+                DebugLaunch.LaunchDebugger(conn, name, schema, specificName);
+            else
+                DebugLaunch.LaunchUnifiedDebugger(conn.ProceduresFolderProvider, name, schema, specificName);
         }
 
         // The routine source is looked up by its specific name.

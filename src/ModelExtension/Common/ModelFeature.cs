@@ -34,6 +34,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
         cmdIBMTableShowScript = 530,
         cmdIBMShowViewScript = 786,
         cmdIBMShowProcScript = 1042,
-        cmdIBMShowFuncScript = 1554
+        cmdIBMShowFuncScript = 1554,
+        cmdIBMProcStartDebug = 1104
     }
 }
