@@ -103,12 +103,14 @@ CREATE VIEW syscat.triggers AS
   FROM pg_trigger t JOIN pg_class c ON c.oid = t.tgrelid JOIN pg_namespace n ON n.oid = c.relnamespace
   WHERE NOT t.tgisinternal AND syscat.shown(n.oid);
 
+-- PostgreSQL has no debug mode: an SQL routine's DEBUG_MODE is DISALLOW (DB2's default), another's is blank.
 CREATE VIEW syscat.routines AS
   SELECT syscat.db2name(n.nspname) AS routineschema, syscat.db2name(p.proname) AS routinename,
     upper(p.prokind)::char(1) AS routinetype, NULL::varchar AS routinemodulename, ('SQL' || p.oid)::varchar AS specificname,
     (CASE WHEN l.lanname IN ('sql', 'plpgsql') THEN 'SQL' ELSE upper(l.lanname) END)::varchar AS language,
     (CASE WHEN p.proretset THEN 'T' ELSE 'S' END)::char(1) AS functiontype, p.pronargs AS parm_count,
-    pg_get_functiondef(p.oid)::varchar AS text, obj_description(p.oid, 'pg_proc')::varchar AS remarks
+    pg_get_functiondef(p.oid)::varchar AS text, obj_description(p.oid, 'pg_proc')::varchar AS remarks,
+    (CASE WHEN l.lanname IN ('sql', 'plpgsql') THEN 'DISALLOW' ELSE '' END)::varchar AS debug_mode
   FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace JOIN pg_language l ON l.oid = p.prolang
   WHERE p.prokind IN ('f', 'p') AND syscat.shown(n.oid);
 
