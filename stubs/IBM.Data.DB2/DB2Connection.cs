@@ -32,7 +32,7 @@ namespace IBM.Data.DB2
     public DB2Connection(string connectionString) { ConnectionString = connectionString; }
 
     // A stand-in setting: the program's appSettings entry, else the environment variable of that name.
-    internal static string Setting(string name, string dflt) =>
+    protected internal static string Setting(string name, string dflt) =>
       ConfigurationManager.AppSettings[name] ?? Environment.GetEnvironmentVariable(name) ?? dflt;
 
     static string Get(DbConnectionStringBuilder kw, params string[] keys)
@@ -89,14 +89,22 @@ namespace IBM.Data.DB2
     public override void Open()
     {
       pg.Open();
-      string key = DataSource + "/" + pg.Database;
+      CreateCatalog(typeof(DB2Connection), "syscat.sql", "syscat.tables");
+    }
+
+    // Creates in the open database the catalog views of a SQL file shipped in the assembly of the given type, unless
+    // the view named is there already (looked at once a database).
+    protected void CreateCatalog(Type shippedWith, string file, string view)
+    {
+      string key = DataSource + "/" + pg.Database + "/" + file;
       lock (catalogued)
       {
         if (catalogued.Contains(key)) return;
-        using (var check = new NpgsqlCommand("SELECT to_regclass('syscat.tables') IS NULL", pg))
+        using (var check = new NpgsqlCommand("SELECT to_regclass(@view) IS NULL", pg))
         {
+          check.Parameters.AddWithValue("view", view);
           if ((bool)check.ExecuteScalar())
-            using (var sql = new StreamReader(typeof(DB2Connection).Assembly.GetManifestResourceStream("syscat.sql")))
+            using (var sql = new StreamReader(shippedWith.Assembly.GetManifestResourceStream(file)))
             using (var create = new NpgsqlCommand(sql.ReadToEnd(), pg))
               create.ExecuteNonQuery();
         }
