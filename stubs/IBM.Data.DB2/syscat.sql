@@ -1,7 +1,8 @@
 -- SYSCAT catalog views of DB2 for Linux/Unix/Windows over PostgreSQL's own catalog, created by the driver stand-in
 -- (stubs/IBM.Data.DB2) in a database on first use: DB2's view and column names, the columns the tools read.
 -- A name PostgreSQL keeps in lower case (an unquoted one) is shown in upper case, as DB2 keeps it. A routine's
--- specific name is SQL<oid>; PostgreSQL's own schemas (pg_*, information_schema) are left out.
+-- specific name is SQL<oid>; PostgreSQL's own schemas (pg_*, information_schema) and the Informix stand-in's catalog
+-- (informix) are left out.
 CREATE SCHEMA syscat;
 CREATE SCHEMA sysibm;
 CREATE FUNCTION syscat.db2name(text) RETURNS varchar LANGUAGE sql IMMUTABLE
@@ -12,7 +13,7 @@ CREATE FUNCTION syscat.db2type(text) RETURNS varchar LANGUAGE sql IMMUTABLE
     WHEN ''bpchar'' THEN ''CHARACTER'' WHEN ''text'' THEN ''VARCHAR'' WHEN ''bytea'' THEN ''BLOB''
     WHEN ''bool'' THEN ''BOOLEAN'' ELSE upper($1) END';
 CREATE FUNCTION syscat.shown(oid) RETURNS boolean LANGUAGE sql STABLE
-  AS 'SELECT nspname !~ ''^(pg_|information_schema$)'' FROM pg_namespace WHERE oid = $1';
+  AS 'SELECT nspname !~ ''^(pg_|information_schema$|informix$)'' FROM pg_namespace WHERE oid = $1';
 
 CREATE VIEW syscat.schemata AS
   SELECT syscat.db2name(nspname) AS schemaname, syscat.db2name(pg_get_userbyid(nspowner)) AS owner,

@@ -1,6 +1,6 @@
 // The tools provider of the Informix driver (invariant name IBM.Data.Informix in the extension catalogue): it makes
 // the tools connection for a driver connection through the connection manager (the IDS server signatures), the
-// connection record (DataConn, platform IDS) of an open connection, and signs up the Informix feature.
+// connection record (DataConn, platform IDS) of an open connection, and signs up the Informix features.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -72,6 +72,8 @@ namespace IBM.Data.Tools.Provider.informix.Common
             VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_IfxVSCommonProvider_SignUpFeatureList);
             base.SignUpFeatureList();
             ListOfFeatures.SetFeature(ProviderFeature.Informix, SupportEnum.Supported);
+            // objects belong to owners, not schemas (nor tablespaces)
+            ListOfFeatures.SetFeature(ProviderFeature.Schema, SupportEnum.NotSupported);
         }
     }
 }

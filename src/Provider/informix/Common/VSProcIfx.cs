@@ -1,7 +1,8 @@
 // The procedures folder of an Informix connection: the procedure list (narrowed by the connection's owner and name
 // filters; the routine table is aliased p, as the filter of the IDS routine folders names it), one procedure's row
 // by specific name, its parameters and its source (the rows of its text in order), from informix.sysprocedures,
-// informix.sysproccolumns and informix.sysprocbody.
+// informix.sysproccolumns and informix.sysprocbody. The source paths hand the names folded to upper case, as DB2
+// folds them, where Informix keeps them in lower case: the source query compares them in upper case.
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.db2.Common;
 using IBM.Data.Tools.Utilities.Common;
@@ -16,7 +17,7 @@ namespace IBM.Data.Tools.Provider.informix.Common
             + " CASE P.ITERATOR WHEN 't' THEN 'T' ELSE 'S' END AS TYPE FROM informix.sysprocedures P WHERE P.ISPROC = ?";
         const string ProcSql = "SELECT OWNER AS PROCSCHEMA, PROCNAME, SPECIFICNAME, PROCID, LANGUAGE, PARM_COUNT, OWNER FROM (" + RoutineSql + ") AS R";
         internal const string SourceSql = "SELECT B.DATA FROM informix.sysprocbody B JOIN informix.sysprocedures P ON P.PROCID = B.PROCID"
-            + " WHERE B.DATAKEY = 'T' AND P.OWNER = ? AND P.SPECIFICNAME = ? ORDER BY B.SEQNO";
+            + " WHERE B.DATAKEY = 'T' AND UPPER(P.OWNER) = UPPER(?) AND UPPER(P.SPECIFICNAME) = UPPER(?) ORDER BY B.SEQNO";
         // the parameters, their type name and mode (paramattr 1 IN, 2 INOUT, 4 OUT; 3 and 5 what a function returns)
         internal const string ParmsSql = "SELECT P.OWNER AS ROUTINESCHEMA, P.PROCNAME AS ROUTINENAME, P.SPECIFICNAME, C.PARAMID AS ORDINAL, C.PARAMNAME AS PARMNAME,"
             + " " + VSTableIfx.TypeName + " AS TYPENAME, C.PARAMLEN AS LENGTH, 0 AS SCALE, C.PARAMATTR"

@@ -1,6 +1,7 @@
 // The views folder of an Informix connection: the view list (narrowed by the connection's owner and name filters),
 // one view's row, its columns and its source (the rows of its text in order), from informix.systables,
-// informix.syscolumns and informix.sysviews.
+// informix.syscolumns and informix.sysviews. The source path hands the names folded to upper case, as DB2 folds them:
+// the source query compares them in upper case.
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.db2.Common;
 using IBM.Data.Tools.Utilities.Common;
@@ -34,7 +35,7 @@ namespace IBM.Data.Tools.Provider.informix.Common
         public override VSCommand GetSourceSQL(string owner, string uniqueName)
         {
             return DB2VSProvider.Bind(GetSQLCommand("SELECT V.VIEWTEXT FROM informix.sysviews V JOIN informix.systables T ON T.TABID = V.TABID"
-                + " WHERE T.OWNER = ? AND T.TABNAME = ? ORDER BY V.SEQNO"), owner, uniqueName);
+                + " WHERE UPPER(T.OWNER) = UPPER(?) AND UPPER(T.TABNAME) = UPPER(?) ORDER BY V.SEQNO"), owner, uniqueName);
         }
     }
 }
