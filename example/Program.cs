@@ -37,8 +37,12 @@ namespace Example
         private const string RegistryRoot = @"SOFTWARE\Microsoft\VisualStudio\9.0";
         private const string PackageKey = @"\Packages\{109809AA-6C79-4287-ACE1-F34A725EE0A9}";
         private static readonly Guid FactoryService = new Guid("{8E1E490F-8E14-4C78-A207-994344B7C84D}");
-        private static readonly DataProvider Provider = new DataProvider(new Guid("{39B21764-295F-4DA0-88AF-41EF43E72AFB}"),
+        private static DataProvider Provider = new DataProvider(new Guid("{39B21764-295F-4DA0-88AF-41EF43E72AFB}"),
             new Hashtable { { "InvariantName", "IBM.Data.DB2" }, { "FactoryService", FactoryService } });
+        // The Informix flavour's provider, whose factory the Informix package (sited beside the DB2 one, as the IDE loads
+        // both) proffers: the commands run on it when --informix comes first.
+        private static readonly DataProvider InformixProvider = new DataProvider(new Guid("{D9F05D12-6C8E-4cab-98DC-E61A1AA5FD05}"),
+            new Hashtable { { "InvariantName", "IBM.Data.Informix" }, { "FactoryService", new Guid("{E00A1EBA-6A65-4cb6-AC35-802C2A6BF1FE}") } });
         private static readonly List<DataExplorerConnection> Connections = new List<DataExplorerConnection>();
 
         private static int Main(string[] args)
@@ -47,9 +51,15 @@ namespace Example
             {
                 package.SetValue("Codebase", typeof(VSServiceProvider).Assembly.Location);
             }
-            Shell shell = new Shell(RegistryRoot) { Providers = new DataProviderManager(Provider) };
-            IVsPackage vsPackage = new VSServiceProvider();
+            Shell shell = new Shell(RegistryRoot) { Providers = new DataProviderManager(Provider, InformixProvider) };
+            IVsPackage vsPackage = new VSServiceProvider(), ifxPackage = new VSServiceProviderIfmx();
             Marshal.ThrowExceptionForHR(vsPackage.SetSite(shell));
+            Marshal.ThrowExceptionForHR(ifxPackage.SetSite(shell));
+            if (args.Length > 0 && args[0] == "--informix")
+            {
+                Provider = InformixProvider;
+                args = args.Skip(1).ToArray();
+            }
             int exitCode = 0;
             try
             {
@@ -85,6 +95,7 @@ namespace Example
                 int canClose;
                 vsPackage.QueryClose(out canClose);
                 vsPackage.Close();
+                ifxPackage.Close();
             }
             return exitCode;
         }
@@ -214,7 +225,7 @@ namespace Example
         // The provider object factory the package proffers.
         private static DataProviderObjectFactory Factory(Shell shell)
         {
-            Guid service = FactoryService;
+            Guid service = (Guid)Provider.GetProperty("FactoryService");
             Guid unknown = new Guid("00000000-0000-0000-C000-000000000046");
             IntPtr pointer;
             Marshal.ThrowExceptionForHR(shell.QueryService(ref service, ref unknown, out pointer));
