@@ -114,7 +114,7 @@ namespace IBM.Data.Tools.Tests
             return output.ToString().Replace("\r", "");
         }
 
-        static void Answer(Queue<string> answers, TextWriter output)
+        internal static void Answer(Queue<string> answers, TextWriter output)
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
             {
