@@ -204,7 +204,7 @@ namespace Example
             AdoDotNetConnectionProperties properties = (AdoDotNetConnectionProperties)factory.CreateObject(typeof(DataConnectionProperties));
             properties.Parse(connectionString);
             DataConnection connection = new DataConnection(Provider, (DataConnectionSupport)factory.CreateObject(typeof(DataConnectionSupport)), shell);
-            connection.Open(properties.ToFullString(), false);
+            connection.Open(properties.ToFullString(), true);
             DataExplorerConnection explorerConnection = new DataExplorerConnection(properties.ToDisplayString(), connection);
             Connections.Add(explorerConnection);
             shell.Connections = new DataExplorerConnectionManager(Connections.ToArray());

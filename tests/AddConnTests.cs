@@ -84,7 +84,7 @@ namespace IBM.Data.Tools.Tests
             Assert.Equal("DB2TEST", fi.SchemaFilter);
             Assert.Equal("T,H(LUW),T(iSeries),T,G,X,N(zOS)", fi.TableTypesFilter);
             Assert.Equal(props.ToFullString(), fi.ConnStr);
-            Assert.Contains("PWD=db2test", fi.ConnStr, StringComparison.OrdinalIgnoreCase);
+            Assert.Contains("Password=db2test", fi.ConnStr, StringComparison.OrdinalIgnoreCase);
             Assert.Equal("db2test", fi.PasswordHack);
             Assert.Equal(5, fi.FolderOptions.Tables[0].Rows.Count);
         }
@@ -116,7 +116,7 @@ namespace IBM.Data.Tools.Tests
         public void ModifyShowsTheStoredFilterOfTheConnection()
         {
             var props = new VSConnectionProperties(Provider);
-            props.Parse("PWD=db2test;UID=db2test;Server=127.0.0.1:50000;Database=SAMPLE");
+            props.Parse("Password=db2test;UID=db2test;Server=127.0.0.1:50000;Database=SAMPLE");
             string connStr = props.ToFullString();
             var stored = new FilterInfo { SchemaFilter = "DB2TEST", TableTypesFilter = "T(LUW),T(iSeries),T(zOS)" };
             Model model = Model.createMaster();
@@ -159,7 +159,7 @@ namespace IBM.Data.Tools.Tests
                 Field<Button>(dialog, "cancelButton").PerformClick();
             });
             Assert.Equal("db2test", user);
-            Assert.Equal("db2test", props["PWD"]);
+            Assert.Equal("db2test", props["Password"]);
             Assert.True(savePassword);
         }
     }

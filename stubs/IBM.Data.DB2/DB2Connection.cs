@@ -1,13 +1,15 @@
 // Stands in for the database vendor's ADO.NET driver (IBM.Data.DB2): DB2Connection. It hands the work to an Npgsql
 // connection to a PostgreSQL server and answers as a DB2 for Linux/Unix/Windows server. The driver's connection
-// string (Server=host:port;Database=db;UID=u;PWD=p) is mapped to Npgsql's. On first use of a database it creates
-// there the SYSCAT catalog views from syscat.sql, which ships inside this assembly.
+// string (Server=host:port;Database=db;UID=u;PWD=p) is mapped to Npgsql's; NewPWD=n changes the login's password on
+// open. On first use of a database it creates there the SYSCAT catalog views from syscat.sql, which ships inside this
+// assembly. A refused login or an unreachable server raises DB2Exception with the server's error.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
 using System.IO;
+using System.Net.Sockets;
 using Npgsql;
 
 namespace IBM.Data.DB2
@@ -26,6 +28,7 @@ namespace IBM.Data.DB2
     internal ConnSettings _connSettings = new ConnSettings();
     internal readonly NpgsqlConnection pg = new NpgsqlConnection();
     string connectionString = "";
+    string password, newPassword;
     static readonly HashSet<string> catalogued = new HashSet<string>();
 
     public DB2Connection() { }
@@ -43,7 +46,7 @@ namespace IBM.Data.DB2
     }
 
     // Server=host[:port] (port 50000 when none), Database folded to upper case as DB2 names are, UID folded to lower
-    // case as PostgreSQL's logins are, PWD; SchemaList and DBName are kept for the tools' filters.
+    // case as PostgreSQL's logins are, PWD, NewPWD; SchemaList and DBName are kept for the tools' filters.
     public override string ConnectionString
     {
       get => connectionString;
@@ -61,6 +64,8 @@ namespace IBM.Data.DB2
           Password = Get(kw, "PWD", "Password"),
           Enlist = false
         };
+        password = b.Password;
+        newPassword = Get(kw, "NewPWD");
         _connSettings = new ConnSettings { _kwSchemaList = Get(kw, "SchemaList"), _kwDBName = Get(kw, "DBName") };
         pg.ConnectionString = b.ConnectionString;
       }
@@ -86,9 +91,35 @@ namespace IBM.Data.DB2
     public bool ServerSupports(DB2ServerFeatures feature) =>
       feature >= DB2ServerFeatures.DecFloatDataType && feature <= DB2ServerFeatures.XMLDataType;
 
+    // A login the server refuses gives SQL30082N, a server that can't be reached SQL30081N. With NewPWD the login's
+    // password is then set to it (the value quoted by the server) and the pool of the old string is cleared.
     public override void Open()
     {
-      pg.Open();
+      try
+      {
+        pg.Open();
+      }
+      catch (NpgsqlException e) when (e is PostgresException p ? p.SqlState.StartsWith("28") : e.InnerException == null && string.IsNullOrEmpty(password))
+      {
+        throw new DB2Exception(new DB2Error(-30082, "08001", "SQL30082N  Security processing failed with reason \"" + (string.IsNullOrEmpty(password)
+          ? "3\" (\"PASSWORD MISSING\")" : "24\" (\"USERNAME AND/OR PASSWORD INVALID\")") + ".  SQLSTATE=08001"), e);
+      }
+      catch (NpgsqlException e) when (e.InnerException is SocketException || e.InnerException is IOException || e.InnerException is TimeoutException)
+      {
+        throw new DB2Exception(new DB2Error(-30081, "08001", "SQL30081N  A communication error has been detected. Communication protocol being used: \"TCP/IP\". "
+          + "Location where the error was detected: \"" + DataSource + "\". Communication function detecting the error: \"connect\". "
+          + "Protocol specific error code(s): \"" + e.InnerException.Message + "\".  SQLSTATE=08001"), e);
+      }
+      if (newPassword != null)
+      {
+        using (var quote = new NpgsqlCommand("SELECT format('ALTER ROLE %I PASSWORD %L', current_user, @p)", pg))
+        {
+          quote.Parameters.AddWithValue("p", newPassword);
+          using (var alter = new NpgsqlCommand((string)quote.ExecuteScalar(), pg))
+            alter.ExecuteNonQuery();
+        }
+        NpgsqlConnection.ClearPool(pg);
+      }
       string key = DataSource + "/" + pg.Database;
       lock (catalogued)
       {

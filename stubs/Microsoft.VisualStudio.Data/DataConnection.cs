@@ -1,10 +1,13 @@
 // Stands in for the IDE's data-designer API (Microsoft.VisualStudio.Data): the connection the IDE
 // keeps for a data provider. It holds the provider's connection support, opens its provider object
 // (a DbConnection from DbProviderFactories by the provider's invariant name) and hands out the
-// services of the connection support.
+// services of the connection support. With prompting on, an open that fails shows the provider's
+// prompt dialog (from the object factory its package proffers) and opens again with its answer.
 using System;
 using System.Data.Common;
+using System.Runtime.InteropServices;
 using System.Threading;
+using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 
 namespace Microsoft.VisualStudio.Data
 {
@@ -41,7 +44,36 @@ namespace Microsoft.VisualStudio.Data
             DbProviderFactory factory = DbProviderFactories.GetFactory((string)provider.GetProperty("InvariantName"));
             ConnectionSupport.Initialize(factory.CreateConnection());
             ConnectionSupport.ConnectionString = connectionString;
-            return ConnectionSupport.Open(doPromptCheck);
+            while (!ConnectionSupport.Open(doPromptCheck))
+            {
+                if (!doPromptCheck)
+                {
+                    return false;
+                }
+                using (DataConnectionPromptDialog prompt = (DataConnectionPromptDialog)ObjectFactory().CreateObject(typeof(DataConnectionPromptDialog)))
+                {
+                    string answer = prompt.ShowDialog(ConnectionSupport);
+                    if (answer == null)
+                    {
+                        return false;
+                    }
+                    ConnectionSupport.ConnectionString = answer;
+                }
+            }
+            return true;
+        }
+
+        // The provider's object factory: the service (its FactoryService) that the provider's package proffers.
+        private DataProviderObjectFactory ObjectFactory()
+        {
+            Guid service = (Guid)provider.GetProperty("FactoryService");
+            Guid unknown = new Guid("00000000-0000-0000-C000-000000000046");
+            IntPtr pointer;
+            Marshal.ThrowExceptionForHR(((IOleServiceProvider)host).QueryService(ref service, ref unknown, out pointer));
+            DataProviderObjectFactory factory = (DataProviderObjectFactory)Marshal.GetObjectForIUnknown(pointer);
+            Marshal.Release(pointer);
+            factory.DataProvider = provider;
+            return factory;
         }
 
         public object GetLockedProviderObject(int timeout)

@@ -252,7 +252,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
           int pwdEq = withoutNewPwd.IndexOf('=', pwdStart + 1);
           string prePwd = withoutNewPwd.Substring(0, pwdEq + 1);
           int pwdEnd = withoutNewPwd.IndexOf(';', pwdEq + 1);
-          string postPwd = withoutNewPwd.Substring(pwdEnd + 1);
+          string postPwd = pwdEnd < 0 ? "" : withoutNewPwd.Substring(pwdEnd + 1);
 
           connectionString = prePwd + newPwd + ";" + postPwd;
           newPwdApplied = true;
@@ -282,7 +282,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
             int pwdEq = withoutNewPwd.IndexOf('=', pwdStart + 1);
             string prePwd = withoutNewPwd.Substring(0, pwdEq + 1);
             int pwdEnd = withoutNewPwd.IndexOf(';', pwdEq + 1);
-            string postPwd = withoutNewPwd.Substring(pwdEnd + 1);
+            string postPwd = pwdEnd < 0 ? "" : withoutNewPwd.Substring(pwdEnd + 1);
 
             candidate = prePwd + newPwd + ";" + postPwd;
             newPwdApplied = true;

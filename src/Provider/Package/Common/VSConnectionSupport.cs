@@ -579,14 +579,15 @@ namespace IBM.Data.Tools.Provider.Package.Common
                         int passIndex = ConnStr.IndexOf(";Password");
                         int passOffset = ConnStr.IndexOf('=', passIndex + 1);
                         // part1 keeps everything up to and including "Password=", and part2 keeps
-                        // everything after the old password's terminating semicolon, so the new
-                        // password takes the old one's place.
+                        // everything after the old password's terminating semicolon (nothing when
+                        // the old password is the last key), so the new password takes the old
+                        // one's place.
                         part1 = ConnStr.Substring(0, passOffset + 1);
 
                         // create connstring that will allow us to open a connection to
                         // server for password checking purposes
                         int x = ConnStr.IndexOf(';', passOffset + 1);
-                        part2 = ConnStr.Substring(x+1);
+                        part2 = x < 0 ? "" : ConnStr.Substring(x+1);
 
                         // Example: "Database=D;Password=old;NewPWD=new" gives name "new", part1
                         // "Database=D;Password=", and the resulting string is built from part1,

@@ -18,7 +18,7 @@ namespace IBM.Data.Tools.Provider.db2.Common
             // the connection-string keywords of the DB2 driver
             DatabaseProperty = "Database";
             UserIDProperty = "UID";
-            PasswordProperty = "PWD";
+            PasswordProperty = "Password";
         }
 
         public override VSConnection CreateConnection(DbConnection dbConnection)
@@ -110,6 +110,15 @@ namespace IBM.Data.Tools.Provider.db2.Common
                 errString = e.Message;
                 return false;
             }
+        }
+
+        /// <summary>
+        /// A login the server refused (SQL30082N, security processing failed): the IDE then prompts for the password.
+        /// </summary>
+        public override bool IsPasswordError(Exception dbExp)
+        {
+            DB2Exception e = dbExp as DB2Exception;
+            return e != null && e.Errors[0].NativeError == -30082;
         }
 
         /// <summary>
