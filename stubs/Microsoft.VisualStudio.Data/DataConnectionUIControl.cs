@@ -23,11 +23,8 @@ namespace Microsoft.VisualStudio.Data
     // Shown by the connection when an open with prompting on fails: it gives the string to open again, null on Cancel.
     public class DataConnectionPromptDialog : Form
     {
-        public DataConnectionSupport ConnectionSupport { get; private set; }
-
         public virtual string ShowDialog(DataConnectionSupport connectionSupport)
         {
-            ConnectionSupport = connectionSupport;
             return ShowDialog() == DialogResult.OK ? connectionSupport.ConnectionString : null;
         }
     }
