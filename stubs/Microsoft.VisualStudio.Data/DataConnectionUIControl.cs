@@ -20,7 +20,12 @@ namespace Microsoft.VisualStudio.Data
         }
     }
 
+    // Shown by the connection when an open with prompting on fails: it gives the string to open again, null on Cancel.
     public class DataConnectionPromptDialog : Form
     {
+        public virtual string ShowDialog(DataConnectionSupport connectionSupport)
+        {
+            return ShowDialog() == DialogResult.OK ? connectionSupport.ConnectionString : null;
+        }
     }
 }
