@@ -19,7 +19,7 @@ namespace IBM.Data.Tools.Provider.informix.Common
             // the connection-string keywords of the Informix driver
             DatabaseProperty = "Database";
             UserIDProperty = "UID";
-            PasswordProperty = "PWD";
+            PasswordProperty = "Password";
         }
 
         public override VSConnection CreateConnection(DbConnection dbConnection)
