@@ -21,6 +21,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.Package.Common;
+using IBM.Data.Tools.Task.Common;
 using IBM.Data.Tools.VSCache;
 using IBM.Data.Tools.ModelExtension.Common;
 using Microsoft.Data.ConnectionUI;
@@ -56,32 +57,41 @@ namespace Example
                 IEnumerator lines = args.Length > 0 ? new[] { string.Join(" ", args) }.GetEnumerator() : null;
                 for (string line; (line = lines == null ? Console.ReadLine() : lines.MoveNext() ? (string)lines.Current : null) != null && line.Trim() != "close"; )
                 {
-                    if (line.StartsWith("tree "))
+                    try
                     {
-                        Tree(shell, line.Substring(5).Trim());
+                        if (line.StartsWith("tree "))
+                        {
+                            Tree(shell, line.Substring(5).Trim());
+                        }
+                        else if (line.Trim() == "addconn" || line.StartsWith("addconn "))
+                        {
+                            AddConn(shell, line.Substring(7).Trim());
+                        }
+                        else if (line.StartsWith("cmd "))
+                        {
+                            Cmd(shell, line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                        }
+                        else if (line.Trim().Length > 0)
+                        {
+                            Console.Error.WriteLine("commands: tree <connection string> | addconn [connection string] | cmd <connection string> <node path> <command> [values...] | close");
+                            exitCode = 2;
+                        }
                     }
-                    else if (line.Trim() == "addconn" || line.StartsWith("addconn "))
+                    catch (Exception e)
                     {
-                        AddConn(shell, line.Substring(7).Trim());
-                    }
-                    else if (line.StartsWith("cmd "))
-                    {
-                        Cmd(shell, line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
-                    }
-                    else if (line.Trim().Length > 0)
-                    {
-                        Console.Error.WriteLine("commands: tree <connection string> | addconn [connection string] | cmd <connection string> <node path> <command> [values...] | close");
-                        exitCode = 2;
+                        Console.Error.WriteLine(e);
+                        exitCode = 1;
                     }
                 }
             }
-            catch (Exception e)
-            {
-                Console.Error.WriteLine(e);
-                exitCode = 1;
-            }
             finally
             {
+                // The IDE stays open while tasks run: the task manager holds each task until it completes.
+                ArrayList tasks = (ArrayList)typeof(TaskManager).GetField("tasks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(VSServiceProvider.TaskManagerInst);
+                while (tasks.Count > 0)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
                 int canClose;
                 vsPackage.QueryClose(out canClose);
                 vsPackage.Close();
