@@ -157,7 +157,7 @@ namespace Example
             }
             OleCommand command = new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, id);
             OleCommandStatus status = hierarchy.GetCommandStatus(itemId, command);
-            Console.WriteLine("menu: " + status.Text + (status.Visible ? "" : " (hidden)") + (status.Enabled ? "" : " (disabled)"));
+            Console.WriteLine("menu: " + (!status.Supported ? "not offered" : status.Text + (status.Visible ? "" : " (hidden)") + (status.Enabled ? "" : " (disabled)")));
             object parent;
             hierarchy.GetProperty((uint)itemId, (int)__VSHPROPID.VSHPROPID_Parent, out parent);
             if (status.Visible && status.Enabled)

@@ -9,7 +9,8 @@
 // DataObjectSupport XML (with its Parameter values), and each row becomes a SelectionNode, with the
 // row's columns and the type's Identifier Part / Property itemName columns as its properties.
 // The element with a "handler" attribute names the provider's DataViewCommandHandler type, which
-// gets the commands sent to the nodes; a refresh (standard command 189) reads the children again.
+// gets the commands sent to the nodes; a node offers only those its element's CommandBindings bind;
+// a refresh (standard command 189) reads the children again.
 // Nodes are found by path, e.g. "/Connection/Tables/Table" or
 // "/Connection/Tables/Table[@Schema = 'S' and @Name= 'T']".
 using System;
@@ -45,6 +46,7 @@ namespace Microsoft.VisualStudio.Data
 
         private readonly List<Node> nodes = new List<Node>();
         private readonly DataViewCommandHandler commandHandler;
+        private readonly XmlDocument views = new XmlDocument();
         private XmlDocument objectTypes;
         private Assembly providerAssembly;
 
@@ -52,7 +54,6 @@ namespace Microsoft.VisualStudio.Data
         {
             Connection = connection;
             DataViewSupport viewSupport = (DataViewSupport)connection.GetService(typeof(DataViewSupport));
-            XmlDocument views = new XmlDocument();
             using (Stream stream = viewSupport.GetDataViews())
             {
                 views.Load(stream);
@@ -131,10 +132,18 @@ namespace Microsoft.VisualStudio.Data
             return commandHandler.ExecuteCommand(itemId, command, OleCommandExecutionOption.DoDefault, null);
         }
 
-        // The IDE asks the handler for a command's label and state before it shows a node's context menu.
+        // The IDE offers a node only the commands its type binds (CommandBindings of the node's element); for those
+        // it asks the handler for the label and state before it shows the node's context menu.
         public OleCommandStatus GetCommandStatus(int itemId, OleCommand command)
         {
-            return commandHandler.GetCommandStatus(new[] { itemId }, command, default(OleCommandTextType), new OleCommandStatus());
+            foreach (XmlElement binding in views.SelectNodes("//*[@nid='" + nodes[itemId].Id + "']/*[local-name()='CommandBindings']/*[@cmdid='" + command.CommandId + "']"))
+            {
+                if (new Guid(binding.GetAttribute("guid")) == command.GroupGuid)
+                {
+                    return commandHandler.GetCommandStatus(new[] { itemId }, command, default(OleCommandTextType), new OleCommandStatus());
+                }
+            }
+            return new OleCommandStatus();
         }
 
         private static bool Matches(Node node, string predicate)
