@@ -153,3 +153,7 @@ CREATE VIEW sysibm.sysdatatypes AS
     0 AS length, 0::smallint AS scale, 'U'::char(1) AS definertype, 0 AS array_length
   FROM pg_type t JOIN pg_namespace n ON n.oid = t.typnamespace JOIN pg_type b ON b.oid = t.typbasetype
   WHERE t.typtype = 'd' AND syscat.shown(n.oid);
+
+-- The catalog views are readable by every login, as DB2's are.
+GRANT USAGE ON SCHEMA syscat, sysibm TO PUBLIC;
+GRANT SELECT ON ALL TABLES IN SCHEMA syscat, sysibm TO PUBLIC;
