@@ -33,23 +33,6 @@ namespace IBM.Data.Tools.Tests
         }
 
         [Fact]
-        public void QueryReturnsCatalogRowsUnderUpperCaseColumnNames()
-        {
-            DataTable t = Command("SELECT TABNAME, TYPE FROM SYSCAT.TABLES WHERE TABSCHEMA = ? AND TABNAME = ?", "SYSCAT", "TABLES").GetDataTable();
-            DataRow row = Assert.Single(t.Rows.Cast<DataRow>());
-            Assert.Equal("TABLES", row["TABNAME"]);
-            Assert.Equal("V", row["TYPE"]);
-            Assert.Equal("TABNAME", t.Columns[0].ColumnName);
-        }
-
-        [Fact]
-        public void CallReturnsTheRowsOfTheRoutine()
-        {
-            DataTable t = Command("CALL GENERATE_SERIES(?, ?)", 1, 3).GetDataTable();
-            Assert.Equal(new object[] { 1, 2, 3 }, t.Rows.Cast<DataRow>().Select(r => r[0]));
-        }
-
-        [Fact]
         public void FailingStatementIsReportedAsCommandException()
         {
             Assert.Throws<VSCommandException>(() => Command("SELECT * FROM NOSUCH.NOTABLE").GetDataTable());

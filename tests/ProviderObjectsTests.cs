@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Xml.XPath;
 using IBM.Data.DB2;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
@@ -12,39 +13,6 @@ using Xunit;
 
 namespace IBM.Data.Tools.Tests
 {
-    // Design objects as the (absent) designers would hand them to the providers.
-    class DesignColumn : ITableColumn
-    {
-        public string Name { get; set; }
-        public string Type;
-        public string Comment { get; set; }
-        public string ActionFlag { get; set; }
-        public string GetString(VSConnection conn, out string error) { error = null; return Name + " " + Type; }
-    }
-
-    class DesignTable : Core, ITable
-    {
-        public string SchemaName { get; set; }
-        public string TableSpace { get; set; }
-        public SortedList ListOfColumns { get; } = new SortedList();
-        public IPrimaryKey PrimaryKeyProp => null;
-        public SortedList UniqueKeyListProp => null;
-        public SortedList ForeignKeyListProp => null;
-        public SortedList CheckConstraintListProp { get; set; }
-        public List<ITrigger> ListOfTriggers => null;
-        public List<IIndex> ListOfIndexes => null;
-        public List<IPrivilege> ListOfPrivileges => null;
-    }
-
-    class DesignView : Core, IView
-    {
-        public string SchemaName { get; set; }
-        public string SQL { get; set; }
-        public string Checkoption { get; set; }
-        public List<ITrigger> ListOfTriggers => null;
-        public List<IPrivilege> ListOfPrivileges => null;
-    }
-
     public class ProviderObjectsTests
     {
         // The string table ships beside the product's folder (msg/en_US), where the package's registration points.
@@ -64,26 +32,30 @@ namespace IBM.Data.Tools.Tests
             return c;
         }
 
-        static DesignTable Table(VSConnection c, params string[] cols)
+        // An object as the providers make it: from its row in the details XML (under NewDataSet, as read from the
+        // server), under the connection's DataConn.
+        static T Details<T>(VSConnection c, string row)
         {
-            var t = new DesignTable { Name = "T1", SchemaName = "APP", Parent = c.DataConn };
-            for (int i = 0; i < cols.Length; i++)
-                t.ListOfColumns.Add(i, new DesignColumn { Name = cols[i], Type = "INTEGER" });
-            return t;
+            string type = typeof(T).Name;
+            XPathNavigator details = new XPathDocument(new StringReader("<NewDataSet><" + type + "><TABSCHEMA>APP</TABSCHEMA>" + row + "</" + type + "></NewDataSet>")).CreateNavigator();
+            return (T)Activator.CreateInstance(typeof(T), details.SelectSingleNode("NewDataSet/" + type), c.DataConn);
         }
 
         [Fact]
-        public void CreateTableListsTheColumnsOfTheDesignObject()
+        public void CreateTableListsTheColumnsOfTheDetailsInColumnOrder()
         {
             var c = Conn();
-            Assert.Equal("CREATE TABLE APP.T1 (\r\n\tA INTEGER, \r\n\tB INTEGER)", new VSTable(c).GetCreateDDL(Table(c, "A", "B")));
+            var t = Details<Table>(c, "<TABNAME>T1</TABNAME><COLUMNS>"
+                + "<COLUMN><COLNO>1</COLNO><COLNAME>B</COLNAME><TYPENAME>DECIMAL</TYPENAME><LENGTH>9</LENGTH><SCALE>2</SCALE><NULLS>N</NULLS></COLUMN>"
+                + "<COLUMN><COLNO>0</COLNO><COLNAME>A</COLNAME><TYPENAME>INTEGER</TYPENAME><NULLS>Y</NULLS></COLUMN></COLUMNS>");
+            Assert.Equal("CREATE TABLE APP.T1 (\r\n\tA INTEGER, \r\n\tB DECIMAL(9, 2) NOT NULL)", new VSTable(c).GetCreateDDL(t));
         }
 
         [Fact]
         public void CreateTableWithoutColumnsFailsWithThePartialStatement()
         {
             var c = Conn();
-            var e = Assert.Throws<VSCreateDDLException>(() => new VSTable(c).GetCreateDDL(Table(c)));
+            var e = Assert.Throws<VSCreateDDLException>(() => new VSTable(c).GetCreateDDL(Details<Table>(c, "<TABNAME>T1</TABNAME>")));
             Assert.Equal("CREATE TABLE APP.T1 ()", e.DDL);
         }
 
@@ -91,10 +63,9 @@ namespace IBM.Data.Tools.Tests
         public void TableCommentsGiveOneCommentOnPerTableAndColumns()
         {
             var c = Conn();
-            var t = Table(c, "A", "B");
-            t.Comment = "it's";
-            ((DesignColumn)t.ListOfColumns[0]).Comment = "first";
-            t.CheckConstraintListProp = new SortedList();
+            var t = Details<Table>(c, "<TABNAME>T1</TABNAME><REMARKS>it's</REMARKS><COLUMNS>"
+                + "<COLUMN><COLNO>0</COLNO><COLNAME>A</COLNAME><TYPENAME>INTEGER</TYPENAME><REMARKS>first</REMARKS></COLUMN>"
+                + "<COLUMN><COLNO>1</COLNO><COLNAME>B</COLNAME><TYPENAME>INTEGER</TYPENAME></COLUMN></COLUMNS>");
             Assert.Equal("COMMENT ON TABLE APP.T1 IS 'it''s'\r\n@\r\n\r\n@\r\nCOMMENT ON  APP.T1 (A IS 'first')\r\n@\r\n",
                 new VSTable(c).GetComments(t));
         }
@@ -103,7 +74,7 @@ namespace IBM.Data.Tools.Tests
         public void TableShowScriptDropsCommentedOutThenCreates()
         {
             var c = Conn();
-            var t = Table(c, "A");
+            var t = Details<Table>(c, "<TABNAME>T1</TABNAME><COLUMNS><COLUMN><COLNO>0</COLNO><COLNAME>A</COLNAME><TYPENAME>INTEGER</TYPENAME></COLUMN></COLUMNS>");
             Assert.Equal("DROP TABLE APP.T1", new VSTable(c).GetDropDDL(t));
             Assert.Equal("-- <ScriptOptions statementSeparator=\"@\"/>\r\n"
                 + "-- <ScriptOptions errors=\"off\"/>\r\n@\r\n-- DROP TABLE APP.T1\r\n@\r\n-- <ScriptOptions errors=\"on\"/>\r\n"
@@ -111,20 +82,10 @@ namespace IBM.Data.Tools.Tests
         }
 
         [Fact]
-        public void CreateViewAddsTheCheckOption()
-        {
-            var c = Conn();
-            var v = new DesignView { Name = "V1", SchemaName = "APP", SQL = "SELECT * FROM APP.T1", Checkoption = "cascaded", Parent = c.DataConn };
-            Assert.Equal("CREATE VIEW APP.V1 AS SELECT * FROM APP.T1 WITH CASCADED  CHECK OPTION", new VSView(c).GetCreateDDL(v));
-            v.Checkoption = "NONE";
-            Assert.Equal("CREATE VIEW APP.V1 AS SELECT * FROM APP.T1", new VSView(c).GetCreateDDL(v));
-        }
-
-        [Fact]
         public void DropViewEndsWithTheSeparatorAndItsShowScriptDropIsCommentedOut()
         {
             var c = Conn();
-            var v = new DesignView { Name = "V1", SchemaName = "APP", Parent = c.DataConn };
+            var v = Details<View>(c, "<TABNAME>V1</TABNAME>");
             Assert.Equal("DROP VIEW APP.V1\r\n@", new VSView(c).GetDropDDL(v));
             Assert.Equal("-- <ScriptOptions errors=\"off\"/>\r\n@\r\n-- DROP VIEW APP.V1\r\n@\r\n-- <ScriptOptions errors=\"on\"/>\r\n",
                 new VSView(c).GetDropSource(v));

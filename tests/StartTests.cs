@@ -2,6 +2,9 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Data.Common;
+using System.Diagnostics;
+using System.IO;
+using IBM.Data.DB2;
 using System.Runtime.InteropServices;
 using IBM.Data.Tools.Provider.Package.Common;
 using Microsoft.VisualStudio.Data;
@@ -37,6 +40,38 @@ namespace IBM.Data.Tools.Tests
 
             Assert.Equal(0, package.Close());
             Assert.NotEqual(0, shell.QueryService(ref service, ref unknown, out pointer));
+        }
+
+        // The host example lets the tasks that its command started end before it closes the package: the create
+        // database command works on a task's own thread.
+        [Fact]
+        public void ExampleClosesThePackageOnlyOnceTheCreateDatabaseTaskHasEnded()
+        {
+            const string name = "EXAMPLECREATEDB";
+            string example = Path.GetFullPath(Path.Combine(new Uri(typeof(StartTests).Assembly.CodeBase).LocalPath, "../../../../../example/bin/Debug/net48/Example.exe"));
+            try
+            {
+                using (Process run = Process.Start(new ProcessStartInfo("mono", "\"" + example + "\" cmd " + BrowseDatabase.ConnStr + " / CreateDb " + name) { UseShellExecute = false }))
+                    Assert.True(run.WaitForExit(120000));
+                Assert.True(DatabaseExists(name));
+            }
+            finally
+            {
+                if (DatabaseExists(name))
+                    DB2ConnPool.dropDB(name, null, null, null, null);
+            }
+        }
+
+        static bool DatabaseExists(string name)
+        {
+            using (DB2Connection conn = new DB2Connection(BrowseDatabase.ConnStr))
+            using (DB2Command cmd = conn.CreateCommand())
+            {
+                conn.Open();
+                cmd.CommandText = "SELECT count(*) FROM pg_database WHERE datname = ?";
+                cmd.Parameters.Add(new DB2Parameter { Value = name });
+                return (long)cmd.ExecuteScalar() == 1;
+            }
         }
     }
 }
