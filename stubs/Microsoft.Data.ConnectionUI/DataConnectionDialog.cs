@@ -13,6 +13,8 @@ namespace Microsoft.Data.ConnectionUI
         private readonly Button testButton = new Button { Text = "&Test Connection", AutoSize = true };
         private readonly Button okButton = new Button { Text = "OK" };
         private readonly Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+        private readonly TableLayoutPanel layout = new TableLayoutPanel { AutoSize = true, ColumnCount = 1 };
+        private readonly Control control;
 
         public DataConnectionDialog(IDataConnectionUIControl connectionUIControl, IDataConnectionProperties connectionProperties)
         {
@@ -21,12 +23,11 @@ namespace Microsoft.Data.ConnectionUI
             StartPosition = FormStartPosition.CenterScreen;
             connectionUIControl.Initialize(connectionProperties);
             connectionUIControl.LoadProperties();
-            Control control = (Control)connectionUIControl;
+            control = (Control)connectionUIControl;
             // The control keeps its width: under Mono its right-anchored rows widen an auto-sized host without end.
             control.MaximumSize = new System.Drawing.Size(control.Width, 0);
             FlowLayoutPanel buttons = new FlowLayoutPanel { Anchor = AnchorStyles.Right, AutoSize = true };
             buttons.Controls.AddRange(new Control[] { testButton, okButton, cancelButton });
-            TableLayoutPanel layout = new TableLayoutPanel { AutoSize = true, ColumnCount = 1 };
             Controls.Add(layout);
             layout.Controls.Add(control);
             layout.Controls.Add(buttons);
@@ -47,11 +48,27 @@ namespace Microsoft.Data.ConnectionUI
                 }
             };
             Application.Idle += UpdateButtons;
+            FollowControl(control);
+            control.SizeChanged += (sender, e) => layout.Size = layout.PreferredSize;
         }
 
         private void UpdateButtons(object sender, EventArgs e)
         {
             testButton.Enabled = okButton.Enabled = properties.IsComplete;
+        }
+
+        // The dialog follows the control as it grows or shrinks (a section of it opened or closed by a button),
+        // keeping the buttons below it: under Mono neither the control nor the dialog is laid out again by itself.
+        private void FollowControl(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is Button)
+                {
+                    child.Click += (sender, e) => control.PerformLayout();
+                }
+                FollowControl(child);
+            }
         }
 
         private bool TestConnection()
