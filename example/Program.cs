@@ -11,7 +11,7 @@
 //                               label and state the IDE shows, then run it; a dialog it opens prints what it shows,
 //                               gets the values (routine parameter values, a database name) and is closed with OK;
 //                               then the node's folder is printed as it now shows
-//   close                       close the package (also done at the end)
+//   close                       close the package (also done at the end), once the tasks the commands started have ended
 using System;
 using System.Collections;
 using System.Collections.Generic;
