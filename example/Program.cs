@@ -225,7 +225,10 @@ namespace Example
             AdoDotNetConnectionProperties properties = (AdoDotNetConnectionProperties)factory.CreateObject(typeof(DataConnectionProperties));
             properties.Parse(connectionString);
             DataConnection connection = new DataConnection(Provider, (DataConnectionSupport)factory.CreateObject(typeof(DataConnectionSupport)), shell);
-            connection.Open(properties.ToFullString(), true);
+            if (!connection.Open(properties.ToFullString(), true))
+            {
+                throw new OperationCanceledException("The connection was not opened: the login prompt was cancelled.");
+            }
             DataExplorerConnection explorerConnection = new DataExplorerConnection(properties.ToDisplayString(), connection);
             Connections.Add(explorerConnection);
             shell.Connections = new DataExplorerConnectionManager(Connections.ToArray());
