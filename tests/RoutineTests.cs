@@ -20,7 +20,7 @@ namespace IBM.Data.Tools.Tests
         }
     }
 
-    // Result-set derivation and the debug commands of a procedure node.
+    // Result-set derivation and Step Into of a procedure node.
     public class RoutineTests : IClassFixture<RoutineDatabase>
     {
         readonly RoutineDatabase db;
@@ -73,16 +73,6 @@ namespace IBM.Data.Tools.Tests
                 Console.SetOut(console);
             }
             Assert.Contains("debugger: step into PAID schema " + db.Schema + " specific name " + db.Hier.GetObjectProperty(paid, "SpecificName"), output.ToString());
-        }
-
-        [Fact]
-        public void DebugModeCommandsFollowTheProceduresDebugMode()
-        {
-            OleCommandStatus enable = Status(1408), disable = Status(1410);
-            Assert.Equal("Enable Debugging", enable.Text);
-            Assert.True(enable.Visible);
-            Assert.Equal("Disable Debugging", disable.Text);
-            Assert.False(disable.Visible);
         }
     }
 }

@@ -126,14 +126,12 @@ CREATE VIEW syscat.tabauth AS
   WHERE c.relkind IN ('r', 'p', 'v', 'm') AND a.grantee <> c.relowner AND syscat.shown(n.oid)
   GROUP BY a.grantor, a.grantee, r.rolcanlogin, n.nspname, c.relname;
 
--- PostgreSQL has no debug mode: an SQL routine's DEBUG_MODE is DISALLOW (DB2's default), another's is blank.
 CREATE VIEW syscat.routines AS
   SELECT syscat.db2name(n.nspname) AS routineschema, syscat.db2name(p.proname) AS routinename,
     upper(p.prokind)::char(1) AS routinetype, NULL::varchar AS routinemodulename, ('SQL' || p.oid)::varchar AS specificname,
     (CASE WHEN l.lanname IN ('sql', 'plpgsql') THEN 'SQL' ELSE upper(l.lanname) END)::varchar AS language,
     (CASE WHEN p.proretset THEN 'T' ELSE 'S' END)::char(1) AS functiontype, p.pronargs AS parm_count,
-    pg_get_functiondef(p.oid)::varchar AS text, obj_description(p.oid, 'pg_proc')::varchar AS remarks,
-    (CASE WHEN l.lanname IN ('sql', 'plpgsql') THEN 'DISALLOW' ELSE '' END)::varchar AS debug_mode
+    pg_get_functiondef(p.oid)::varchar AS text, obj_description(p.oid, 'pg_proc')::varchar AS remarks
   FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace JOIN pg_language l ON l.oid = p.prolang
   WHERE p.prokind IN ('f', 'p') AND syscat.shown(n.oid);
 

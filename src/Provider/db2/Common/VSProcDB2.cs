@@ -7,9 +7,8 @@ namespace IBM.Data.Tools.Provider.db2.Common
 {
     public class VSProcDB2 : VSProc
     {
-        // DEBUGMODE, which the debug commands read: 1 when the procedure allows debugging, else 0.
-        const string ProcSql = "SELECT ROUTINESCHEMA AS PROCSCHEMA, ROUTINENAME AS PROCNAME, SPECIFICNAME, ROUTINEMODULENAME, LANGUAGE, PARM_COUNT, REMARKS,"
-            + " CASE DEBUG_MODE WHEN 'ALLOW' THEN '1' ELSE '0' END AS DEBUGMODE FROM SYSCAT.ROUTINES WHERE ROUTINETYPE = 'P'";
+        const string ProcSql = "SELECT ROUTINESCHEMA AS PROCSCHEMA, ROUTINENAME AS PROCNAME, SPECIFICNAME, ROUTINEMODULENAME, LANGUAGE, PARM_COUNT, REMARKS"
+            + " FROM SYSCAT.ROUTINES WHERE ROUTINETYPE = 'P'";
         internal const string SourceSql = "SELECT TEXT FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?";
 
         public VSProcDB2(VSConnection vsConnection) : base(vsConnection)
