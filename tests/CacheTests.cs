@@ -222,6 +222,41 @@ namespace IBM.Data.Tools.Tests
             Assert.Equal("CREATE PROCEDURE S.P() BEGIN END", model.GetVSRoutineSource(procs, "S", "SQL1", "P"));
         }
 
+        // The lists and details as the folders store them, and the completion look-ups that read
+        // them back.
+        [Fact]
+        public void CompletionListsAreReadFromTheCachedListsAndDetails()
+        {
+            Model model = Fresh();
+            const string key = "Server=127.0.0.1:50000;Database=S19DB;UID=u";
+            DataConn dc = new DataConn();
+            dc.ConnString = key;
+            model.VSAddConnection(key, dc, new FilterInfo());
+            VSDbProviderObjectBase tables = Folder("Table", "TABSCHEMA", "TABNAME");
+            VSDbProviderObjectBase procs = Folder("PROCEDURE", "PROCSCHEMA", "PROCNAME");
+            VSDbProviderObjectBase funcs = Folder("FUNCTION", "FUNCSCHEMA", "FUNCNAME");
+            foreach (VSDbProviderObjectBase folder in new[] { tables, procs, funcs })
+                folder.VsConnectionInst.DataConn.ConnString = key;
+            VSConnection conn = tables.VsConnectionInst;
+            model.SetServerObjects(tables, "<NewDataSet><Table><TABSCHEMA>S19</TABSCHEMA><TABNAME>T19A</TABNAME></Table></NewDataSet>");
+            model.SetServerObjectDetails(tables, "S19", "T19A", "<NewDataSet><COLUMN><TABSCHEMA>S19</TABSCHEMA><TABNAME>T19A</TABNAME><COLNAME>C19</COLNAME></COLUMN></NewDataSet>");
+            model.SetServerObjects(procs, "<NewDataSet><PROCEDURE><PROCSCHEMA>S19</PROCSCHEMA><PROCNAME>P19A</PROCNAME><SPECIFICNAME>SQL19</SPECIFICNAME></PROCEDURE></NewDataSet>");
+            model.SetServerObjects(funcs, "<NewDataSet><FUNCTION><FUNCSCHEMA>S19</FUNCSCHEMA><FUNCNAME>F19A</FUNCNAME></FUNCTION></NewDataSet>");
+
+            System.Collections.ArrayList list;
+            Assert.True(model.GetVSMatchList("S19", "T19A", conn, new[] { DbObjectType.Table }, out list));
+            Assert.Equal("T19A", string.Join(",", list.ToArray()));
+            Assert.True(model.GetVSDotMatchList("S19.", conn, null, out list));
+            Assert.Equal("F19A,P19A,T19A", string.Join(",", list.ToArray()));
+            Assert.True(model.GetVSDotMatchList("S19.T19A", conn, new[] { DbObjectType.Table }, out list));
+            Assert.Equal("C19", string.Join(",", list.ToArray()));
+            Assert.True(model.getBracketMatchList("S19.P19A", key, null, IBM.Data.Tools.Utilities.Common.FormatFlags.Default, out list));
+            Assert.Equal("P19A", string.Join(",", list.ToArray()));
+            Assert.True(new CacheUtil().getVSMatchList(key, "S19", "F19A", new[] { DbObjectType.FuncSchemaObject }, IBM.Data.Tools.Utilities.Common.FormatFlags.Default, out list));
+            Assert.Equal("F19A", string.Join(",", list.ToArray()));
+            Assert.Equal("P19A", model.GetVSFriendlyName(procs, "S19", "SQL19"));
+        }
+
         [Fact]
         public void SavedCacheReadsBackWithPasswordsKeptApart()
         {

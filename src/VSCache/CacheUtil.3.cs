@@ -268,9 +268,9 @@ namespace IBM.Data.Tools.VSCache
             return procName;
         }
 
-        // The path is fixed to SPS/SP and PROCSCHEMA, so this only searches procedure entries,
-        // whatever object type the caller deals with.
-        string strXPath = "SPS/SP[PROCSCHEMA=" + schemaQuote + SchemaToFind + schemaQuote + " and SPECIFICNAME=" + nameQuote + SpecificNameToFind + nameQuote + "]";
+        // The path is fixed to the procedure list and PROCSCHEMA, so this only searches procedure
+        // entries, whatever object type the caller deals with.
+        string strXPath = ObjectType.PROCEDURE + "S/" + ObjectType.PROCEDURE + "[PROCSCHEMA=" + schemaQuote + SchemaToFind + schemaQuote + " and SPECIFICNAME=" + nameQuote + SpecificNameToFind + nameQuote + "]";
         XmlNode nodeFound = schemaNode.SelectSingleNode(strXPath);
         if (nodeFound == null)
         {

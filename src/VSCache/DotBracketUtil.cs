@@ -26,6 +26,27 @@ namespace IBM.Data.Tools.VSCache
         internal static XmlDocument ServerTypeDom;
 
         //****************************************************************
+        /// The element that the cache holds the entries of an object type under (its list adds
+        /// an S): the procedure and function folders write PROCEDURE and FUNCTION.
+        //****************************************************************
+        internal static string CacheElement(DbObjectType objectType)
+        {
+            switch (objectType)
+            {
+                case DbObjectType.ProcSchemaObject:
+                    return CacheElement(RoutineType.Procedure);
+                case DbObjectType.FuncSchemaObject:
+                    return CacheElement(RoutineType.Function);
+            }
+            return objectType.ToString();
+        }
+
+        internal static string CacheElement(RoutineType routineType)
+        {
+            return (routineType == RoutineType.Procedure ? ObjectType.PROCEDURE : ObjectType.FUNCTION).ToString();
+        }
+
+        //****************************************************************
         /// Collects the objects of a schema for each of the given connections.
         //****************************************************************
         /// \NewPage
@@ -397,17 +418,16 @@ namespace IBM.Data.Tools.VSCache
                 // the same name in different schemas are all returned.
                 if (m.b(schemaName))
                 {
-                    // The element path is the type name with an S appended, followed by the type
-                    // name again. For example, Procedure gives ProcedureS/Procedure, so the cache
-                    // element names must follow that spelling exactly.
-                    xpath = xpath + "/" + routineType.ToString() + "S/" + routineType.ToString() +
+                    // The element path is the cache element with an S appended, followed by the
+                    // element again. For example, Procedure gives PROCEDURES/PROCEDURE.
+                    xpath = xpath + "/" + CacheElement(routineType) + "S/" + CacheElement(routineType) +
                             "[starts-with(" + objectColumn + "," +
                             _delimiter1 + routineName + _delimiter1 + ") and starts-with(" +
                             schemaColumn + "," + _delimiter2 + schemaName + _delimiter2 + ")]";
                 }
                 else
                 {
-                    xpath = xpath + "/" + routineType.ToString() + "S/" + routineType.ToString() +
+                    xpath = xpath + "/" + CacheElement(routineType) + "S/" + CacheElement(routineType) +
                             "[starts-with(" + objectColumn + "," +
                             _delimiter1 + routineName + _delimiter1 + ")]";
                 }
@@ -567,16 +587,16 @@ namespace IBM.Data.Tools.VSCache
                 // taken.
                 if (m.b(objectName))
                 {
-                    whereClause = whereClause + "/" + objectType.ToString() + "S/" + objectType.ToString() +
+                    whereClause = whereClause + "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                                   "[starts-with(" + objectColumn + "," + _objectDelimiter + objectName + _objectDelimiter +
                                   ") and starts-with(" + schemaColumn + "," + _schemaDelimiter + schemaName + _schemaDelimiter +
-                                  ")]/" + CacheElem.DB2TABLECOLS.ToString() + "/" + CacheElem.COLUMN.ToString();
+                                  ")]/" + CacheElem.COLUMN.ToString() + "S/" + CacheElem.COLUMN.ToString();
                 }
                 else
                 {
-                    whereClause = whereClause + "/" + objectType.ToString() + "S/" + objectType.ToString() +
+                    whereClause = whereClause + "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                                   "[starts-with(" + objectColumn + "," + _schemaDelimiter + schemaName + _schemaDelimiter +
-                                  ")]/" + CacheElem.DB2TABLECOLS.ToString() + "/" + CacheElem.COLUMN.ToString();
+                                  ")]/" + CacheElem.COLUMN.ToString() + "S/" + CacheElem.COLUMN.ToString();
                 }
 
                 if (MasterDom == null)
@@ -682,16 +702,16 @@ namespace IBM.Data.Tools.VSCache
 
                 if (m.b(objectName))
                 {
-                    _xpathExpr = objectType.ToString() + "S/" + objectType.ToString() +
+                    _xpathExpr = CacheElement(objectType) + "S/" + CacheElement(objectType) +
                                  "[starts-with(" + objectColumn + "," + _objectDelimiter + objectName + _objectDelimiter +
                                  ") and starts-with(" + schemaColumn + "," + _schemaDelimiter + schemaName + _schemaDelimiter +
-                                 ")]/" + CacheElem.DB2TABLECOLS.ToString() + "/" + CacheElem.COLUMN.ToString();
+                                 ")]/" + CacheElem.COLUMN.ToString() + "S/" + CacheElem.COLUMN.ToString();
                 }
                 else
                 {
-                    _xpathExpr = objectType.ToString() + "S/" + objectType.ToString() +
+                    _xpathExpr = CacheElement(objectType) + "S/" + CacheElement(objectType) +
                                  "[starts-with(" + objectColumn + "," + _schemaDelimiter + schemaName + _schemaDelimiter +
-                                 ")]/" + CacheElem.DB2TABLECOLS.ToString() + "/" + CacheElem.COLUMN.ToString();
+                                 ")]/" + CacheElem.COLUMN.ToString() + "S/" + CacheElem.COLUMN.ToString();
                 }
 
                 if (MasterDom == null)
@@ -911,7 +931,7 @@ namespace IBM.Data.Tools.VSCache
                 // For example, the schema ADM with Table gives the path
                 // .../TableS/Table[starts-with(TABSCHEMA,"ADM")], which also selects ADMIN.
                 // MatchChildValue then drops that entry.
-                xpath = xpath + "/" + objectType.ToString() + "S/" + objectType.ToString() +
+                xpath = xpath + "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                         "[starts-with(" + schemaColumn + "," + _delimiter + schemaName + _delimiter + ")]";
 
                 XmlNodeList _xmlNodeList = document.SelectNodes(xpath);
@@ -966,7 +986,7 @@ namespace IBM.Data.Tools.VSCache
                 string _delimiter = "\"";
                 DotBracketUtil.GetDelimiter(schemaName, ref _delimiter);
 
-                string _searchInfo = objectType.ToString() + "S/" + objectType.ToString() +
+                string _searchInfo = CacheElement(objectType) + "S/" + CacheElement(objectType) +
                                      "[starts-with(" + schemaColumn + "," + _delimiter + schemaName + _delimiter + ")]";
 
                 // XPath element names are case-sensitive. The lower-case tabschema and tabname
@@ -992,7 +1012,7 @@ namespace IBM.Data.Tools.VSCache
                     // DB2 conneted ds are having input only in lower case
                     // hence explicitly converting the string to Upper case
                     schemaName = schemaName.ToUpper();
-                    _searchInfo = objectType.ToString() + "S/" + objectType.ToString() +
+                    _searchInfo = CacheElement(objectType) + "S/" + CacheElement(objectType) +
                                   "[starts-with(" + schemaColumn + "," + _delimiter + schemaName + _delimiter + ")]";
 
                     _nodeList = aliasNode.SelectNodes(_searchInfo);
@@ -1216,7 +1236,7 @@ namespace IBM.Data.Tools.VSCache
         }
 
         //****************************************************************
-        /// Finds the cached alias node whose connection string matches, ignoring the password.
+        /// Finds the cached connection node whose key matches, ignoring the password.
         //****************************************************************
         /// \NewPage
         /// \SumEnd
@@ -1229,7 +1249,7 @@ namespace IBM.Data.Tools.VSCache
             Model _model = Model.createMaster();
             MasterDom = _model.DomInstance;
 
-            XmlNodeList _xmlNodeList = MasterDom.DocumentElement.SelectNodes(CacheElem.DB2_ALIAS_ELEM.ToString());
+            XmlNodeList _xmlNodeList = MasterDom.DocumentElement.SelectNodes(CacheElem.CACHECONNECTION.ToString());
 
             if (_xmlNodeList == null || _xmlNodeList.Count == 0)
             {
@@ -1238,7 +1258,7 @@ namespace IBM.Data.Tools.VSCache
 
             foreach (XmlNode _node in _xmlNodeList)
             {
-                XmlAttribute _attr = _node.Attributes[CacheElem.CONNSTRING.ToString()];
+                XmlAttribute _attr = _node.Attributes[x.DBCONNNAME];
 
                 if (_attr == null)
                 {
@@ -1381,14 +1401,14 @@ namespace IBM.Data.Tools.VSCache
 
                 if (m.b(schemaName))
                 {
-                    xpath = xpath + "/" + objectType.ToString() + "S/" + objectType.ToString() +
+                    xpath = xpath + "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                             "[starts-with(" + objectColumn + "," +
                             _delimiter1 + objectName + _delimiter1 + ") and starts-with(" + schemaColumn + "," +
                             _delimiter2 + schemaName + _delimiter2 + ")]";
                 }
                 else
                 {
-                    xpath = xpath + "/" + objectType.ToString() + "S/" + objectType.ToString() +
+                    xpath = xpath + "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                             "[starts-with(" + objectColumn + "," +
                             _delimiter1 + objectName + _delimiter1 + ")]";
                 }
@@ -1469,7 +1489,7 @@ namespace IBM.Data.Tools.VSCache
 
                 if (m.b(schemaName))
                 {
-                    _searchInfo = objectType.ToString() + "S/" + objectType.ToString() +
+                    _searchInfo = CacheElement(objectType) + "S/" + CacheElement(objectType) +
                                   "[starts-with(" + objectColumn + "," + _delimiter1 + objectName + _delimiter1 + ")" +
                                   " and starts-with(" + schemaColumn + "," + _delimiter2 + schemaName + _delimiter2 + ")]";
                 }
@@ -1478,7 +1498,7 @@ namespace IBM.Data.Tools.VSCache
                     // This branch starts with a slash, so the expression is evaluated from the
                     // document root rather than beneath aliasNode, and it can match objects of
                     // other aliases.
-                    _searchInfo = "/" + objectType.ToString() + "S/" + objectType.ToString() +
+                    _searchInfo = "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                                   "[starts-with(" + objectColumn + "," + _delimiter1 + objectName + _delimiter1 + ")]";
                 }
 
@@ -1581,17 +1601,17 @@ namespace IBM.Data.Tools.VSCache
                 // below, the delimiter chosen for the column name is used instead.
                 if (m.b(schemaName) && m.b(objectName) && m.b(columnName))
                 {
-                    _xpath = _xpath + "/" + objectType.ToString() + "S/" + objectType.ToString() +
+                    _xpath = _xpath + "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                     "[" + _objectColumn + "=" + _objectDelimiter + objectName + _objectDelimiter + " and " +
                     _schemaColumn + "=" + _schemaDelimiter + schemaName + _schemaDelimiter + "]/" +
-                    CacheElem.DB2TABLECOLS.ToString() + "/" + CacheElem.COLUMN.ToString() +
+                    CacheElem.COLUMN.ToString() + "S/" + CacheElem.COLUMN.ToString() +
                     "[" + _colName + "=\"" + columnName + "\"]";
                 }
                 else if (!m.b(schemaName) && m.b(objectName) && m.b(columnName))
                 {
-                    _xpath = _xpath + "/" + objectType.ToString() + "S/" + objectType.ToString() +
+                    _xpath = _xpath + "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                     "[" + _objectColumn + "=" + _objectDelimiter + objectName + _objectDelimiter + "]/" +
-                    CacheElem.DB2TABLECOLS.ToString() + "/" + CacheElem.COLUMN.ToString() +
+                    CacheElem.COLUMN.ToString() + "S/" + CacheElem.COLUMN.ToString() +
                     "[" + _colName + "=" + _columnDelimiter + columnName + _columnDelimiter + "]";
                 }
 
