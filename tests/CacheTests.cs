@@ -257,6 +257,35 @@ namespace IBM.Data.Tools.Tests
             Assert.Equal("P19A", model.GetVSFriendlyName(procs, "S19", "SQL19"));
         }
 
+        // At the next start the folders' lists come from the cache (its dirty list is built from the
+        // catalogue's model extensions); a refresh reads the server, and the details stay.
+        [Fact]
+        public void NextStartListsFromTheCacheAndARefreshFromTheServer()
+        {
+            Fresh();
+            VSConnection conn = new VSProviderFactory().CreateProvider("IBM.Data.DB2").CreateConnection(
+                new IBM.Data.DB2.DB2Connection("Server=127.0.0.1:50000;Database=SAMPLE;UID=db2test;PWD=db2test"));
+            conn.ConnFilterInfo.SchemaFilter = "S19NONE";
+            conn.AddConnection(conn.ConnFilterInfo);
+            try
+            {
+                VSTable tables = conn.TablesFolderProvider;
+                Model.createMaster().SetServerObjects(tables, "<NewDataSet><Table><TABSCHEMA>S19NONE</TABSCHEMA><TABNAME>T19C</TABNAME></Table></NewDataSet>");
+                Model.createMaster().SetServerObjectDetails(tables, "S19NONE", "T19C", "<NewDataSet><COLUMN><COLNAME>C19</COLNAME></COLUMN></NewDataSet>");
+                Model.createMaster().SetServerObjects(tables, "<NewDataSet><Table><TABSCHEMA>S19NONE</TABSCHEMA><TABNAME>T19C</TABNAME></Table></NewDataSet>");
+                Assert.Contains("<COLNAME>C19</COLNAME>", Model.createMaster().GetVSServerObjectDetails(tables, "S19NONE", "T19C"));
+
+                IBM.Data.Tools.ModelExtension.Common.MExtensionFactory.MExtensionDirtyList.Clear();
+                new VSProviderFactory().CreateProvider("IBM.Data.DB2");
+                Assert.Equal(1, ((Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetDataTableReader)tables.GetDataReaderDbObject()).InnerDataTable.Rows.Count);
+                Assert.Equal(0, ((Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetDataTableReader)tables.GetDataReaderDbObject()).InnerDataTable.Rows.Count);
+            }
+            finally
+            {
+                conn.RemoveConnection();
+            }
+        }
+
         [Fact]
         public void SavedCacheReadsBackWithPasswordsKeptApart()
         {

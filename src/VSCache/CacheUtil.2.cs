@@ -47,7 +47,8 @@ namespace IBM.Data.Tools.VSCache
                             "SelectSingleNode at xPath:" + listXpath + " returned null"
                             );
                     // RemoveAll also removes attributes, so any earlier LASTMODIFYTSTAMP is gone
-                    // and a fresh one is added below.
+                    // and a fresh one is added below. The old list is kept aside for the details.
+                    XmlNode oldList = serverProvideListForPath.CloneNode(true);
                     serverProvideListForPath.RemoveAll();
                     if (common4Merge != null)
                         serverProvideListForPath.AppendChild(common4Merge);
@@ -59,6 +60,16 @@ namespace IBM.Data.Tools.VSCache
                         if (xmlNode == null)
                             continue;
                         XmlNode xmlObject2Append = domInstance.ImportNode(xmlNode, true);
+                        // An object listed again with the same values keeps its cached details
+                        // (the stamped lists under it, e.g. COLUMNS).
+                        foreach (XmlNode oldObject in oldList.SelectNodes(xmlNode.Name))
+                        {
+                            if (listValues(oldObject) != listValues(xmlObject2Append))
+                                continue;
+                            foreach (XmlNode details in oldObject.SelectNodes("*[@" + CacheElem.LASTMODIFYTSTAMP + "]"))
+                                xmlObject2Append.AppendChild(details.CloneNode(true));
+                            break;
+                        }
                         serverProvideListForPath.AppendChild(xmlObject2Append);
                     }
                     XmlAttribute lastModify = domInstance.CreateAttribute(CacheElem.LASTMODIFYTSTAMP.ToString());
@@ -78,6 +89,15 @@ namespace IBM.Data.Tools.VSCache
             if (String.IsNullOrEmpty(outerXml))
                 throw new VSCacheException("");
             return outerXml;
+        }
+
+        /// <summary>The values a list gives for an object: its children other than its details.</summary>
+        private static string listValues(XmlNode listedObject)
+        {
+            string values = "";
+            foreach (XmlNode value in listedObject.SelectNodes("*[not(@" + CacheElem.LASTMODIFYTSTAMP + ")]"))
+                values += value.OuterXml;
+            return values;
         }
 
         /// <summary>
