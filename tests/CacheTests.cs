@@ -286,6 +286,30 @@ namespace IBM.Data.Tools.Tests
             }
         }
 
+        // The connection's key is its ToolsOptions part wherever the package takes it: removing the
+        // connection removes its cache entry and the folder of its routine sources.
+        [Fact]
+        public void RemovedConnectionLeavesNeitherEntryNorSourceFiles()
+        {
+            Model model = Fresh();
+            VSConnection conn = new VSProviderFactory().CreateProvider("IBM.Data.DB2").CreateConnection(
+                new IBM.Data.DB2.DB2Connection("Server=127.0.0.1:50000;Database=SAMPLE;UID=db2test;PWD=db2test"));
+            conn.DataConn.ConnString += ";ToolsOptions=T19KEY";
+            conn.AddConnection(conn.ConnFilterInfo);
+            VSProc procs = conn.ProceduresFolderProvider;
+            model.SetServerObjects(procs, "<NewDataSet><PROCEDURE><PROCSCHEMA>S19</PROCSCHEMA><PROCNAME>P19</PROCNAME><SPECIFICNAME>SQL19</SPECIFICNAME></PROCEDURE></NewDataSet>");
+            System.Data.DataSet ds = new System.Data.DataSet();
+            ds.Tables.Add("PROCEDURE").Columns.Add("TEXT");
+            ds.Tables[0].Rows.Add("CREATE PROCEDURE S19.P19() BEGIN END");
+            Assert.NotNull(model.SetVSRoutineSource(procs, "S19", "SQL19", "P19", ds));
+            string folder = IBM.Data.Tools.db2vcxml.FileUtil.getDefaultCacheLocation(false) + "\\server_files\\ToolsOptions_T19KEY";
+            Assert.True(Directory.Exists(folder));
+
+            conn.RemoveConnection();
+            Assert.Null(model.GetVSConnStr("ToolsOptions=T19KEY"));
+            Assert.False(Directory.Exists(folder));
+        }
+
         [Fact]
         public void SavedCacheReadsBackWithPasswordsKeptApart()
         {

@@ -623,6 +623,7 @@ namespace IBM.Data.Tools.Provider.Common {
 				ListOfFeatures.SetFeature(ProviderFeature.Tablespaces, SupportEnum.Supported);
 				ListOfFeatures.SetFeature(ProviderFeature.Authorization, SupportEnum.Supported);
 				ListOfFeatures.SetFeature(ProviderFeature.Execute_SP, SupportEnum.Supported);
+				ListOfFeatures.SetFeature(ProviderFeature.ToolsOption, SupportEnum.Supported);
 			}
 			#endregion
 
