@@ -310,6 +310,40 @@ namespace IBM.Data.Tools.Tests
             Assert.False(Directory.Exists(folder));
         }
 
+        // The password is kept in passwords.txt only: not in the cache file, the key or the folder
+        // of the routine sources; it comes back into the connection string at the next start.
+        [Fact]
+        public void PasswordStaysOutOfTheCacheFileKeyAndFolders()
+        {
+            Model model = Fresh();
+            VSConnection conn = new VSProviderFactory().CreateProvider("IBM.Data.DB2").CreateConnection(
+                new IBM.Data.DB2.DB2Connection("Server=127.0.0.1:50000;Database=SAMPLE;UID=db2test;PWD=db2test"));
+            conn.DataConn.ConnString = "Server=127.0.0.1:50000;Database=S19DB;UID=db2test;PWD=s19secret";
+            conn.DataConn.Password = "s19secret";
+            conn.AddConnection(conn.ConnFilterInfo);
+            try
+            {
+                Assert.Equal("server=127.0.0.1:50000;database=S19DB;uid=db2test", conn.GetConnGuid());
+                VSProc procs = conn.ProceduresFolderProvider;
+                model.SetServerObjects(procs, "<NewDataSet><PROCEDURE><PROCSCHEMA>S19</PROCSCHEMA><PROCNAME>P19</PROCNAME><SPECIFICNAME>SQL19</SPECIFICNAME></PROCEDURE></NewDataSet>");
+                System.Data.DataSet ds = new System.Data.DataSet();
+                ds.Tables.Add("PROCEDURE").Columns.Add("TEXT");
+                ds.Tables[0].Rows.Add("CREATE PROCEDURE S19.P19() BEGIN END");
+                Assert.NotNull(model.SetVSRoutineSource(procs, "S19", "SQL19", "P19", ds));
+                Assert.True(model.SaveToFileSystemSync());
+                string dir = IBM.Data.Tools.db2vcxml.FileUtil.getDefaultCacheLocation(false);
+                Assert.DoesNotContain("s19secret", File.ReadAllText(dir + "\\userCache.xml"));
+                Assert.DoesNotContain("s19secret", string.Join(",", Directory.GetDirectories(dir + "\\server_files")));
+
+                model = Fresh();
+                Assert.Equal("Server=127.0.0.1:50000;Database=S19DB;UID=db2test;PWD=s19secret", model.GetVSConnStr(conn.GetConnGuid()));
+            }
+            finally
+            {
+                conn.RemoveConnection();
+            }
+        }
+
         [Fact]
         public void SavedCacheReadsBackWithPasswordsKeptApart()
         {

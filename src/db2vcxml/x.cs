@@ -51,7 +51,8 @@ namespace IBM.Data.Tools.db2vcxml
 
         /// <summary>
         /// Puts back the passwords of the passwords file ("dummypassword", then one
-        /// "name;password" line per connection) onto the connections of doc.
+        /// "name;password" line per connection) onto the connections of doc and into their
+        /// connection strings.
         /// </summary>
         public static bool a(string passwords, ref XmlDocument doc)
         {
@@ -63,8 +64,12 @@ namespace IBM.Data.Tools.db2vcxml
                     continue;
                 foreach (XmlElement conn in conns)
                 {
-                    if (conn.GetAttribute(DBCONNNAME) == line.Substring(0, i))
-                        conn.SetAttribute(CacheElem.PASSWORD.ToString(), line.Substring(i + 1).TrimEnd('\r'));
+                    if (conn.GetAttribute(DBCONNNAME) != line.Substring(0, i))
+                        continue;
+                    conn.SetAttribute(CacheElem.PASSWORD.ToString(), line.Substring(i + 1).TrimEnd('\r'));
+                    string connStr = conn.GetAttribute(CacheElem.CONNSTRING.ToString());
+                    if (connStr.Length > 0)
+                        conn.SetAttribute(CacheElem.CONNSTRING.ToString(), XMLHandler.setPassword(connStr, line.Substring(i + 1).TrimEnd('\r')));
                 }
             }
             return true;
@@ -113,8 +118,9 @@ namespace IBM.Data.Tools.db2vcxml
         }
 
         /// <summary>
-        /// Takes the passwords out of every connection of doc and gives them in the passwords-file
-        /// form that x.a(string, ref XmlDocument) reads back.
+        /// Takes the passwords out of every connection of doc (its PASSWORD and the value of its
+        /// connection string's password) and gives them in the passwords-file form that
+        /// x.a(string, ref XmlDocument) reads back.
         /// </summary>
         public static void removePasswordsFromXml(ref XmlDocument doc, out string passwords)
         {
@@ -125,7 +131,33 @@ namespace IBM.Data.Tools.db2vcxml
                 if (pwd.Length > 0)
                     passwords += conn.GetAttribute(x.DBCONNNAME) + ";" + pwd + "\n";
                 conn.RemoveAttribute(CacheElem.PASSWORD.ToString());
+                if (conn.HasAttribute(CacheElem.CONNSTRING.ToString()))
+                    conn.SetAttribute(CacheElem.CONNSTRING.ToString(), setPassword(conn.GetAttribute(CacheElem.CONNSTRING.ToString()), ""));
             }
+        }
+
+        /// <summary>
+        /// The connection string with the value of its password key (PWD or Password) set; with a
+        /// null password, the string in the form the builder writes, without that key (a string
+        /// that doesn't parse comes back as it is).
+        /// </summary>
+        public static string setPassword(string connStr, string password)
+        {
+            if (password != null)
+                return System.Text.RegularExpressions.Regex.Replace(connStr, @"(^|;)(\s*(pwd|password)\s*=)[^;]*",
+                    m => m.Groups[1].Value + m.Groups[2].Value + password, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            System.Data.Common.DbConnectionStringBuilder builder = new System.Data.Common.DbConnectionStringBuilder();
+            try
+            {
+                builder.ConnectionString = connStr;
+            }
+            catch (System.ArgumentException)
+            {
+                return connStr;
+            }
+            builder.Remove("PWD");
+            builder.Remove("Password");
+            return builder.ConnectionString;
         }
 
         public static ServerFileMemory readServerFileMemory(XmlNode node)

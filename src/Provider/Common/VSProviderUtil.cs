@@ -232,8 +232,8 @@ namespace IBM.Data.Tools.Provider.Common
 
         /// <summary>
         /// Returns the text from "ToolsOptions" up to the next semicolon, or to the end of the
-        /// string. If the string has no such key, the whole input comes back. For example,
-        /// "A=1;ToolsOptions=x;B=2" gives "ToolsOptions=x".
+        /// string. If the string has no such key, the whole input comes back without its password.
+        /// For example, "A=1;ToolsOptions=x;B=2" gives "ToolsOptions=x".
         /// </summary>
         public static string GetConnGuidFromConnStr(string connStr)
         {
@@ -244,7 +244,7 @@ namespace IBM.Data.Tools.Provider.Common
             }
             else
             {
-                retVal = connStr;
+                retVal = XMLHandler.setPassword(connStr, null);
                 int pos = connStr.IndexOf("ToolsOptions", StringComparison.OrdinalIgnoreCase);
                 if (pos >= 0)
                 {
