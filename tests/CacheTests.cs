@@ -279,6 +279,14 @@ namespace IBM.Data.Tools.Tests
                 new VSProviderFactory().CreateProvider("IBM.Data.DB2");
                 Assert.Equal(1, ((Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetDataTableReader)tables.GetDataReaderDbObject()).InnerDataTable.Rows.Count);
                 Assert.Equal(0, ((Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetDataTableReader)tables.GetDataReaderDbObject()).InnerDataTable.Rows.Count);
+
+                // with "Refresh when the IDE opens" on, the next start reads the server
+                Model.createMaster().SetServerObjects(tables, "<NewDataSet><Table><TABSCHEMA>S19NONE</TABSCHEMA><TABNAME>T19C</TABNAME></Table></NewDataSet>");
+                conn.ConnFilterInfo.RefreshOnIDELoad = true;
+                Model.createMaster().setFilterInfoObject(conn.GetConnGuid(), conn.ConnFilterInfo);
+                IBM.Data.Tools.ModelExtension.Common.MExtensionFactory.MExtensionDirtyList.Clear();
+                new VSProviderFactory().CreateProvider("IBM.Data.DB2");
+                Assert.Equal(0, ((Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetDataTableReader)tables.GetDataReaderDbObject()).InnerDataTable.Rows.Count);
             }
             finally
             {

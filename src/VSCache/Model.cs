@@ -105,13 +105,15 @@ namespace IBM.Data.Tools.VSCache
                 {
                     ExtensionDefinition[] extensionList =
                         MExtensionManager.GetManager().ListOfExtensionsAvailable;
+                    FilterInfo filterInfo = GetVSFilterInfo(VSConn);
                     for (int count = 0; count < extensionList.Length; count++)
                     {
                         ExtensionDefinition ed = extensionList[count];
                         // Keys take the form "<connGuid>__<feature>", for example "abc__Schema".
-                        // Every entry starts with false.
+                        // An entry starts with false, so the cache is read, unless the connection
+                        // refreshes when the IDE opens.
                         MExtensionFactory.MExtensionDirtyList.Add(VSConn + "__" +
-                            ed.name, false);
+                            ed.name, filterInfo != null && filterInfo.RefreshOnIDELoad);
                     }
                     //now do the provider stuff
                     try
