@@ -353,6 +353,18 @@ namespace IBM.Data.Tools.Tests
         }
 
         [Fact]
+        public void ConnectionMatchesOnServerDatabaseAndTheUserOfTheString()
+        {
+            Model model = Fresh();
+            Add(model);
+            IBM.Data.Tools.db2vcxml.af info;
+            string xml;
+            Assert.True(model.getConnectionMatch("127.0.0.1:50000", "SAMPLE", "U", out info, out xml));
+            Assert.Equal(Guid1, info.e());
+            Assert.False(model.getConnectionMatch("127.0.0.1:50000", "SAMPLE", "v19", out info, out xml));
+        }
+
+        [Fact]
         public void SavedCacheReadsBackWithPasswordsKeptApart()
         {
             Model model = Fresh();

@@ -1095,8 +1095,8 @@ namespace IBM.Data.Tools.VSCache
             try
             {
                 // This walks every cached connection and parses each one's connection string with
-                // DbConnectionStringBuilder. It looks only at the "server", "user id" and
-                // "database" keys.
+                // DbConnectionStringBuilder. It looks only at the "server", "user id" (or the
+                // driver's "uid") and "database" keys.
                 ArrayList connList = CacheDom.ql();
                 // walk the list of connection strings
                 foreach (DB2ConnectionInfo dbConn in connList)
@@ -1111,7 +1111,7 @@ namespace IBM.Data.Tools.VSCache
                     if (connBuilder.TryGetValue("server", out serverObj))
                         serverVal = serverObj.ToString();
 
-                    if (connBuilder.TryGetValue("user id", out userObj))
+                    if (connBuilder.TryGetValue("user id", out userObj) || connBuilder.TryGetValue("uid", out userObj))
                         userNameVal = userObj.ToString();
 
                     if (connBuilder.TryGetValue("database", out dbObject))
