@@ -364,6 +364,29 @@ namespace IBM.Data.Tools.Tests
             Assert.False(model.getConnectionMatch("127.0.0.1:50000", "SAMPLE", "v19", out info, out xml));
         }
 
+        // A good read is backed up; a damaged cache file is read from that backup, else the cache
+        // starts afresh.
+        [Fact]
+        public void DamagedCacheFileIsReadFromTheBackupElseStartsAfresh()
+        {
+            Model model = Fresh();
+            Add(model);
+            Assert.True(model.SaveToFileSystemSync());
+            Fresh();
+            string dir = IBM.Data.Tools.db2vcxml.FileUtil.getDefaultCacheLocation(false);
+            File.WriteAllText(dir + "\\userCache.xml", "<root><CACHECONNECTION DBCONNNAME=");
+
+            model = Fresh();
+            Assert.Equal(ConnStr, model.GetVSConnStr(Guid1));
+            Assert.Contains("PASSWORD=\"secret\"", model.DomInstance.OuterXml);
+
+            File.WriteAllText(dir + "\\userCacheBackup.xml", "<root");
+            model = Fresh();
+            Assert.Null(model.GetVSConnStr(Guid1));
+            Add(model);
+            Assert.Equal(ConnStr, model.GetVSConnStr(Guid1));
+        }
+
         [Fact]
         public void SavedCacheReadsBackWithPasswordsKeptApart()
         {

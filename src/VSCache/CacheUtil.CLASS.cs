@@ -32,7 +32,27 @@ namespace IBM.Data.Tools.VSCache
              if (File.Exists(this.aj))
              {
                  domInstance.XmlResolver = null;
-                 domInstance.Load(this.aj);
+                 string passwordsFile = "\\passwords.txt";
+                 try
+                 {
+                     domInstance.Load(this.aj);
+                 }
+                 catch (Exception)
+                 {
+                     // A damaged cache file: the backup taken after the last good read, else a
+                     // fresh cache, which the next save writes over the damaged file.
+                     passwordsFile = "\\passwordsBackup.txt";
+                     domInstance = new XmlDocument();
+                     try
+                     {
+                         domInstance.Load(FileUtil.getDefaultCacheLocation(false) + "\\userCacheBackup.xml");
+                     }
+                     catch (Exception)
+                     {
+                         domInstance = new XmlDocument();
+                         unlock();
+                     }
+                 }
                  FileInfo file = new FileInfo(this.aj);
 
                  //Check file size and pop up the User Option Dlg with open file warning msg
@@ -59,7 +79,7 @@ namespace IBM.Data.Tools.VSCache
                      }
                  }
 
-                 string vsCacheTemplateFilePath = FileUtil.getDefaultCacheLocation(false) + "\\passwords.txt";
+                 string vsCacheTemplateFilePath = FileUtil.getDefaultCacheLocation(false) + passwordsFile;
                  string passwords = null;
                  // This result replaces the one from LoadUserOptions, so once a cache file exists,
                  // success depends only on reading the passwords file and merging it.
@@ -69,6 +89,12 @@ namespace IBM.Data.Tools.VSCache
                  if (init && passwords != null && passwords.Length != 0)
                  {
                      init = IBM.Data.Tools.db2vcxml.x.a(passwords, ref domInstance);
+                 }
+                 // A good read of the cache file is backed up.
+                 if (init && passwordsFile == "\\passwords.txt")
+                 {
+                     backup_domInstance = (XmlDocument)domInstance.Clone();
+                     backupPasswordCacheSync();
                  }
              }
              else if (populateDirForCache(false))
