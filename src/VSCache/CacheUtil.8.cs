@@ -348,10 +348,12 @@ namespace IBM.Data.Tools.VSCache
         }
 
         /// <summary>
-        /// Adds a connection under its GUID and keeps its display name in the CONNNAME attribute.
+        /// Adds a connection under its GUID (a connection string gives the key form of
+        /// GetConnGuidFromConnStr) and keeps its display name in the CONNNAME attribute.
         /// </summary>
         internal string VSAddConnection(string connGuid, af info, FilterInfo fInfo)
         {
+            connGuid = VSProviderUtil.GetConnGuidFromConnStr(connGuid);
             string connName = info.e();
             info.f(connGuid);
             string connXml = addConnection(connGuid, info, fInfo);
