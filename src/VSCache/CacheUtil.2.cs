@@ -12,8 +12,8 @@ namespace IBM.Data.Tools.VSCache
     {
         /// <summary>
         /// Replaces the cached "&lt;serverObjectName&gt;S" list under xPath with the children of
-        /// serverObject, keeping an existing FILTER child, and stamps the list with the current
-        /// time. Returns the list's outer XML; throws VSCacheException when xPath has no cached
+        /// serverObject, keeping an existing FILTER child and the details of objects listed again,
+        /// and stamps the list with the current time. Returns the list's outer XML; throws VSCacheException when xPath has no cached
         /// block or anything fails.
         /// </summary>
         internal string setServerObject(string serverObjectName, string serverObject, string xPath)

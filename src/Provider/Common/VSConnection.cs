@@ -782,8 +782,9 @@ namespace IBM.Data.Tools.Provider.Common
 
         /// <summary>
         /// Returns the key under which this connection is stored in VSCache. When the ToolsOption
-        /// feature is on, this is a GUID taken from the connection string; otherwise, or when no
-        /// GUID is found, it is the full connection string.
+        /// feature is on (as the providers set it), this is the GUID taken from the connection
+        /// string, or when there is none, the connection string without its password; otherwise
+        /// it is the full connection string.
         /// </summary>
         public string GetConnGuid()
         {
