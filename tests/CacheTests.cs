@@ -222,6 +222,171 @@ namespace IBM.Data.Tools.Tests
             Assert.Equal("CREATE PROCEDURE S.P() BEGIN END", model.GetVSRoutineSource(procs, "S", "SQL1", "P"));
         }
 
+        // The lists and details as the folders store them, and the completion look-ups that read
+        // them back.
+        [Fact]
+        public void CompletionListsAreReadFromTheCachedListsAndDetails()
+        {
+            Model model = Fresh();
+            const string key = "Server=127.0.0.1:50000;Database=S19DB;UID=u";
+            DataConn dc = new DataConn();
+            dc.ConnString = key;
+            model.VSAddConnection(key, dc, new FilterInfo());
+            VSDbProviderObjectBase tables = Folder("Table", "TABSCHEMA", "TABNAME");
+            VSDbProviderObjectBase procs = Folder("PROCEDURE", "PROCSCHEMA", "PROCNAME");
+            VSDbProviderObjectBase funcs = Folder("FUNCTION", "FUNCSCHEMA", "FUNCNAME");
+            foreach (VSDbProviderObjectBase folder in new[] { tables, procs, funcs })
+                folder.VsConnectionInst.DataConn.ConnString = key;
+            VSConnection conn = tables.VsConnectionInst;
+            model.SetServerObjects(tables, "<NewDataSet><Table><TABSCHEMA>S19</TABSCHEMA><TABNAME>T19A</TABNAME></Table></NewDataSet>");
+            model.SetServerObjectDetails(tables, "S19", "T19A", "<NewDataSet><COLUMN><TABSCHEMA>S19</TABSCHEMA><TABNAME>T19A</TABNAME><COLNAME>C19</COLNAME></COLUMN></NewDataSet>");
+            model.SetServerObjects(procs, "<NewDataSet><PROCEDURE><PROCSCHEMA>S19</PROCSCHEMA><PROCNAME>P19A</PROCNAME><SPECIFICNAME>SQL19</SPECIFICNAME></PROCEDURE></NewDataSet>");
+            model.SetServerObjects(funcs, "<NewDataSet><FUNCTION><FUNCSCHEMA>S19</FUNCSCHEMA><FUNCNAME>F19A</FUNCNAME></FUNCTION></NewDataSet>");
+
+            System.Collections.ArrayList list;
+            Assert.True(model.GetVSMatchList("S19", "T19A", conn, new[] { DbObjectType.Table }, out list));
+            Assert.Equal("T19A", string.Join(",", list.ToArray()));
+            Assert.True(model.GetVSDotMatchList("S19.", conn, null, out list));
+            Assert.Equal("F19A,P19A,T19A", string.Join(",", list.ToArray()));
+            Assert.True(model.GetVSDotMatchList("S19.T19A", conn, new[] { DbObjectType.Table }, out list));
+            Assert.Equal("C19", string.Join(",", list.ToArray()));
+            Assert.True(model.getBracketMatchList("S19.P19A", key, null, IBM.Data.Tools.Utilities.Common.FormatFlags.Default, out list));
+            Assert.Equal("P19A", string.Join(",", list.ToArray()));
+            Assert.True(new CacheUtil().getVSMatchList(key, "S19", "F19A", new[] { DbObjectType.FuncSchemaObject }, IBM.Data.Tools.Utilities.Common.FormatFlags.Default, out list));
+            Assert.Equal("F19A", string.Join(",", list.ToArray()));
+            Assert.Equal("P19A", model.GetVSFriendlyName(procs, "S19", "SQL19"));
+        }
+
+        // At the next start the folders' lists come from the cache (its dirty list is built from the
+        // catalogue's model extensions); a refresh reads the server, and the details stay.
+        [Fact]
+        public void NextStartListsFromTheCacheAndARefreshFromTheServer()
+        {
+            Fresh();
+            VSConnection conn = new VSProviderFactory().CreateProvider("IBM.Data.DB2").CreateConnection(
+                new IBM.Data.DB2.DB2Connection("Server=127.0.0.1:50000;Database=SAMPLE;UID=db2test;PWD=db2test"));
+            conn.ConnFilterInfo.SchemaFilter = "S19NONE";
+            conn.AddConnection(conn.ConnFilterInfo);
+            try
+            {
+                VSTable tables = conn.TablesFolderProvider;
+                Model.createMaster().SetServerObjects(tables, "<NewDataSet><Table><TABSCHEMA>S19NONE</TABSCHEMA><TABNAME>T19C</TABNAME></Table></NewDataSet>");
+                Model.createMaster().SetServerObjectDetails(tables, "S19NONE", "T19C", "<NewDataSet><COLUMN><COLNAME>C19</COLNAME></COLUMN></NewDataSet>");
+                Model.createMaster().SetServerObjects(tables, "<NewDataSet><Table><TABSCHEMA>S19NONE</TABSCHEMA><TABNAME>T19C</TABNAME></Table></NewDataSet>");
+                Assert.Contains("<COLNAME>C19</COLNAME>", Model.createMaster().GetVSServerObjectDetails(tables, "S19NONE", "T19C"));
+
+                IBM.Data.Tools.ModelExtension.Common.MExtensionFactory.MExtensionDirtyList.Clear();
+                new VSProviderFactory().CreateProvider("IBM.Data.DB2");
+                Assert.Equal(1, ((Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetDataTableReader)tables.GetDataReaderDbObject()).InnerDataTable.Rows.Count);
+                Assert.Equal(0, ((Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetDataTableReader)tables.GetDataReaderDbObject()).InnerDataTable.Rows.Count);
+
+                // with "Refresh when the IDE opens" on, the next start reads the server
+                Model.createMaster().SetServerObjects(tables, "<NewDataSet><Table><TABSCHEMA>S19NONE</TABSCHEMA><TABNAME>T19C</TABNAME></Table></NewDataSet>");
+                conn.ConnFilterInfo.RefreshOnIDELoad = true;
+                Model.createMaster().setFilterInfoObject(conn.GetConnGuid(), conn.ConnFilterInfo);
+                IBM.Data.Tools.ModelExtension.Common.MExtensionFactory.MExtensionDirtyList.Clear();
+                new VSProviderFactory().CreateProvider("IBM.Data.DB2");
+                Assert.Equal(0, ((Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetDataTableReader)tables.GetDataReaderDbObject()).InnerDataTable.Rows.Count);
+            }
+            finally
+            {
+                conn.RemoveConnection();
+            }
+        }
+
+        // The connection's key is its ToolsOptions part wherever the package takes it: removing the
+        // connection removes its cache entry and the folder of its routine sources.
+        [Fact]
+        public void RemovedConnectionLeavesNeitherEntryNorSourceFiles()
+        {
+            Model model = Fresh();
+            VSConnection conn = new VSProviderFactory().CreateProvider("IBM.Data.DB2").CreateConnection(
+                new IBM.Data.DB2.DB2Connection("Server=127.0.0.1:50000;Database=SAMPLE;UID=db2test;PWD=db2test"));
+            conn.DataConn.ConnString += ";ToolsOptions=T19KEY";
+            conn.AddConnection(conn.ConnFilterInfo);
+            VSProc procs = conn.ProceduresFolderProvider;
+            model.SetServerObjects(procs, "<NewDataSet><PROCEDURE><PROCSCHEMA>S19</PROCSCHEMA><PROCNAME>P19</PROCNAME><SPECIFICNAME>SQL19</SPECIFICNAME></PROCEDURE></NewDataSet>");
+            System.Data.DataSet ds = new System.Data.DataSet();
+            ds.Tables.Add("PROCEDURE").Columns.Add("TEXT");
+            ds.Tables[0].Rows.Add("CREATE PROCEDURE S19.P19() BEGIN END");
+            Assert.NotNull(model.SetVSRoutineSource(procs, "S19", "SQL19", "P19", ds));
+            string folder = IBM.Data.Tools.db2vcxml.FileUtil.getDefaultCacheLocation(false) + "\\server_files\\ToolsOptions_T19KEY";
+            Assert.True(Directory.Exists(folder));
+
+            conn.RemoveConnection();
+            Assert.Null(model.GetVSConnStr("ToolsOptions=T19KEY"));
+            Assert.False(Directory.Exists(folder));
+        }
+
+        // The password is kept in passwords.txt only: not in the cache file, the key or the folder
+        // of the routine sources; it comes back into the connection string at the next start.
+        [Fact]
+        public void PasswordStaysOutOfTheCacheFileKeyAndFolders()
+        {
+            Model model = Fresh();
+            VSConnection conn = new VSProviderFactory().CreateProvider("IBM.Data.DB2").CreateConnection(
+                new IBM.Data.DB2.DB2Connection("Server=127.0.0.1:50000;Database=SAMPLE;UID=db2test;PWD=db2test"));
+            conn.DataConn.ConnString = "Server=127.0.0.1:50000;Database=S19DB;UID=db2test;PWD=s19secret";
+            conn.DataConn.Password = "s19secret";
+            conn.AddConnection(conn.ConnFilterInfo);
+            try
+            {
+                Assert.Equal("server=127.0.0.1:50000;database=S19DB;uid=db2test", conn.GetConnGuid());
+                VSProc procs = conn.ProceduresFolderProvider;
+                model.SetServerObjects(procs, "<NewDataSet><PROCEDURE><PROCSCHEMA>S19</PROCSCHEMA><PROCNAME>P19</PROCNAME><SPECIFICNAME>SQL19</SPECIFICNAME></PROCEDURE></NewDataSet>");
+                System.Data.DataSet ds = new System.Data.DataSet();
+                ds.Tables.Add("PROCEDURE").Columns.Add("TEXT");
+                ds.Tables[0].Rows.Add("CREATE PROCEDURE S19.P19() BEGIN END");
+                Assert.NotNull(model.SetVSRoutineSource(procs, "S19", "SQL19", "P19", ds));
+                Assert.True(model.SaveToFileSystemSync());
+                string dir = IBM.Data.Tools.db2vcxml.FileUtil.getDefaultCacheLocation(false);
+                Assert.DoesNotContain("s19secret", File.ReadAllText(dir + "\\userCache.xml"));
+                Assert.DoesNotContain("s19secret", string.Join(",", Directory.GetDirectories(dir + "\\server_files")));
+
+                model = Fresh();
+                Assert.Equal("Server=127.0.0.1:50000;Database=S19DB;UID=db2test;PWD=s19secret", model.GetVSConnStr(conn.GetConnGuid()));
+            }
+            finally
+            {
+                conn.RemoveConnection();
+            }
+        }
+
+        [Fact]
+        public void ConnectionMatchesOnServerDatabaseAndTheUserOfTheString()
+        {
+            Model model = Fresh();
+            Add(model);
+            IBM.Data.Tools.db2vcxml.af info;
+            string xml;
+            Assert.True(model.getConnectionMatch("127.0.0.1:50000", "SAMPLE", "U", out info, out xml));
+            Assert.Equal(Guid1, info.e());
+            Assert.False(model.getConnectionMatch("127.0.0.1:50000", "SAMPLE", "v19", out info, out xml));
+        }
+
+        // A good read is backed up; a damaged cache file is read from that backup, else the cache
+        // starts afresh.
+        [Fact]
+        public void DamagedCacheFileIsReadFromTheBackupElseStartsAfresh()
+        {
+            Model model = Fresh();
+            Add(model);
+            Assert.True(model.SaveToFileSystemSync());
+            Fresh();
+            string dir = IBM.Data.Tools.db2vcxml.FileUtil.getDefaultCacheLocation(false);
+            File.WriteAllText(dir + "\\userCache.xml", "<root><CACHECONNECTION DBCONNNAME=");
+
+            model = Fresh();
+            Assert.Equal(ConnStr, model.GetVSConnStr(Guid1));
+            Assert.Contains("PASSWORD=\"secret\"", model.DomInstance.OuterXml);
+
+            File.WriteAllText(dir + "\\userCacheBackup.xml", "<root");
+            model = Fresh();
+            Assert.Null(model.GetVSConnStr(Guid1));
+            Add(model);
+            Assert.Equal(ConnStr, model.GetVSConnStr(Guid1));
+        }
+
         [Fact]
         public void SavedCacheReadsBackWithPasswordsKeptApart()
         {

@@ -105,13 +105,15 @@ namespace IBM.Data.Tools.VSCache
                 {
                     ExtensionDefinition[] extensionList =
                         MExtensionManager.GetManager().ListOfExtensionsAvailable;
+                    FilterInfo filterInfo = GetVSFilterInfo(VSConn);
                     for (int count = 0; count < extensionList.Length; count++)
                     {
                         ExtensionDefinition ed = extensionList[count];
                         // Keys take the form "<connGuid>__<feature>", for example "abc__Schema".
-                        // Every entry starts with false.
+                        // An entry starts with false, so the cache is read, unless the connection
+                        // refreshes when the IDE opens.
                         MExtensionFactory.MExtensionDirtyList.Add(VSConn + "__" +
-                            ed.name, false);
+                            ed.name, filterInfo != null && filterInfo.RefreshOnIDELoad);
                     }
                     //now do the provider stuff
                     try
@@ -1093,8 +1095,8 @@ namespace IBM.Data.Tools.VSCache
             try
             {
                 // This walks every cached connection and parses each one's connection string with
-                // DbConnectionStringBuilder. It looks only at the "server", "user id" and
-                // "database" keys.
+                // DbConnectionStringBuilder. It looks only at the "server", "user id" (or the
+                // driver's "uid") and "database" keys.
                 ArrayList connList = CacheDom.ql();
                 // walk the list of connection strings
                 foreach (DB2ConnectionInfo dbConn in connList)
@@ -1109,7 +1111,7 @@ namespace IBM.Data.Tools.VSCache
                     if (connBuilder.TryGetValue("server", out serverObj))
                         serverVal = serverObj.ToString();
 
-                    if (connBuilder.TryGetValue("user id", out userObj))
+                    if (connBuilder.TryGetValue("user id", out userObj) || connBuilder.TryGetValue("uid", out userObj))
                         userNameVal = userObj.ToString();
 
                     if (connBuilder.TryGetValue("database", out dbObject))
