@@ -41,6 +41,7 @@ namespace IBM.Data.Tools.Tests
                 "CREATE INDEX emp_name ON " + s + "emp(name DESC, empno)",
                 "CREATE FUNCTION " + s + "emp_audit() RETURNS trigger LANGUAGE plpgsql AS 'BEGIN RETURN NEW; END'",
                 "CREATE TRIGGER emp_ins BEFORE INSERT ON " + s + "emp FOR EACH ROW EXECUTE FUNCTION " + s + "emp_audit()",
+                "GRANT SELECT ON " + s + "emp TO PUBLIC",
                 "CREATE PROCEDURE " + s + "raise(IN p_empno int, INOUT p_new numeric) LANGUAGE plpgsql AS 'BEGIN p_new := p_new * 2; END'");
 
             Guid service = new Guid("{E00A1EBA-6A65-4cb6-AC35-802C2A6BF1FE}"), unknown = new Guid("00000000-0000-0000-C000-000000000046");
@@ -108,12 +109,12 @@ namespace IBM.Data.Tools.Tests
                 index.Rows.Cast<DataRow>().Select(r => r["INDNAME"] + " " + r["COLNAME"] + " " + r["COLORDER"] + " " + r["UNIQUERULE"]).ToArray());
         }
 
-        [Fact]
-        public void RunProcedureOnAnInformixConnectionShowsWhatItReturns()
+        // Runs a node's command as the IDE does; the dialogs it opens get the values. Gives what it printed.
+        string Run(string path, int command, params string[] values)
         {
             StringWriter output = new StringWriter();
             TextWriter console = Console.Out;
-            Queue<string> answers = new Queue<string>(new[] { "10", "7" });
+            Queue<string> answers = new Queue<string>(values);
             Console.SetOut(output);
             try
             {
@@ -121,16 +122,34 @@ namespace IBM.Data.Tools.Tests
                 {
                     timer.Tick += (sender, e) => CommandTests.Answer(answers, output);
                     timer.Start();
-                    db.Hier.ExecuteCommand(db.Hier.GetItemIdFromNodePath(Node("Procedures", "Procedure", "raise")), new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, 1040));
+                    db.Hier.ExecuteCommand(db.Hier.GetItemIdFromNodePath(path), new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, command));
                 }
             }
             finally
             {
                 Console.SetOut(console);
             }
-            string shown = output.ToString().Replace("\r", "");
+            return output.ToString().Replace("\r", "");
+        }
+
+        [Fact]
+        public void RunProcedureOnAnInformixConnectionShowsWhatItReturns()
+        {
+            string shown = Run(Node("Procedures", "Procedure", "raise"), 1040, "10", "7");
             Assert.Contains("param: p_new Decimal InputOutput 7", shown);
             Assert.Contains("p_new\n14", shown);
+        }
+
+        // Show Script of a table reads its grants from informix.systabauth and prints them in Informix's form.
+        [Fact]
+        public void ShowTableScriptOnAnInformixConnectionPrintsItsIndexTriggerAndGrant()
+        {
+            string o = db.Owner.ToUpperInvariant();
+            string shown = Run(Node("Tables", "Table", "emp"), 530);
+            Assert.DoesNotContain("dialog:", shown);
+            Assert.Contains("CREATE  INDEX " + o + ".EMP_NAME ON " + o + ".EMP (NAME DESC, EMPNO ASC)", shown);
+            Assert.Contains("CREATE TRIGGER emp_ins BEFORE INSERT", shown);
+            Assert.Contains("\n@\nGRANT SELECT ON " + o + ".EMP TO PUBLIC\n@\n", shown);
         }
     }
 }

@@ -87,6 +87,21 @@ CREATE VIEW informix.systrigbody AS
   SELECT t.oid::int8 AS trigid, 'D'::char(1) AS datakey, 0::smallint AS seqno, pg_get_triggerdef(t.oid)::varchar AS data
   FROM pg_trigger t JOIN pg_class c ON c.oid = t.tgrelid WHERE NOT t.tgisinternal AND informix.shown(c.relnamespace);
 
+-- Table privileges a grantor gave a grantee (public: all users); tabauth a position a privilege, s select, u update,
+-- * on some columns only, i insert, d delete, x index, a alter, r references, n under: upper case when grantable, -
+-- when not held. The owner's own privileges are left out; PostgreSQL grants no index, alter or under privilege.
+CREATE FUNCTION informix.tabauth(text[], boolean[]) RETURNS varchar LANGUAGE sql IMMUTABLE
+  AS 'SELECT string_agg(coalesce((SELECT CASE WHEN bool_or(g) THEN upper(k.code) WHEN count(*) > 0 THEN k.code END
+      FROM unnest($1, $2) a(privilege, g) WHERE a.privilege = k.privilege), ''-''), '''' ORDER BY k.i)
+    FROM unnest(''{s,u,*,i,d,x,a,r,n}''::text[], ''{SELECT,UPDATE,"",INSERT,DELETE,"","",REFERENCES,""}''::text[]) WITH ORDINALITY k(code, privilege, i)';
+CREATE VIEW informix.systabauth AS
+  SELECT pg_get_userbyid(a.grantor)::varchar AS grantor,
+    (CASE WHEN a.grantee = 0 THEN 'public' ELSE pg_get_userbyid(a.grantee) END)::varchar AS grantee, c.oid::int8 AS tabid,
+    informix.tabauth(array_agg(a.privilege_type), array_agg(a.is_grantable)) AS tabauth
+  FROM pg_class c CROSS JOIN LATERAL aclexplode(c.relacl) a
+  WHERE c.relkind IN ('r', 'p', 'v') AND a.grantee <> c.relowner AND informix.shown(c.relnamespace)
+  GROUP BY a.grantor, a.grantee, c.oid;
+
 -- Routines: isproc t a procedure, f a function; langid 2 SPL (PostgreSQL's sql and plpgsql), 1 C, 3 Java.
 CREATE VIEW informix.sysprocedures AS
   SELECT p.proname::varchar AS procname, n.nspname::varchar AS owner, p.oid::int8 AS procid,

@@ -25,6 +25,15 @@ namespace IBM.Data.Tools.Provider.db2.Common
         public override string GetGrantRevokeStatement(IPrivilege obj)
         {
             IServerCore table = (IServerCore)obj.Parent;
+            string to = obj.GranteeType == "G" && obj.Grantee == "PUBLIC" ? "PUBLIC"
+                : (obj.GranteeType == "U" ? "USER " : obj.GranteeType == "R" ? "ROLE " : "GROUP ") + SQLIdentifierFormatter.FormatUserIdentifier(obj.Grantee);
+            return Grants(obj, " ON TABLE " + SQLIdentifierFormatter.CombineTheNames(table.SchemaName, table.Name, null) + " TO " + to);
+        }
+
+        // The GRANT statements of the privileges held, then of the grantable ones WITH GRANT OPTION, each after a
+        // separator; on: what follows the privileges (ON object TO grantee).
+        internal static string Grants(IPrivilege obj, string on)
+        {
             string held = "", grantable = "";
             foreach (DictionaryEntry authority in obj.ListOfAuthorities)
             {
@@ -34,9 +43,6 @@ namespace IBM.Data.Tools.Provider.db2.Common
                 else
                     held += ", " + name;
             }
-            string to = obj.GranteeType == "G" && obj.Grantee == "PUBLIC" ? "PUBLIC"
-                : (obj.GranteeType == "U" ? "USER " : obj.GranteeType == "R" ? "ROLE " : "GROUP ") + SQLIdentifierFormatter.FormatUserIdentifier(obj.Grantee);
-            string on = " ON TABLE " + SQLIdentifierFormatter.CombineTheNames(table.SchemaName, table.Name, null) + " TO " + to;
             string statements = held.Length == 0 ? "" : VSIndexDB2.Separator + "GRANT " + held.Substring(2) + on;
             return grantable.Length == 0 ? statements : statements + VSIndexDB2.Separator + "GRANT " + grantable.Substring(2) + on + " WITH GRANT OPTION";
         }

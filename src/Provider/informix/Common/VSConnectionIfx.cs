@@ -30,6 +30,7 @@ namespace IBM.Data.Tools.Provider.informix.Common
             foreignKeysObjectProvider = new VSForeignKeyIfx(this);
             uniqueKeysObjectProvider = new VSUniqueKeyIfx(this);
             constraintsObjectProvider = new VSConstraintIfx(this);
+            privilegeTableObjectProvider = new PrivilegeTableIfx(this);
         }
 
         /// <summary>

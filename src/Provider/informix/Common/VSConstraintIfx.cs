@@ -1,11 +1,11 @@
 // The check constraints of an Informix table, from informix.sysconstraints and informix.syschecks (the rows of the
-// text, type T, in order).
+// text, type T, in order); their clauses in a CREATE TABLE are DB2's.
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.db2.Common;
 
 namespace IBM.Data.Tools.Provider.informix.Common
 {
-    public class VSConstraintIfx : VSConstraint
+    public class VSConstraintIfx : VSConstraintDB2
     {
         public VSConstraintIfx(VSConnection vsConnection) : base(vsConnection)
         {

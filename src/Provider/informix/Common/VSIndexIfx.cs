@@ -1,13 +1,14 @@
 // The indexes of an Informix table: one row per index (GetDbObject) or per index column (GetDbObjectDetails), from
 // informix.sysindexes and its key parts over informix.syscolumns. The index that holds a primary key is unique rule P;
-// the indexes the server makes for foreign keys (names starting with a blank) are left out.
+// the indexes the server makes for foreign keys (names starting with a blank) are left out. Their create and drop
+// statements are DB2's.
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.db2.Common;
 using IBM.Data.Tools.Utilities.Common;
 
 namespace IBM.Data.Tools.Provider.informix.Common
 {
-    public class VSIndexIfx : VSIndex
+    public class VSIndexIfx : VSIndexDB2
     {
         const string IndexSql = "SELECT I.OWNER AS INDSCHEMA, I.IDXNAME AS INDNAME, T.OWNER AS TABSCHEMA, T.TABNAME,"
             + " CASE WHEN EXISTS (SELECT 1 FROM informix.sysconstraints K WHERE K.TABID = I.TABID AND K.IDXNAME = I.IDXNAME AND K.CONSTRTYPE = 'P') THEN 'P'"

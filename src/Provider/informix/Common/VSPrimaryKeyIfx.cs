@@ -1,5 +1,7 @@
 // The primary key of an Informix table: one row per key column, from informix.sysconstraints and the key parts of the
-// index that holds the constraint (informix.sysindexes over informix.syscolumns).
+// index that holds the constraint (informix.sysindexes over informix.syscolumns);
+// its clause in a CREATE TABLE, as DB2's.
+using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.db2.Common;
 using IBM.Data.Tools.Utilities.Common;
@@ -22,6 +24,11 @@ namespace IBM.Data.Tools.Provider.informix.Common
         {
             VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_PrimaryKeyIfx_GetDbObjectDetails);
             return DB2VSProvider.Bind(GetSQLCommand(KeySql + " ORDER BY CONSTNAME, COLSEQ"), "P", schemaName, uniqueName);
+        }
+
+        public override string GetCreateDDL(IPrimaryKey dbObject)
+        {
+            return VSPrimaryKeyDB2.KeyClause(dbObject.Name, "PRIMARY KEY", dbObject.ListOfColumns);
         }
     }
 }

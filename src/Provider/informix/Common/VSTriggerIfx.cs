@@ -1,11 +1,12 @@
-// The triggers of an Informix table, from informix.systriggers and the header of their body (informix.systrigbody).
+// The triggers of an Informix table, from informix.systriggers and the header of their body (informix.systrigbody);
+// their create and drop statements are DB2's.
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.db2.Common;
 using IBM.Data.Tools.Utilities.Common;
 
 namespace IBM.Data.Tools.Provider.informix.Common
 {
-    public class VSTriggerIfx : VSTrigger
+    public class VSTriggerIfx : VSTriggerDB2
     {
         public VSTriggerIfx(VSConnection vsConnection) : base(vsConnection)
         {

@@ -1,11 +1,11 @@
-// The unique keys of an Informix table: one row per key column, as the primary key's.
+// The unique keys of an Informix table: one row per key column, as the primary key's; their clauses in a CREATE TABLE are DB2's.
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.db2.Common;
 using IBM.Data.Tools.Utilities.Common;
 
 namespace IBM.Data.Tools.Provider.informix.Common
 {
-    public class VSUniqueKeyIfx : VSUniqueKey
+    public class VSUniqueKeyIfx : VSUniqueKeyDB2
     {
         public VSUniqueKeyIfx(VSConnection vsConnection) : base(vsConnection)
         {
