@@ -10,7 +10,8 @@
 //                               e.g. Tables/EMP, / for the connection; command: its name, e.g. TableShowData, or its id): print the menu
 //                               label and state the IDE shows, then run it; a dialog it opens prints what it shows,
 //                               gets the values (routine parameter values, a database name) and is closed with OK;
-//                               then the node's folder is printed as it now shows
+//                               then the node's folder is printed as it now shows; command Refresh: the IDE's own
+//                               Refresh on the node, then its children
 //   close                       close the package (also done at the end), once the tasks the commands started have ended
 using System;
 using System.Collections;
@@ -25,6 +26,7 @@ using IBM.Data.Tools.Task.Common;
 using IBM.Data.Tools.VSCache;
 using IBM.Data.Tools.ModelExtension.Common;
 using Microsoft.Data.ConnectionUI;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Data;
 using Microsoft.VisualStudio.Data.AdoDotNet;
 using Microsoft.VisualStudio.Shell.Interop;
@@ -161,16 +163,21 @@ namespace Example
                 }
                 itemId = (int)child;
             }
-            int id;
-            if (!int.TryParse(words[3], out id))
+            int id = 0;
+            bool refresh = words[3] == "Refresh";
+            if (!refresh && !int.TryParse(words[3], out id))
             {
                 id = (int)Enum.Parse(typeof(ModelFeature), "cmdIBM" + words[3]);
             }
-            OleCommand command = new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, id);
-            OleCommandStatus status = hierarchy.GetCommandStatus(itemId, command);
-            Console.WriteLine("menu: " + (!status.Supported ? "not offered" : status.Text + (status.Visible ? "" : " (hidden)") + (status.Enabled ? "" : " (disabled)")));
+            // Refresh is the IDE's own command, which it offers on every node: on a node expanded, as the user sees it,
+            // whose children it then shows.
+            OleCommand command = refresh ? new OleCommand(VSConstants.GUID_VSStandardCommandSet97, (int)VSConstants.VSStd97CmdID.Refresh)
+                : new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, id);
             object parent;
-            hierarchy.GetProperty((uint)itemId, (int)__VSHPROPID.VSHPROPID_Parent, out parent);
+            hierarchy.GetProperty((uint)itemId, (int)(refresh ? __VSHPROPID.VSHPROPID_FirstChild : __VSHPROPID.VSHPROPID_Parent), out parent);
+            OleCommandStatus status = refresh ? new OleCommandStatus { Supported = true, Visible = true, Enabled = true, Text = "Refresh" }
+                : hierarchy.GetCommandStatus(itemId, command);
+            Console.WriteLine("menu: " + (!status.Supported ? "not offered" : status.Text + (status.Visible ? "" : " (hidden)") + (status.Enabled ? "" : " (disabled)")));
             if (status.Visible && status.Enabled)
             {
                 Queue<string> values = new Queue<string>(words.Skip(4));
@@ -180,7 +187,7 @@ namespace Example
                     timer.Start();
                     hierarchy.ExecuteCommand(itemId, command);
                 }
-                int folder = (int)parent >= 0 ? (int)parent : itemId;
+                int folder = (int)parent >= 0 && !refresh ? (int)parent : itemId;
                 Console.WriteLine("then " + hierarchy.GetNodeName(folder) + " shows:");
                 object child;
                 for (hierarchy.GetProperty((uint)folder, (int)__VSHPROPID.VSHPROPID_FirstChild, out child); (int)child >= 0;

@@ -48,17 +48,45 @@ namespace IBM.Data.Tools.Tests
         public void ExampleClosesThePackageOnlyOnceTheCreateDatabaseTaskHasEnded()
         {
             const string name = "EXAMPLECREATEDB";
-            string example = Path.GetFullPath(Path.Combine(new Uri(typeof(StartTests).Assembly.CodeBase).LocalPath, "../../../../../example/bin/Debug/net48/Example.exe"));
             try
             {
-                using (Process run = Process.Start(new ProcessStartInfo("mono", "\"" + example + "\" cmd " + BrowseDatabase.ConnStr + " / CreateDb " + name) { UseShellExecute = false }))
-                    Assert.True(run.WaitForExit(120000));
+                Example("cmd " + BrowseDatabase.ConnStr + " / CreateDb " + name);
                 Assert.True(DatabaseExists(name));
             }
             finally
             {
                 if (DatabaseExists(name))
                     DB2ConnPool.dropDB(name, null, null, null, null);
+            }
+        }
+
+        // The IDE's Refresh on a folder that the example's previous run left in the local cache reads it from the server.
+        [Fact]
+        public void ExampleRefreshOfAFolderListedFromTheCacheShowsATableCreatedSince()
+        {
+            string name = "REFRESH" + Guid.NewGuid().ToString("N").Substring(0, 6).ToUpperInvariant();
+            try
+            {
+                Example("tree " + BrowseDatabase.ConnStr);
+                BrowseDatabase.Run("CREATE SCHEMA \"" + name + "\"", "CREATE TABLE \"" + name + "\".\"" + name + "\" (\"ID\" int)");
+                string shown = Example("cmd " + BrowseDatabase.ConnStr + " Tables Refresh");
+                Assert.Contains("\n  " + name + "\n", shown.Substring(shown.IndexOf("then Tables shows:")));
+            }
+            finally
+            {
+                BrowseDatabase.Run("DROP SCHEMA \"" + name + "\" CASCADE");
+            }
+        }
+
+        // Runs the host example with the arguments; gives what it printed.
+        static string Example(string arguments)
+        {
+            string example = Path.GetFullPath(Path.Combine(new Uri(typeof(StartTests).Assembly.CodeBase).LocalPath, "../../../../../example/bin/Debug/net48/Example.exe"));
+            using (Process run = Process.Start(new ProcessStartInfo("mono", "\"" + example + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string shown = run.StandardOutput.ReadToEnd().Replace("\r", "");
+                Assert.True(run.WaitForExit(120000));
+                return shown;
             }
         }
 
