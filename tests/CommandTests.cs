@@ -98,7 +98,12 @@ namespace IBM.Data.Tools.Tests
         // Runs the command on the node; a dialog it opens writes what it shows, gets the values and is closed with OK.
         string Run(string path, int command, params string[] values)
         {
-            int itemId = db.Hier.GetItemIdFromNodePath(path);
+            return Run(db.Hier, path, command, values);
+        }
+
+        internal static string Run(DataViewHierarchyAccessor hier, string path, int command, params string[] values)
+        {
+            int itemId = hier.GetItemIdFromNodePath(path);
             Assert.True(itemId >= 0, path);
             StringWriter output = new StringWriter();
             TextWriter console = Console.Out;
@@ -110,7 +115,7 @@ namespace IBM.Data.Tools.Tests
                 {
                     timer.Tick += (sender, e) => Answer(answers, output);
                     timer.Start();
-                    db.Hier.ExecuteCommand(itemId, new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, command));
+                    hier.ExecuteCommand(itemId, new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, command));
                 }
             }
             finally

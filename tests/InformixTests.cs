@@ -51,7 +51,9 @@ namespace IBM.Data.Tools.Tests
             DataProvider provider = new DataProvider(new Guid("{D9F05D12-6C8E-4cab-98DC-E61A1AA5FD05}"), new Hashtable { { "InvariantName", "IBM.Data.Informix" } });
             factory.DataProvider = provider;
             DataConnection connection = new DataConnection(provider, (DataConnectionSupport)factory.CreateObject(typeof(DataConnectionSupport)), shell);
-            connection.Open(BrowseDatabase.ConnStr, false);
+            // The same server under another name: the connection has a local cache entry of its own, apart from the DB2
+            // connections of the other tests.
+            connection.Open(BrowseDatabase.ConnStr.Replace("127.0.0.1", "localhost"), false);
             Hier = new DataViewHierarchyAccessor(connection);
         }
 
@@ -109,27 +111,9 @@ namespace IBM.Data.Tools.Tests
                 index.Rows.Cast<DataRow>().Select(r => r["INDNAME"] + " " + r["COLNAME"] + " " + r["COLORDER"] + " " + r["UNIQUERULE"]).ToArray());
         }
 
-        // Runs a node's command as the IDE does; the dialogs it opens get the values. Gives what it printed.
         string Run(string path, int command, params string[] values)
         {
-            StringWriter output = new StringWriter();
-            TextWriter console = Console.Out;
-            Queue<string> answers = new Queue<string>(values);
-            Console.SetOut(output);
-            try
-            {
-                using (Timer timer = new Timer { Interval = 100 })
-                {
-                    timer.Tick += (sender, e) => CommandTests.Answer(answers, output);
-                    timer.Start();
-                    db.Hier.ExecuteCommand(db.Hier.GetItemIdFromNodePath(path), new OleCommand(DMVSCommon.guidDB2VSPackageCmdSet, command));
-                }
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString().Replace("\r", "");
+            return CommandTests.Run(db.Hier, path, command, values);
         }
 
         [Fact]

@@ -78,11 +78,17 @@ namespace IBM.Data.Tools.Tests
             }
         }
 
+        // The user settings folder of the example's runs, so that the local cache they save is theirs alone and not the
+        // one the other tests' packages read.
+        static readonly string Config = Path.Combine(Path.GetTempPath(), "example-config-" + Guid.NewGuid().ToString("N"));
+
         // Runs the host example with the arguments; gives what it printed.
         static string Example(string arguments)
         {
             string example = Path.GetFullPath(Path.Combine(new Uri(typeof(StartTests).Assembly.CodeBase).LocalPath, "../../../../../example/bin/Debug/net48/Example.exe"));
-            using (Process run = Process.Start(new ProcessStartInfo("mono", "\"" + example + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true }))
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + example + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = Config;
+            using (Process run = Process.Start(start))
             {
                 string shown = run.StandardOutput.ReadToEnd().Replace("\r", "");
                 Assert.True(run.WaitForExit(120000));
