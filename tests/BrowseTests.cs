@@ -43,6 +43,14 @@ namespace IBM.Data.Tools.Tests
                 "CREATE FUNCTION " + s + ".bonus(p_sal numeric) RETURNS numeric LANGUAGE sql AS 'SELECT p_sal * 0.1'");
         }
 
+        // A connection string of a fixture's own: its schema as the current schema (the tests name their schemas, and the
+        // driver stand-in doesn't read the keyword) gives its connections a local cache entry apart from the other
+        // fixtures' on the same server, so no folder list of another fixture reaches them, in whatever order they run.
+        public static string Own(string schema)
+        {
+            return ConnStr + ";CurrentSchema=" + schema;
+        }
+
         public static void Run(params string[] statements)
         {
             using (DB2Connection conn = new DB2Connection(ConnStr))
@@ -75,7 +83,7 @@ namespace IBM.Data.Tools.Tests
         {
             this.db = db;
             VSProvider provider = new VSProviderFactory().CreateProvider("IBM.Data.DB2");
-            conn = provider.CreateConnection(new DB2Connection(BrowseDatabase.ConnStr));
+            conn = provider.CreateConnection(new DB2Connection(BrowseDatabase.Own(db.Schema)));
             conn.ConnFilterInfo.SchemaFilter = db.Schema;
         }
 
@@ -171,7 +179,7 @@ namespace IBM.Data.Tools.Tests
             DataProvider provider = new DataProvider(new Guid("{39B21764-295F-4DA0-88AF-41EF43E72AFB}"), new Hashtable { { "InvariantName", "IBM.Data.DB2" } });
             factory.DataProvider = provider;
             DataConnection connection = new DataConnection(provider, (DataConnectionSupport)factory.CreateObject(typeof(DataConnectionSupport)), db.Shell);
-            connection.Open(BrowseDatabase.ConnStr, false);
+            connection.Open(BrowseDatabase.Own(db.Schema), false);
             DataViewHierarchyAccessor tree = new DataViewHierarchyAccessor(connection);
             string of = "[@Schema = '" + db.Schema + "' and @Name = ";
             Assert.Equal(new[] { "EMPNO", "NAME", "DEPTNO", "EMP_PKEY", "EMP_DEPT", "EMP_NAME", "EMP_PKEY", "EMP_INS" }, Children(tree, "/Connection/Tables/Table__SE" + of + "'EMP']"));

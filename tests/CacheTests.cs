@@ -123,7 +123,7 @@ namespace IBM.Data.Tools.Tests
         {
             Directory.CreateDirectory(AppData);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
-            IBM.Data.Tools.Utilities.Common.VSTrace.InitializeTrace();
+            PackageSetup.Tools();
         }
 
         static Model Fresh()

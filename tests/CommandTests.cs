@@ -68,7 +68,7 @@ namespace IBM.Data.Tools.Tests
             DataProvider provider = new DataProvider(new Guid("{39B21764-295F-4DA0-88AF-41EF43E72AFB}"), new Hashtable { { "InvariantName", "IBM.Data.DB2" } });
             factory.DataProvider = provider;
             DataConnection connection = new DataConnection(provider, (DataConnectionSupport)factory.CreateObject(typeof(DataConnectionSupport)), shell);
-            connection.Open(BrowseDatabase.ConnStr, false);
+            connection.Open(BrowseDatabase.Own(Schema), false);
             Hier = new DataViewHierarchyAccessor(connection);
         }
 

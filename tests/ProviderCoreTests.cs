@@ -85,7 +85,7 @@ namespace IBM.Data.Tools.Tests
     {
         static ProviderCoreTests()
         {
-            VSTrace.InitializeTrace();
+            PackageSetup.Tools();
             if (CNLS.m_resource == null)
                 CNLS.SetLocaleFileLocation(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..")));
         }

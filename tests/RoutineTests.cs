@@ -41,7 +41,7 @@ namespace IBM.Data.Tools.Tests
         [Fact]
         public void DerivedResultSetsAreTheCursorsColumnsAndAreCached()
         {
-            using (DB2Connection conn = new DB2Connection(BrowseDatabase.ConnStr))
+            using (DB2Connection conn = new DB2Connection(BrowseDatabase.Own(db.Schema)))
             {
                 DB2Command cmd = conn.CreateCommand();
                 cmd.CommandText = db.Schema + ".PAID";
@@ -50,7 +50,7 @@ namespace IBM.Data.Tools.Tests
                 DataTable derived = new VSProviderFactory().DeriveResultSets("IBM.Data.DB2", cmd).Tables[0];
                 Assert.Equal(new[] { "EMPNO", "NAME" }, derived.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             }
-            VSProc procs = new VSProviderFactory().CreateProvider("IBM.Data.DB2").CreateConnection(new DB2Connection(BrowseDatabase.ConnStr)).ProceduresFolderProvider;
+            VSProc procs = new VSProviderFactory().CreateProvider("IBM.Data.DB2").CreateConnection(new DB2Connection(BrowseDatabase.Own(db.Schema))).ProceduresFolderProvider;
             DataTable cached = procs.DeriveResultSetsFromVSCache(db.Schema, (string)db.Hier.GetObjectProperty(paid, "SpecificName")).Tables[0];
             Assert.Equal(new[] { "EMPNO", "NAME" }, cached.Rows.Cast<DataRow>().Select(r => r["ColumnName"].ToString()));
         }
