@@ -35,7 +35,7 @@ namespace IBM.Data.Tools.IBMObjects
                 return false;
             // Reached only when this Comment is non-null or orig.Comment is non-empty. For
             // example, "" against "x" returns true.
-            if( Comment.Equals(orig.Comment) == false )
+            if( String.Equals(Comment, orig.Comment) == false )
                 return true;
 
             return false;
