@@ -265,6 +265,7 @@ namespace IBM.Data.Tools.Tests
         public void InformixProviderUsesTheInformixSignature()
         {
             Assert.Equal("INFORMIX_11.50", Signature("IDS/UNIX64", "11.50.0000", "IBM.Data.Informix"));
+            Assert.Equal("INFORMIX_11.50", Signature("IDS/UNIX64", "11.70.0000", "IBM.Data.Informix"));
         }
 
         [Fact]

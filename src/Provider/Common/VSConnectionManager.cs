@@ -142,7 +142,7 @@ namespace IBM.Data.Tools.Provider.Common
                     // The key is rebuilt with two-digit zero padding. For example, major 9 and
                     // minor 5 give "_09.05", matching the format used by the trimmed version
                     // string.
-                    serverConStr = serverPlatform + "_" + string.Format("{0:00}", serverMajorVersion) + "." + string.Format("{0:00}", serverMinorVersion);
+                    serverConStr = (serverConStr.StartsWith("INFORMIX_") ? "INFORMIX" : serverPlatform) + "_" + string.Format("{0:00}", serverMajorVersion) + "." + string.Format("{0:00}", serverMinorVersion);
                     availableExtensions = base.GetExtensions(serverConStr);
                 }
 
