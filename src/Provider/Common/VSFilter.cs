@@ -326,7 +326,8 @@ namespace IBM.Data.Tools.Provider.Common
                         {
                             // The module split is done only when the provider supports modules.
                             // Otherwise a dot stays part of the schema name.
-                            if (null != _dbObjectBase
+                            string schemaFilterWithModule = SchemaFilter;
+                            if (null != datcon
                                 && datcon.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.ModuleSupported)
                                 && null != SchemaFilter && SchemaFilter.Trim().Length > 0)
                             {
@@ -334,9 +335,9 @@ namespace IBM.Data.Tools.Provider.Common
                                 moduleNameParts = SchemaFilter.Split(moduleSeparator);
                                 // This overwrites the SchemaFilter property itself, not a local
                                 // copy. With "MYSCHEMA.MYMOD", moduleNameParts becomes
-                                // ["MYSCHEMA","MYMOD"] and SchemaFilter becomes "MYSCHEMA". Later
-                                // calls therefore see only the schema part and can no longer
-                                // recover the module name.
+                                // ["MYSCHEMA","MYMOD"] and SchemaFilter becomes "MYSCHEMA". The
+                                // original value is restored once the filter is built, so later
+                                // calls still see the module name.
                                 SchemaFilter = moduleNameParts[0];
                             }
 
@@ -366,6 +367,7 @@ namespace IBM.Data.Tools.Provider.Common
                             filterStr = VSProviderFactory.addMultipleSchFiltering(schemaFilterColumnName, filterStr, ArrayAllSchemaNames, isAS400, this._excludeSystemSchemas, _dbObjectBase.DbConnection);
 
                             filterStr = AddModuleFilter(schemaFilterColumnName, nameFilterColumnName, filterStr, moduleNameParts, datcon);
+                            SchemaFilter = schemaFilterWithModule;
                         }
                     }
                 }
@@ -436,17 +438,19 @@ namespace IBM.Data.Tools.Provider.Common
         {
             string[] moduleNameParts = null;
             string[] ArraySchemaNames = null;
+            string schemaFilterWithModule = SchemaFilter;
 
             // A blank-only filter is not split. It then falls through to the length check below
             // and is treated as a filter.
-            if (null != _dbObjectBase
+            if (null != datcon
                 && datcon.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.ModuleSupported)
                 && null != SchemaFilter && SchemaFilter.Trim().Length > 0)
             {
                 char[] moduleSeparator = { '.' };
                 moduleNameParts = SchemaFilter.Split(moduleSeparator);
                 // This mutates SchemaFilter in the same way as the list path. "S.M" leaves
-                // SchemaFilter as "S" and keeps "M" for AddModuleFilter.
+                // SchemaFilter as "S" and keeps "M" for AddModuleFilter, until it is restored at
+                // the end.
                 SchemaFilter = moduleNameParts[0];
             }
 
@@ -536,6 +540,7 @@ namespace IBM.Data.Tools.Provider.Common
             // The module condition starts with " and ", so it assumes an earlier " where " is
             // already in filterStr.
             filterStr = AddModuleFilter(schemaFilterColumnName, nameFilterColumnName, filterStr, moduleNameParts, datcon);
+            SchemaFilter = schemaFilterWithModule;
         }
 
         /**
