@@ -70,15 +70,14 @@ namespace IBM.Data.Tools.Provider.Common
           }
           catch {}
           // Each bts index column is added as an extra row of the index details.
+          dataTable = getCommand.GetDataTable();
+          dataTable.Columns.Add("bts");
+          dataTable.Columns.Add("OpClass");
+          dataTable.TableName = VSCacheElementColumnStr;
           try 
           {
-            // GetDataTable, the column adds and TableName share this catch with the bts loop, so
-            // if any of them throws, dataTable may be null or lack these columns and later steps
-            // can lose the whole result.
-            dataTable = getCommand.GetDataTable();
-            dataTable.Columns.Add("bts");
-            dataTable.Columns.Add("OpClass");
-            dataTable.TableName = VSCacheElementColumnStr;
+            // Only the bts loop shares this catch, so a failure there leaves the index details
+            // without bts rows.
             // Columns 1 and 2 of the bts table are read by position as index schema and name; the
             // rest by name, so the bts query must keep that column order.
             foreach ( DataRow row in bts_dataTable.Rows )
@@ -118,26 +117,22 @@ namespace IBM.Data.Tools.Provider.Common
             VSServiceProvider.OutputManagerInst.AddMessage(CNLS.loadString(@"TaskRetrievedFromDatabase", xPathTask));
           }
           catch{}
-          try
+          // A failure in processing or XML building is passed to the outer handler, which
+          // raises a provider exception.
+          SetDataTableDetailsToVSCache(schemaName, uniqueName, dataTable);
+          if ( dataTable.DataSet != null )
           {
-            // A failure in processing or XML building is swallowed, leaving xmlStr null; the
-            // caller then gets null after the trace below rather than an exception.
-            SetDataTableDetailsToVSCache(schemaName, uniqueName, dataTable);
-            if ( dataTable.DataSet != null )
-            {
-              // Reuses the DataSet the table already belongs to, because a DataTable can belong to
-              // only one DataSet and adding it to a new one would throw.
-              dataTable.DataSet.DataSetName = VSCacheElementColumnStr + "S";
-              xmlStr = dataTable.DataSet.GetXml();
-            }
-            else
-            {
-              DataSet dataSet = new DataSet(VSCacheElementColumnStr + "S");
-              dataSet.Tables.Add(dataTable);
-              xmlStr = dataSet.GetXml();
-            }
+            // Reuses the DataSet the table already belongs to, because a DataTable can belong to
+            // only one DataSet and adding it to a new one would throw.
+            dataTable.DataSet.DataSetName = VSCacheElementColumnStr + "S";
+            xmlStr = dataTable.DataSet.GetXml();
           }
-          catch {}
+          else
+          {
+            DataSet dataSet = new DataSet(VSCacheElementColumnStr + "S");
+            dataSet.Tables.Add(dataTable);
+            xmlStr = dataSet.GetXml();
+          }
         } // end if ( xmlStr == null )
       }
       catch (Exception ex)
