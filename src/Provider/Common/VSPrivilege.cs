@@ -110,9 +110,9 @@ namespace IBM.Data.Tools.Provider.Common
       try
       {
         this.nz = "IBM.Data.Tools.IBMObjects.Privilege";
-        // The cache column string is the view privilege value while the object type is the routine
-        // privilege, so the two keys differ here.
-        this.VSCacheElementColumnStr = ObjectType.PRIVILEGE_VIEW.ToString();
+        // The cache column string and the object type are both the routine privilege value, so the
+        // two keys match here.
+        this.VSCacheElementColumnStr = ObjectType.PRIVILEGE_ROUTINE.ToString();
         this.ObjectTypeVal = ObjectType.PRIVILEGE_ROUTINE;
         // Routine privileges are keyed by the procedure schema and the specific name, so
         // overloaded routines stay distinct.
