@@ -709,7 +709,7 @@ namespace IBM.Data.Tools.Provider.Common
           // *USRLIBL and *ALL are passed on without quotes
           for (int i = 0; i < schemaTokens.Length; i++)
           {
-            if (schemaTokens[i].Equals("*USRLIBL") || schemaTokens[i].Equals("*ALL"))
+            if (schemaTokens[i].Trim().Equals("*USRLIBL") || schemaTokens[i].Trim().Equals("*ALL"))
             {
               schemas = schemas + schemaTokens[i].Trim() + ",";
             }
