@@ -228,10 +228,17 @@ namespace IBM.Data.Tools.Provider.Common
                     tabName.Value = objectName;
                     dbCmd.Parameters.Add(tabName);
                     IBM.Data.DB2.DB2DataReader dbReader = dbCmd.ExecuteReader();
-                    // With several owners sharing a table name, only the first row read is used.
-                    dbReader.Read();
-                    defaultSchema = dbReader.GetString(0);
-                    dbReader.Close();
+                    try
+                    {
+                        // With several owners sharing a table name, only the first row read is used.
+                        dbReader.Read();
+                        defaultSchema = dbReader.GetString(0);
+                    }
+                    finally
+                    {
+                        dbReader.Close();
+                        dbCmd.Dispose();
+                    }
             }
             }
             catch
