@@ -163,20 +163,21 @@ namespace IBM.Data.Tools.Provider.Common
 					if( wsDataTable.Rows.Count > 0 )
 					{
 						b = wsDataTable.Rows[0]["Svcinfo"] as byte[];
-						try
-						{
-							System.IO.File.Delete(@"C:\testbinaryret.bin");
-						}
-						catch
-						{
-						}
-						System.IO.FileStream fs = new System.IO.FileStream(@"C:\testbinaryret.bin", System.IO.FileMode.CreateNew);
+						string tempPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName());
+						System.IO.FileStream fs = new System.IO.FileStream(tempPath, System.IO.FileMode.CreateNew);
 						System.IO.BinaryWriter bw = new System.IO.BinaryWriter( fs);
 						bw.Write(b);
 						bw.Close();
 						fs.Close();
 						DataSet wdataSet = new DataSet();
-						wdataSet = ReadBinary(@"C:\testbinaryret.bin");
+						wdataSet = ReadBinary(tempPath);
+						try
+						{
+							System.IO.File.Delete(tempPath);
+						}
+						catch
+						{
+						}
 						try
 						{
 							wsDataTable.Rows[0]["NAMESPACEURI"] = (wdataSet.Tables[1].Rows[0].ItemArray[0]);
