@@ -600,12 +600,11 @@ namespace IBM.Data.Tools.Provider.Common {
                                 this.columnVALUE.ExtendedProperties.Add("User_ColumnName", "VALUE");
                                 base.Columns.Add(this.columnVALUE);
 
-                                // MaxLength 1 lets each column hold only one character; setting a
-                                // longer string makes ADO.NET throw an ArgumentException.
-                                this.columnPARMNAME.MaxLength = 1;
-                                this.columnTYPE.MaxLength = 1;
-                                this.columnDIRECTION.MaxLength = 1;
-                                this.columnVALUE.MaxLength = 1;
+                                // MaxLength -1 leaves each column without a length limit.
+                                this.columnPARMNAME.MaxLength = -1;
+                                this.columnTYPE.MaxLength = -1;
+                                this.columnDIRECTION.MaxLength = -1;
+                                this.columnVALUE.MaxLength = -1;
 
                                 this.ExtendedProperties.Add("Generator_RowClassName", "RTNPARAMRow");
                                 this.ExtendedProperties.Add("Generator_RowEvArgName", "RTNPARAMRowChangeEvent");
