@@ -62,7 +62,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
                 // The install path defaults lazily to the registry root, which stays null until
                 // SetRegistryRoot has run; a null result leaves the field null, so later reads
                 // retry.
-                if (_ToolsInstallPath == string.Empty)
+                if (string.IsNullOrEmpty(_ToolsInstallPath))
                 {
                     _ToolsInstallPath = RegistryRootProductInstall;
                 }
