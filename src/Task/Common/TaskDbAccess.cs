@@ -367,6 +367,7 @@ namespace IBM.Data.Tools.Task.Common
             resultList = new ArrayList();
 
             bool openByMySelf = false;
+            bool ownTrans = false;
             try
             {
                 if (VsConnInst.DbConnectionInst.State != ConnectionState.Open)
@@ -377,15 +378,24 @@ namespace IBM.Data.Tools.Task.Common
 
                 VSCommand command;
 
-                // The loop body runs once. The transaction is never committed or rolled back here,
-                // even on failure, so its outcome belongs to the caller.
+                // The loop body runs once. A transaction passed in is never committed or rolled back
+                // here, even on failure, so its outcome belongs to the caller. One created here is
+                // committed on success and rolled back otherwise.
                 for (; ; )
                 {
                     command = VsConnInst.CreateCommand(script);
                     if (null == trans)
+                    {
                         trans = command.DbCommandInst.Connection.BeginTransaction();
+                        ownTrans = true;
+                    }
                     command.DbCommandInst.Transaction = trans;
                     resultList = this.ExecuteScript(script, config, command);
+                    if (ownTrans)
+                    {
+                        trans.Commit();
+                        ownTrans = false;
+                    }
 
                     completionCode = 1;
                     NotifyCompleted(1);
@@ -400,8 +410,8 @@ namespace IBM.Data.Tools.Task.Common
                     dbe.Message + ": " +
                     dbe.ErrorCode + ": " +
                     dbe.Source;
-                // No rollback happens on failure either. The error is only shown when the
-                // connection has closed, and is otherwise left in errorMessage.
+                // A transaction passed in is not rolled back on failure either. The error is only
+                // shown when the connection has closed, and is otherwise left in errorMessage.
                 if (VsConnInst.DbConnectionInst.State != ConnectionState.Open)
                     AddMessage(errorMessage);
 
@@ -446,6 +456,16 @@ namespace IBM.Data.Tools.Task.Common
             }
             finally
             {
+                if (ownTrans)
+                {
+                    try
+                    {
+                        trans.Rollback();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
                 if (openByMySelf)
                     VsConnInst.DbConnectionInst.Close();
             }
@@ -691,11 +711,11 @@ namespace IBM.Data.Tools.Task.Common
                     {
                         int rowsAffected = 0;
                         // When a config is given and the config-aware execution returns -1, the
-                        // statement runs a second time without the config. Only the second run's
-                        // count is kept. In every other case the reported count stays 0.
+                        // statement runs a second time without the config, and the second run's
+                        // count is kept. Otherwise the count of the single run is reported.
                         if (null == config || 0 == config.Length)
                             rowsAffected = VsConnInst.ExecuteCommand(command);
-                        else if (VsConnInst.ExecuteCommand(command, config) == -1)
+                        else if ((rowsAffected = VsConnInst.ExecuteCommand(command, config)) == -1)
                             rowsAffected = VsConnInst.ExecuteCommand(command);
 
                         // Each row-count statement produces its own DataSet holding a single
