@@ -327,7 +327,11 @@ namespace IBM.Data.Tools.Task.Common
 				// returns null when nothing changed.
 				DataTable origData = dsToUpdate.Tables[0];
 
-				sqlda.DbDataAdapterInst.Update(origData.GetChanges());
+				DataTable changes = origData.GetChanges();
+				if (changes != null)
+				{
+					sqlda.DbDataAdapterInst.Update(changes);
+				}
 
 				// Called only after Update succeeds, so a failed save keeps the edits pending for
 				// another try.
