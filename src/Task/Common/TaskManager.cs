@@ -97,9 +97,13 @@ namespace IBM.Data.Tools.Task.Common
 
 		public void RemoveListener(TaskListener oldListener)
 		{
-			// Removes from the listeners list only, so the handlers hooked in AddListener stay
-			// subscribed.
+			// Removes from the listeners list and unhooks the handlers hooked in AddListener.
 			listeners.Remove(oldListener);
+			if( oldListener != null )
+			{
+					this.AddTaskEvent -= new AddTaskHandler(oldListener.TaskAdded);
+					this.RemoveTaskEvent -= new RemoveTaskHandler(oldListener.TaskRemoved);
+			}
 		}
 
 		public void AddServer(TaskServer newServer)
