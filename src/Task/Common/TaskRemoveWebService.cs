@@ -66,13 +66,21 @@ namespace IBM.Data.Tools.Task.Common {
 
       VSConnection vsConn;
       errorMessage = null;
-      // When no enabled connection is found the procedure is not run, yet the output parameters
-      // are still read below.
+      bool executed = false;
+      // When no enabled connection is found the procedure is not run, and an error is reported
+      // instead of reading the output parameters.
       if(IBMWSUtils.getEnableInfo(out vsConn)) {
         if(vsConn != null) {
           dCmd.DbCommandInst.Connection = vsConn.DbConnectionInst;
           vsConn.ExecuteCommand(dCmd);
+          executed = true;
         }
+      }
+
+      if(!executed) {
+        errorMessage = "No enabled connection was found; the web service was not removed.";
+        VSServiceProvider.OutputManagerInst.AddMessage(errorMessage);
+        return null;
       }
 
       // A nonzero outrc marks failure; the procedure's message is then followed by the code, for
