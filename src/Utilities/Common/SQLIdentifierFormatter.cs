@@ -32,12 +32,13 @@ namespace IBM.Data.Tools.Utilities.Common
             token3 = FormatUserIdentifier(token3);
 
             // add the separators between the non-empty tokens
-            if ((token1 != null) && (token1.Trim().Length > 0) && (token2 != null) && (token2.Trim().Length > 0))
+            if ((token1 != null) && (token1.Trim().Length > 0) &&
+                (((token2 != null) && (token2.Trim().Length > 0)) || ((token3 != null) && (token3.Trim().Length > 0))))
                 token1 += ".";
 
-            // The dot goes only between two non-empty neighbours, so a blank middle part drops out
-            // with no doubled dot: ("S", "", "T") gives "S" + "" + "T" = "ST", while ("s", "t",
-            // "u") gives "S.T.U".
+            // The dot after the middle part goes only between two non-empty neighbours, so a blank
+            // middle part drops out with no doubled dot: ("S", "", "T") gives "S." + "" + "T" =
+            // "S.T", while ("s", "t", "u") gives "S.T.U".
             if ((token2 != null) && (token2.Trim().Length > 0) && (token3 != null) && (token3.Trim().Length > 0))
                 token2 += ".";
 
