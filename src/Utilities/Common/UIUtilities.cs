@@ -566,9 +566,8 @@ namespace IBM.Data.Tools.Utilities.Common
 				s = SQLIdentifierFormatter.ParseUserIdentifier(s, FormatFlags.Default);
                 if (s.StartsWith(searchName))
                 {
-					// SortedList.Add throws ArgumentException if two entries are identical after
-					// upper-casing and parsing. That exception is not caught here.
-					alikeNames.Add(s, s);
+					// Entries that are identical after upper-casing and parsing are kept once.
+					alikeNames[s] = s;
 					string sNum = s.Substring(searchName.Length);
 					int intSuffix;
 					try
