@@ -151,12 +151,12 @@ namespace IBM.Data.Tools.Utilities.Common
             string fileName = null;
 
             // Frame 0 is this method, so the walk starts at frame 1 and moves outward until the
-            // reflected type is neither a System type nor this listener.
+            // reflected type is neither a System type, VSTrace, nor this listener.
             int usercodeFrame = 0;
             // The loop runs at least once because moduleName starts null; if every frame were
             // skipped, GetFrame would return null past the top of the stack and the call to
             // GetMethod would throw.
-            while ((moduleName == null) || (moduleName.StartsWith("System")) || (moduleName.EndsWith("VSTraceListener")))
+            while ((moduleName == null) || (moduleName.EndsWith("VSTrace")) || (moduleName.StartsWith("System")) || (moduleName.EndsWith("VSTraceListener")))
             {
                 usercodeFrame++;
                 StackFrame frame = stackTrace.GetFrame(usercodeFrame);
@@ -272,7 +272,7 @@ namespace IBM.Data.Tools.Utilities.Common
 
                 moduleName = methodBase.ReflectedType.FullName;
 
-            } while ((moduleName.EndsWith("VSTrace")) || (moduleName.StartsWith("System")) || (moduleName.EndsWith("VSTraceListener")));
+            } while ((moduleName.EndsWith("VSTrace")) || (moduleName.StartsWith("System")) || (moduleName.EndsWith("VSTraceListener")) || (moduleName.EndsWith("VSXmlTraceListener")));
 
 
             sb.Append(DateTime.Now.ToString() + ": " + moduleName + "." + methodBase.Name + "( ");
@@ -312,8 +312,8 @@ namespace IBM.Data.Tools.Utilities.Common
             string fileName = null;
 
             int usercodeFrame = 0;
-            // The walk stops at the first frame outside System and this listener type.
-            while ((moduleName == null) || (moduleName.StartsWith("System")) || (moduleName.EndsWith("VSTraceListener")))
+            // The walk stops at the first frame outside System, VSTrace and this listener type.
+            while ((moduleName == null) || (moduleName.EndsWith("VSTrace")) || (moduleName.StartsWith("System")) || (moduleName.EndsWith("VSTraceListener")) || (moduleName.EndsWith("VSXmlTraceListener")))
             {
                 usercodeFrame++;
                 StackFrame frame = stackTrace.GetFrame(usercodeFrame);
