@@ -310,8 +310,8 @@ namespace IBM.Data.Tools.Utilities.Common {
 
     #region Common Code entries
     /// <summary>
-    /// The Fnc* wrappers accept int and convert with Convert.ToUInt32. A negative function, probe
-    /// or data value makes Convert throw OverflowException, and this happens even when tracing is
+    /// The Fnc* wrappers accept int and convert with Convert.ToUInt32. A negative function or probe
+    /// value makes Convert throw OverflowException, and this happens even when tracing is
     /// off, because conversion runs before the on check.
     /// </summary>
     public static void FncEntry(int uiTraceFunction)
@@ -327,7 +327,7 @@ namespace IBM.Data.Tools.Utilities.Common {
     public static void FncData(int uiTraceFunction, int uiProbe, int uiData)
     {
       // The value goes out as an unsigned 32-bit number tagged PD_TYPE_UINT, with size 0.
-      pdFncData1(System.Convert.ToUInt32(uiTraceFunction), System.Convert.ToUInt32(uiProbe), VsaiDB2Trace.PD_TYPE_UINT, 0, System.Convert.ToUInt32(uiData));
+      pdFncData1(System.Convert.ToUInt32(uiTraceFunction), System.Convert.ToUInt32(uiProbe), VsaiDB2Trace.PD_TYPE_UINT, 0, unchecked((uint)uiData));
     }
 
     public static void FncData(int uiTraceFunction, int uiProbe, bool bData)
