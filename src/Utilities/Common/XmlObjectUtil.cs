@@ -122,7 +122,7 @@ namespace IBM.Data.Tools.Utilities.Common
 		}
 
 		/// <summary>
-		/// The serializer type comes from returnObject itself rather than from the node's type
+		/// The serializer type comes from T itself rather than from the node's type
 		/// attribute.
 		/// </summary>
 		public static T CreateObject<T>(System.Xml.XmlNode section) where T : System.Type
@@ -136,7 +136,7 @@ namespace IBM.Data.Tools.Utilities.Common
 			//
 			// Get the type we are expecting from the serialized string type
 			//
-			XmlSerializer serializer = new XmlSerializer(returnObject.GetType());
+			XmlSerializer serializer = new XmlSerializer(typeof(T));
 			// get the xml node reader 
 			XmlNodeReader reader = new XmlNodeReader(section);
 
