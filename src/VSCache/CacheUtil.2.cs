@@ -403,9 +403,8 @@ namespace IBM.Data.Tools.VSCache
             ai = xPathString;
             an = absolutePathofFile;
             db2vcxml.FileUtil.fixNameToFileFriendly(ref absolutePathofFile);
-            // Unlike the one-argument overload, aj is used whole as the directory here, without
-            // stripping its last segment.
-            am = aj + "\\server_files\\" + absolutePathofFile;
+            // As in the one-argument overload, the directory is aj without its last "\\" segment.
+            am = aj.Substring(0, aj.LastIndexOf("\\")) + "\\server_files\\" + absolutePathofFile;
             return;
         }
 
