@@ -347,6 +347,10 @@ namespace IBM.Data.Tools.VSCache
             {
             }
         }
+        if (builder.ContainsKey("pwd"))
+        {
+            builder["pwd"] = "";
+        }
         // The folder name comes from the builder's rewritten string, not the caller's text. The
         // same settings therefore map to the same folder.
         connectionString = builder.ConnectionString;
