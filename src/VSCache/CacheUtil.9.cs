@@ -140,7 +140,10 @@ namespace IBM.Data.Tools.VSCache
 			if (sDBNode == null)
 				return;
 			
-			XmlNode newNode = null;
+			// The memory holds the list node as read by getServerFileMemory; an empty memory
+			// removes the node, which getServerFileMemory reads back as empty.
+			XmlDocumentFragment newNode = domInstance.CreateDocumentFragment();
+			newNode.InnerXml = vCache.Xml;
 			sDBNode.ParentNode.ReplaceChild(newNode, sDBNode);
 
 		}
