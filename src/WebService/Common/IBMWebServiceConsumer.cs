@@ -197,6 +197,9 @@ namespace IBM.Data.Tools.WebService.Common
             }
             catch
             {
+                // A WSDL that can't be read leaves no parser, not the previous one; WsdlParserInst
+                // then gives null.
+                _wsInst = null;
             }
 
         }
@@ -220,6 +223,7 @@ namespace IBM.Data.Tools.WebService.Common
             }
             catch
             {
+                _wsInst = null;
             }
 
         }
