@@ -1,351 +1,135 @@
 using System;
 using System.Collections.Generic;
-using System.Xml.XPath;
+using Microsoft.VisualStudio.Shell.Interop;
+using Microsoft.VisualStudio.Shell;
 using IBM.Data.Tools.Extension.Common;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Provider.Package.Common;
+
 
 namespace IBM.Data.Tools.ModelExtension.Common
 {
-  public class MExtensionBaseManager : ExtensionManager<MExtensionBase>
-  {
-    static MExtensionBaseManager mExtensionBaseManager = null;
+	/// <summary>
+	/// Defines the Model Extensions manager, which is responsible for managing
+	/// Model Extensions
+	/// </summary>
 
-    /// <summary>
-    /// Lazy singleton with no locking; two threads calling at once can each create an instance.
-    /// </summary>
-    public static MExtensionBaseManager GetManager()
-    {
-      if (mExtensionBaseManager == null)
-        mExtensionBaseManager = new MExtensionBaseManager();
-      return mExtensionBaseManager;
-    }
+	public class MExtensionManager: ExtensionManager<MExtension>
+	{	
 
-    public MExtensionBaseManager()
-    {
-    }
+		/// <summary>
+		/// Created lazily on first call and shared afterwards; the null check has no lock, so two
+		/// threads racing on the first call can each create an instance.
+		/// </summary>
+		static MExtensionManager mextensionManager = null;
+		/// <summary>
+		/// Returns the singleton instance of MExtensionManager
+		/// </summary>
+		/// <returns></returns>
+		public static MExtensionManager GetManager()
+		{
+			if (mextensionManager == null)
+				mextensionManager = new MExtensionManager();
+			return mextensionManager;
+		}
 
-    internal FeatureList<ModelFeature> GetFeatureList()
-    {
-      FeatureList<ModelFeature> list = this.GetFeatureListForKeys<ModelFeature>();
-      string[] names =
-        Enum.GetNames(Type.GetType("IBM.Data.Tools.ModelExtension.Common.ModelFeature"));
-      foreach (string item in names)
-      {
-        // Adding a name the list already holds is expected to fail and is ignored, so every
-        // ModelFeature name ends up present exactly once with NA support.
-        try
-        {
-          list.Add(item, SupportEnum.NA);
-        }
-        catch
-        {
-        }
-      }
-      return list;
-    }
+		/// <summary>
+		/// Get a list of extensions. The function defines a filter parameter to specify which extensions
+		/// to get from the repository 
+		/// </summary>
+		/// <param name="mExtensionName"></param>
+		/// <returns></returns>
+		public List<MExtension> GetMExtensions(string mExtensionName)
+		{
+			return GetExtensions(mExtensionName);
+		}
+		
+		/// <summary>
+		/// Function to query the product features supported by ModelExtension 
+		/// </summary>
+		/// <returns></returns>
+		internal FeatureList<ModelFeature> GetSupportedFeatures()
+		{
+			FeatureList<ModelFeature> mFeatureList = GetFeatureListForKeys<ModelFeature>();
 
-    #region Extension manager methods
+			// Looks up the enum by its full name; Type.GetType returns null if the name no longer
+			// matches, and Enum.GetNames then throws rather than returning null.
+			string[] modelFeatureNames = Enum.GetNames(Type.GetType("IBM.Data.Tools.ModelExtension.Common.ModelFeature"));
 
-    public bool RegisterExtensions()
-    {
-      bool result = false;
+			if (modelFeatureNames == null)
+				return mFeatureList;
 
-      MExtensionFactory factory = new MExtensionFactory();
-      // Metadata is initialized on a new factory before registration so the available extensions
-      // are known when the base class registers them.
-      factory.InitializeMetaData();
+			// Add new features to the FeatureList object
+			foreach(string corefeature in modelFeatureNames)
+			{
+				try
+				{
+					// Features the extensions do not report are added as SupportEnum.NA, so the
+					// list holds every ModelFeature name; existing entries keep their values.
+					if (!mFeatureList.ContainsKey(corefeature))
+						mFeatureList.Add(corefeature, SupportEnum.NA);
+				}					
+				catch
+				{
+					//Just ignore..
+					continue;
+				}	
+			}
 
-      result =  base.RegisterExtensions(ListOfExtensionsAvailable);
+			// Return the featurelist
+			return mFeatureList;
+		}
+		
+		
+		/// <summary>
+		/// Functoon to check if a product feature is supported by the given extension
+		/// </summary>
+		/// <param name="mExtensionName"></param>
+		/// <param name="feature"></param>
+		/// <returns></returns>
+		public bool IsFeatureSupported(string mExtensionName, ProviderFeature feature)
+		{
+			// True when at least one extension with this name supports the feature; false for no
+			// matches or a null list.
+			bool featureStatus= false;
 
-      return result;
-    }
+			List<MExtension> mExtensionList = GetMExtensions(mExtensionName);
 
-    public List<MExtensionBase> GetMExtensionBases(string mExtensionName)
-    {
-      List<MExtensionBase> returnList = base.GetExtensions(mExtensionName);
-      return returnList;
-    }
+			if (mExtensionList == null)
+				return featureStatus;
+			
+			foreach (MExtension mExtensionInst in mExtensionList)
+			{
+				featureStatus =  mExtensionInst.ListOfProviderFeatures.IsFeatureSupported(feature);
+				if (featureStatus)
+					break;
+			}
+			
+			return featureStatus;
+		}
 
-    #endregion
+		/// <summary>
+		/// Function to register all the available extensions
+		/// </summary>
+		/// <returns></returns>
+		public bool RegisterExtensions()
+		{
+			bool ret = false; 
 
-  }
+			//Register Extensions
+			MExtensionFactory mextFactory = new MExtensionFactory();
+				
+			// Add all the meta data
+			mextFactory.InitializeMetaData();
 
-#region ModelExtension Design Manager
+			// Now register all the extensions
+			
+			ret = RegisterExtensions(ListOfExtensionsAvailable);			
+			
+			return ret; 
+			
+		}
 
-  public class MExtensionDesignManager
-  {
-    static MExtensionDesignManager mExtensionDesignManager = null;
-
-    //-- Hierarchy related variables
-
-    /// <summary>
-    /// The hierarchy <see cref="System.Xml.XPath.XPathDocument"/> from all registered Extensions
-    /// </summary>
-    private XPathDocument extensionHierarchyXml = null;
-
-    /// <summary>
-    /// The type nodes from all registered Extensions
-    /// </summary>
-    private List<System.Xml.XmlNode> typesNodes = new List<System.Xml.XmlNode>();
-
-    /// <summary>
-    /// The collection of Extension hierarchies from all registered Extensions
-    /// </summary>
-    private List<System.Xml.XmlDocument> tempHiers = new List<System.Xml.XmlDocument>();
-
-    /// <summary>
-    /// The Xml document that uses the hierarchy template
-    /// </summary>
-    private System.Xml.XmlDocument meHierTemplate = null;
-
-
-    //-- Command Id list
-
-    /// <summary>
-    /// The list of value of command Id enumerations.
-    /// </summary>
-    private List<string> menuIDList = new List<string>();
-    
-    /// <summary>
-    /// The hash table to store the string value for single command id.
-    /// </summary>
-    private Dictionary<string, string> menuStringIDList = new Dictionary<string, string>();
-
-    #region Public properties
-
-    public XPathDocument ExtensionHierarchyXml
-    {
-      get
-      {
-        return this.extensionHierarchyXml;
-      }
-      set
-      {
-        this.extensionHierarchyXml = value;
-      }
-    }
-    public List<System.Xml.XmlNode> TypesNodes
-    {
-      get
-      {
-        return typesNodes;
-      }
-      set
-      {
-        typesNodes = value;
-      }
-    }
-    public List<System.Xml.XmlDocument> TempHiers
-    {
-      get
-      {
-        return tempHiers;
-      }
-      set
-      {
-        tempHiers = value;
-      }
-    }
-    public System.Xml.XmlDocument MeHierTemplate
-    {
-      get
-      {
-        // Loaded on first access from the tools folder; a missing or malformed template makes this
-        // getter throw, and the document stays unset so the next access retries.
-        if (meHierTemplate == null)
-        {
-          meHierTemplate = new System.Xml.XmlDocument();
-          meHierTemplate.Load(ExtensionUtil.ToolsLocation + @"\MEHierarchyTemplate.xml");
-        }
-        return meHierTemplate;
-      }
-      set
-      {
-        meHierTemplate = value;
-      }
-    }
-    public List<string> MenuIDList
-    {
-      get
-      {
-        return menuIDList;
-      }
-      set
-      {
-        menuIDList = value;
-      }
-    }
-    internal Dictionary<string, string> MenuStringIDList
-    {
-      get
-      {
-        return menuStringIDList;
-      }
-      set
-      {
-        menuStringIDList = value;
-      }
-    }
-    #endregion
-
-    public static MExtensionDesignManager GetManager()
-    {
-      if (mExtensionDesignManager == null)
-        mExtensionDesignManager = new MExtensionDesignManager();
-      return mExtensionDesignManager;
-    }
-
-    /// <summary>
-    /// Adds every member of each registered command-ID enum to the feature list as NA and records
-    /// its numeric ID.
-    /// </summary>
-    internal void GetFeatureList(ref FeatureList<ModelFeature> featureList)
-    {
-      string concatTypeName;
-      #region parse command ids through the names of the registered enumerations
-
-      foreach (string key in this.MenuIDList)
-      {
-        // Each entry has the form "EnumTypeName,AssemblyName" as built by LoadCommandIDList, so
-        // Type.GetType can resolve it from that assembly; an unresolved name passes null to
-        // Enum.GetNames, which throws.
-        concatTypeName = key;
-        string[] names =
-          Enum.GetNames(Type.GetType(concatTypeName));
-        foreach (string item in names)
-        {
-          featureList.Add(item, SupportEnum.NA);
-
-          // The key is the numeric command ID as a string, mapped back to the enum member name.
-          this.MenuStringIDList[MExtensionCommon.StringToCommandIDInt(item,
-            Type.GetType(concatTypeName)).ToString()] = item;
-        }
-      }
-      #endregion
-    }
-  }
-
-
-  #region ModelExtensionDesignFactory
-
-
-  public class MExtensionDesignFactory : ExtensionFactory
-  {
-    public MExtensionDesignFactory()
-    {
-    }
-    public void LoadCommandIDList(string commandIDEnum, string assemblyName)
-    {
-
-      System.Reflection.Assembly devenv = null;
-      ExtensionManagerBase.AssemblyList.TryGetValue(assemblyName, out devenv);
-      // The entry is an assembly-qualified type name; an assemblyName absent from AssemblyList
-      // leaves devenv null, and GetName then throws.
-      MExtensionDesignManager.GetManager().MenuIDList.Add(
-              commandIDEnum + "," + devenv.GetName());
-
-    }
-    /// <summary>
-    /// Splits an extension's XML into its Types section and the remaining hierarchy; a null
-    /// document or one without a root element is rejected.
-    /// </summary>
-    public override void LoadMetaData(System.Xml.XmlDocument xPathDoc)
-    {
-      if (xPathDoc != null)
-      {
-        if (xPathDoc.DocumentElement != null)
-        {
-          try
-          {
-            System.Xml.XmlNode dataTypes;
-            dataTypes = xPathDoc.SelectSingleNode("VSDataViewSupport/Types");
-            if (dataTypes != null)
-            {
-              MExtensionDesignManager.GetManager().TypesNodes.Add(dataTypes);
-              // The Types node is detached after being collected, so the stored hierarchy
-              // documents never contain it and TypesNodes holds nodes that no longer belong to any
-              // tree.
-              xPathDoc.DocumentElement.RemoveChild(dataTypes);
-            }
-
-            MExtensionDesignManager.GetManager().TempHiers.Add(xPathDoc);
-          }
-          catch (Exception ex)
-          {
-            // Any failure while collecting types or the hierarchy is wrapped so callers see a
-            // single metadata-load exception type carrying the original as its inner exception.
-            throw new IBM.Data.Tools.Extension.Common.InitMetaDataException(
-              "Model Extension Design MetaData load: ", ex);
-          }
-        }
-        else
-        {
-          throw new ArgumentException("No ExtensionInformation provided to load!");
-        }
-      }
-      else
-      {
-        throw new ArgumentException("No ExtensionInformation provided to load!");
-      }
-    }
-    public override void LoadMetaData(XPathDocument xPathDoc)
-    {
-      if (xPathDoc != null)
-      {
-
-        try
-        {
-          MExtensionDesignManager.GetManager().ExtensionHierarchyXml = xPathDoc;
-        }
-        catch (Exception ex)
-        {
-          throw new IBM.Data.Tools.Extension.Common.InitMetaDataException(
-            "Model Extension Design MetaData load: ", ex);
-        }
-      }
-      else
-      {
-        throw new ArgumentException("No ExtensionInformation provided to load!");
-      }
-    }
-
-    #region ExtensionManager virtual method implementation
-
-    public override void InitializeMetaData(XPathDocument xPathDoc)
-    {
-      // A null document is treated as nothing to load, unlike LoadMetaData, which throws on null.
-      if (xPathDoc == null)
-        return;
-      this.LoadMetaData(xPathDoc);
-    }
-    public void InitializeMetaData(System.Xml.XmlDocument xPathDoc)
-    {
-      if (xPathDoc == null)
-        return;
-      this.LoadMetaData(xPathDoc);
-    }
-    public override void InitializeMetaData(System.Reflection.Assembly assembly, string resourceName)
-    {
-      // Null or empty resource names are skipped quietly, as is a null assembly.
-      if (resourceName != null)
-      {
-        if (resourceName.Length == 0)
-          return;
-      }
-      else return;
-
-      if (assembly != null)
-      {
-        System.Xml.XPath.XPathDocument xPathDoc =
-          ExtensionUtil.GetMetaData(assembly, resourceName);
-        
-        this.LoadMetaData(xPathDoc);
-  }
-    }
-
-    #endregion
-  }
-
-  #endregion
-  #endregion
+	}
 
 }
