@@ -24,7 +24,7 @@ namespace IBM.Data.Tools.Provider.Common
     public class VSProc : VSProviderObject<IProcedure>
     {
         //This is used to ignor module functionality of routines
-     	const string MODULE_IGNORE = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504"; // Bug 2290715
+     	const string MODULE_IGNORE = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504";
         /// <summary>
         /// Loaded once from resources by the static constructor.
         /// </summary>
@@ -59,7 +59,7 @@ namespace IBM.Data.Tools.Provider.Common
             // Changing it breaks lookups of existing cache entries.
             nz = "IBM.Data.Tools.IBMObjects.Procedure";
             VSCacheElementStr = ObjectType.PROCEDURE.ToString();
-            SetModelFeatureType(ModelFeature.Procedures); // This is for Bug 2290309
+            SetModelFeatureType(ModelFeature.Procedures);
             ObjectTypeVal = ObjectType.PROCEDURE;
             SchemaColumnName = "PROCSCHEMA";
             NameColumnName = "SPECIFICNAME";
@@ -573,7 +573,7 @@ namespace IBM.Data.Tools.Provider.Common
                 if (conn.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.ModuleSupported))
                 {
                     string[] schem = schemaName.Split('.');
-                    if ((schem.Length > 1) && (MODULE_IGNORE.Equals(schem[1]))) // Bug 2290715
+                    if ((schem.Length > 1) && (MODULE_IGNORE.Equals(schem[1])))
                         ary = new string[] { FolderName, schem[0] + "." + uniqueName, VsConnectionInst.DataConn.ConnectionName };
                 }
                 // A failure to write the progress message must not abort the lookup.
@@ -690,7 +690,7 @@ namespace IBM.Data.Tools.Provider.Common
                 if (conn.VsConnInst.ListOfFeatures.IsFeatureSupported(ProviderFeature.ModuleSupported))
                 {
                     string[] schem = schemaName.Split('.');
-                    if ((schem.Length > 1) && (MODULE_IGNORE.Equals(schem[1]))) // Bug 2290715
+                    if ((schem.Length > 1) && (MODULE_IGNORE.Equals(schem[1])))
                         ary = new string[] { FolderName, schem[0] + "." + uniqueName, VsConnectionInst.DataConn.ConnectionName };
                 }
                 try
@@ -775,7 +775,6 @@ namespace IBM.Data.Tools.Provider.Common
         /// </summary>
         public virtual string GetDefaultVersion(IBM.Data.Tools.IBMObjects.IProcedure obj)
         {
-            //Defect 423604
             String prefix = DEFAULT_VERSION;
             string ret = prefix + "1";
             return ret.ToUpper(); // Return all routine versions in uppercase
@@ -1777,7 +1776,7 @@ namespace IBM.Data.Tools.Provider.Common
                 // A module procedure, with schema "S.M" and M not MODULE_IGNORE, is dropped with
                 // ALTER MODULE S.M DROP PROCEDURE name. Those identifiers are used as given, not
                 // formatted.
-                if ((schem.Length > 1) && (!MODULE_IGNORE.Equals(schem[1]))) // Bug 2290715
+                if ((schem.Length > 1) && (!MODULE_IGNORE.Equals(schem[1])))
                 {
                     sqlStr = "ALTER MODULE " + schemaName + "\r\n";
                     sqlStr = sqlStr + "   DROP PROCEDURE " + uniqueName;
@@ -2060,7 +2059,7 @@ namespace IBM.Data.Tools.Provider.Common
             string[] spl = schemaName.Split('.');
             schName = spl[0];
             modName = "";
-            if ((spl.Length > 1) && (!MODULE_IGNORE.Equals(spl[1]))) // Bug 2290715
+            if ((spl.Length > 1) && (!MODULE_IGNORE.Equals(spl[1])))
             {
                 modName = spl[1];
             }

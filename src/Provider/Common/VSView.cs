@@ -408,7 +408,7 @@ namespace IBM.Data.Tools.Provider.Common
 				if(ret == null || ret.Length == 0)
 				{
 					// get the xml for the columns
-					// Issue 241558 add diagnostic information before the GetDbObjectDetails below
+					// Add diagnostic information before the GetDbObjectDetails below
 				    // Log a Message here describing what's going on....
 					string[] messageArgs = new string[3] {FolderName,
 															  schemaName + "." + uniqueName,
