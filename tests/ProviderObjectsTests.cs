@@ -158,7 +158,7 @@ namespace IBM.Data.Tools.Tests
         [Fact]
         public void ExpandFillsAMissingSchemaFromTheConnection()
         {
-            typeof(DB2ObjectIdentifierConverter).GetField("gu", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)?.SetValue(null, null);
+            typeof(DB2ObjectIdentifierConverter).GetField("finalStr", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)?.SetValue(null, null);
             var c = Conn();
             c.CurrentSchema = "CUR";
             Assert.Equal(new object[] { "CUR", "ZZT", "C" }, Resolver(c).ExpandIdentifier("Column", new object[] { "ZZT", "C" }, false));

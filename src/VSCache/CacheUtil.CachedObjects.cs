@@ -21,7 +21,7 @@ namespace IBM.Data.Tools.VSCache
         // It stays unknown if that node or its platform text is absent.
         if (cacheInfo.a() == DbPlatformName.Unknown)
         {
-            XmlNode instanceNode = domInstance.SelectSingleNode(ai);
+            XmlNode instanceNode = domInstance.SelectSingleNode(currentConnectionXPath);
             string platformText = null;
             if (instanceNode != null)
             {
@@ -47,7 +47,7 @@ namespace IBM.Data.Tools.VSCache
         // XPath 1.0 string literals have no escape, so a value holding a double quote has to be
         // wrapped in single quotes instead. This path returns only the object's COLUMN children;
         // the owning object is found through them.
-        string strXPath = ai + "/" + ObjToFind.VSCacheElementStr + "S/" + ObjToFind.VSCacheElementStr + "[" + ObjToFind.SchemaColumnName + "=" + schemaQuote + SchemaToFind + schemaQuote + " and " + ObjToFind.NameColumnName + "=" + nameQuote + NameToFind + nameQuote + "]/COLUMNS/COLUMN";
+        string strXPath = currentConnectionXPath + "/" + ObjToFind.VSCacheElementStr + "S/" + ObjToFind.VSCacheElementStr + "[" + ObjToFind.SchemaColumnName + "=" + schemaQuote + SchemaToFind + schemaQuote + " and " + ObjToFind.NameColumnName + "=" + nameQuote + NameToFind + nameQuote + "]/COLUMNS/COLUMN";
         XmlNodeList columnNodes = domInstance.SelectNodes(strXPath);
 
         if (columnNodes.Count == 0)

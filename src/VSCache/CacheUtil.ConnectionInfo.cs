@@ -203,7 +203,7 @@ namespace IBM.Data.Tools.VSCache
             q.a(connectionName, out sQuote);
             // Matches the OptionalParams child of the connection whose DBCONNNAME equals
             // connectionName; returns null when either node is missing.
-            string xPath = ae + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]/" + Options390.OptionalParams.ToString();
+            string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]/" + Options390.OptionalParams.ToString();
             XmlNode connNode = domInstance.SelectSingleNode(xPath);
             if (connNode != null)
             {
@@ -230,7 +230,7 @@ namespace IBM.Data.Tools.VSCache
 				{
 					string sQuote = "\"";
 					q.a(key, out sQuote);
-					string xPath = ae + 
+					string xPath = connectionXPath + 
 						"[@DBCONNNAME=" + sQuote + key + sQuote + "]/" + Options390.OptionalParams.ToString();
 					node = domInstance.SelectSingleNode(xPath);	    
 					if ( node != null )
@@ -262,7 +262,7 @@ namespace IBM.Data.Tools.VSCache
 
             string sQuote = "\"";
             q.a(connectionName, out sQuote);
-            string xPath = ae + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
+            string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
             XmlNode node;
             node = domInstance.SelectSingleNode(xPath);
 
@@ -280,7 +280,7 @@ namespace IBM.Data.Tools.VSCache
         {
             string sQuote = "\"";
             q.a(connectionName, out sQuote);
-            string xPath = ae + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
+            string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
             XmlNode node;
             connectionInfo = null;
             node = domInstance.SelectSingleNode(xPath);
@@ -327,7 +327,7 @@ namespace IBM.Data.Tools.VSCache
 
             string sQuote = "\"";
             q.a(connectionName, out sQuote);
-            string xPath = ae + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
+            string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
             XmlNode importedConnNode = domInstance.SelectSingleNode(xPath);
 
 			if (importedConnNode != null)
@@ -336,7 +336,7 @@ namespace IBM.Data.Tools.VSCache
 				// node, found here by a full path from the document root.
 				XmlNode cNode = domInstance.ImportNode(importedConnNode, false);
 
-				string objCoNode = ae + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]/" + Options390.OptionalParams.ToString();
+				string objCoNode = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]/" + Options390.OptionalParams.ToString();
 				XmlNode objCoEntryNode = domInstance.SelectSingleNode(objCoNode);
 
 				if (objCoEntryNode != null)
@@ -357,7 +357,7 @@ namespace IBM.Data.Tools.VSCache
 
             string sQuote = "\"";
             q.a(connectionInfo.e(), out sQuote);
-            string xPath = ae + "[@DBCONNNAME=" + sQuote + connectionInfo.e() + sQuote + "]";
+            string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionInfo.e() + sQuote + "]";
             XmlNode connNode;
             connNode = domInstance.SelectSingleNode(xPath);
 
@@ -383,7 +383,7 @@ namespace IBM.Data.Tools.VSCache
             q.a(key, out sQuote);
             string xPath;
             XmlNode node;
-			xPath = ae + "[@DBCONNNAME=" + sQuote + key + sQuote + "]";
+			xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + key + sQuote + "]";
             node = domInstance.SelectSingleNode(xPath);
 
 			if (node != null)
@@ -407,7 +407,7 @@ namespace IBM.Data.Tools.VSCache
         //Call this method to get all connections from Cache
         internal string qk()
         {
-            string xmlData = q.b(domInstance, ae);
+            string xmlData = q.b(domInstance, connectionXPath);
             if (xmlData != null)
             {
 				XmlDocument tempXmlDataDomDocument = new XmlDocument();
@@ -452,7 +452,7 @@ namespace IBM.Data.Tools.VSCache
 			ArrayList _connectionList;
 
 			//get database connections
-			connectionNodeList = q.a(domInstance, ae);
+			connectionNodeList = q.a(domInstance, connectionXPath);
             af connection = null;
 		
 			if(connectionNodeList != null)
@@ -491,7 +491,7 @@ namespace IBM.Data.Tools.VSCache
 				this.b(connectionInfo.e(), out existingConnection);
                 q.a(connectionInfo.e(), out sQuote);	
             
-                string xPath = ae + "[@DBCONNNAME=" + sQuote + connectionInfo.e() + sQuote + "]";
+                string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionInfo.e() + sQuote + "]";
                 XmlNode connNode = domInstance.SelectSingleNode(xPath);
 
                 // An existing node with the same DBCONNNAME is removed first so the cache never

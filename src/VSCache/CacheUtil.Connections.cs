@@ -91,11 +91,11 @@ namespace IBM.Data.Tools.VSCache
             {
                 node = "\"";
                 db2vcxml.q.a(dbconnname, out node);
-                node = ae + "[@DBCONNNAME=" + node + dbconnname + node + "]";
+                node = connectionXPath + "[@DBCONNNAME=" + node + dbconnname + node + "]";
                 XmlNode messageNodebydate = domInstance.SelectSingleNode(node);
                 if (messageNodebydate != null)
                     messageNodebydate.ParentNode.RemoveChild(messageNodebydate);
-                am = getObjectCacheFileDir(dbconnname);
+                serverFilesPath = getObjectCacheFileDir(dbconnname);
                 RemoveCache();
             }
 
@@ -123,12 +123,12 @@ namespace IBM.Data.Tools.VSCache
         {
             try
             {
-                if (am != null && Directory.Exists(am))
+                if (serverFilesPath != null && Directory.Exists(serverFilesPath))
                 {
                     // Files at the top level and one level down are deleted before the recursive
                     // directory delete; errors are swallowed, so a partly removed cache is
                     // possible.
-                    string[] items = Directory.GetFiles(am);
+                    string[] items = Directory.GetFiles(serverFilesPath);
 
                     // Run through any files in the top level
                     for (int i = 0; i < items.Length; i++)
@@ -137,7 +137,7 @@ namespace IBM.Data.Tools.VSCache
                     }
 
                     // Run through sub-directories
-                    string[] dirs = Directory.GetDirectories(am);
+                    string[] dirs = Directory.GetDirectories(serverFilesPath);
                     for (int j = 0; j < dirs.Length; j++)
                     {
                         String dirName = dirs[j];
@@ -148,7 +148,7 @@ namespace IBM.Data.Tools.VSCache
                         }
                     }
 
-                    Directory.Delete(am, true);
+                    Directory.Delete(serverFilesPath, true);
                 }
             }
             catch (Exception exp)
@@ -161,7 +161,7 @@ namespace IBM.Data.Tools.VSCache
             String node;
             node = "\"";
             db2vcxml.q.a(dbconnname, out node);
-            String[] str = new String[6] { ae, "[@DBCONNNAME=", node, dbconnname, node, "]" };
+            String[] str = new String[6] { connectionXPath, "[@DBCONNNAME=", node, dbconnname, node, "]" };
             node = string.Concat(str);
             XmlNode messageNodebydate = domInstance.SelectSingleNode(node);
             if (messageNodebydate == null)
@@ -216,7 +216,7 @@ namespace IBM.Data.Tools.VSCache
                                                            ObjectType.FUNCTION, ObjectType.TRIGGER, ObjectType.SEQUENCE };
                 foreach (ObjectType section in sections)
                 {
-                    String sectionPath = ai + "/" + section + "S";
+                    String sectionPath = currentConnectionXPath + "/" + section + "S";
                     XmlNode sectionNode = domInstance.SelectSingleNode(sectionPath);
                     if (sectionNode == null)
                         continue;
@@ -244,7 +244,7 @@ namespace IBM.Data.Tools.VSCache
             // because the column names used to match objects depend on it.
             if (fInfo.a() == default(DbPlatformName))
             {
-                XmlNode rootNode = domInstance.SelectSingleNode(ai);
+                XmlNode rootNode = domInstance.SelectSingleNode(currentConnectionXPath);
                 String platformStr = null;
                 if (rootNode != null)
                     platformStr = XMLHandler.getPlatformName(rootNode);
@@ -261,9 +261,9 @@ namespace IBM.Data.Tools.VSCache
             if (oname.IndexOf("\"") >= 0)
                 closequote = "'";
 
-            // Example: a TABLE in schema S named T builds ai/TABLES/TABLE[schemaCol="S" and
+            // Example: a TABLE in schema S named T builds currentConnectionXPath/TABLES/TABLE[schemaCol="S" and
             // nameCol="T" ].
-            String node = ai + "/" + VSCacheElementInt.ToString() + "S/" + VSCacheElementInt.ToString() + "["
+            String node = currentConnectionXPath + "/" + VSCacheElementInt.ToString() + "S/" + VSCacheElementInt.ToString() + "["
                 + pschemaColumnName + "=" + closequotesp + sname + closequotesp + " and " 
                 + pnameColumnName + "=" + closequote + oname + closequote + " ]";
             XmlNode cacheNode = domInstance.SelectSingleNode(node);
@@ -337,7 +337,7 @@ namespace IBM.Data.Tools.VSCache
         {
             string quote;
             db2vcxml.q.a(key, out quote);
-            XmlNode node = domInstance.SelectSingleNode(ae + "[@DBCONNNAME=" + quote + key + quote + "]");
+            XmlNode node = domInstance.SelectSingleNode(connectionXPath + "[@DBCONNNAME=" + quote + key + quote + "]");
             if (node == null && StringUtil.hasValue(key))
             {
                 string connGuid = VSProviderUtil.GetConnGuidFromConnStr(key);
@@ -384,7 +384,7 @@ namespace IBM.Data.Tools.VSCache
         internal System.Collections.Generic.List<string> GetAllVSConnectionStrings()
         {
             System.Collections.Generic.List<string> connStrings = new System.Collections.Generic.List<string>();
-            foreach (XmlElement connNode in domInstance.SelectNodes(ae))
+            foreach (XmlElement connNode in domInstance.SelectNodes(connectionXPath))
             {
                 if (StringUtil.hasValue(connNode.GetAttribute(CacheElem.CONNSTRING.ToString())))
                     connStrings.Add(connNode.GetAttribute(CacheElem.CONNSTRING.ToString()));
@@ -426,7 +426,7 @@ namespace IBM.Data.Tools.VSCache
         internal string getSerializedConnectionNames()
         {
             System.Collections.ArrayList names = new System.Collections.ArrayList();
-            foreach (XmlElement connNode in domInstance.SelectNodes(ae))
+            foreach (XmlElement connNode in domInstance.SelectNodes(connectionXPath))
                 names.Add(connNode.GetAttribute("DBCONNNAME"));
             return names.Count == 0 ? null : XmlUtil.serializeList(names);
         }

@@ -110,8 +110,8 @@ namespace IBM.Data.Tools.VSCache
 				}
 
 				FileStream fsDestObjectCachingFile = null;
-				am = getObjectCacheFileDir(guidConn);
-				String attribFile = am + "\\" +
+				serverFilesPath = getObjectCacheFileDir(guidConn);
+				String attribFile = serverFilesPath + "\\" +
 					ob.VSCacheElementStr + "S";
 				// Files for each object kind go in their own subfolder, e.g. "<cache
 				// dir>\PROCEDURES" when the element string is "PROCEDURE".
@@ -120,7 +120,7 @@ namespace IBM.Data.Tools.VSCache
 					Directory.CreateDirectory(attribFile);
 				}
 
-				FileUtil.createUniqueFileRoutine(attribFile, cacheFileName, dbObjectName, ob.ob, out fsDestObjectCachingFile);
+				FileUtil.createUniqueFileRoutine(attribFile, cacheFileName, dbObjectName, ob.routineFileExtension, out fsDestObjectCachingFile);
 				if (null == fsDestObjectCachingFile)
 					return null;
 

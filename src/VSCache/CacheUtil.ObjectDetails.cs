@@ -75,7 +75,7 @@ namespace IBM.Data.Tools.VSCache
             {
                 // For Informix, the state stored under the connection node is restored into the
                 // adaptor first, so the column names chosen next match that connection.
-                pnode = domInstance.SelectSingleNode(this.ai);
+                pnode = domInstance.SelectSingleNode(this.currentConnectionXPath);
                 sState = null;
                 if (pnode != null)
                     sState = XmlUtil.getSerializedState(pnode);
@@ -97,7 +97,7 @@ namespace IBM.Data.Tools.VSCache
             // The delimiter choice lets a name containing a double quote still form a valid XPath
             // literal; a name holding both quote kinds still breaks the expression and
             // SelectSingleNode throws.
-            sHelper = new string[] { this.ai, "/", objtype.ToString() 
+            sHelper = new string[] { this.currentConnectionXPath, "/", objtype.ToString() 
                 ,"S/",objtype.ToString(),"[", tbParentName, "=",sName, ParentName, sName," and ", tbChildName
                 ,"=", sCHar1, ChildName, sCHar1 + "]"};
             pnode = domInstance.SelectSingleNode(String.Concat(sHelper));
@@ -148,7 +148,7 @@ namespace IBM.Data.Tools.VSCache
                         {
                             sCHar1 = "'";
                         }
-                        string[] sCharHelper = new string[] { this.ai, "/", objtype.ToString() 
+                        string[] sCharHelper = new string[] { this.currentConnectionXPath, "/", objtype.ToString() 
                                     ,"S/",objtype.ToString(),"[", tbParentName,"=",sName,sParentName,sName," and ", tbChildName
                                     ,"=", sCHar1, sChildname, sCHar1 + "]" };
                         // Only an entry already in the index gets a file; with no matching node
@@ -188,7 +188,7 @@ namespace IBM.Data.Tools.VSCache
                         sPrefix = sParentName + "." + sChildname;
                         fs = null;
                         // One subfolder per object type under the cache folder, e.g. PROCEDURES.
-                        spathwithname = this.am + "\\" + objtype.ToString() + "S";
+                        spathwithname = this.serverFilesPath + "\\" + objtype.ToString() + "S";
                         if (!Directory.Exists(spathwithname))
                             Directory.CreateDirectory(spathwithname);
                         FileUtil.createUniqueFile(spathwithname, sPrefix, sExtension, out fs);
@@ -266,7 +266,7 @@ namespace IBM.Data.Tools.VSCache
                         {
                             sCHar1 = "'";
                         }
-                        string[] sCharHelper = new string[] { this.ai, "/", objtype.ToString() 
+                        string[] sCharHelper = new string[] { this.currentConnectionXPath, "/", objtype.ToString() 
                                     ,"S/",objtype.ToString(),"[", tbParentName,"=",sName,sParentName,sName," and ", tbChildName
                                     ,"=", sCHar1, sChildname, sCHar1 + "]" };
                         pnode = domInstance.SelectSingleNode(String.Concat(sCharHelper));
@@ -295,7 +295,7 @@ namespace IBM.Data.Tools.VSCache
                                 break;
                         }
                         fs = null;
-                        spathwithname = this.am + "\\" + objtype.ToString() + "S";
+                        spathwithname = this.serverFilesPath + "\\" + objtype.ToString() + "S";
                         if (!Directory.Exists(spathwithname))
                             Directory.CreateDirectory(spathwithname);
                         // Unlike the other overload, the file is named from the routine name and

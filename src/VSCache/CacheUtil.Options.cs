@@ -20,22 +20,22 @@ namespace IBM.Data.Tools.VSCache
          {
              // Once the cache location is known, later calls return true at once and do not reload
              // the file or reset the shared statics.
-             if (this.aj != null && this.aj.Length != 0)
+             if (this.cacheFilePath != null && this.cacheFilePath.Length != 0)
              {
                  return true;
              }
              domInstance = new XmlDocument();
 
              init = LoadUserOptions();
-             this.aj = FileUtil.getDefaultCacheLocation(true);
+             this.cacheFilePath = FileUtil.getDefaultCacheLocation(true);
 
-             if (File.Exists(this.aj))
+             if (File.Exists(this.cacheFilePath))
              {
                  domInstance.XmlResolver = null;
                  string passwordsFile = "\\passwords.txt";
                  try
                  {
-                     domInstance.Load(this.aj);
+                     domInstance.Load(this.cacheFilePath);
                  }
                  catch (Exception)
                  {
@@ -53,7 +53,7 @@ namespace IBM.Data.Tools.VSCache
                          unlock();
                      }
                  }
-                 FileInfo file = new FileInfo(this.aj);
+                 FileInfo file = new FileInfo(this.cacheFilePath);
 
                  //Check file size and pop up the User Option Dlg with open file warning msg
                  if (file.Length > 60000000)
@@ -106,7 +106,7 @@ namespace IBM.Data.Tools.VSCache
              // Sets the static key at the start of the runtime
              if (init)
              {
-                 DotBracketUtil.AliasXPath = this.ae;
+                 DotBracketUtil.AliasXPath = this.connectionXPath;
                  DotBracketUtil.MasterDom = domInstance;
              }
          }
@@ -128,12 +128,12 @@ namespace IBM.Data.Tools.VSCache
           try
           {
               init = LoadUserOptions();
-              this.aj = FileUtil.getDefaultCacheLocation(true);
+              this.cacheFilePath = FileUtil.getDefaultCacheLocation(true);
 
-              if (File.Exists(this.aj))
+              if (File.Exists(this.cacheFilePath))
               {
                   domInstance.XmlResolver = null;
-                  domInstance.Load(this.aj);
+                  domInstance.Load(this.cacheFilePath);
 
                   string vsCacheTemplateFilePath = FileUtil.getDefaultCacheLocation(false) + "\\passwords.txt";
                   string passwords = null;
@@ -151,7 +151,7 @@ namespace IBM.Data.Tools.VSCache
 
               if (init)
               {
-                  DotBracketUtil.AliasXPath = this.ae;
+                  DotBracketUtil.AliasXPath = this.connectionXPath;
                   DotBracketUtil.MasterDom = domInstance;
               }
           }

@@ -33,7 +33,7 @@ namespace IBM.Data.Tools.VSCache
 			// take the platform from the root node when the filter does not know it
 			if (fInfo.a() == DbPlatformName.Unknown)
 			{
-				nSchemaNodes = domInstance.SelectSingleNode(ai);
+				nSchemaNodes = domInstance.SelectSingleNode(currentConnectionXPath);
 				sPlatform = null;
 
 				if (nSchemaNodes != null)
@@ -71,7 +71,7 @@ namespace IBM.Data.Tools.VSCache
 			// The path has two levels: a source-level element under its plural container ("S"
 			// suffix), then a destination-level element below it. The first found match is
 			// removed; when nothing matches the method returns without change.
-			sDestInfo = ai + "/" + sSrcLevel + "S/" + sSrcLevel + "[" + sSrcNameColumn + "=" + sDestQualifierQuote + vDestQualifier + sDestQualifierQuote + " and " + sSrcQualColumn + "=" + sDestObjectQuote + vDestObject + sDestObjectQuote + "]/"
+			sDestInfo = currentConnectionXPath + "/" + sSrcLevel + "S/" + sSrcLevel + "[" + sSrcNameColumn + "=" + sDestQualifierQuote + vDestQualifier + sDestQualifierQuote + " and " + sSrcQualColumn + "=" + sDestObjectQuote + vDestObject + sDestObjectQuote + "]/"
 				+ sDestLevel + "S/" + sDestLevel + "[" + sDestNameColumn + "=" + sSrcQualifierQuote + vSrcQualifier + sSrcQualifierQuote + " and " + sDestQualColumn + "=" + sSrcObjectQuote + vSrcObject + sSrcObjectQuote + " ]";
 			xmlElem = domInstance.SelectSingleNode(sDestInfo);
 
@@ -93,16 +93,16 @@ namespace IBM.Data.Tools.VSCache
 			// root/TABLES/server_files.
 			if (string.Compare(sDBType, ObjectType.DB.ToString())== 0)
 			{
-				sDBInfo = ai + "/" + CacheElem.server_filesS;
+				sDBInfo = currentConnectionXPath + "/" + CacheElem.server_filesS;
 			}
 			else if (string.Compare(sDBType, ObjectType.SERVER.ToString()) == 0)
 			{
-				sDBInfo = ai + "/" + CacheElem.server_filesS;
+				sDBInfo = currentConnectionXPath + "/" + CacheElem.server_filesS;
 			}
 
 			else
 			{
-				sDBInfo = ai + "/" + sDBType + "S/" + CacheElem.server_filesS;
+				sDBInfo = currentConnectionXPath + "/" + sDBType + "S/" + CacheElem.server_filesS;
 			}
 
 
@@ -127,11 +127,11 @@ namespace IBM.Data.Tools.VSCache
 			// Same path rule as getServerFileMemory, keyed by enum instead of string.
 			if (sDBType == ObjectType.DB || sDBType == ObjectType.SERVER)
 			{
-				sDBInfo = ai + "/" + CacheElem.server_filesS;
+				sDBInfo = currentConnectionXPath + "/" + CacheElem.server_filesS;
 			}
 			else
 			{
-				sDBInfo = ai + "/" + sDBType + "S/" + CacheElem.server_filesS;
+				sDBInfo = currentConnectionXPath + "/" + sDBType + "S/" + CacheElem.server_filesS;
 			}
 
 
@@ -157,7 +157,7 @@ namespace IBM.Data.Tools.VSCache
 			// The quote mark is chosen from the name, so a connection name holding one kind of
 			// quote can still be matched by @DBCONNNAME.
 			q.a(sDBName,out sQualifier);
-			sDBInfo = ae +  "[@DBCONNNAME=" + sQualifier + sDBName + sQualifier + "]";
+			sDBInfo = connectionXPath +  "[@DBCONNNAME=" + sQualifier + sDBName + sQualifier + "]";
 
 			return sDBInfo;
 		}
@@ -178,7 +178,7 @@ namespace IBM.Data.Tools.VSCache
 			string sQualifier = @"""";
 
 			q.a(sDBName, out sQualifier);
-			return ae + "[@DBCONNNAME=" + sQualifier + sDBName + sQualifier + "]";
+			return connectionXPath + "[@DBCONNNAME=" + sQualifier + sDBName + sQualifier + "]";
 		}
 
 		public XmlElement createRefreshTSAttribute(XmlElement elem)
@@ -263,11 +263,11 @@ namespace IBM.Data.Tools.VSCache
 
 			// Without a current server name, the generic server_files folder is the deepest one
 			// made.
-			if (!StringUtil.hasValue(an))
+			if (!StringUtil.hasValue(currentConnectionName))
 				return true;
 
 			//now set up for generic servernames
-			string serverForDirectory = an;
+			string serverForDirectory = currentConnectionName;
 			// The server name is made safe for a file name before it becomes a folder.
 			FileUtil.fixNameToFileFriendly(ref serverForDirectory);
 			sDefaultCacheFile = sDefaultCacheFile + "\\" + serverForDirectory;
@@ -389,7 +389,7 @@ namespace IBM.Data.Tools.VSCache
 
 				// The cache folders must exist before either save is queued, and an empty cache
 				// document is never written.
-				if (populateDirForCache(false) && aj != null && aj.Length > 0
+				if (populateDirForCache(false) && cacheFilePath != null && cacheFilePath.Length > 0
 					&& domInstance != null && domInstance.OuterXml != null && domInstance.OuterXml.Length > 0)
 				{
 					string password = null;
@@ -397,7 +397,7 @@ namespace IBM.Data.Tools.VSCache
 					extractPasswords(domInstance, out tempDoc);
 					XMLHandler.removePasswordsFromXml(ref tempDoc, out password);
 					// make task
-					TaskSaveToFile TSTF_Inst = TSDA_inst.createTaskSaveToFile(tempDoc, aj, VSServiceProvider.TaskManagerInst);
+					TaskSaveToFile TSTF_Inst = TSDA_inst.createTaskSaveToFile(tempDoc, cacheFilePath, VSServiceProvider.TaskManagerInst);
 					if (TSTF_Inst != null)
 						TSTF_Inst.RunAsync();
 
@@ -437,7 +437,7 @@ namespace IBM.Data.Tools.VSCache
 			{
 				TaskServerDataAccess TSDA_inst = new TaskServerDataAccess();
 
-				if (populateDirForCache(false) && aj != null && aj.Length > 0
+				if (populateDirForCache(false) && cacheFilePath != null && cacheFilePath.Length > 0
 					&& domInstance != null && domInstance.OuterXml != null && domInstance.OuterXml.Length > 0)
 				{
 					string password = null;
@@ -445,7 +445,7 @@ namespace IBM.Data.Tools.VSCache
 					extractPasswords(domInstance, out tempDoc);
 					XMLHandler.removePasswordsFromXml(ref tempDoc, out password);
 					// make task
-					TaskSaveToFile TSTF_Inst = TSDA_inst.createTaskSaveToFile(tempDoc, aj, VSServiceProvider.TaskManagerInst);
+					TaskSaveToFile TSTF_Inst = TSDA_inst.createTaskSaveToFile(tempDoc, cacheFilePath, VSServiceProvider.TaskManagerInst);
 					if (TSTF_Inst != null)
 					{
 						string dontCare = null;

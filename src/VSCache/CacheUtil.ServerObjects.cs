@@ -336,7 +336,7 @@ namespace IBM.Data.Tools.VSCache
             // sqlStr is replaced by the out argument, so the initial double quote only matters if
             // q.a leaves it unchanged.
             db2vcxml.q.a(absolutePathofFile, out sqlStr);
-            string xPathString = ae + "[@DBCONNNAME=" + sqlStr +
+            string xPathString = connectionXPath + "[@DBCONNNAME=" + sqlStr +
                                             absolutePathofFile + sqlStr + "]";
 
             dbConnNode = domInstance.SelectSingleNode(xPathString);
@@ -347,22 +347,23 @@ namespace IBM.Data.Tools.VSCache
             if (newMe == null)
                 return;
 
-            ai = xPathString;
-            an = absolutePathofFile;
+            currentConnectionXPath = xPathString;
+            currentConnectionName = absolutePathofFile;
 
-            // Stops before setting am when aj or the connection name fails m.b; ai and an are
-            // already set by then.
-            if (db2vcxml.m.b(aj) == false)
+            // Stops before setting serverFilesPath when cacheFilePath or the connection name fails
+            // m.b; currentConnectionXPath and currentConnectionName are already set by then.
+            if (db2vcxml.m.b(cacheFilePath) == false)
                 return;
-            // dir is aj without its last "\\" segment; for "C:\\a\\cache.xml" it is "C:\\a".
-            dir = aj.Substring(0, aj.LastIndexOf("\\"));
+            // dir is cacheFilePath without its last "\\" segment; for "C:\\a\\cache.xml" it is "C:\\a".
+            dir = cacheFilePath.Substring(0, cacheFilePath.LastIndexOf("\\"));
 
             if (db2vcxml.m.b(absolutePathofFile) == false)
                 return;
 
-            // The name is made file-friendly only for the path in am; an keeps the name as given.
+            // The name is made file-friendly only for the path in serverFilesPath;
+            // currentConnectionName keeps the name as given.
             db2vcxml.FileUtil.fixNameToFileFriendly(ref absolutePathofFile);
-            am = dir + "\\server_files\\" + absolutePathofFile;
+            serverFilesPath = dir + "\\server_files\\" + absolutePathofFile;
             return;
         }
 
@@ -384,7 +385,7 @@ namespace IBM.Data.Tools.VSCache
 
             sqlStr = "\"";
             db2vcxml.q.a(absolutePathofFile, out sqlStr);
-            string xPathString = ae + "[@DBCONNNAME=" + sqlStr +
+            string xPathString = connectionXPath + "[@DBCONNNAME=" + sqlStr +
                                             absolutePathofFile + sqlStr + "]";
             XmlNode dbConnNode=null;
             dbConnNode = cacheDOM.SelectSingleNode(xPathString);
@@ -400,11 +401,11 @@ namespace IBM.Data.Tools.VSCache
             if (newMe == null)
                 return;
 
-            ai = xPathString;
-            an = absolutePathofFile;
+            currentConnectionXPath = xPathString;
+            currentConnectionName = absolutePathofFile;
             db2vcxml.FileUtil.fixNameToFileFriendly(ref absolutePathofFile);
-            // As in the one-argument overload, the directory is aj without its last "\\" segment.
-            am = aj.Substring(0, aj.LastIndexOf("\\")) + "\\server_files\\" + absolutePathofFile;
+            // As in the one-argument overload, the directory is cacheFilePath without its last "\\" segment.
+            serverFilesPath = cacheFilePath.Substring(0, cacheFilePath.LastIndexOf("\\")) + "\\server_files\\" + absolutePathofFile;
             return;
         }
 

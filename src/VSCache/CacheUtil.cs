@@ -20,12 +20,12 @@ namespace IBM.Data.Tools.VSCache
     public partial class CacheUtil
     {
         private const string IGNORE_MODULE_ID = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504";
-        private string ae;
-        private string ai;
-        private string am;
-        private string an;
+        private string connectionXPath;
+        private string currentConnectionXPath;
+        private string serverFilesPath;
+        private string currentConnectionName;
         private string strCFGDir;
-        private string aj;
+        private string cacheFilePath;
         private string strBackupFile;
         private string CFGCACHEFILENAME;
         public static bool cacheFileSizeMsgShown;
@@ -37,7 +37,7 @@ namespace IBM.Data.Tools.VSCache
         {
             // Path from the document to each connection entry: the CACHECONNECTION children of the
             // root that BuildXML4UDBOptions appends, whatever the root's name.
-            ae = "/*/" + IBM.Data.Tools.db2vcxml.CacheElem.CACHECONNECTION.ToString();
+            connectionXPath = "/*/" + IBM.Data.Tools.db2vcxml.CacheElem.CACHECONNECTION.ToString();
             strCFGDir = null;
             CFGCACHEFILENAME = null;
         }

@@ -26,7 +26,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
         /// <summary>
         /// Data hierarchy accessor to invoke context menu commands
         /// </summary>
-        internal static DataViewHierarchyAccessor pp = null;
+        internal static DataViewHierarchyAccessor lastHierarchy = null;
 
         /// <summary>
         /// Caches Click_ methods resolved by reflection, keyed by extension type and menu name.

@@ -38,9 +38,9 @@ namespace IBM.Data.Tools.Provider.Common
     public VSConstraint(VSConnection vsConnection)
       : base(vsConnection)
     {
-      // The fully qualified name of the object type is stored in nz, which the base class reads by
-      // that name.
-      this.nz = "IBM.Data.Tools.IBMObjects.Constraint";
+      // The fully qualified name of the object type is stored in objectTypeName, which the base
+      // class reads by that name.
+      this.objectTypeName = "IBM.Data.Tools.IBMObjects.Constraint";
       this.VSCacheElementColumnStr = ObjectType.CONSTRAINT.ToString();
       this.ObjectTypeVal = ObjectType.Constraint;
       // The cache element is the table while the column is the constraint, so constraints are

@@ -88,7 +88,7 @@ namespace IBM.Data.Tools.Provider.Common
 
 				// The hierarchy is stored on the factory before the command reaches the extension
 				// handlers, which add nodes to the tree through it.
-				ModelExtension.Common.MExtensionFactory.pp = hier;
+				ModelExtension.Common.MExtensionFactory.lastHierarchy = hier;
 
 				ModelExtension.Common.MExtensionFactory.InvokeCommandHandler(hier, itemId, id);
 			}

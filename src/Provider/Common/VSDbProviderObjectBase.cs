@@ -20,8 +20,8 @@ namespace IBM.Data.Tools.Provider.Common
 	{
         public string VSCacheElementColumnStr = "COLUMN";
         internal string objectSource;
-        internal string nz;
-        internal string ob;
+        internal string objectTypeName;
+        internal string routineFileExtension;
 		public string VSCacheElementStr;
 		public string FolderName;
         internal string sqlScript;

@@ -18,7 +18,7 @@ namespace IBM.Data.Tools.Provider.Common
   {
     public VSForeignKey(VSConnection vsConnection): base ( vsConnection)
     {
-        nz = "IBM.Data.Tools.IBMObjects.ForeignKey";
+        objectTypeName = "IBM.Data.Tools.IBMObjects.ForeignKey";
         VSCacheElementColumnStr = ObjectType.FOREIGNKEY.ToString();
         ObjectTypeVal = ObjectType.ForeignKey;
         VSCacheElementStr = ObjectType.Project.ToString();

@@ -31,7 +31,7 @@ namespace IBM.Data.Tools.Provider.Common
     /// <param name="vsConnection">VSConnection</param>
     public VSFunc(VSConnection vsConnection) : base(vsConnection)
     {
-      this.nz = "IBM.Data.Tools.IBMObjects.Function";
+      this.objectTypeName = "IBM.Data.Tools.IBMObjects.Function";
 
       this.VSCacheElementStr = ObjectType.FUNCTION.ToString();
 
@@ -42,7 +42,7 @@ namespace IBM.Data.Tools.Provider.Common
       NameColumnName = "SPECIFICNAME";
       FolderName = CNLS.loadString("FUNCTIONS");
       Filter.InitFilterOptions();
-      ob = CacheElem.CacheElem_UDF.ToString();
+      routineFileExtension = CacheElem.CacheElem_UDF.ToString();
     }
     /// <summary>
     /// The platform name is compared exactly, so only "IDS" with that exact spelling reports that
@@ -345,12 +345,12 @@ namespace IBM.Data.Tools.Provider.Common
     {
       int itemID;
 
-      if (MExtensionFactory.pp != null)
+      if (MExtensionFactory.lastHierarchy != null)
       {
-        itemID = MExtensionFactory.pp.GetItemIdFromNodePath("/Connection/Functions");
+        itemID = MExtensionFactory.lastHierarchy.GetItemIdFromNodePath("/Connection/Functions");
         // Runs a shell command on the Functions folder of the explorer and then calls PreRefresh;
         // the returned item id is 0 when no explorer extension is available.
-        MExtensionFactory.pp.ExecuteCommand(itemID, new Microsoft.VisualStudio.Data.OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
+        MExtensionFactory.lastHierarchy.ExecuteCommand(itemID, new Microsoft.VisualStudio.Data.OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
 
         PreRefresh();
 
@@ -365,10 +365,10 @@ namespace IBM.Data.Tools.Provider.Common
     {
       int itemID;
 
-      if (MExtensionFactory.pp != null)
+      if (MExtensionFactory.lastHierarchy != null)
       {        
-        itemID = MExtensionFactory.pp.GetItemIdFromNodePath("/Connection/Functions");
-        MExtensionFactory.pp.ExecuteCommand(itemID, new Microsoft.VisualStudio.Data.OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
+        itemID = MExtensionFactory.lastHierarchy.GetItemIdFromNodePath("/Connection/Functions");
+        MExtensionFactory.lastHierarchy.ExecuteCommand(itemID, new Microsoft.VisualStudio.Data.OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
         
         PreRefresh();                    
       }

@@ -18,7 +18,7 @@ namespace IBM.Data.Tools.Provider.Common
   {
     public VSIndex(VSConnection vsConnection): base ( vsConnection)
     {
-      nz = "IBM.Data.Tools.IBMObjects.Index";
+      objectTypeName = "IBM.Data.Tools.IBMObjects.Index";
       VSCacheElementColumnStr = ObjectType.INDEX.ToString();
       ObjectTypeVal = ObjectType.Index;
       // Unlike VSTrigger, this sets VSCacheElementStr to the Project element name.

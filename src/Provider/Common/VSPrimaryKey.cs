@@ -18,7 +18,7 @@ namespace IBM.Data.Tools.Provider.Common
     {
         public VSPrimaryKey(VSConnection vsConnection): base ( vsConnection)
         {
-            nz = "IBM.Data.Tools.IBMObjects.PrimaryKey";
+            objectTypeName = "IBM.Data.Tools.IBMObjects.PrimaryKey";
             VSCacheElementColumnStr = ObjectType.PRIMARYKEY.ToString();
             ObjectTypeVal = ObjectType.PrimaryKey;
             VSCacheElementStr = ObjectType.Project.ToString();

@@ -109,7 +109,7 @@ namespace IBM.Data.Tools.Provider.Common
     {
       try
       {
-        this.nz = "IBM.Data.Tools.IBMObjects.Privilege";
+        this.objectTypeName = "IBM.Data.Tools.IBMObjects.Privilege";
         // The cache column string and the object type are both the routine privilege value, so the
         // two keys match here.
         this.VSCacheElementColumnStr = ObjectType.PRIVILEGE_ROUTINE.ToString();
@@ -139,7 +139,7 @@ namespace IBM.Data.Tools.Provider.Common
     {
       try
       {
-        this.nz = "IBM.Data.Tools.IBMObjects.Privilege";
+        this.objectTypeName = "IBM.Data.Tools.IBMObjects.Privilege";
 
         // The element and column strings are the same, so user privileges are cached as their own
         // top-level folder.
@@ -185,7 +185,7 @@ namespace IBM.Data.Tools.Provider.Common
     {
       try
       {
-        this.nz = "IBM.Data.Tools.IBMObjects.Privilege";
+        this.objectTypeName = "IBM.Data.Tools.IBMObjects.Privilege";
 
         // The element and column strings are the same, so group privileges are cached as their own
         // top-level folder.

@@ -57,7 +57,7 @@ namespace IBM.Data.Tools.Provider.Common
         {
             // VSCacheElementStr doubles as the XML element name for cached procedure details.
             // Changing it breaks lookups of existing cache entries.
-            nz = "IBM.Data.Tools.IBMObjects.Procedure";
+            objectTypeName = "IBM.Data.Tools.IBMObjects.Procedure";
             VSCacheElementStr = ObjectType.PROCEDURE.ToString();
             SetModelFeatureType(ModelFeature.Procedures);
             ObjectTypeVal = ObjectType.PROCEDURE;
@@ -66,7 +66,7 @@ namespace IBM.Data.Tools.Provider.Common
             FolderName = CNLS.loadString("SPS");
             // The filter is applied only after the column names above are set.
             Filter.InitFilterOptions();
-            ob = CacheElem.BODY.ToString();
+            routineFileExtension = CacheElem.BODY.ToString();
             new SPParamProperties();
         }
         #region implementation of UpdateMonikerAdapter
@@ -76,11 +76,11 @@ namespace IBM.Data.Tools.Provider.Common
         /// </summary>
         public override int AddNodeToTree()
         {
-            if (MExtensionFactory.pp != null)
+            if (MExtensionFactory.lastHierarchy != null)
             {
-                int i = MExtensionFactory.pp.GetItemIdFromNodePath("/Connection/Procedures");
+                int i = MExtensionFactory.lastHierarchy.GetItemIdFromNodePath("/Connection/Procedures");
 
-                MExtensionFactory.pp.ExecuteCommand(i, new OleCommand(new Guid("{5EFC7975-14BC-11cf-9B2B-00AA00573819}"), (int)0xBD));
+                MExtensionFactory.lastHierarchy.ExecuteCommand(i, new OleCommand(new Guid("{5EFC7975-14BC-11cf-9B2B-00AA00573819}"), (int)0xBD));
                 PreRefresh();
                 return i;
             }
@@ -91,10 +91,10 @@ namespace IBM.Data.Tools.Provider.Common
         /// </summary>
         public override int AddNodeToTree(string schemaname, string uniquename)
         {
-            if (MExtensionFactory.pp != null)
+            if (MExtensionFactory.lastHierarchy != null)
             {
-                int i = MExtensionFactory.pp.GetItemIdFromNodePath("/Connection/Procedures");
-                MExtensionFactory.pp.ExecuteCommand(i,
+                int i = MExtensionFactory.lastHierarchy.GetItemIdFromNodePath("/Connection/Procedures");
+                MExtensionFactory.lastHierarchy.ExecuteCommand(i,
                     new OleCommand(
                     new Guid("{5EFC7975-14BC-11cf-9B2B-00AA00573819}"), (int)0xBD));
                 PreRefresh();

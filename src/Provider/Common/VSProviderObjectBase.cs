@@ -335,7 +335,7 @@ namespace IBM.Data.Tools.Provider.Common {
 			{
 				string xmlString	= null;
 				ObjectModelObject objectModelObjectType;
-				if (nz == null || nz.Length == 0)
+				if (objectTypeName == null || objectTypeName.Length == 0)
 				{
 					throw new ArgumentException("ObjectModelType is null");
 				}
@@ -362,11 +362,11 @@ namespace IBM.Data.Tools.Provider.Common {
 						XPathNavigator navigator = xmlDocument.CreateNavigator();
 						// the object's row: under NewDataSet as read from the server, the document element as the cache keeps it
 						XPathNavigator elementNode = navigator.SelectSingleNode("NewDataSet/" + VSCacheElementStr + " | " + VSCacheElementStr);
-                        objectModelObjectType = (ObjectModelObject)Activator.CreateInstance(Type.GetType(nz), elementNode, VsConnectionInst.DataConn);
+                        objectModelObjectType = (ObjectModelObject)Activator.CreateInstance(Type.GetType(objectTypeName), elementNode, VsConnectionInst.DataConn);
 					}
 					catch (Exception e)
 					{
-						throw new IBM.Data.Tools.Extension.Common.VSXmlSerializationException("Could not convert xml to object" + nz + ", IBMObjects, Version=9.1.0.0, Culture=neutral, PublicKeyToken=7c307b91aa13d208", e);
+						throw new IBM.Data.Tools.Extension.Common.VSXmlSerializationException("Could not convert xml to object" + objectTypeName + ", IBMObjects, Version=9.1.0.0, Culture=neutral, PublicKeyToken=7c307b91aa13d208", e);
 					}
 				}else{
 					throw new VSGetObjectDetailsException("GetXmlDbObjectDetails returned null");
@@ -375,7 +375,7 @@ namespace IBM.Data.Tools.Provider.Common {
 				// null to the caller.
 				if (objectModelObjectType == null)
 				{
-					throw new IBM.Data.Tools.Extension.Common.VSXmlSerializationException("Could not convert xml to object" + nz + ", IBMObjects, Version=9.1.0.0, Culture=neutral, PublicKeyToken=7c307b91aa13d208");
+					throw new IBM.Data.Tools.Extension.Common.VSXmlSerializationException("Could not convert xml to object" + objectTypeName + ", IBMObjects, Version=9.1.0.0, Culture=neutral, PublicKeyToken=7c307b91aa13d208");
 				}
 				return objectModelObjectType;				
 			}

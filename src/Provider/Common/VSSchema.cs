@@ -34,7 +34,7 @@ namespace IBM.Data.Tools.Provider.Common
       // Setup failures are swallowed, so the object can exist with some fields unset.
       try
       {
-        this.nz = "IBM.Data.Tools.IBMObjects.Schema";        
+        this.objectTypeName = "IBM.Data.Tools.IBMObjects.Schema";        
         this.VSCacheElementStr = ObjectType.SCHEMA.ToString();
         this.ObjectTypeVal = ObjectType.Schema;
         this.FolderName = CNLS.loadString("SchemasFolder");

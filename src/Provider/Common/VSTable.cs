@@ -65,7 +65,7 @@ namespace IBM.Data.Tools.Provider.Common
             : base(vsConnection)
         {
             // Need to set these here for DataViewControl
-            nz = "IBM.Data.Tools.IBMObjects.Table";
+            objectTypeName = "IBM.Data.Tools.IBMObjects.Table";
             VSCacheElementStr = IBM.Data.Tools.db2vcxml.ObjectType.Table.ToString();
             ObjectTypeVal = IBM.Data.Tools.db2vcxml.ObjectType.Table;
 
@@ -195,10 +195,10 @@ namespace IBM.Data.Tools.Provider.Common
         {
             int nodeId;
 
-            if (MExtensionFactory.pp != null)
+            if (MExtensionFactory.lastHierarchy != null)
             {
-                nodeId = MExtensionFactory.pp.CreateObjectNode();
-                MExtensionFactory.pp.SetNodePath(nodeId, "/Connection/Tables/Table");
+                nodeId = MExtensionFactory.lastHierarchy.CreateObjectNode();
+                MExtensionFactory.lastHierarchy.SetNodePath(nodeId, "/Connection/Tables/Table");
                 PreRefresh();
                 return nodeId;
             }
@@ -209,12 +209,12 @@ namespace IBM.Data.Tools.Provider.Common
         {
             int itemId;
 
-            if (MExtensionFactory.pp != null)
+            if (MExtensionFactory.lastHierarchy != null)
             {
-                itemId = MExtensionFactory.pp.GetItemIdFromNodePath("/Connection/Tables/Table");
+                itemId = MExtensionFactory.lastHierarchy.GetItemIdFromNodePath("/Connection/Tables/Table");
                 // Runs command 189 of this command group on the Tables folder node after a create,
                 // so the tree picks up the new table.
-                MExtensionFactory.pp.ExecuteCommand(itemId, new OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
+                MExtensionFactory.lastHierarchy.ExecuteCommand(itemId, new OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
                 return itemId;
             }
             else
@@ -224,10 +224,10 @@ namespace IBM.Data.Tools.Provider.Common
         {
             int nodeId;
 
-            if (MExtensionFactory.pp != null)
+            if (MExtensionFactory.lastHierarchy != null)
             {
-                nodeId = MExtensionFactory.pp.CreateObjectNode();
-                MExtensionFactory.pp.SetNodePath(nodeId, "/Connection/Tables/Table");
+                nodeId = MExtensionFactory.lastHierarchy.CreateObjectNode();
+                MExtensionFactory.lastHierarchy.SetNodePath(nodeId, "/Connection/Tables/Table");
                 return nodeId;
             }
             else
@@ -235,15 +235,15 @@ namespace IBM.Data.Tools.Provider.Common
         }
         public override int AddNodeToTreeAlter(string schemaname, string uniquename)
         {
-            if (MExtensionFactory.pp != null)
+            if (MExtensionFactory.lastHierarchy != null)
             {
-                DataViewHierarchyAccessor pp = MExtensionFactory.pp;
+                DataViewHierarchyAccessor hierarchy = MExtensionFactory.lastHierarchy;
                 // The XPath embeds schemaname and uniquename inside single quotes as they are
                 // given, so a name containing a quote changes the path.
-                int itemId = pp.GetItemIdFromNodePath("/Connection/Tables/Table__SE" + "[@Schema = '" + schemaname + "' and @Name= '" + uniquename + "']");
+                int itemId = hierarchy.GetItemIdFromNodePath("/Connection/Tables/Table__SE" + "[@Schema = '" + schemaname + "' and @Name= '" + uniquename + "']");
                 // Refreshes only the altered table node, found by schema and name, instead of the
                 // whole Tables folder.
-                MExtensionFactory.pp.ExecuteCommand(itemId, new OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
+                MExtensionFactory.lastHierarchy.ExecuteCommand(itemId, new OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
                 return itemId;
             }
             else

@@ -35,7 +35,7 @@ namespace IBM.Data.Tools.Provider.Common
       // Setup failures are swallowed, so the object can exist with some fields unset.
       try
       {
-        nz = "IBM.Data.Tools.IBMObjects.Tablespace";
+        objectTypeName = "IBM.Data.Tools.IBMObjects.Tablespace";
         this.VSCacheElementStr = ObjectType.Tablespace.ToString().ToUpper();
         this.ObjectTypeVal = ObjectType.Tablespace;
         this.FolderName = CNLS.loadString("TablespacesFolder");

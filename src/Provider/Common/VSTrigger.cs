@@ -17,7 +17,7 @@ namespace IBM.Data.Tools.Provider.Common
     {
       // VSCacheElementStr is not set here, unlike the key and index classes, so the base value
       // stays in effect.
-      nz = "IBM.Data.Tools.IBMObjects.Trigger";
+      objectTypeName = "IBM.Data.Tools.IBMObjects.Trigger";
       VSCacheElementColumnStr = ObjectType.TRIGGER.ToString();
       ObjectTypeVal = ObjectType.Trigger;
       SchemaColumnName = "TABSCHEMA";

@@ -18,7 +18,7 @@ namespace IBM.Data.Tools.Provider.Common
   {
         public VSUniqueKey(VSConnection vsConnection): base ( vsConnection)
         {
-            nz = "IBM.Data.Tools.IBMObjects.UniqueKey";
+            objectTypeName = "IBM.Data.Tools.IBMObjects.UniqueKey";
             VSCacheElementColumnStr = ObjectType.UNIQUEKEY.ToString();
             ObjectTypeVal = ObjectType.UniqueKey;
             VSCacheElementStr = ObjectType.Project.ToString();

@@ -28,7 +28,7 @@ namespace IBM.Data.Tools.Provider.Common
 		public VSView( VSConnection vsConnection ) : base( vsConnection) 
 		{
 		   VSCacheElementStr = ObjectType.View.ToString();
-		   nz = "IBM.Data.Tools.IBMObjects.View";
+		   objectTypeName = "IBM.Data.Tools.IBMObjects.View";
 		   base.SetModelFeatureType(ModelFeature.Views);   
 		   ObjectTypeVal = ObjectType.View;
 		   SchemaColumnName = "TABSCHEMA";
@@ -43,10 +43,10 @@ namespace IBM.Data.Tools.Provider.Common
 		/// <returns>node id</returns>
 		public override int AddNodeToTree()
 		{
-			if (MExtensionFactory.pp != null)
+			if (MExtensionFactory.lastHierarchy != null)
 			{
-				int tableFolderNodeId = MExtensionFactory.pp.CreateObjectNode();  
-				MExtensionFactory.pp.SetNodePath(tableFolderNodeId, "/Connection/Views/View");
+				int tableFolderNodeId = MExtensionFactory.lastHierarchy.CreateObjectNode();  
+				MExtensionFactory.lastHierarchy.SetNodePath(tableFolderNodeId, "/Connection/Views/View");
 				// PreRefresh to dynamically refresh
 				PreRefresh();
 				return tableFolderNodeId;
@@ -63,12 +63,12 @@ namespace IBM.Data.Tools.Provider.Common
 		/// <returns>node id</returns>
 		public override int AddNodeToTree( string schemaname, string uniquename)
 		{
-			if (MExtensionFactory.pp != null)
+			if (MExtensionFactory.lastHierarchy != null)
 			{
-				int viewFolderNodeId = MExtensionFactory.pp.GetItemIdFromNodePath("/Connection/Views/View");  
+				int viewFolderNodeId = MExtensionFactory.lastHierarchy.GetItemIdFromNodePath("/Connection/Views/View");  
 				// Sends a fixed command to the views folder node in the explorer. The node path
 				// must match the one set in AddNodeToTree().
-				MExtensionFactory.pp.ExecuteCommand(viewFolderNodeId, new OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
+				MExtensionFactory.lastHierarchy.ExecuteCommand(viewFolderNodeId, new OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
 				return viewFolderNodeId;
 			} 
    

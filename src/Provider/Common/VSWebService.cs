@@ -17,7 +17,7 @@ namespace IBM.Data.Tools.Provider.Common
 
 		public VSWebService( VSConnection vsConnection ):base(vsConnection)
 		{
-			nz = "IBM.Data.Tools.IBMObjects.WebService";
+			objectTypeName = "IBM.Data.Tools.IBMObjects.WebService";
 			VSCacheElementStr = "WEB_SERVICE";
 			SetModelFeatureType(ModelExtension.Common.ModelFeature.WebService);
 			ObjectTypeVal = db2vcxml.ObjectType.WebService;
@@ -28,10 +28,10 @@ namespace IBM.Data.Tools.Provider.Common
 		public override int AddNodeToTree()
 		{
 			// For refreshing the tree
-			if( ModelExtension.Common.MExtensionFactory.pp != null )
+			if( ModelExtension.Common.MExtensionFactory.lastHierarchy != null )
 			{
-				int lIndex = ModelExtension.Common.MExtensionFactory.pp.GetItemIdFromNodePath("/Connection/XmlSchemas");
-				ModelExtension.Common.MExtensionFactory.pp.ExecuteCommand(lIndex, new Microsoft.VisualStudio.Data.OleCommand(new Guid(VSConstants.GUID_VSStandardCommandSet97.ToString()), (int)VSConstants.VSStd97CmdID.Refresh));
+				int lIndex = ModelExtension.Common.MExtensionFactory.lastHierarchy.GetItemIdFromNodePath("/Connection/XmlSchemas");
+				ModelExtension.Common.MExtensionFactory.lastHierarchy.ExecuteCommand(lIndex, new Microsoft.VisualStudio.Data.OleCommand(new Guid(VSConstants.GUID_VSStandardCommandSet97.ToString()), (int)VSConstants.VSStd97CmdID.Refresh));
 				return lIndex;
 			}
 			else

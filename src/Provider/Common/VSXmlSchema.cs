@@ -24,7 +24,7 @@ namespace IBM.Data.Tools.Provider.Common
 		{
 			// The type name is kept as a string so the base class can refer to the object type
 			// without a compile-time dependency on it.
-			base.nz = "IBM.Data.Tools.IBMObjects.XmlSchema";
+			base.objectTypeName = "IBM.Data.Tools.IBMObjects.XmlSchema";
 
 			this.VSCacheElementStr = ObjectType.XMLSCHEMA.ToString();
 			this.SetModelFeatureType(ModelFeature.XmlSchemas);
@@ -51,14 +51,14 @@ namespace IBM.Data.Tools.Provider.Common
 		/// <returns>the node ID of the xml schema folder node or 0</returns>
 		public override int AddNodeToTree() 
 		{
-			if (MExtensionFactory.pp != null)
+			if (MExtensionFactory.lastHierarchy != null)
 			{
 				// The node path must match the path registered for the xml schema folder,
 				// otherwise the returned item ID will not refer to it.
-				int itemID = MExtensionFactory.pp.GetItemIdFromNodePath("/Connection/XmlSchemas");
+				int itemID = MExtensionFactory.lastHierarchy.GetItemIdFromNodePath("/Connection/XmlSchemas");
 				// Sends command 189 of that command group to the folder node before its ID is
 				// returned; when no explorer is available, nothing is sent and 0 is returned.
-				MExtensionFactory.pp.ExecuteCommand(itemID, new Microsoft.VisualStudio.Data.OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
+				MExtensionFactory.lastHierarchy.ExecuteCommand(itemID, new Microsoft.VisualStudio.Data.OleCommand(new Guid("5EFC7975-14BC-11cf-9B2B-00AA00573819"), 189));
 
 				return itemID;
 			}

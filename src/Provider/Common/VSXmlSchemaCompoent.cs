@@ -23,7 +23,7 @@ namespace IBM.Data.Tools.Provider.Common
     public VSXmlSchemaCompoent(VSConnection vsConnection)
       : base(vsConnection)
     {
-      this.nz = "IBM.Data.Tools.IBMObjects.XmlSchemaComponent";
+      this.objectTypeName = "IBM.Data.Tools.IBMObjects.XmlSchemaComponent";
       this.VSCacheElementColumnStr = ObjectType.XmlSchemaComponent.ToString();
       this.ObjectTypeVal = ObjectType.XmlSchemaComponent;
 

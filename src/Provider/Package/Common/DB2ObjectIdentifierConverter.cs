@@ -11,7 +11,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
   public sealed class DB2ObjectIdentifierConverter : AdoDotNetObjectIdentifierConverter
   {
     private bool is_informix = false;
-    private static string gu = "";
+    private static string finalStr = "";
     
     public DB2ObjectIdentifierConverter(Microsoft.VisualStudio.Data.DataConnection connection) : base(connection)
     {
@@ -28,7 +28,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
     }
     public static string getfinalStr()
     {
-      return gu;  
+      return finalStr;  
     }
     /// <summary>
     /// Procedure names are rebuilt from the last schema and name seen; other types use the base
@@ -84,7 +84,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
       }
       // Every built string is kept in a static field shared by all instances and returned by
       // getfinalStr.
-      gu = retVal;
+      finalStr = retVal;
       return retVal;
     }
     protected override string FormatPart(string typeName, object identifierPart, bool withQuotes)
