@@ -17,10 +17,10 @@ namespace IBM.Data.Tools.Tests
                 doc.AppendChild(doc.CreateElement("root"));
             XmlNode node = doc.DocumentElement.AppendChild(doc.CreateElement("CACHECONNECTION"));
             af info = new af();
-            info.f(key);
-            info.c("Server=localhost:50000;Database=SAMPLE;UID=u");
-            info.a(password);
-            info.a(DbPlatformName.UDB_LUW);
+            info.setName(key);
+            info.setConnString("Server=localhost:50000;Database=SAMPLE;UID=u");
+            info.setPassword(password);
+            info.setPlatform(DbPlatformName.UDB_LUW);
             x.a(doc, info, ref node);
             return node;
         }
@@ -30,9 +30,9 @@ namespace IBM.Data.Tools.Tests
         {
             XmlDocument doc = new XmlDocument();
             af back = x.a(Connection(doc, "ToolsOptions=abc", "pw"));
-            Assert.Equal("ToolsOptions=abc", back.e());
+            Assert.Equal("ToolsOptions=abc", back.getName());
             Assert.Equal("Server=localhost:50000;Database=SAMPLE;UID=u", back.getConnString());
-            Assert.Equal(DbPlatformName.UDB_LUW, back.a());
+            Assert.Equal(DbPlatformName.UDB_LUW, back.getPlatform());
             Assert.Null(x.a(doc.DocumentElement));
         }
 
@@ -360,7 +360,7 @@ namespace IBM.Data.Tools.Tests
             IBM.Data.Tools.db2vcxml.af info;
             string xml;
             Assert.True(model.getConnectionMatch("127.0.0.1:50000", "SAMPLE", "U", out info, out xml));
-            Assert.Equal(Guid1, info.e());
+            Assert.Equal(Guid1, info.getName());
             Assert.False(model.getConnectionMatch("127.0.0.1:50000", "SAMPLE", "v19", out info, out xml));
         }
 

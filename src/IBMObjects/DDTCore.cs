@@ -414,12 +414,12 @@ namespace IBM.Data.Tools.IBMObjects
 			// modelConn must not be null; the fields are copied in the order shown.
 			if(modelConn == null)
 				throw new System.ArgumentException("InitializeModelConnection");
-			modelConn.f(ConnectionName);
-			modelConn.c(ConnString);
-			modelConn.b(DatabaseAliasName);
-			modelConn.h(InvariantName);
-			modelConn.a(Password);
-			modelConn.g(UserName);
+			modelConn.setName(ConnectionName);
+			modelConn.setConnString(ConnString);
+			modelConn.setAlias(DatabaseAliasName);
+			modelConn.setInvariantName(InvariantName);
+			modelConn.setPassword(Password);
+			modelConn.setUserName(UserName);
 		}
 
 		/// <summary>

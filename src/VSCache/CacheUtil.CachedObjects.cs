@@ -19,7 +19,7 @@ namespace IBM.Data.Tools.VSCache
     {
         // An unknown platform on cacheInfo is filled in from the instance node before the lookup.
         // It stays unknown if that node or its platform text is absent.
-        if (cacheInfo.a() == DbPlatformName.Unknown)
+        if (cacheInfo.getPlatform() == DbPlatformName.Unknown)
         {
             XmlNode instanceNode = domInstance.SelectSingleNode(currentConnectionXPath);
             string platformText = null;
@@ -29,7 +29,7 @@ namespace IBM.Data.Tools.VSCache
             }
             if (platformText != null)
             {
-                cacheInfo.a(getPlatformNameFromString(platformText));
+                cacheInfo.setPlatform(getPlatformNameFromString(platformText));
             }
         }
 
@@ -78,7 +78,7 @@ namespace IBM.Data.Tools.VSCache
             nameQuote = "'";
         }
 
-        XmlNode schemaNode = b(InstKey);
+        XmlNode schemaNode = findConnectionNode(InstKey);
         if (schemaNode == null)
         {
             return filePath;
@@ -140,7 +140,7 @@ namespace IBM.Data.Tools.VSCache
             nameQuote = "'";
         }
 
-        XmlNode schemaNode = b(InstKey);
+        XmlNode schemaNode = findConnectionNode(InstKey);
         if (schemaNode == null)
         {
             return specificName;
@@ -189,7 +189,7 @@ namespace IBM.Data.Tools.VSCache
             nameQuote = "'";
         }
 
-        XmlNode schemaNode = b(InstKey);
+        XmlNode schemaNode = findConnectionNode(InstKey);
         if (schemaNode == null)
         {
             return ProcNameToFind;
@@ -224,7 +224,7 @@ namespace IBM.Data.Tools.VSCache
             nameQuote = "'";
         }
 
-        XmlNode schemaNode = b(InstKey);
+        XmlNode schemaNode = findConnectionNode(InstKey);
         if (schemaNode == null)
         {
             return specificName;
@@ -262,7 +262,7 @@ namespace IBM.Data.Tools.VSCache
             nameQuote = "'";
         }
 
-        XmlNode schemaNode = b(InstKey);
+        XmlNode schemaNode = findConnectionNode(InstKey);
         if (schemaNode == null)
         {
             return procName;

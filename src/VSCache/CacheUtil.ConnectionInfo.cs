@@ -298,7 +298,7 @@ namespace IBM.Data.Tools.VSCache
         {
 			string outerXml = null;
 
-			XmlNode liveDbNode = b(connectionName);
+			XmlNode liveDbNode = findConnectionNode(connectionName);
 
 			if (liveDbNode != null)
 			{
@@ -356,8 +356,8 @@ namespace IBM.Data.Tools.VSCache
 			string outerXml = null;
 
             string sQuote = "\"";
-            q.a(connectionInfo.e(), out sQuote);
-            string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionInfo.e() + sQuote + "]";
+            q.a(connectionInfo.getName(), out sQuote);
+            string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionInfo.getName() + sQuote + "]";
             XmlNode connNode;
             connNode = domInstance.SelectSingleNode(xPath);
 
@@ -488,10 +488,10 @@ namespace IBM.Data.Tools.VSCache
 			try
 			{
 				//get connection node from cache
-				this.b(connectionInfo.e(), out existingConnection);
-                q.a(connectionInfo.e(), out sQuote);	
+				this.b(connectionInfo.getName(), out existingConnection);
+                q.a(connectionInfo.getName(), out sQuote);	
             
-                string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionInfo.e() + sQuote + "]";
+                string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionInfo.getName() + sQuote + "]";
                 XmlNode connNode = domInstance.SelectSingleNode(xPath);
 
                 // An existing node with the same DBCONNNAME is removed first so the cache never

@@ -33,7 +33,7 @@ namespace IBM.Data.Tools.VSCache
             {
                 // An existing cache entry for this connection is looked up first; the branches
                 // below decide whether to rebuild it or reuse it.
-                XmlNode cachenode = b(conxml);
+                XmlNode cachenode = findConnectionNode(conxml);
                 if (cachenode == null)
                 {
                     XmlNode tempCode = BuildXML4UDBOptions(fInfo, info);
@@ -173,7 +173,7 @@ namespace IBM.Data.Tools.VSCache
 
         internal void updateConnectionXml(string dbconnname, string newconxml)
         {
-            XmlNode cononode = b(dbconnname);
+            XmlNode cononode = findConnectionNode(dbconnname);
             if (cononode != null)
             {
                 XmlAttribute attr = cononode.Attributes[CacheElem.DBCONXML.ToString()];
@@ -185,7 +185,7 @@ namespace IBM.Data.Tools.VSCache
 
         internal void findConnectionAndUpdateFilterInfo(String dbconnname, String newFilterInfo)
         {
-            XmlNode cononode = b(dbconnname);
+            XmlNode cononode = findConnectionNode(dbconnname);
             if (cononode != null)
             {
                 XmlAttribute attr = cononode.Attributes[CacheElem.FILTERINFO.ToString()];
@@ -242,16 +242,16 @@ namespace IBM.Data.Tools.VSCache
             pnameColumnName = null;
             // When the filter info names no platform, the platform is read from the root node,
             // because the column names used to match objects depend on it.
-            if (fInfo.a() == default(DbPlatformName))
+            if (fInfo.getPlatform() == default(DbPlatformName))
             {
                 XmlNode rootNode = domInstance.SelectSingleNode(currentConnectionXPath);
                 String platformStr = null;
                 if (rootNode != null)
                     platformStr = XMLHandler.getPlatformName(rootNode);
                 if (platformStr != null && platformStr.Length > 0)
-                    fInfo.a(getPlatformNameFromString(platformStr));
+                    fInfo.setPlatform(getPlatformNameFromString(platformStr));
             }
-            getObjectColumnForPlatform(VSCacheElementInt, fInfo.a(), out pschemaColumnName, out pnameColumnName);
+            getObjectColumnForPlatform(VSCacheElementInt, fInfo.getPlatform(), out pschemaColumnName, out pnameColumnName);
             String closequotesp = "\"";
             String closequote = "\"";
             // A name that contains a double quote is delimited with single quotes in the XPath. A
@@ -284,7 +284,7 @@ namespace IBM.Data.Tools.VSCache
 
             // The search is scoped to the cached connection, so objects of the same name under
             // other connections are left alone.
-            XmlNode element = b(obj.VsConnectionInst.GetConnGuid());
+            XmlNode element = findConnectionNode(obj.VsConnectionInst.GetConnGuid());
             if (element == null)
                 return;
 
@@ -316,7 +316,7 @@ namespace IBM.Data.Tools.VSCache
             if (oname.IndexOf("\"") >= 0)
                 closequote = "'";
 
-            XmlNode element = b(obj.VsConnectionInst.GetConnGuid());
+            XmlNode element = findConnectionNode(obj.VsConnectionInst.GetConnGuid());
             if (element == null)
                 return;
             // Only the name attribute is matched here, with no schema, so the first object of that
@@ -333,7 +333,7 @@ namespace IBM.Data.Tools.VSCache
         /// The cached connection node of a key: the connection GUID, or a connection string, whose
         /// ToolsOptions segment is then the GUID. Null when the connection is not cached.
         /// </summary>
-        internal XmlNode b(string key)
+        internal XmlNode findConnectionNode(string key)
         {
             string quote;
             db2vcxml.q.a(key, out quote);
@@ -342,7 +342,7 @@ namespace IBM.Data.Tools.VSCache
             {
                 string connGuid = VSProviderUtil.GetConnGuidFromConnStr(key);
                 if (connGuid != key)
-                    node = b(connGuid);
+                    node = findConnectionNode(connGuid);
             }
             return node;
         }
@@ -354,8 +354,8 @@ namespace IBM.Data.Tools.VSCache
         internal string VSAddConnection(string connGuid, af info, FilterInfo fInfo)
         {
             connGuid = VSProviderUtil.GetConnGuidFromConnStr(connGuid);
-            string connName = info.e();
-            info.f(connGuid);
+            string connName = info.getName();
+            info.setName(connGuid);
             string connXml = addConnection(connGuid, info, fInfo);
             RenameVSConnection(connGuid, connName);
             return connXml;
@@ -363,21 +363,21 @@ namespace IBM.Data.Tools.VSCache
 
         internal void RenameVSConnection(string connGuid, string newConnName)
         {
-            XmlElement connNode = (XmlElement)b(connGuid);
+            XmlElement connNode = (XmlElement)findConnectionNode(connGuid);
             if (connNode != null && newConnName != null)
                 connNode.SetAttribute(CacheElem.CONNNAME.ToString(), newConnName);
         }
 
         internal void SetVSConnectionString(string connStr, string connGuid)
         {
-            XmlElement connNode = (XmlElement)b(connGuid);
+            XmlElement connNode = (XmlElement)findConnectionNode(connGuid);
             if (connNode != null)
                 connNode.SetAttribute(CacheElem.CONNSTRING.ToString(), connStr);
         }
 
         internal string GetVSConnString(string key)
         {
-            XmlElement connNode = (XmlElement)b(key);
+            XmlElement connNode = (XmlElement)findConnectionNode(key);
             return connNode == null ? null : connNode.GetAttribute(CacheElem.CONNSTRING.ToString());
         }
 
@@ -395,7 +395,7 @@ namespace IBM.Data.Tools.VSCache
         /// <summary>The connection's Filter element as XML, or null.</summary>
         internal string GetVSFilterInfo(string key)
         {
-            XmlNode connNode = b(key);
+            XmlNode connNode = findConnectionNode(key);
             XmlNode filterNode = connNode == null ? null : connNode.SelectSingleNode("Filter");
             return filterNode == null ? null : filterNode.OuterXml;
         }
@@ -403,7 +403,7 @@ namespace IBM.Data.Tools.VSCache
         /// <summary>Caches an object list of a connection, making its list element when it has none.</summary>
         internal string setServerObjectXmlStr(string element, string xml, string connGuid)
         {
-            XmlNode connNode = b(connGuid);
+            XmlNode connNode = findConnectionNode(connGuid);
             if (connNode != null && connNode.SelectSingleNode(element + "S") == null)
                 connNode.AppendChild(domInstance.CreateElement(element + "S"));
             return setServerObject(element, xml, connGuid);
@@ -436,7 +436,7 @@ namespace IBM.Data.Tools.VSCache
         {
             string option;
             bool enabled;
-            return al.v("CACHING", out option) && bool.TryParse(option, out enabled) ? enabled : defaultValue;
+            return al.getValue("CACHING", out option) && bool.TryParse(option, out enabled) ? enabled : defaultValue;
         }
 
         /// <summary>The folder of a connection's object files: server_files\&lt;key&gt; in the cache folder.</summary>

@@ -360,7 +360,7 @@ namespace IBM.Data.Tools.VSCache
 
         public XmlNode getConnectionNode(string connGuid)
         {
-            return b(connGuid);
+            return findConnectionNode(connGuid);
         }
 	}
 }

@@ -22,7 +22,7 @@ namespace IBM.Data.Tools.VSCache
             XmlNode pnode = null;
             string sStmt;
             sStmt = null;
-            pnode = this.b(sElemname);
+            pnode = this.findConnectionNode(sElemname);
             if (pnode != null)
                 sStmt = pnode.Attributes[CacheElem.Filename.ToString()].Value;
             return sStmt;
@@ -46,7 +46,7 @@ namespace IBM.Data.Tools.VSCache
             {
                 sDummyChar = "'";
             }
-            pnode = this.b(sObjectName);
+            pnode = this.findConnectionNode(sObjectName);
             if (pnode != null)
             {
                 // Builds, for example, PROCEDURES/PROCEDURE[SPECIFICNAME="SQL123"] relative to the

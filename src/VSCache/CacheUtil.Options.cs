@@ -83,7 +83,7 @@ namespace IBM.Data.Tools.VSCache
                  string passwords = null;
                  // This result replaces the one from LoadUserOptions, so once a cache file exists,
                  // success depends only on reading the passwords file and merging it.
-                 init = IBM.Data.Tools.db2vcxml.ak.a(vsCacheTemplateFilePath, out passwords);
+                 init = IBM.Data.Tools.db2vcxml.ak.read(vsCacheTemplateFilePath, out passwords);
                  // An empty or missing passwords string leaves the loaded document as it is and
                  // keeps init true.
                  if (init && passwords != null && passwords.Length != 0)
@@ -137,7 +137,7 @@ namespace IBM.Data.Tools.VSCache
 
                   string vsCacheTemplateFilePath = FileUtil.getDefaultCacheLocation(false) + "\\passwords.txt";
                   string passwords = null;
-                  init = IBM.Data.Tools.db2vcxml.ak.a(vsCacheTemplateFilePath, out passwords);
+                  init = IBM.Data.Tools.db2vcxml.ak.read(vsCacheTemplateFilePath, out passwords);
                   if (init && passwords != null && passwords.Length != 0)
                   {
                       init = IBM.Data.Tools.db2vcxml.x.a(passwords, ref domInstance);
@@ -294,7 +294,7 @@ namespace IBM.Data.Tools.VSCache
          udboptionsNode = domInstance.CreateNode(XmlNodeType.Element, IBM.Data.Tools.db2vcxml.ObjectType.BUFFERPOOL.ToString() + "S", "");
          cacheconnNode.AppendChild(udboptionsNode);
 
-         if (profile.a() == IBM.Data.Tools.db2vcxml.DbPlatformName.UDB390)
+         if (profile.getPlatform() == IBM.Data.Tools.db2vcxml.DbPlatformName.UDB390)
          {
              XmlNode options390Node = domInstance.CreateNode(XmlNodeType.Element, Options390.OPTIONS390.ToString(), "");
              if (options390Node != null)

@@ -31,7 +31,7 @@ namespace IBM.Data.Tools.VSCache
 			XmlNode xmlElem;
 
 			// take the platform from the root node when the filter does not know it
-			if (fInfo.a() == DbPlatformName.Unknown)
+			if (fInfo.getPlatform() == DbPlatformName.Unknown)
 			{
 				nSchemaNodes = domInstance.SelectSingleNode(currentConnectionXPath);
 				sPlatform = null;
@@ -40,13 +40,13 @@ namespace IBM.Data.Tools.VSCache
 					sPlatform = XMLHandler.getPlatformName(nSchemaNodes);
 
 				if (sPlatform != null && sPlatform.Length != 0)
-					fInfo.a(getPlatformNameFromString(sPlatform));
+					fInfo.setPlatform(getPlatformNameFromString(sPlatform));
 			}
 
 			// Column names depend on both object level and platform, so they must be looked up
 			// after the platform may have changed.
-			getObjectColumnForPlatform (sSrcLevel, fInfo.a(), out sSrcNameColumn, out sSrcQualColumn);
-			getObjectColumnForPlatform (sDestLevel, fInfo.a(), out sDestNameColumn, out sDestQualColumn);
+			getObjectColumnForPlatform (sSrcLevel, fInfo.getPlatform(), out sSrcNameColumn, out sSrcQualColumn);
+			getObjectColumnForPlatform (sDestLevel, fInfo.getPlatform(), out sDestNameColumn, out sDestQualColumn);
 
 			sSrcQualifierQuote = @""""; // one quote
 			sSrcObjectQuote = @"""";

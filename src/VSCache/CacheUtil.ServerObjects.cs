@@ -24,7 +24,7 @@ namespace IBM.Data.Tools.VSCache
                 string listXpath;
                 XmlDocument serverObjectDOM = new XmlDocument();
                 serverObjectDOM.LoadXml(serverObject);
-                XmlNode cachedDataForPathNode = b(xPath);
+                XmlNode cachedDataForPathNode = findConnectionNode(xPath);
                 if (cachedDataForPathNode != null)
                 {
                     listXpath = serverObjectName + "S";
@@ -111,7 +111,7 @@ namespace IBM.Data.Tools.VSCache
             {
                 XmlDocument serverObjectDOM = new XmlDocument();
                 serverObjectDOM.LoadXml(serverObject);
-                XmlNode cachedDataForPathNode = b(xPath);
+                XmlNode cachedDataForPathNode = findConnectionNode(xPath);
                 if (cachedDataForPathNode != null)
                 {
                     XmlNode nameListForPathNode;
@@ -174,7 +174,7 @@ namespace IBM.Data.Tools.VSCache
 
             XmlDocument serverObjectDoc = new XmlDocument();
             serverObjectDoc.LoadXml(serverObject);
-            XmlNode cachedData = b(xPath);
+            XmlNode cachedData = findConnectionNode(xPath);
             if (cachedData == null)
                 return outerXml;
 
@@ -256,7 +256,7 @@ namespace IBM.Data.Tools.VSCache
             string quoteString;
             string quote;
 
-            XmlNode cachedData = b(xPath);
+            XmlNode cachedData = findConnectionNode(xPath);
             if (cachedData == null)
                 return;
 
@@ -438,7 +438,7 @@ namespace IBM.Data.Tools.VSCache
             string outerXml = null;
             string modifyStr;
             XmlNodeList xmlNodeList;
-            XmlNode cachedData = b(file);
+            XmlNode cachedData = findConnectionNode(file);
             if (cachedData == null)
                 return outerXml;
             modifyStr = key + "S" + "/" + key;

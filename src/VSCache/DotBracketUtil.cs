@@ -324,7 +324,7 @@ namespace IBM.Data.Tools.VSCache
                 {
                     // A platform of Unknown skips the server-type search, so only routines from
                     // the connection's own cache are returned.
-                    DbPlatformName _dbPlatformName = _aliasInfo.a();
+                    DbPlatformName _dbPlatformName = _aliasInfo.getPlatform();
 
                     if (_dbPlatformName != DbPlatformName.Unknown)
                     {
@@ -813,7 +813,7 @@ namespace IBM.Data.Tools.VSCache
 
                 if (_aliasInfo != null)
                 {
-                    DbPlatformName _dbPlatformName = _aliasInfo.a();
+                    DbPlatformName _dbPlatformName = _aliasInfo.getPlatform();
 
                     if (_dbPlatformName != DbPlatformName.Unknown)
                     {

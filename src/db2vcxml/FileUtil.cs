@@ -79,7 +79,7 @@ namespace IBM.Data.Tools.db2vcxml
     public class ak
     {
         /// <summary>The text of path, null when there is no such file; false when it can't be read.</summary>
-        public static bool a(string path, out string content)
+        public static bool read(string path, out string content)
         {
             content = null;
             try

@@ -9,15 +9,15 @@ namespace IBM.Data.Tools.db2vcxml
         private string name, connString, alias, invariantName, password, userName;
         private DbPlatformName platform;
 
-        public DbPlatformName a() { return platform; }
-        public void a(DbPlatformName p) { platform = p; }
-        public void a(string pwd) { password = pwd; }
-        public void b(string dbAlias) { alias = dbAlias; }
-        public void c(string connStr) { connString = connStr; }
-        public string e() { return name; }
-        public void f(string connName) { name = connName; }
-        public void g(string user) { userName = user; }
-        public void h(string invariant) { invariantName = invariant; }
+        public DbPlatformName getPlatform() { return platform; }
+        public void setPlatform(DbPlatformName p) { platform = p; }
+        public void setPassword(string pwd) { password = pwd; }
+        public void setAlias(string dbAlias) { alias = dbAlias; }
+        public void setConnString(string connStr) { connString = connStr; }
+        public string getName() { return name; }
+        public void setName(string connName) { name = connName; }
+        public void setUserName(string user) { userName = user; }
+        public void setInvariantName(string invariant) { invariantName = invariant; }
         public string getConnString() { return connString; }
 
         internal string Alias { get { return alias; } }

@@ -19,45 +19,45 @@ namespace IBM.Data.Tools.db2vcxml
 
         public static void a(XmlDocument options) { userOptions = options; }
 
-        internal static bool v(string name, out string value)
+        internal static bool getValue(string name, out string value)
         {
             XmlNode node = userOptions == null ? null : userOptions.SelectSingleNode("//" + name);
             value = node == null ? null : node.InnerText.Trim();
             return value != null && value.Length > 0;
         }
 
-        internal static bool v(string name, out bool value)
+        internal static bool getValue(string name, out bool value)
         {
             string s;
             value = false;
-            return v(name, out s) && bool.TryParse(s, out value);
+            return getValue(name, out s) && bool.TryParse(s, out value);
         }
 
         /// <summary>Table types of the table filter.</summary>
-        public static bool a(out string tableTypes) { return v("TABLETYPES", out tableTypes); }
-        public static bool b(out bool sslv3) { return v(Options390.SSLV3.ToString(), out sslv3); }
+        public static bool a(out string tableTypes) { return getValue("TABLETYPES", out tableTypes); }
+        public static bool b(out bool sslv3) { return getValue(Options390.SSLV3.ToString(), out sslv3); }
         /// <summary>Whether the object folders are refreshed right after a connection is added.</summary>
-        public static bool d(out bool afterConnection) { return v("REFRESHAFTERCONNECTION", out afterConnection); }
-        public static bool d(out string buildUtility) { return v(Options390.BUILDUTILITY.ToString(), out buildUtility); }
-        public static bool e(out string buildOwner) { return v(Options390.BUILDOWNER.ToString(), out buildOwner); }
-        public static bool f(out string wlmEnvironment) { return v(Options390.WLMENVIRONMENT.ToString(), out wlmEnvironment); }
+        public static bool d(out bool afterConnection) { return getValue("REFRESHAFTERCONNECTION", out afterConnection); }
+        public static bool d(out string buildUtility) { return getValue(Options390.BUILDUTILITY.ToString(), out buildUtility); }
+        public static bool e(out string buildOwner) { return getValue(Options390.BUILDOWNER.ToString(), out buildOwner); }
+        public static bool f(out string wlmEnvironment) { return getValue(Options390.WLMENVIRONMENT.ToString(), out wlmEnvironment); }
         /// <summary>Command timeout in seconds.</summary>
         public static bool f(out int commandTimeout)
         {
             string s;
             commandTimeout = 0;
-            return v("COMMANDTIMEOUT", out s) && int.TryParse(s, out commandTimeout);
+            return getValue("COMMANDTIMEOUT", out s) && int.TryParse(s, out commandTimeout);
         }
-        public static bool g(out string collectionId) { return v(Options390.COLLECTIONID.ToString(), out collectionId); }
-        public static bool h(out string schemaGroup) { return v(Options390.SCHEMAGROUP.ToString(), out schemaGroup); }
-        public static bool i(out string db2Port) { return v(Options390.DB2PORT.ToString(), out db2Port); }
-        public static bool j(out string db2HostCcsid) { return v(Options390.DB2HOSTCCSID.ToString(), out db2HostCcsid); }
-        public static bool k(out string localHostCcsid) { return v(Options390.LOCALHOSTCCSID.ToString(), out localHostCcsid); }
-        public static bool n(out string locationName) { return v(Options390.LOCATIONNAME.ToString(), out locationName); }
-        public static bool p(out string hostName) { return v(Options390.HOSTNAME.ToString(), out hostName); }
-        public static bool q(out string packageOwner) { return v(Options390.PACKAGEOWNER.ToString(), out packageOwner); }
+        public static bool g(out string collectionId) { return getValue(Options390.COLLECTIONID.ToString(), out collectionId); }
+        public static bool h(out string schemaGroup) { return getValue(Options390.SCHEMAGROUP.ToString(), out schemaGroup); }
+        public static bool i(out string db2Port) { return getValue(Options390.DB2PORT.ToString(), out db2Port); }
+        public static bool j(out string db2HostCcsid) { return getValue(Options390.DB2HOSTCCSID.ToString(), out db2HostCcsid); }
+        public static bool k(out string localHostCcsid) { return getValue(Options390.LOCALHOSTCCSID.ToString(), out localHostCcsid); }
+        public static bool n(out string locationName) { return getValue(Options390.LOCATIONNAME.ToString(), out locationName); }
+        public static bool p(out string hostName) { return getValue(Options390.HOSTNAME.ToString(), out hostName); }
+        public static bool q(out string packageOwner) { return getValue(Options390.PACKAGEOWNER.ToString(), out packageOwner); }
         /// <summary>Statement separator of scripts.</summary>
-        public static bool r(out string separator) { return v("STATEMENTSEPARATOR", out separator); }
+        public static bool r(out string separator) { return getValue("STATEMENTSEPARATOR", out separator); }
     }
 
     /// <summary>The z/OS build options of the user options, by their ServerOptions names.</summary>
@@ -67,18 +67,18 @@ namespace IBM.Data.Tools.db2vcxml
         public static bool BuildOwner(out string s) { return al.e(out s); }
         public static bool WLMEnvironment(out string s) { return al.f(out s); }
         public static bool BuildUtility(out string s) { return al.d(out s); }
-        public static bool ExternalSecurity(out string s) { return al.v(Options390.ExternalSecurity.ToString(), out s); }
-        public static bool PrecompileOptions(out string s) { return al.v(Options390.PrecompileOptions.ToString(), out s); }
-        public static bool CompileOptions(out string s) { return al.v(Options390.CompileOptions.ToString(), out s); }
-        public static bool PrelinkOptions(out string s) { return al.v(Options390.PrelinkOptions.ToString(), out s); }
-        public static bool LinkOptions(out string s) { return al.v(Options390.LinkOptions.ToString(), out s); }
-        public static bool BindOptions(out string s) { return al.v(Options390.BindOptions.ToString(), out s); }
-        public static bool RuntimeOptions(out string s) { return al.v(Options390.RuntimeOptions.ToString(), out s); }
+        public static bool ExternalSecurity(out string s) { return al.getValue(Options390.ExternalSecurity.ToString(), out s); }
+        public static bool PrecompileOptions(out string s) { return al.getValue(Options390.PrecompileOptions.ToString(), out s); }
+        public static bool CompileOptions(out string s) { return al.getValue(Options390.CompileOptions.ToString(), out s); }
+        public static bool PrelinkOptions(out string s) { return al.getValue(Options390.PrelinkOptions.ToString(), out s); }
+        public static bool LinkOptions(out string s) { return al.getValue(Options390.LinkOptions.ToString(), out s); }
+        public static bool BindOptions(out string s) { return al.getValue(Options390.BindOptions.ToString(), out s); }
+        public static bool RuntimeOptions(out string s) { return al.getValue(Options390.RuntimeOptions.ToString(), out s); }
         public static bool VerboseBuild(out bool b)
         {
             string s;
             b = false;
-            return al.v(Options390.VerboseBuild.ToString(), out s) && bool.TryParse(s, out b);
+            return al.getValue(Options390.VerboseBuild.ToString(), out s) && bool.TryParse(s, out b);
         }
     }
 
@@ -88,7 +88,7 @@ namespace IBM.Data.Tools.db2vcxml
         public static bool GetMaxRows(out int maxRows)
         {
             string s;
-            if (!al.v("MAXROWS", out s) || !int.TryParse(s, out maxRows))
+            if (!al.getValue("MAXROWS", out s) || !int.TryParse(s, out maxRows))
                 maxRows = 100;
             return true;
         }
@@ -99,7 +99,7 @@ namespace IBM.Data.Tools.db2vcxml
         /// <summary>Whether passwords are saved apart from the cache (REMOVEALLPASSWORDS option; true when not set).</summary>
         public static bool isRemoveAllPassword(out bool removeAll)
         {
-            if (!al.v("REMOVEALLPASSWORDS", out removeAll))
+            if (!al.getValue("REMOVEALLPASSWORDS", out removeAll))
                 removeAll = true;
             return true;
         }

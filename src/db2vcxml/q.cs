@@ -34,10 +34,10 @@ namespace IBM.Data.Tools.db2vcxml
         /// <summary>Carries the values of oldOptions into the same elements of newOptions.</summary>
         public static void a(XmlDocument oldOptions, XmlDocument newOptions)
         {
-            a(oldOptions.DocumentElement, newOptions.DocumentElement);
+            mergeOptions(oldOptions.DocumentElement, newOptions.DocumentElement);
         }
 
-        private static void a(XmlNode from, XmlNode to)
+        private static void mergeOptions(XmlNode from, XmlNode to)
         {
             if (from == null || to == null)
                 return;
@@ -49,7 +49,7 @@ namespace IBM.Data.Tools.db2vcxml
                 if (child.SelectSingleNode("*") == null)
                     child.InnerText = old.InnerText;
                 else
-                    a(old, child);
+                    mergeOptions(old, child);
             }
         }
 

@@ -11,7 +11,7 @@ namespace IBM.Data.Tools.db2vcxml
         internal const string DBCONNNAME = "DBCONNNAME";
         private const string DBALIAS = "DBALIAS";
 
-        private static string v(XmlNode node, object name)
+        private static string attributeValue(XmlNode node, object name)
         {
             XmlAttribute attr = node.Attributes[name.ToString()];
             return attr == null ? null : attr.Value;
@@ -20,19 +20,19 @@ namespace IBM.Data.Tools.db2vcxml
         /// <summary>The connection held by a cache node, or null when the node is no connection.</summary>
         public static af a(XmlNode node)
         {
-            if (node == null || node.Attributes == null || v(node, DBCONNNAME) == null)
+            if (node == null || node.Attributes == null || attributeValue(node, DBCONNNAME) == null)
                 return null;
             af info = new af();
-            info.f(v(node, DBCONNNAME));
-            info.c(v(node, CacheElem.CONNSTRING));
-            info.b(v(node, DBALIAS));
-            info.h(v(node, CacheElem.PROVIDER));
-            info.g(v(node, CacheElem.USERID));
-            info.a(v(node, CacheElem.PASSWORD));
-            string platform = v(node, CacheElem.SERVER_TYPE);
+            info.setName(attributeValue(node, DBCONNNAME));
+            info.setConnString(attributeValue(node, CacheElem.CONNSTRING));
+            info.setAlias(attributeValue(node, DBALIAS));
+            info.setInvariantName(attributeValue(node, CacheElem.PROVIDER));
+            info.setUserName(attributeValue(node, CacheElem.USERID));
+            info.setPassword(attributeValue(node, CacheElem.PASSWORD));
+            string platform = attributeValue(node, CacheElem.SERVER_TYPE);
             DbPlatformName p;
             if (platform != null && System.Enum.TryParse(platform, out p))
-                info.a(p);
+                info.setPlatform(p);
             return info;
         }
 
@@ -40,13 +40,13 @@ namespace IBM.Data.Tools.db2vcxml
         public static void a(XmlDocument doc, af info, ref XmlNode node)
         {
             XmlElement elem = (XmlElement)node;
-            elem.SetAttribute(DBCONNNAME, info.e() ?? "");
+            elem.SetAttribute(DBCONNNAME, info.getName() ?? "");
             elem.SetAttribute(CacheElem.CONNSTRING.ToString(), info.getConnString() ?? "");
             elem.SetAttribute(DBALIAS, info.Alias ?? "");
             elem.SetAttribute(CacheElem.PROVIDER.ToString(), info.InvariantName ?? "");
             elem.SetAttribute(CacheElem.USERID.ToString(), info.UserName ?? "");
             elem.SetAttribute(CacheElem.PASSWORD.ToString(), info.Password ?? "");
-            elem.SetAttribute(CacheElem.SERVER_TYPE.ToString(), info.a().ToString());
+            elem.SetAttribute(CacheElem.SERVER_TYPE.ToString(), info.getPlatform().ToString());
         }
 
         /// <summary>
