@@ -200,7 +200,7 @@ namespace IBM.Data.Tools.VSCache
             string sQuote = "\"";
             // sQuote is an out argument, so its initial value is overwritten before it is used in
             // the XPath.
-            q.a(connectionName, out sQuote);
+            q.getValidQuotationMarks(connectionName, out sQuote);
             // Matches the OptionalParams child of the connection whose DBCONNNAME equals
             // connectionName; returns null when either node is missing.
             string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]/" + Options390.OptionalParams.ToString();
@@ -226,10 +226,10 @@ namespace IBM.Data.Tools.VSCache
 
 				// The options node is looked up and imported only when q.a accepts the text; if it
 				// does not, node and newNode stay null and the cache is left untouched.
-				if ( q.a(unencodedText, out xmlBuffer) )
+				if ( q.tryLoadXml(unencodedText, out xmlBuffer) )
 				{
 					string sQuote = "\"";
-					q.a(key, out sQuote);
+					q.getValidQuotationMarks(key, out sQuote);
 					string xPath = connectionXPath + 
 						"[@DBCONNNAME=" + sQuote + key + sQuote + "]/" + Options390.OptionalParams.ToString();
 					node = domInstance.SelectSingleNode(xPath);	    
@@ -261,7 +261,7 @@ namespace IBM.Data.Tools.VSCache
 			string outerXml = null;
 
             string sQuote = "\"";
-            q.a(connectionName, out sQuote);
+            q.getValidQuotationMarks(connectionName, out sQuote);
             string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
             XmlNode node;
             node = domInstance.SelectSingleNode(xPath);
@@ -279,7 +279,7 @@ namespace IBM.Data.Tools.VSCache
 		internal void b(string connectionName, out af connectionInfo)
         {
             string sQuote = "\"";
-            q.a(connectionName, out sQuote);
+            q.getValidQuotationMarks(connectionName, out sQuote);
             string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
             XmlNode node;
             connectionInfo = null;
@@ -290,7 +290,7 @@ namespace IBM.Data.Tools.VSCache
                 // connectionInfo stays null when no node has this DBCONNNAME.
                 return;
             }
-            connectionInfo = x.a(node);
+            connectionInfo = x.readConnection(node);
         }
 
         //Returns OUTER XML of the connection node with its options node after importing the XmlNode from LIVE domInstance..
@@ -326,7 +326,7 @@ namespace IBM.Data.Tools.VSCache
 			string outerXml = null;
 
             string sQuote = "\"";
-            q.a(connectionName, out sQuote);
+            q.getValidQuotationMarks(connectionName, out sQuote);
             string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
             XmlNode importedConnNode = domInstance.SelectSingleNode(xPath);
 
@@ -356,7 +356,7 @@ namespace IBM.Data.Tools.VSCache
 			string outerXml = null;
 
             string sQuote = "\"";
-            q.a(connectionInfo.getName(), out sQuote);
+            q.getValidQuotationMarks(connectionInfo.getName(), out sQuote);
             string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionInfo.getName() + sQuote + "]";
             XmlNode connNode;
             connNode = domInstance.SelectSingleNode(xPath);
@@ -366,7 +366,7 @@ namespace IBM.Data.Tools.VSCache
                 // All attributes are stripped before the node is rebuilt from connectionInfo, so
                 // attributes absent from connectionInfo do not survive on the live node.
                 connNode.Attributes.RemoveAll();
-                x.a(domInstance, connectionInfo, ref connNode);
+                x.writeConnection(domInstance, connectionInfo, ref connNode);
                 // Importing without deep copy exports only the connection element and its
                 // attributes; child nodes such as the options node are left out of the returned
                 // XML.
@@ -380,7 +380,7 @@ namespace IBM.Data.Tools.VSCache
 		internal string a(string key, af connectionInfo)
 		{
             string sQuote = "\"";
-            q.a(key, out sQuote);
+            q.getValidQuotationMarks(key, out sQuote);
             string xPath;
             XmlNode node;
 			xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + key + sQuote + "]";
@@ -391,7 +391,7 @@ namespace IBM.Data.Tools.VSCache
 				// This edits the live cache node in place, so the new attributes stay in
 				// domInstance after the call returns, not just in the returned string.
 				node.Attributes.RemoveAll();
-				x.a(domInstance, connectionInfo, ref node);
+				x.writeConnection(domInstance, connectionInfo, ref node);
 			
 				// A shallow import means the returned XML carries the connection attributes only,
 				// with no child nodes.
@@ -407,7 +407,7 @@ namespace IBM.Data.Tools.VSCache
         //Call this method to get all connections from Cache
         internal string qk()
         {
-            string xmlData = q.b(domInstance, connectionXPath);
+            string xmlData = q.exportNodes(domInstance, connectionXPath);
             if (xmlData != null)
             {
 				XmlDocument tempXmlDataDomDocument = new XmlDocument();
@@ -452,7 +452,7 @@ namespace IBM.Data.Tools.VSCache
 			ArrayList _connectionList;
 
 			//get database connections
-			connectionNodeList = q.a(domInstance, connectionXPath);
+			connectionNodeList = q.selectNodes(domInstance, connectionXPath);
             af connection = null;
 		
 			if(connectionNodeList != null)
@@ -461,7 +461,7 @@ namespace IBM.Data.Tools.VSCache
 
 				foreach(XmlNode dbNode in connectionNodeList)
 				{
-					connection = x.a(dbNode);
+					connection = x.readConnection(dbNode);
 
 					//add connection in the new windows collection
 					if (connection != null) 
@@ -489,7 +489,7 @@ namespace IBM.Data.Tools.VSCache
 			{
 				//get connection node from cache
 				this.b(connectionInfo.getName(), out existingConnection);
-                q.a(connectionInfo.getName(), out sQuote);	
+                q.getValidQuotationMarks(connectionInfo.getName(), out sQuote);	
             
                 string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionInfo.getName() + sQuote + "]";
                 XmlNode connNode = domInstance.SelectSingleNode(xPath);
@@ -507,7 +507,7 @@ namespace IBM.Data.Tools.VSCache
 				//New connection added to the cache
 				connNode = BuildXML4UDBOptions(connectionOptions, connectionInfo);
 
-				x.a(domInstance, connectionInfo, ref connNode);
+				x.writeConnection(domInstance, connectionInfo, ref connNode);
 				
 				XmlNode importedConnNode = domInstance.ImportNode(connNode, false);
 				xmlData = importedConnNode.OuterXml;

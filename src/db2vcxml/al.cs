@@ -10,14 +10,14 @@ namespace IBM.Data.Tools.db2vcxml
     {
         private static XmlDocument userOptions;
 
-        public static XmlDocument a()
+        public static XmlDocument getUserOptions()
         {
             if (userOptions == null)
                 userOptions = new XmlDocument();
             return userOptions;
         }
 
-        public static void a(XmlDocument options) { userOptions = options; }
+        public static void setUserOptions(XmlDocument options) { userOptions = options; }
 
         internal static bool getValue(string name, out string value)
         {
@@ -34,39 +34,39 @@ namespace IBM.Data.Tools.db2vcxml
         }
 
         /// <summary>Table types of the table filter.</summary>
-        public static bool a(out string tableTypes) { return getValue("TABLETYPES", out tableTypes); }
-        public static bool b(out bool sslv3) { return getValue(Options390.SSLV3.ToString(), out sslv3); }
+        public static bool getTableTypes(out string tableTypes) { return getValue("TABLETYPES", out tableTypes); }
+        public static bool getSslv3(out bool sslv3) { return getValue(Options390.SSLV3.ToString(), out sslv3); }
         /// <summary>Whether the object folders are refreshed right after a connection is added.</summary>
-        public static bool d(out bool afterConnection) { return getValue("REFRESHAFTERCONNECTION", out afterConnection); }
-        public static bool d(out string buildUtility) { return getValue(Options390.BUILDUTILITY.ToString(), out buildUtility); }
-        public static bool e(out string buildOwner) { return getValue(Options390.BUILDOWNER.ToString(), out buildOwner); }
-        public static bool f(out string wlmEnvironment) { return getValue(Options390.WLMENVIRONMENT.ToString(), out wlmEnvironment); }
+        public static bool getRefreshAfterConnection(out bool afterConnection) { return getValue("REFRESHAFTERCONNECTION", out afterConnection); }
+        public static bool getBuildUtility(out string buildUtility) { return getValue(Options390.BUILDUTILITY.ToString(), out buildUtility); }
+        public static bool getBuildOwner(out string buildOwner) { return getValue(Options390.BUILDOWNER.ToString(), out buildOwner); }
+        public static bool getWlmEnvironment(out string wlmEnvironment) { return getValue(Options390.WLMENVIRONMENT.ToString(), out wlmEnvironment); }
         /// <summary>Command timeout in seconds.</summary>
-        public static bool f(out int commandTimeout)
+        public static bool getCommandTimeout(out int commandTimeout)
         {
             string s;
             commandTimeout = 0;
             return getValue("COMMANDTIMEOUT", out s) && int.TryParse(s, out commandTimeout);
         }
-        public static bool g(out string collectionId) { return getValue(Options390.COLLECTIONID.ToString(), out collectionId); }
-        public static bool h(out string schemaGroup) { return getValue(Options390.SCHEMAGROUP.ToString(), out schemaGroup); }
-        public static bool i(out string db2Port) { return getValue(Options390.DB2PORT.ToString(), out db2Port); }
-        public static bool j(out string db2HostCcsid) { return getValue(Options390.DB2HOSTCCSID.ToString(), out db2HostCcsid); }
-        public static bool k(out string localHostCcsid) { return getValue(Options390.LOCALHOSTCCSID.ToString(), out localHostCcsid); }
-        public static bool n(out string locationName) { return getValue(Options390.LOCATIONNAME.ToString(), out locationName); }
-        public static bool p(out string hostName) { return getValue(Options390.HOSTNAME.ToString(), out hostName); }
-        public static bool q(out string packageOwner) { return getValue(Options390.PACKAGEOWNER.ToString(), out packageOwner); }
+        public static bool getCollectionId(out string collectionId) { return getValue(Options390.COLLECTIONID.ToString(), out collectionId); }
+        public static bool getSchemaGroup(out string schemaGroup) { return getValue(Options390.SCHEMAGROUP.ToString(), out schemaGroup); }
+        public static bool getDb2Port(out string db2Port) { return getValue(Options390.DB2PORT.ToString(), out db2Port); }
+        public static bool getDb2HostCcsid(out string db2HostCcsid) { return getValue(Options390.DB2HOSTCCSID.ToString(), out db2HostCcsid); }
+        public static bool getLocalHostCcsid(out string localHostCcsid) { return getValue(Options390.LOCALHOSTCCSID.ToString(), out localHostCcsid); }
+        public static bool getLocationName(out string locationName) { return getValue(Options390.LOCATIONNAME.ToString(), out locationName); }
+        public static bool getHostName(out string hostName) { return getValue(Options390.HOSTNAME.ToString(), out hostName); }
+        public static bool getPackageOwner(out string packageOwner) { return getValue(Options390.PACKAGEOWNER.ToString(), out packageOwner); }
         /// <summary>Statement separator of scripts.</summary>
-        public static bool r(out string separator) { return getValue("STATEMENTSEPARATOR", out separator); }
+        public static bool getStatementSeparator(out string separator) { return getValue("STATEMENTSEPARATOR", out separator); }
     }
 
     /// <summary>The z/OS build options of the user options, by their ServerOptions names.</summary>
     public class Options390Values
     {
-        public static bool CollectionID(out string s) { return al.g(out s); }
-        public static bool BuildOwner(out string s) { return al.e(out s); }
-        public static bool WLMEnvironment(out string s) { return al.f(out s); }
-        public static bool BuildUtility(out string s) { return al.d(out s); }
+        public static bool CollectionID(out string s) { return al.getCollectionId(out s); }
+        public static bool BuildOwner(out string s) { return al.getBuildOwner(out s); }
+        public static bool WLMEnvironment(out string s) { return al.getWlmEnvironment(out s); }
+        public static bool BuildUtility(out string s) { return al.getBuildUtility(out s); }
         public static bool ExternalSecurity(out string s) { return al.getValue(Options390.ExternalSecurity.ToString(), out s); }
         public static bool PrecompileOptions(out string s) { return al.getValue(Options390.PrecompileOptions.ToString(), out s); }
         public static bool CompileOptions(out string s) { return al.getValue(Options390.CompileOptions.ToString(), out s); }

@@ -9,14 +9,14 @@ namespace IBM.Data.Tools.db2vcxml
         /// The quote that can delimit value in an XPath literal: a double quote, or a single quote
         /// when value holds a double quote.
         /// </summary>
-        public static bool a(string value, out string quote)
+        public static bool getValidQuotationMarks(string value, out string quote)
         {
             quote = value != null && value.IndexOf('"') >= 0 ? "'" : "\"";
             return true;
         }
 
         /// <summary>Parses xml without resolving external entities; false when it is no XML.</summary>
-        public static bool a(string xml, out XmlDocument doc)
+        public static bool tryLoadXml(string xml, out XmlDocument doc)
         {
             doc = new XmlDocument();
             doc.XmlResolver = null;
@@ -32,7 +32,7 @@ namespace IBM.Data.Tools.db2vcxml
         }
 
         /// <summary>Carries the values of oldOptions into the same elements of newOptions.</summary>
-        public static void a(XmlDocument oldOptions, XmlDocument newOptions)
+        public static void mergeOptions(XmlDocument oldOptions, XmlDocument newOptions)
         {
             mergeOptions(oldOptions.DocumentElement, newOptions.DocumentElement);
         }
@@ -53,13 +53,13 @@ namespace IBM.Data.Tools.db2vcxml
             }
         }
 
-        public static XmlNodeList a(XmlDocument doc, string xpath)
+        public static XmlNodeList selectNodes(XmlDocument doc, string xpath)
         {
             return doc.SelectNodes(xpath);
         }
 
         /// <summary>The nodes at xpath copied under a CACHE root, or null when there are none.</summary>
-        public static string b(XmlDocument doc, string xpath)
+        public static string exportNodes(XmlDocument doc, string xpath)
         {
             XmlNodeList nodes = doc.SelectNodes(xpath);
             if (nodes.Count == 0)
@@ -77,7 +77,7 @@ namespace IBM.Data.Tools.db2vcxml
         public static bool isValidXml(string xml)
         {
             XmlDocument doc;
-            return xml != null && q.a(xml, out doc);
+            return xml != null && q.tryLoadXml(xml, out doc);
         }
 
         /// <summary>A list of strings as XML, read back by unserializeList.</summary>
@@ -94,7 +94,7 @@ namespace IBM.Data.Tools.db2vcxml
         {
             System.Collections.ArrayList list = new System.Collections.ArrayList();
             XmlDocument doc;
-            if (q.a(xml, out doc))
+            if (q.tryLoadXml(xml, out doc))
             {
                 foreach (XmlNode item in doc.DocumentElement.ChildNodes)
                     list.Add(item.InnerText);

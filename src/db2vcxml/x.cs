@@ -18,7 +18,7 @@ namespace IBM.Data.Tools.db2vcxml
         }
 
         /// <summary>The connection held by a cache node, or null when the node is no connection.</summary>
-        public static af a(XmlNode node)
+        public static af readConnection(XmlNode node)
         {
             if (node == null || node.Attributes == null || attributeValue(node, DBCONNNAME) == null)
                 return null;
@@ -37,7 +37,7 @@ namespace IBM.Data.Tools.db2vcxml
         }
 
         /// <summary>Writes the connection's values as attributes of node.</summary>
-        public static void a(XmlDocument doc, af info, ref XmlNode node)
+        public static void writeConnection(XmlDocument doc, af info, ref XmlNode node)
         {
             XmlElement elem = (XmlElement)node;
             elem.SetAttribute(DBCONNNAME, info.getName() ?? "");
@@ -54,7 +54,7 @@ namespace IBM.Data.Tools.db2vcxml
         /// "name;password" line per connection) onto the connections of doc and into their
         /// connection strings.
         /// </summary>
-        public static bool a(string passwords, ref XmlDocument doc)
+        public static bool restorePasswords(string passwords, ref XmlDocument doc)
         {
             XmlNodeList conns = doc.SelectNodes("//*[@" + DBCONNNAME + "]");
             foreach (string line in passwords.Split('\n'))
@@ -76,7 +76,7 @@ namespace IBM.Data.Tools.db2vcxml
         }
 
         /// <summary>The completion entry named by the text of childName under node.</summary>
-        public static n a(XmlNode node, string childName)
+        public static n readCompletionEntry(XmlNode node, string childName)
         {
             XmlNode child = node.SelectSingleNode(childName);
             return child == null ? null : new n(child.InnerText);

@@ -1966,7 +1966,7 @@ namespace IBM.Data.Tools.Provider.Common
             string src;
 
             // Falls back to "@" when no terminator is set.
-            if (!al.r(out atStr))
+            if (!al.getStatementSeparator(out atStr))
             {
                 atStr = "@";
             }
