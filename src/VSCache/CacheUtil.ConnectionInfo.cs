@@ -193,7 +193,7 @@ namespace IBM.Data.Tools.VSCache
 
 		// Cache utilities.. 
         // get the options node of the connection node based on the connectionName
-		internal string e(string connectionName)
+		internal string getConnectionOptionsXml(string connectionName)
 		{
 			string outerXml = null;
 
@@ -213,7 +213,7 @@ namespace IBM.Data.Tools.VSCache
 			return outerXml;
 		}
 
-        internal bool qx(string key, string unencodedText) 
+        internal bool setConnectionOptionsXml(string key, string unencodedText) 
         {
 			bool retVal = false;
 
@@ -256,7 +256,7 @@ namespace IBM.Data.Tools.VSCache
         }
 
         //Returns OUTER XML of the connection node after importing the XmlNode from LIVE domInstance..
-        internal string a(string connectionName, bool deep)
+        internal string getConnectionXml(string connectionName, bool deep)
         {
 			string outerXml = null;
 
@@ -276,7 +276,7 @@ namespace IBM.Data.Tools.VSCache
             return outerXml;
         }
 
-		internal void b(string connectionName, out af connectionInfo)
+		internal void getConnectionInfo(string connectionName, out af connectionInfo)
         {
             string sQuote = "\"";
             q.getValidQuotationMarks(connectionName, out sQuote);
@@ -294,7 +294,7 @@ namespace IBM.Data.Tools.VSCache
         }
 
         //Returns OUTER XML of the connection node with its options node after importing the XmlNode from LIVE domInstance..
-        internal string g(string connectionName)
+        internal string getConnectionWithOptionsXml(string connectionName)
         {
 			string outerXml = null;
 
@@ -321,7 +321,7 @@ namespace IBM.Data.Tools.VSCache
         }
 
         //Returns OUTER XML of the connection node with its options node after importing the XmlNode from LIVE domInstance..
-        internal string j(string connectionName)
+        internal string getConnectionWithOptionsXmlByName(string connectionName)
         {
 			string outerXml = null;
 
@@ -332,8 +332,8 @@ namespace IBM.Data.Tools.VSCache
 
 			if (importedConnNode != null)
 			{
-				// Same shape as g(): the connection attributes plus a deep copy of the options
-				// node, found here by a full path from the document root.
+				// Same shape as getConnectionWithOptionsXml(): the connection attributes plus a deep
+				// copy of the options node, found here by a full path from the document root.
 				XmlNode cNode = domInstance.ImportNode(importedConnNode, false);
 
 				string objCoNode = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]/" + Options390.OptionalParams.ToString();
@@ -351,7 +351,7 @@ namespace IBM.Data.Tools.VSCache
         }
 
 		//Get Connection Node as String given that af object
-		internal string a(af connectionInfo)
+		internal string setConnectionInfo(af connectionInfo)
         {
 			string outerXml = null;
 
@@ -377,7 +377,7 @@ namespace IBM.Data.Tools.VSCache
         }
 
 		//Call this method to populate url Into Cache
-		internal string a(string key, af connectionInfo)
+		internal string setConnectionInfo(string key, af connectionInfo)
 		{
             string sQuote = "\"";
             q.getValidQuotationMarks(key, out sQuote);
@@ -405,7 +405,7 @@ namespace IBM.Data.Tools.VSCache
         }        
 
         //Call this method to get all connections from Cache
-        internal string qk()
+        internal string getAllConnectionsXml()
         {
             string xmlData = q.exportNodes(domInstance, connectionXPath);
             if (xmlData != null)
@@ -445,7 +445,7 @@ namespace IBM.Data.Tools.VSCache
         }
 
 		//Call this method to get the list of Connections
-		internal ArrayList ql()
+		internal ArrayList getConnectionList()
 		{
 			XmlNodeList connectionNodeList;
 		
@@ -477,7 +477,7 @@ namespace IBM.Data.Tools.VSCache
 		
 		//Call this method to add a new connection in the Cache
 		// param - af: Selcted/modified Information
-		internal string a (af connectionInfo, aa connectionOptions)
+		internal string addConnection (af connectionInfo, aa connectionOptions)
 		{
 			af existingConnection;
 
@@ -488,7 +488,7 @@ namespace IBM.Data.Tools.VSCache
 			try
 			{
 				//get connection node from cache
-				this.b(connectionInfo.getName(), out existingConnection);
+				this.getConnectionInfo(connectionInfo.getName(), out existingConnection);
                 q.getValidQuotationMarks(connectionInfo.getName(), out sQuote);	
             
                 string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionInfo.getName() + sQuote + "]";

@@ -206,7 +206,7 @@ namespace IBM.Data.Tools.VSCache
         internal void addObject(String sname, String oname, ObjectType VSCacheElementInt, String conxml)
         {
             af fInfo = null;
-            b(conxml, out fInfo);
+            getConnectionInfo(conxml, out fInfo);
 
             // Passing SCHEMA resets every object-list section, not one object; oname is not used
             // on this path.

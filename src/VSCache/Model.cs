@@ -227,7 +227,7 @@ namespace IBM.Data.Tools.VSCache
             {
                 // The cache is keyed by connection GUID, not by display name.
                 string connGuid = vsConn.GetConnGuid();
-                result = CacheDom.g(connGuid);
+                result = CacheDom.getConnectionWithOptionsXml(connGuid);
             }
             catch (Exception e)
             {
@@ -255,7 +255,7 @@ namespace IBM.Data.Tools.VSCache
             {
                 try
                 {
-                    result = CacheDom.j(connName);
+                    result = CacheDom.getConnectionWithOptionsXmlByName(connName);
                 }
                 catch (Exception e)
                 {
@@ -391,7 +391,7 @@ namespace IBM.Data.Tools.VSCache
         internal DB2ConnectionInfo getConnectionInfo(string connName)
         {
             DB2ConnectionInfo connInfo;
-            CacheDom.b(connName, out connInfo);
+            CacheDom.getConnectionInfo(connName, out connInfo);
             return connInfo;
         }
 
@@ -833,7 +833,7 @@ namespace IBM.Data.Tools.VSCache
                 throw new System.ArgumentException("SetVSFilterInfo");
             }
 
-            return CacheDom.g(connGuid);
+            return CacheDom.getConnectionWithOptionsXml(connGuid);
         }
 
         public String GetVSConnStr( String connGuid)
@@ -1097,7 +1097,7 @@ namespace IBM.Data.Tools.VSCache
                 // This walks every cached connection and parses each one's connection string with
                 // DbConnectionStringBuilder. It looks only at the "server", "user id" (or the
                 // driver's "uid") and "database" keys.
-                ArrayList connList = CacheDom.ql();
+                ArrayList connList = CacheDom.getConnectionList();
                 // walk the list of connection strings
                 foreach (DB2ConnectionInfo dbConn in connList)
                 {
