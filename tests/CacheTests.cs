@@ -16,7 +16,7 @@ namespace IBM.Data.Tools.Tests
             if (doc.DocumentElement == null)
                 doc.AppendChild(doc.CreateElement("root"));
             XmlNode node = doc.DocumentElement.AppendChild(doc.CreateElement("CACHECONNECTION"));
-            af info = new af();
+            DB2ConnectionInfo info = new DB2ConnectionInfo();
             info.setName(key);
             info.setConnString("Server=localhost:50000;Database=SAMPLE;UID=u");
             info.setPassword(password);
@@ -29,7 +29,7 @@ namespace IBM.Data.Tools.Tests
         public void ConnectionRecordReadsBackFromItsNode()
         {
             XmlDocument doc = new XmlDocument();
-            af back = x.readConnection(Connection(doc, "ToolsOptions=abc", "pw"));
+            DB2ConnectionInfo back = x.readConnection(Connection(doc, "ToolsOptions=abc", "pw"));
             Assert.Equal("ToolsOptions=abc", back.getName());
             Assert.Equal("Server=localhost:50000;Database=SAMPLE;UID=u", back.getConnString());
             Assert.Equal(DbPlatformName.UDB_LUW, back.getPlatform());
@@ -357,7 +357,7 @@ namespace IBM.Data.Tools.Tests
         {
             Model model = Fresh();
             Add(model);
-            IBM.Data.Tools.db2vcxml.af info;
+            IBM.Data.Tools.db2vcxml.DB2ConnectionInfo info;
             string xml;
             Assert.True(model.getConnectionMatch("127.0.0.1:50000", "SAMPLE", "U", out info, out xml));
             Assert.Equal(Guid1, info.getName());

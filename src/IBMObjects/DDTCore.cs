@@ -409,7 +409,7 @@ namespace IBM.Data.Tools.IBMObjects
 		/// connection properties.
 		/// </summary>
 		/// <param name="modelConn"></param>
-		public virtual void InitializeModelConnection(ref IBM.Data.Tools.db2vcxml.af modelConn)
+		public virtual void InitializeModelConnection(ref IBM.Data.Tools.db2vcxml.DB2ConnectionInfo modelConn)
 		{
 			// modelConn must not be null; the fields are copied in the order shown.
 			if(modelConn == null)

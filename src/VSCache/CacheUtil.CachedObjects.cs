@@ -15,7 +15,7 @@ namespace IBM.Data.Tools.VSCache
    {
         #region table
 
-        internal string getCachedObjectWithColumns(VSDbProviderObjectBase ObjToFind, string SchemaToFind, string NameToFind, IBM.Data.Tools.db2vcxml.af cacheInfo)
+        internal string getCachedObjectWithColumns(VSDbProviderObjectBase ObjToFind, string SchemaToFind, string NameToFind, IBM.Data.Tools.db2vcxml.DB2ConnectionInfo cacheInfo)
     {
         // An unknown platform on cacheInfo is filled in from the instance node before the lookup.
         // It stays unknown if that node or its platform text is absent.

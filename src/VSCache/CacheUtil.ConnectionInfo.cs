@@ -276,7 +276,7 @@ namespace IBM.Data.Tools.VSCache
             return outerXml;
         }
 
-		internal void getConnectionInfo(string connectionName, out af connectionInfo)
+		internal void getConnectionInfo(string connectionName, out DB2ConnectionInfo connectionInfo)
         {
             string sQuote = "\"";
             q.getValidQuotationMarks(connectionName, out sQuote);
@@ -350,8 +350,8 @@ namespace IBM.Data.Tools.VSCache
             return outerXml;
         }
 
-		//Get Connection Node as String given that af object
-		internal string setConnectionInfo(af connectionInfo)
+		//Get Connection Node as String given that DB2ConnectionInfo object
+		internal string setConnectionInfo(DB2ConnectionInfo connectionInfo)
         {
 			string outerXml = null;
 
@@ -377,7 +377,7 @@ namespace IBM.Data.Tools.VSCache
         }
 
 		//Call this method to populate url Into Cache
-		internal string setConnectionInfo(string key, af connectionInfo)
+		internal string setConnectionInfo(string key, DB2ConnectionInfo connectionInfo)
 		{
             string sQuote = "\"";
             q.getValidQuotationMarks(key, out sQuote);
@@ -453,7 +453,7 @@ namespace IBM.Data.Tools.VSCache
 
 			//get database connections
 			connectionNodeList = q.selectNodes(domInstance, connectionXPath);
-            af connection = null;
+            DB2ConnectionInfo connection = null;
 		
 			if(connectionNodeList != null)
 			{
@@ -476,10 +476,10 @@ namespace IBM.Data.Tools.VSCache
 		}        
 		
 		//Call this method to add a new connection in the Cache
-		// param - af: Selcted/modified Information
-		internal string addConnection (af connectionInfo, aa connectionOptions)
+		// param - DB2ConnectionInfo: Selcted/modified Information
+		internal string addConnection (DB2ConnectionInfo connectionInfo, ConnectionOptions connectionOptions)
 		{
-			af existingConnection;
+			DB2ConnectionInfo existingConnection;
 
 			string xmlData = null;
 

@@ -26,7 +26,7 @@ namespace IBM.Data.Tools.VSCache
         /// <param name="fInfo">
         /// <see cref="IBM.Data.Tools.Provider.Common.FilterInfo">FilterInfo</see>
         /// </param>
-        internal string addConnection(String conxml, af info, FilterInfo fInfo)
+        internal string addConnection(String conxml, DB2ConnectionInfo info, FilterInfo fInfo)
         { //func start
             String rtnValue = null;
             try
@@ -205,7 +205,7 @@ namespace IBM.Data.Tools.VSCache
         /// <param name="conxml"> The connection xml holding the filter information</param>
         internal void addObject(String sname, String oname, ObjectType VSCacheElementInt, String conxml)
         {
-            af fInfo = null;
+            DB2ConnectionInfo fInfo = null;
             getConnectionInfo(conxml, out fInfo);
 
             // Passing SCHEMA resets every object-list section, not one object; oname is not used
@@ -351,7 +351,7 @@ namespace IBM.Data.Tools.VSCache
         /// Adds a connection under its GUID (a connection string gives the key form of
         /// GetConnGuidFromConnStr) and keeps its display name in the CONNNAME attribute.
         /// </summary>
-        internal string VSAddConnection(string connGuid, af info, FilterInfo fInfo)
+        internal string VSAddConnection(string connGuid, DB2ConnectionInfo info, FilterInfo fInfo)
         {
             connGuid = VSProviderUtil.GetConnGuidFromConnStr(connGuid);
             string connName = info.getName();

@@ -83,7 +83,7 @@ namespace IBM.Data.Tools.VSCache
                  string passwords = null;
                  // This result replaces the one from LoadUserOptions, so once a cache file exists,
                  // success depends only on reading the passwords file and merging it.
-                 init = IBM.Data.Tools.db2vcxml.ak.read(vsCacheTemplateFilePath, out passwords);
+                 init = IBM.Data.Tools.db2vcxml.CacheFileReader.read(vsCacheTemplateFilePath, out passwords);
                  // An empty or missing passwords string leaves the loaded document as it is and
                  // keeps init true.
                  if (init && passwords != null && passwords.Length != 0)
@@ -137,7 +137,7 @@ namespace IBM.Data.Tools.VSCache
 
                   string vsCacheTemplateFilePath = FileUtil.getDefaultCacheLocation(false) + "\\passwords.txt";
                   string passwords = null;
-                  init = IBM.Data.Tools.db2vcxml.ak.read(vsCacheTemplateFilePath, out passwords);
+                  init = IBM.Data.Tools.db2vcxml.CacheFileReader.read(vsCacheTemplateFilePath, out passwords);
                   if (init && passwords != null && passwords.Length != 0)
                   {
                       init = IBM.Data.Tools.db2vcxml.x.restorePasswords(passwords, ref domInstance);
@@ -259,7 +259,7 @@ namespace IBM.Data.Tools.VSCache
       /// Builds a connection entry with empty placeholder sections, plus the stored host options
       /// when the profile targets UDB390.
       /// </summary>
-      private XmlNode BuildXML4UDBOptions(IBM.Data.Tools.Provider.Common.FilterInfo fltInfo, IBM.Data.Tools.db2vcxml.af profile)
+      private XmlNode BuildXML4UDBOptions(IBM.Data.Tools.Provider.Common.FilterInfo fltInfo, IBM.Data.Tools.db2vcxml.DB2ConnectionInfo profile)
       {
          XmlNode cacheconnNode = domInstance.CreateNode(XmlNodeType.Element, CacheElem.CACHECONNECTION.ToString(), "");
          // The node is attached to the document root at once, so it stays in the cache even if a

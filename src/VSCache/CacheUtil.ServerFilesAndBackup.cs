@@ -13,7 +13,7 @@ namespace IBM.Data.Tools.VSCache
 
 	public partial class CacheUtil{
 
-		internal void addObjectOverride(string vSrcQualifier, string vSrcObject, ObjectType sDestLevel, ObjectType sSrcLevel, af fInfo, string vDestQualifier, string vDestObject)
+		internal void addObjectOverride(string vSrcQualifier, string vSrcObject, ObjectType sDestLevel, ObjectType sSrcLevel, DB2ConnectionInfo fInfo, string vDestQualifier, string vDestObject)
 		{
 			XmlNode nSchemaNodes;
 			string sPlatform;

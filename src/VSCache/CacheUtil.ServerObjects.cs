@@ -325,7 +325,7 @@ namespace IBM.Data.Tools.VSCache
         /// Finds the DBCONNS entry for a connection in the current domInstance and records the
         /// connection path, its XPath and a server_files path in the class fields.
         /// </summary>
-        internal void getServerObjectsXMLDOM(string absolutePathofFile, out db2vcxml.af newMe)
+        internal void getServerObjectsXMLDOM(string absolutePathofFile, out db2vcxml.DB2ConnectionInfo newMe)
         {
             string dir;
             newMe = null;
@@ -371,7 +371,7 @@ namespace IBM.Data.Tools.VSCache
         /// Rebuilds domInstance as a new DBCONNS root holding only a deep copy of this connection's
         /// node taken from cacheDOM, discarding any previous cache.
         /// </summary>
-        internal void getServerObjectsXMLDOM(XmlDocument cacheDOM , string absolutePathofFile, out db2vcxml.af newMe)
+        internal void getServerObjectsXMLDOM(XmlDocument cacheDOM , string absolutePathofFile, out db2vcxml.DB2ConnectionInfo newMe)
         {
             XmlNode xmlNode;
 
@@ -453,7 +453,7 @@ namespace IBM.Data.Tools.VSCache
         /// type and obInstanceVal are not used; xPath is evaluated against the whole domInstance,
         /// and null is returned for an empty path or no match.
         /// </summary>
-        internal string getXMLDataBlock(db2vcxml.ObjectType type, db2vcxml.aa obInstanceVal, string xPath)
+        internal string getXMLDataBlock(db2vcxml.ObjectType type, db2vcxml.ConnectionOptions obInstanceVal, string xPath)
         {
             if (String.IsNullOrEmpty(xPath))
                 return null;

@@ -13,7 +13,6 @@ using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.ModelExtension.Common;
 using IBM.Data.Tools.Provider.Package.Common;
-using DB2ConnectionInfo = IBM.Data.Tools.db2vcxml.af;
 
 namespace IBM.Data.Tools.VSCache
 {

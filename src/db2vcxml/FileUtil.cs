@@ -76,7 +76,7 @@ namespace IBM.Data.Tools.db2vcxml
     }
 
     /// <summary>Reads a text file of the cache (FileManager.write's other side).</summary>
-    public class ak
+    public class CacheFileReader
     {
         /// <summary>The text of path, null when there is no such file; false when it can't be read.</summary>
         public static bool read(string path, out string content)

@@ -3,7 +3,7 @@ using System.Xml;
 namespace IBM.Data.Tools.db2vcxml
 {
     /// <summary>
-    /// Moves a connection (af) to and from the attributes of its cache node, and merges the
+    /// Moves a connection (DB2ConnectionInfo) to and from the attributes of its cache node, and merges the
     /// passwords kept apart from the cache XML back into it.
     /// </summary>
     public class x
@@ -18,11 +18,11 @@ namespace IBM.Data.Tools.db2vcxml
         }
 
         /// <summary>The connection held by a cache node, or null when the node is no connection.</summary>
-        public static af readConnection(XmlNode node)
+        public static DB2ConnectionInfo readConnection(XmlNode node)
         {
             if (node == null || node.Attributes == null || attributeValue(node, DBCONNNAME) == null)
                 return null;
-            af info = new af();
+            DB2ConnectionInfo info = new DB2ConnectionInfo();
             info.setName(attributeValue(node, DBCONNNAME));
             info.setConnString(attributeValue(node, CacheElem.CONNSTRING));
             info.setAlias(attributeValue(node, DBALIAS));
@@ -37,7 +37,7 @@ namespace IBM.Data.Tools.db2vcxml
         }
 
         /// <summary>Writes the connection's values as attributes of node.</summary>
-        public static void writeConnection(XmlDocument doc, af info, ref XmlNode node)
+        public static void writeConnection(XmlDocument doc, DB2ConnectionInfo info, ref XmlNode node)
         {
             XmlElement elem = (XmlElement)node;
             elem.SetAttribute(DBCONNNAME, info.getName() ?? "");
@@ -76,18 +76,18 @@ namespace IBM.Data.Tools.db2vcxml
         }
 
         /// <summary>The completion entry named by the text of childName under node.</summary>
-        public static n readCompletionEntry(XmlNode node, string childName)
+        public static CompletionEntry readCompletionEntry(XmlNode node, string childName)
         {
             XmlNode child = node.SelectSingleNode(childName);
-            return child == null ? null : new n(child.InnerText);
+            return child == null ? null : new CompletionEntry(child.InnerText);
         }
     }
 
     /// <summary>One entry of a completion list.</summary>
-    public class n
+    public class CompletionEntry
     {
         internal readonly string Name;
-        internal n(string name) { Name = name; }
+        internal CompletionEntry(string name) { Name = name; }
         public override string ToString() { return Name; }
     }
 

@@ -1,10 +1,10 @@
 namespace IBM.Data.Tools.db2vcxml
 {
     /// <summary>
-    /// One connection of the cache (the model's DB2ConnectionInfo): its key name, connection
-    /// string, alias, provider, credentials and server platform.
+    /// One connection of the cache: its key name, connection string, alias, provider,
+    /// credentials and server platform.
     /// </summary>
-    public class af
+    public class DB2ConnectionInfo
     {
         private string name, connString, alias, invariantName, password, userName;
         private DbPlatformName platform;

@@ -1,7 +1,7 @@
 namespace IBM.Data.Tools.db2vcxml
 {
     /// <summary>The connection options given when a connection is added: its filter.</summary>
-    public class aa : IBM.Data.Tools.Provider.Common.FilterInfo
+    public class ConnectionOptions : IBM.Data.Tools.Provider.Common.FilterInfo
     {
     }
 }
