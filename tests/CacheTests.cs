@@ -21,7 +21,7 @@ namespace IBM.Data.Tools.Tests
             info.setConnString("Server=localhost:50000;Database=SAMPLE;UID=u");
             info.setPassword(password);
             info.setPlatform(DbPlatformName.UDB_LUW);
-            x.writeConnection(doc, info, ref node);
+            ConnectionXml.writeConnection(doc, info, ref node);
             return node;
         }
 
@@ -29,11 +29,11 @@ namespace IBM.Data.Tools.Tests
         public void ConnectionRecordReadsBackFromItsNode()
         {
             XmlDocument doc = new XmlDocument();
-            DB2ConnectionInfo back = x.readConnection(Connection(doc, "ToolsOptions=abc", "pw"));
+            DB2ConnectionInfo back = ConnectionXml.readConnection(Connection(doc, "ToolsOptions=abc", "pw"));
             Assert.Equal("ToolsOptions=abc", back.getName());
             Assert.Equal("Server=localhost:50000;Database=SAMPLE;UID=u", back.getConnString());
             Assert.Equal(DbPlatformName.UDB_LUW, back.getPlatform());
-            Assert.Null(x.readConnection(doc.DocumentElement));
+            Assert.Null(ConnectionXml.readConnection(doc.DocumentElement));
         }
 
         [Fact]
@@ -47,7 +47,7 @@ namespace IBM.Data.Tools.Tests
             Assert.DoesNotContain("secret", doc.OuterXml);
             Assert.Equal("dummypassword\nDatabase=A;Server=h;secret\n", passwords);
 
-            Assert.True(x.restorePasswords(passwords, ref doc));
+            Assert.True(ConnectionXml.restorePasswords(passwords, ref doc));
             Assert.Equal("secret", ((XmlElement)doc.DocumentElement.FirstChild).GetAttribute("PASSWORD"));
         }
 
@@ -68,9 +68,9 @@ namespace IBM.Data.Tools.Tests
         public void QuoteIsChosenSoTheXPathLiteralStaysClosed()
         {
             string quote;
-            q.getValidQuotationMarks("plain", out quote);
+            XmlHelper.getValidQuotationMarks("plain", out quote);
             Assert.Equal("\"", quote);
-            q.getValidQuotationMarks("say \"hi\"", out quote);
+            XmlHelper.getValidQuotationMarks("say \"hi\"", out quote);
             Assert.Equal("'", quote);
         }
 
@@ -80,7 +80,7 @@ namespace IBM.Data.Tools.Tests
             XmlDocument oldOptions = new XmlDocument(), newOptions = new XmlDocument();
             oldOptions.LoadXml("<SHOWMSG><A>5</A><B><C>x</C></B></SHOWMSG>");
             newOptions.LoadXml("<SHOWMSG><A label='a'/><B><C/><D/></B><E/></SHOWMSG>");
-            q.mergeOptions(oldOptions, newOptions);
+            XmlHelper.mergeOptions(oldOptions, newOptions);
             Assert.Equal("5", newOptions.SelectSingleNode("/SHOWMSG/A").InnerText);
             Assert.Equal("x", newOptions.SelectSingleNode("/SHOWMSG/B/C").InnerText);
             Assert.Equal("", newOptions.SelectSingleNode("/SHOWMSG/E").InnerText);

@@ -55,10 +55,10 @@ namespace IBM.Data.Tools.Tests
                 "CREATE FUNCTION " + s + "\"UNUSED\"() RETURNS int LANGUAGE sql AS 'SELECT 1'");
 
             // the user's setting of the rows shown by Show Data
-            if (al.getUserOptions().DocumentElement == null)
-                al.getUserOptions().LoadXml("<USEROPTIONS/>");
-            if (al.getUserOptions().SelectSingleNode("//MAXROWS") == null)
-                al.getUserOptions().DocumentElement.AppendChild(al.getUserOptions().CreateElement("MAXROWS")).InnerText = "100";
+            if (UserOptions.getUserOptions().DocumentElement == null)
+                UserOptions.getUserOptions().LoadXml("<USEROPTIONS/>");
+            if (UserOptions.getUserOptions().SelectSingleNode("//MAXROWS") == null)
+                UserOptions.getUserOptions().DocumentElement.AppendChild(UserOptions.getUserOptions().CreateElement("MAXROWS")).InnerText = "100";
 
             Guid service = new Guid("{8E1E490F-8E14-4C78-A207-994344B7C84D}");
             Guid unknown = new Guid("00000000-0000-0000-C000-000000000046");

@@ -219,7 +219,7 @@ namespace IBM.Data.Tools.IBMObjects
                 string sep;
                 // Uses the configured separator when the call reports success; otherwise the
                 // default is "@".
-                if (IBM.Data.Tools.db2vcxml.al.getStatementSeparator(out sep))
+                if (IBM.Data.Tools.db2vcxml.UserOptions.getStatementSeparator(out sep))
                     return sep;
 
                 return "@";

@@ -200,7 +200,7 @@ namespace IBM.Data.Tools.VSCache
             string sQuote = "\"";
             // sQuote is an out argument, so its initial value is overwritten before it is used in
             // the XPath.
-            q.getValidQuotationMarks(connectionName, out sQuote);
+            XmlHelper.getValidQuotationMarks(connectionName, out sQuote);
             // Matches the OptionalParams child of the connection whose DBCONNNAME equals
             // connectionName; returns null when either node is missing.
             string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]/" + Options390.OptionalParams.ToString();
@@ -224,12 +224,13 @@ namespace IBM.Data.Tools.VSCache
 
 				XmlDocument xmlBuffer = new XmlDocument();
 
-				// The options node is looked up and imported only when q.a accepts the text; if it
-				// does not, node and newNode stay null and the cache is left untouched.
-				if ( q.tryLoadXml(unencodedText, out xmlBuffer) )
+				// The options node is looked up and imported only when XmlHelper.tryLoadXml accepts
+				// the text; if it does not, node and newNode stay null and the cache is left
+				// untouched.
+				if ( XmlHelper.tryLoadXml(unencodedText, out xmlBuffer) )
 				{
 					string sQuote = "\"";
-					q.getValidQuotationMarks(key, out sQuote);
+					XmlHelper.getValidQuotationMarks(key, out sQuote);
 					string xPath = connectionXPath + 
 						"[@DBCONNNAME=" + sQuote + key + sQuote + "]/" + Options390.OptionalParams.ToString();
 					node = domInstance.SelectSingleNode(xPath);	    
@@ -261,7 +262,7 @@ namespace IBM.Data.Tools.VSCache
 			string outerXml = null;
 
             string sQuote = "\"";
-            q.getValidQuotationMarks(connectionName, out sQuote);
+            XmlHelper.getValidQuotationMarks(connectionName, out sQuote);
             string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
             XmlNode node;
             node = domInstance.SelectSingleNode(xPath);
@@ -279,7 +280,7 @@ namespace IBM.Data.Tools.VSCache
 		internal void getConnectionInfo(string connectionName, out DB2ConnectionInfo connectionInfo)
         {
             string sQuote = "\"";
-            q.getValidQuotationMarks(connectionName, out sQuote);
+            XmlHelper.getValidQuotationMarks(connectionName, out sQuote);
             string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
             XmlNode node;
             connectionInfo = null;
@@ -290,7 +291,7 @@ namespace IBM.Data.Tools.VSCache
                 // connectionInfo stays null when no node has this DBCONNNAME.
                 return;
             }
-            connectionInfo = x.readConnection(node);
+            connectionInfo = ConnectionXml.readConnection(node);
         }
 
         //Returns OUTER XML of the connection node with its options node after importing the XmlNode from LIVE domInstance..
@@ -326,7 +327,7 @@ namespace IBM.Data.Tools.VSCache
 			string outerXml = null;
 
             string sQuote = "\"";
-            q.getValidQuotationMarks(connectionName, out sQuote);
+            XmlHelper.getValidQuotationMarks(connectionName, out sQuote);
             string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionName + sQuote + "]";
             XmlNode importedConnNode = domInstance.SelectSingleNode(xPath);
 
@@ -356,7 +357,7 @@ namespace IBM.Data.Tools.VSCache
 			string outerXml = null;
 
             string sQuote = "\"";
-            q.getValidQuotationMarks(connectionInfo.getName(), out sQuote);
+            XmlHelper.getValidQuotationMarks(connectionInfo.getName(), out sQuote);
             string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionInfo.getName() + sQuote + "]";
             XmlNode connNode;
             connNode = domInstance.SelectSingleNode(xPath);
@@ -366,7 +367,7 @@ namespace IBM.Data.Tools.VSCache
                 // All attributes are stripped before the node is rebuilt from connectionInfo, so
                 // attributes absent from connectionInfo do not survive on the live node.
                 connNode.Attributes.RemoveAll();
-                x.writeConnection(domInstance, connectionInfo, ref connNode);
+                ConnectionXml.writeConnection(domInstance, connectionInfo, ref connNode);
                 // Importing without deep copy exports only the connection element and its
                 // attributes; child nodes such as the options node are left out of the returned
                 // XML.
@@ -380,7 +381,7 @@ namespace IBM.Data.Tools.VSCache
 		internal string setConnectionInfo(string key, DB2ConnectionInfo connectionInfo)
 		{
             string sQuote = "\"";
-            q.getValidQuotationMarks(key, out sQuote);
+            XmlHelper.getValidQuotationMarks(key, out sQuote);
             string xPath;
             XmlNode node;
 			xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + key + sQuote + "]";
@@ -391,7 +392,7 @@ namespace IBM.Data.Tools.VSCache
 				// This edits the live cache node in place, so the new attributes stay in
 				// domInstance after the call returns, not just in the returned string.
 				node.Attributes.RemoveAll();
-				x.writeConnection(domInstance, connectionInfo, ref node);
+				ConnectionXml.writeConnection(domInstance, connectionInfo, ref node);
 			
 				// A shallow import means the returned XML carries the connection attributes only,
 				// with no child nodes.
@@ -407,7 +408,7 @@ namespace IBM.Data.Tools.VSCache
         //Call this method to get all connections from Cache
         internal string getAllConnectionsXml()
         {
-            string xmlData = q.exportNodes(domInstance, connectionXPath);
+            string xmlData = XmlHelper.exportNodes(domInstance, connectionXPath);
             if (xmlData != null)
             {
 				XmlDocument tempXmlDataDomDocument = new XmlDocument();
@@ -437,8 +438,8 @@ namespace IBM.Data.Tools.VSCache
 			}
             else
             {
-                // Returns null when q.b yields nothing, which callers must tell apart from a CACHE
-                // root that has no connections.
+                // Returns null when XmlHelper.exportNodes yields nothing, which callers must tell
+                // apart from a CACHE root that has no connections.
                 return null;
             }
 			return xmlData;
@@ -452,7 +453,7 @@ namespace IBM.Data.Tools.VSCache
 			ArrayList _connectionList;
 
 			//get database connections
-			connectionNodeList = q.selectNodes(domInstance, connectionXPath);
+			connectionNodeList = XmlHelper.selectNodes(domInstance, connectionXPath);
             DB2ConnectionInfo connection = null;
 		
 			if(connectionNodeList != null)
@@ -461,7 +462,7 @@ namespace IBM.Data.Tools.VSCache
 
 				foreach(XmlNode dbNode in connectionNodeList)
 				{
-					connection = x.readConnection(dbNode);
+					connection = ConnectionXml.readConnection(dbNode);
 
 					//add connection in the new windows collection
 					if (connection != null) 
@@ -470,8 +471,8 @@ namespace IBM.Data.Tools.VSCache
 
 				return _connectionList;
 			}
-			// Null, not an empty list, when q.a returns no node list; a list is still returned
-			// when every node fails to convert.
+			// Null, not an empty list, when XmlHelper.selectNodes returns no node list; a list is
+			// still returned when every node fails to convert.
 			return null;
 		}        
 		
@@ -489,7 +490,7 @@ namespace IBM.Data.Tools.VSCache
 			{
 				//get connection node from cache
 				this.getConnectionInfo(connectionInfo.getName(), out existingConnection);
-                q.getValidQuotationMarks(connectionInfo.getName(), out sQuote);	
+                XmlHelper.getValidQuotationMarks(connectionInfo.getName(), out sQuote);	
             
                 string xPath = connectionXPath + "[@DBCONNNAME=" + sQuote + connectionInfo.getName() + sQuote + "]";
                 XmlNode connNode = domInstance.SelectSingleNode(xPath);
@@ -507,7 +508,7 @@ namespace IBM.Data.Tools.VSCache
 				//New connection added to the cache
 				connNode = BuildXML4UDBOptions(connectionOptions, connectionInfo);
 
-				x.writeConnection(domInstance, connectionInfo, ref connNode);
+				ConnectionXml.writeConnection(domInstance, connectionInfo, ref connNode);
 				
 				XmlNode importedConnNode = domInstance.ImportNode(connNode, false);
 				xmlData = importedConnNode.OuterXml;

@@ -37,7 +37,7 @@ namespace IBM.Data.Tools.VSCache
                 if (cachenode == null)
                 {
                     XmlNode tempCode = BuildXML4UDBOptions(fInfo, info);
-                    db2vcxml.x.writeConnection(domInstance, info, ref tempCode);
+                    db2vcxml.ConnectionXml.writeConnection(domInstance, info, ref tempCode);
                     // The node is imported without its children, so the returned XML holds only
                     // the connection element and its attributes.
                     XmlNode newNode = domInstance.ImportNode(tempCode, false);
@@ -48,7 +48,7 @@ namespace IBM.Data.Tools.VSCache
                     //Remove the old node and add the new node
                     cachenode.ParentNode.RemoveChild(cachenode);
                     XmlNode tempCode = BuildXML4UDBOptions(fInfo, info);
-                    db2vcxml.x.writeConnection(domInstance, info, ref tempCode);
+                    db2vcxml.ConnectionXml.writeConnection(domInstance, info, ref tempCode);
                     XmlNode newNode = domInstance.ImportNode(tempCode, false);
                     rtnValue = newNode.OuterXml;
                 }
@@ -84,13 +84,13 @@ namespace IBM.Data.Tools.VSCache
         /// </param>
         internal void RemoveConnection(string dbconnname)
         { //func start
-            // The quote character is seeded as a double quote, then set by q.a from the connection
-            // name, so the XPath literal can be delimited by a character the name itself does not
-            // contain.
+            // The quote character is seeded as a double quote, then set by
+            // XmlHelper.getValidQuotationMarks from the connection name, so the XPath literal can
+            // be delimited by a character the name itself does not contain.
             string node;
             {
                 node = "\"";
-                db2vcxml.q.getValidQuotationMarks(dbconnname, out node);
+                db2vcxml.XmlHelper.getValidQuotationMarks(dbconnname, out node);
                 node = connectionXPath + "[@DBCONNNAME=" + node + dbconnname + node + "]";
                 XmlNode messageNodebydate = domInstance.SelectSingleNode(node);
                 if (messageNodebydate != null)
@@ -160,7 +160,7 @@ namespace IBM.Data.Tools.VSCache
         {
             String node;
             node = "\"";
-            db2vcxml.q.getValidQuotationMarks(dbconnname, out node);
+            db2vcxml.XmlHelper.getValidQuotationMarks(dbconnname, out node);
             String[] str = new String[6] { connectionXPath, "[@DBCONNNAME=", node, dbconnname, node, "]" };
             node = string.Concat(str);
             XmlNode messageNodebydate = domInstance.SelectSingleNode(node);
@@ -336,7 +336,7 @@ namespace IBM.Data.Tools.VSCache
         internal XmlNode findConnectionNode(string key)
         {
             string quote;
-            db2vcxml.q.getValidQuotationMarks(key, out quote);
+            db2vcxml.XmlHelper.getValidQuotationMarks(key, out quote);
             XmlNode node = domInstance.SelectSingleNode(connectionXPath + "[@DBCONNNAME=" + quote + key + quote + "]");
             if (node == null && StringUtil.hasValue(key))
             {
@@ -436,7 +436,7 @@ namespace IBM.Data.Tools.VSCache
         {
             string option;
             bool enabled;
-            return al.getValue("CACHING", out option) && bool.TryParse(option, out enabled) ? enabled : defaultValue;
+            return UserOptions.getValue("CACHING", out option) && bool.TryParse(option, out enabled) ? enabled : defaultValue;
         }
 
         /// <summary>The folder of a connection's object files: server_files\&lt;key&gt; in the cache folder.</summary>

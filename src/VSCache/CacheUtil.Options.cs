@@ -88,7 +88,7 @@ namespace IBM.Data.Tools.VSCache
                  // keeps init true.
                  if (init && passwords != null && passwords.Length != 0)
                  {
-                     init = IBM.Data.Tools.db2vcxml.x.restorePasswords(passwords, ref domInstance);
+                     init = IBM.Data.Tools.db2vcxml.ConnectionXml.restorePasswords(passwords, ref domInstance);
                  }
                  // A good read of the cache file is backed up.
                  if (init && passwordsFile == "\\passwords.txt")
@@ -140,7 +140,7 @@ namespace IBM.Data.Tools.VSCache
                   init = IBM.Data.Tools.db2vcxml.CacheFileReader.read(vsCacheTemplateFilePath, out passwords);
                   if (init && passwords != null && passwords.Length != 0)
                   {
-                      init = IBM.Data.Tools.db2vcxml.x.restorePasswords(passwords, ref domInstance);
+                      init = IBM.Data.Tools.db2vcxml.ConnectionXml.restorePasswords(passwords, ref domInstance);
                   }
               }
               else if (populateDirForCache(false))
@@ -187,7 +187,7 @@ namespace IBM.Data.Tools.VSCache
               // This path returns false, so callers cannot tell it apart from a failure.
               if (File.Exists(fileLocation) && !olderVersionFileExisted)
               {
-                  IBM.Data.Tools.db2vcxml.al.getUserOptions().Load(fileLocation);
+                  IBM.Data.Tools.db2vcxml.UserOptions.getUserOptions().Load(fileLocation);
                   return result;
               }
 
@@ -242,10 +242,10 @@ namespace IBM.Data.Tools.VSCache
               // keeps the user's earlier choices.
               if (domOldInstance != null)
               {
-                  IBM.Data.Tools.db2vcxml.q.mergeOptions(domOldInstance, newUserOptions);
+                  IBM.Data.Tools.db2vcxml.XmlHelper.mergeOptions(domOldInstance, newUserOptions);
               }
 
-              IBM.Data.Tools.db2vcxml.al.setUserOptions(newUserOptions);
+              IBM.Data.Tools.db2vcxml.UserOptions.setUserOptions(newUserOptions);
               result = true;
           }
           catch (Exception)
@@ -307,25 +307,25 @@ namespace IBM.Data.Tools.VSCache
 
              // Each option falls back to an empty string when it is not stored, so every host
              // element is always written, even if it is empty.
-             if (!IBM.Data.Tools.db2vcxml.al.getHostName(out optionValue))
+             if (!IBM.Data.Tools.db2vcxml.UserOptions.getHostName(out optionValue))
                  optionValue = "";
              optionNode = domInstance.CreateNode(XmlNodeType.Element, Options390.HOSTNAME.ToString(), "");
              optionNode.InnerText = optionValue;
              options390Node.AppendChild(optionNode);
 
-             if (!IBM.Data.Tools.db2vcxml.al.getPackageOwner(out optionValue))
+             if (!IBM.Data.Tools.db2vcxml.UserOptions.getPackageOwner(out optionValue))
                  optionValue = "";
              optionNode = domInstance.CreateNode(XmlNodeType.Element, Options390.PACKAGEOWNER.ToString(), "");
              optionNode.InnerText = optionValue;
              options390Node.AppendChild(optionNode);
 
-             if (!IBM.Data.Tools.db2vcxml.al.getLocationName(out optionValue))
+             if (!IBM.Data.Tools.db2vcxml.UserOptions.getLocationName(out optionValue))
                  optionValue = "";
              optionNode = domInstance.CreateNode(XmlNodeType.Element, Options390.LOCATIONNAME.ToString(), "");
              optionNode.InnerText = optionValue;
              options390Node.AppendChild(optionNode);
 
-             if (!IBM.Data.Tools.db2vcxml.al.getLocalHostCcsid(out optionValue))
+             if (!IBM.Data.Tools.db2vcxml.UserOptions.getLocalHostCcsid(out optionValue))
                  optionValue = "";
              optionNode = domInstance.CreateNode(XmlNodeType.Element, Options390.LOCALHOSTCCSID.ToString(), "");
              optionNode.InnerText = optionValue;
@@ -334,7 +334,7 @@ namespace IBM.Data.Tools.VSCache
              bool sslv3Enabled = false;
              // The flag is written as the text of a bool, "True" or "False", or as empty when it
              // is not stored.
-             if (IBM.Data.Tools.db2vcxml.al.getSslv3(out sslv3Enabled))
+             if (IBM.Data.Tools.db2vcxml.UserOptions.getSslv3(out sslv3Enabled))
                  optionValue = sslv3Enabled.ToString();
              else
                  optionValue = "";
@@ -342,43 +342,43 @@ namespace IBM.Data.Tools.VSCache
              optionNode.InnerText = optionValue;
              options390Node.AppendChild(optionNode);
 
-             if (!IBM.Data.Tools.db2vcxml.al.getDb2HostCcsid(out optionValue))
+             if (!IBM.Data.Tools.db2vcxml.UserOptions.getDb2HostCcsid(out optionValue))
                  optionValue = "";
              optionNode = domInstance.CreateNode(XmlNodeType.Element, Options390.DB2HOSTCCSID.ToString(), "");
              optionNode.InnerText = optionValue;
              options390Node.AppendChild(optionNode);
 
-             if (!IBM.Data.Tools.db2vcxml.al.getSchemaGroup(out optionValue))
+             if (!IBM.Data.Tools.db2vcxml.UserOptions.getSchemaGroup(out optionValue))
                  optionValue = "";
              optionNode = domInstance.CreateNode(XmlNodeType.Element, Options390.SCHEMAGROUP.ToString(), "");
              optionNode.InnerText = optionValue;
              options390Node.AppendChild(optionNode);
 
-             if (!IBM.Data.Tools.db2vcxml.al.getCollectionId(out optionValue))
+             if (!IBM.Data.Tools.db2vcxml.UserOptions.getCollectionId(out optionValue))
                  optionValue = "";
              optionNode = domInstance.CreateNode(XmlNodeType.Element, Options390.COLLECTIONID.ToString(), "");
              optionNode.InnerText = optionValue;
              options390Node.AppendChild(optionNode);
 
-             if (!IBM.Data.Tools.db2vcxml.al.getWlmEnvironment(out optionValue))
+             if (!IBM.Data.Tools.db2vcxml.UserOptions.getWlmEnvironment(out optionValue))
                  optionValue = "";
              optionNode = domInstance.CreateNode(XmlNodeType.Element, Options390.WLMENVIRONMENT.ToString(), "");
              optionNode.InnerText = optionValue;
              options390Node.AppendChild(optionNode);
 
-             if (!IBM.Data.Tools.db2vcxml.al.getBuildOwner(out optionValue))
+             if (!IBM.Data.Tools.db2vcxml.UserOptions.getBuildOwner(out optionValue))
                  optionValue = "";
              optionNode = domInstance.CreateNode(XmlNodeType.Element, Options390.BUILDOWNER.ToString(), "");
              optionNode.InnerText = optionValue;
              options390Node.AppendChild(optionNode);
 
-             if (!IBM.Data.Tools.db2vcxml.al.getBuildUtility(out optionValue))
+             if (!IBM.Data.Tools.db2vcxml.UserOptions.getBuildUtility(out optionValue))
                  optionValue = "";
              optionNode = domInstance.CreateNode(XmlNodeType.Element, Options390.BUILDUTILITY.ToString(), "");
              optionNode.InnerText = optionValue;
              options390Node.AppendChild(optionNode);
 
-             if (!IBM.Data.Tools.db2vcxml.al.getDb2Port(out optionValue))
+             if (!IBM.Data.Tools.db2vcxml.UserOptions.getDb2Port(out optionValue))
                  optionValue = "";
              optionNode = domInstance.CreateNode(XmlNodeType.Element, Options390.DB2PORT.ToString(), "");
              optionNode.InnerText = optionValue;

@@ -156,7 +156,7 @@ namespace IBM.Data.Tools.VSCache
 
 			// The quote mark is chosen from the name, so a connection name holding one kind of
 			// quote can still be matched by @DBCONNNAME.
-			q.getValidQuotationMarks(sDBName,out sQualifier);
+			XmlHelper.getValidQuotationMarks(sDBName,out sQualifier);
 			sDBInfo = connectionXPath +  "[@DBCONNNAME=" + sQualifier + sDBName + sQualifier + "]";
 
 			return sDBInfo;
@@ -177,7 +177,7 @@ namespace IBM.Data.Tools.VSCache
 		{
 			string sQualifier = @"""";
 
-			q.getValidQuotationMarks(sDBName, out sQualifier);
+			XmlHelper.getValidQuotationMarks(sDBName, out sQualifier);
 			return connectionXPath + "[@DBCONNNAME=" + sQualifier + sDBName + sQualifier + "]";
 		}
 
@@ -409,10 +409,10 @@ namespace IBM.Data.Tools.VSCache
 				}
 
 				// User options are saved even when the cache itself was skipped.
-				if (al.getUserOptions().DocumentElement != null)
+				if (UserOptions.getUserOptions().DocumentElement != null)
 				{
 					string optionsPath = FileUtil.getDefaultCacheLocation(false) + "\\userOptions.xml";
-					TaskSaveToFile TSTF_options = TSDA_inst.createTaskSaveToFile(al.getUserOptions(), optionsPath, VSServiceProvider.TaskManagerInst);
+					TaskSaveToFile TSTF_options = TSDA_inst.createTaskSaveToFile(UserOptions.getUserOptions(), optionsPath, VSServiceProvider.TaskManagerInst);
 					if (TSTF_options != null)
 						TSTF_options.RunAsync();
 				}
@@ -459,10 +459,10 @@ namespace IBM.Data.Tools.VSCache
 					}
 				}
 
-				if (al.getUserOptions().DocumentElement != null)
+				if (UserOptions.getUserOptions().DocumentElement != null)
 				{
 					string optionsPath = FileUtil.getDefaultCacheLocation(false) + "\\userOptions.xml";
-					TaskSaveToFile TSTF_options = TSDA_inst.createTaskSaveToFile(al.getUserOptions(), optionsPath, VSServiceProvider.TaskManagerInst);
+					TaskSaveToFile TSTF_options = TSDA_inst.createTaskSaveToFile(UserOptions.getUserOptions(), optionsPath, VSServiceProvider.TaskManagerInst);
 					if (TSTF_options != null)
 					{
 						string dontCare = null;

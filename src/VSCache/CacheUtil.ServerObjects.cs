@@ -334,8 +334,8 @@ namespace IBM.Data.Tools.VSCache
             string sqlStr;
             sqlStr = "\"";
             // sqlStr is replaced by the out argument, so the initial double quote only matters if
-            // q.a leaves it unchanged.
-            db2vcxml.q.getValidQuotationMarks(absolutePathofFile, out sqlStr);
+            // XmlHelper.getValidQuotationMarks leaves it unchanged.
+            db2vcxml.XmlHelper.getValidQuotationMarks(absolutePathofFile, out sqlStr);
             string xPathString = connectionXPath + "[@DBCONNNAME=" + sqlStr +
                                             absolutePathofFile + sqlStr + "]";
 
@@ -343,7 +343,7 @@ namespace IBM.Data.Tools.VSCache
 
             if (dbConnNode == null)
                 return;
-            newMe = db2vcxml.x.readConnection(dbConnNode);
+            newMe = db2vcxml.ConnectionXml.readConnection(dbConnNode);
             if (newMe == null)
                 return;
 
@@ -384,7 +384,7 @@ namespace IBM.Data.Tools.VSCache
             string sqlStr;
 
             sqlStr = "\"";
-            db2vcxml.q.getValidQuotationMarks(absolutePathofFile, out sqlStr);
+            db2vcxml.XmlHelper.getValidQuotationMarks(absolutePathofFile, out sqlStr);
             string xPathString = connectionXPath + "[@DBCONNNAME=" + sqlStr +
                                             absolutePathofFile + sqlStr + "]";
             XmlNode dbConnNode=null;
@@ -397,7 +397,7 @@ namespace IBM.Data.Tools.VSCache
                 return;
             domInstance.DocumentElement.AppendChild(xmlNode);
 
-            newMe = db2vcxml.x.readConnection(xmlNode);
+            newMe = db2vcxml.ConnectionXml.readConnection(xmlNode);
             if (newMe == null)
                 return;
 

@@ -493,7 +493,7 @@ namespace IBM.Data.Tools.VSCache
 
                         // The entry is built from the object-name child of the matched node. A
                         // null entry is skipped, so results never receive nulls from this method.
-                        CompletionEntry _column = x.readCompletionEntry(_match, objectColumn);
+                        CompletionEntry _column = ConnectionXml.readCompletionEntry(_match, objectColumn);
 
                         if (_column != null)
                         {
@@ -635,7 +635,7 @@ namespace IBM.Data.Tools.VSCache
 
                         // Each entry is keyed on the COLNAME child of the column node rather than
                         // on the object's name.
-                        CompletionEntry _column = x.readCompletionEntry(_match, colName);
+                        CompletionEntry _column = ConnectionXml.readCompletionEntry(_match, colName);
 
                         if (_column != null)
                         {
@@ -750,7 +750,7 @@ namespace IBM.Data.Tools.VSCache
                             continue;
                         }
 
-                        CompletionEntry _column = x.readCompletionEntry(_match, colName);
+                        CompletionEntry _column = ConnectionXml.readCompletionEntry(_match, colName);
 
                         if (_column != null)
                         {
@@ -949,7 +949,7 @@ namespace IBM.Data.Tools.VSCache
                             continue;
                         }
 
-                        CompletionEntry _column = x.readCompletionEntry(_xmlNode, objectColumn);
+                        CompletionEntry _column = ConnectionXml.readCompletionEntry(_xmlNode, objectColumn);
 
                         if (_column != null)
                         {
@@ -1031,7 +1031,7 @@ namespace IBM.Data.Tools.VSCache
                             continue;
                         }
 
-                        CompletionEntry _column = x.readCompletionEntry(_xmlNode, objectColumn);
+                        CompletionEntry _column = ConnectionXml.readCompletionEntry(_xmlNode, objectColumn);
 
                         if (_column != null)
                         {
@@ -1258,7 +1258,7 @@ namespace IBM.Data.Tools.VSCache
 
             foreach (XmlNode _node in _xmlNodeList)
             {
-                XmlAttribute _attr = _node.Attributes[x.DBCONNNAME];
+                XmlAttribute _attr = _node.Attributes[ConnectionXml.DBCONNNAME];
 
                 if (_attr == null)
                 {
@@ -1447,7 +1447,7 @@ namespace IBM.Data.Tools.VSCache
                             continue;
                         }
 
-                        CompletionEntry _column = x.readCompletionEntry(_match, objectColumn);
+                        CompletionEntry _column = ConnectionXml.readCompletionEntry(_match, objectColumn);
 
                         if (_column != null)
                         {
@@ -1531,7 +1531,7 @@ namespace IBM.Data.Tools.VSCache
                             continue;
                         }
 
-                        CompletionEntry _column = x.readCompletionEntry(_match, objectColumn);
+                        CompletionEntry _column = ConnectionXml.readCompletionEntry(_match, objectColumn);
 
                         if (_column != null)
                         {
@@ -1632,7 +1632,7 @@ namespace IBM.Data.Tools.VSCache
                             continue;
                         }
 
-                        CompletionEntry _column = x.readCompletionEntry(_node, _colName);
+                        CompletionEntry _column = ConnectionXml.readCompletionEntry(_node, _colName);
 
                         if (_column != null)
                         {

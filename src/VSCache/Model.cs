@@ -1145,7 +1145,7 @@ namespace IBM.Data.Tools.VSCache
                     // CacheElem.Connnode.
                     connStrDoc = new XmlDocument();                        
                     connNode = connStrDoc.CreateElement(CacheElem.Connnode.ToString());
-                    x.writeConnection(connStrDoc, dbConn, ref connNode);
+                    ConnectionXml.writeConnection(connStrDoc, dbConn, ref connNode);
 
                     // The first cached connection that matches and yields non-empty XML wins, and
                     // the loop stops. A match whose clone comes out empty is skipped, and the

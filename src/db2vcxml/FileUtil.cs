@@ -54,7 +54,7 @@ namespace IBM.Data.Tools.db2vcxml
             if (!File.Exists(file))
                 return;
             System.Xml.XmlDocument doc;
-            olderVersion = !q.tryLoadXml(File.ReadAllText(file), out doc) || doc.DocumentElement.Name != tag;
+            olderVersion = !XmlHelper.tryLoadXml(File.ReadAllText(file), out doc) || doc.DocumentElement.Name != tag;
         }
     }
 

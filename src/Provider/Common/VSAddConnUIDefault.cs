@@ -648,7 +648,7 @@ namespace IBM.Data.Tools.Provider.Common
             VsaiDB2Trace.FncData(854, 7, ex.StackTrace);
           }
           String tableTypes;
-          IBM.Data.Tools.db2vcxml.al.getTableTypes(out tableTypes);
+          IBM.Data.Tools.db2vcxml.UserOptions.getTableTypes(out tableTypes);
           // An empty or missing table-type setting falls back to this default list.
           if (tableTypes == null || tableTypes.Trim().Length == 0)
           {
@@ -1005,7 +1005,7 @@ namespace IBM.Data.Tools.Provider.Common
           if (IBM.Data.Tools.VSCache.Model.getToolsSetting("SERVERS", out servers)
             && servers != null
             && servers.Trim().Length != 0
-            && IBM.Data.Tools.db2vcxml.q.tryLoadXml(servers, out serversDoc)
+            && IBM.Data.Tools.db2vcxml.XmlHelper.tryLoadXml(servers, out serversDoc)
             && serversDoc.DocumentElement != null
             && serversDoc.DocumentElement.ChildNodes != null
             && serversDoc.DocumentElement.ChildNodes.Count != 0)

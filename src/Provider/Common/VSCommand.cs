@@ -196,7 +196,7 @@ namespace IBM.Data.Tools.Provider.Common {
 
                 // The timeout is replaced only when the call returns true. Otherwise the command
                 // keeps its current CommandTimeout.
-                if (IBM.Data.Tools.db2vcxml.al.getCommandTimeout(out timeout)) {
+                if (IBM.Data.Tools.db2vcxml.UserOptions.getCommandTimeout(out timeout)) {
                     dbCommand.CommandTimeout = timeout;
                 }
 
@@ -269,7 +269,7 @@ namespace IBM.Data.Tools.Provider.Common {
                         trans = dbCommand.Transaction;
                     }
 
-                    if (IBM.Data.Tools.db2vcxml.al.getCommandTimeout(out timeout)) {
+                    if (IBM.Data.Tools.db2vcxml.UserOptions.getCommandTimeout(out timeout)) {
                         dbCommand.CommandTimeout = timeout;
                     }
 
@@ -338,7 +338,7 @@ namespace IBM.Data.Tools.Provider.Common {
 
                 ds = new DataSet();
 
-                if (IBM.Data.Tools.db2vcxml.al.getCommandTimeout(out timeout)) {
+                if (IBM.Data.Tools.db2vcxml.UserOptions.getCommandTimeout(out timeout)) {
                     dbCommand.CommandTimeout = timeout;
                 }
 
@@ -416,7 +416,7 @@ namespace IBM.Data.Tools.Provider.Common {
                 trans = dbCommand.Connection.BeginTransaction();
                 dbCommand.Transaction = trans;
 
-                if (IBM.Data.Tools.db2vcxml.al.getCommandTimeout(out timeout)) {
+                if (IBM.Data.Tools.db2vcxml.UserOptions.getCommandTimeout(out timeout)) {
                     dbCommand.CommandTimeout = timeout;
                 }
 
@@ -513,7 +513,7 @@ namespace IBM.Data.Tools.Provider.Common {
 
                 ds = new DataSet();
 
-                if (IBM.Data.Tools.db2vcxml.al.getCommandTimeout(out timeout)) {
+                if (IBM.Data.Tools.db2vcxml.UserOptions.getCommandTimeout(out timeout)) {
                     dbCommand.CommandTimeout = timeout;
                 }
 
@@ -585,7 +585,7 @@ namespace IBM.Data.Tools.Provider.Common {
                 ds = new DataSet();
 
                 if (!bIgnoreTimeout) {
-                    if (IBM.Data.Tools.db2vcxml.al.getCommandTimeout(out timeout)) {
+                    if (IBM.Data.Tools.db2vcxml.UserOptions.getCommandTimeout(out timeout)) {
                         dbCommand.CommandTimeout = timeout;
                     }
                 }
@@ -779,7 +779,7 @@ namespace IBM.Data.Tools.Provider.Common {
                 }
 
                 if (!bIgnoreTimeout) {
-                    if (IBM.Data.Tools.db2vcxml.al.getCommandTimeout(out timeout)) {
+                    if (IBM.Data.Tools.db2vcxml.UserOptions.getCommandTimeout(out timeout)) {
                         dbCommand.CommandTimeout = timeout;
                     }
                 }

@@ -209,7 +209,7 @@ namespace IBM.Data.Tools.Provider.Common
       ss = "-- DROP ";
 
       // use the default terminator if none is set
-      if (!al.getStatementSeparator(out termChar))
+      if (!UserOptions.getStatementSeparator(out termChar))
       {
         termChar = "@";
       }

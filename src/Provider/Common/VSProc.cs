@@ -1966,7 +1966,7 @@ namespace IBM.Data.Tools.Provider.Common
             string src;
 
             // Falls back to "@" when no terminator is set.
-            if (!al.getStatementSeparator(out atStr))
+            if (!UserOptions.getStatementSeparator(out atStr))
             {
                 atStr = "@";
             }

@@ -469,7 +469,7 @@ namespace IBM.Data.Tools.Provider.Common
             string statementSeparator;
             // When no separator is configured, "@" is used. The same fallback appears in the
             // generators below.
-            if (al.getStatementSeparator(out statementSeparator) == false)
+            if (UserOptions.getStatementSeparator(out statementSeparator) == false)
             {
                 statementSeparator = "@";
             }
@@ -481,7 +481,7 @@ namespace IBM.Data.Tools.Provider.Common
         public static string GenerateDrop(string dropDDL)
         {
             string statementSeparator;
-            if (al.getStatementSeparator(out statementSeparator) == false)
+            if (UserOptions.getStatementSeparator(out statementSeparator) == false)
             {
                 statementSeparator = "@";
             }
@@ -500,7 +500,7 @@ namespace IBM.Data.Tools.Provider.Common
         public static string GenerateCreate(string createDDL)
         {
             string statementSeparator;
-            if (al.getStatementSeparator(out statementSeparator) == false)
+            if (UserOptions.getStatementSeparator(out statementSeparator) == false)
             {
                 statementSeparator="@";
             }

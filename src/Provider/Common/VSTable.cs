@@ -1396,7 +1396,7 @@ namespace IBM.Data.Tools.Provider.Common
 
                 // When no statement terminator is configured, "@" is used to separate the COMMENT
                 // statements.
-                if (!IBM.Data.Tools.db2vcxml.al.getStatementSeparator(out tabCmt))
+                if (!IBM.Data.Tools.db2vcxml.UserOptions.getStatementSeparator(out tabCmt))
                 {
                     tabCmt = "@";
                 }
@@ -1484,7 +1484,7 @@ namespace IBM.Data.Tools.Provider.Common
 
                 string tabCmt = null;
 
-                if (!IBM.Data.Tools.db2vcxml.al.getStatementSeparator(out tabCmt))
+                if (!IBM.Data.Tools.db2vcxml.UserOptions.getStatementSeparator(out tabCmt))
                 {
                     tabCmt = "@";
                 }

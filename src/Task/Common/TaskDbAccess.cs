@@ -549,7 +549,7 @@ namespace IBM.Data.Tools.Task.Common
             // when it is indexed below.
             if (null == statementSeperator || 0 == statementSeperator.Length)
             {
-                IBM.Data.Tools.db2vcxml.al.getStatementSeparator(out statementSeperator);
+                IBM.Data.Tools.db2vcxml.UserOptions.getStatementSeparator(out statementSeperator);
                 if (null == statementSeperator || 0 == statementSeperator.Length)
                     statementSeperator = "@";
             }

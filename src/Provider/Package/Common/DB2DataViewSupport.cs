@@ -59,7 +59,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
                     vsConn = vs.CreateConnection((DbConnection)_VSConnectionSupport.Connection);
                     // Fills afterConnection from an external call; pre-refresh runs only when it
                     // comes back true.
-                    IBM.Data.Tools.db2vcxml.al.getRefreshAfterConnection(out afterConnection);
+                    IBM.Data.Tools.db2vcxml.UserOptions.getRefreshAfterConnection(out afterConnection);
                     // A non-null value means filter options were set for a connection just being
                     // added; it is used once and then cleared at line 76.
                     fi = ProviderCommon.AddConnfilterOptions;

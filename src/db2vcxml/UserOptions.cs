@@ -6,7 +6,7 @@ namespace IBM.Data.Tools.db2vcxml
     /// The user options (userOptions.xml) and the settings read from them. A setting is the text of
     /// the element of its name; a getter returns false when the setting is absent or empty.
     /// </summary>
-    public class al
+    public class UserOptions
     {
         private static XmlDocument userOptions;
 
@@ -63,22 +63,22 @@ namespace IBM.Data.Tools.db2vcxml
     /// <summary>The z/OS build options of the user options, by their ServerOptions names.</summary>
     public class Options390Values
     {
-        public static bool CollectionID(out string s) { return al.getCollectionId(out s); }
-        public static bool BuildOwner(out string s) { return al.getBuildOwner(out s); }
-        public static bool WLMEnvironment(out string s) { return al.getWlmEnvironment(out s); }
-        public static bool BuildUtility(out string s) { return al.getBuildUtility(out s); }
-        public static bool ExternalSecurity(out string s) { return al.getValue(Options390.ExternalSecurity.ToString(), out s); }
-        public static bool PrecompileOptions(out string s) { return al.getValue(Options390.PrecompileOptions.ToString(), out s); }
-        public static bool CompileOptions(out string s) { return al.getValue(Options390.CompileOptions.ToString(), out s); }
-        public static bool PrelinkOptions(out string s) { return al.getValue(Options390.PrelinkOptions.ToString(), out s); }
-        public static bool LinkOptions(out string s) { return al.getValue(Options390.LinkOptions.ToString(), out s); }
-        public static bool BindOptions(out string s) { return al.getValue(Options390.BindOptions.ToString(), out s); }
-        public static bool RuntimeOptions(out string s) { return al.getValue(Options390.RuntimeOptions.ToString(), out s); }
+        public static bool CollectionID(out string s) { return UserOptions.getCollectionId(out s); }
+        public static bool BuildOwner(out string s) { return UserOptions.getBuildOwner(out s); }
+        public static bool WLMEnvironment(out string s) { return UserOptions.getWlmEnvironment(out s); }
+        public static bool BuildUtility(out string s) { return UserOptions.getBuildUtility(out s); }
+        public static bool ExternalSecurity(out string s) { return UserOptions.getValue(Options390.ExternalSecurity.ToString(), out s); }
+        public static bool PrecompileOptions(out string s) { return UserOptions.getValue(Options390.PrecompileOptions.ToString(), out s); }
+        public static bool CompileOptions(out string s) { return UserOptions.getValue(Options390.CompileOptions.ToString(), out s); }
+        public static bool PrelinkOptions(out string s) { return UserOptions.getValue(Options390.PrelinkOptions.ToString(), out s); }
+        public static bool LinkOptions(out string s) { return UserOptions.getValue(Options390.LinkOptions.ToString(), out s); }
+        public static bool BindOptions(out string s) { return UserOptions.getValue(Options390.BindOptions.ToString(), out s); }
+        public static bool RuntimeOptions(out string s) { return UserOptions.getValue(Options390.RuntimeOptions.ToString(), out s); }
         public static bool VerboseBuild(out bool b)
         {
             string s;
             b = false;
-            return al.getValue(Options390.VerboseBuild.ToString(), out s) && bool.TryParse(s, out b);
+            return UserOptions.getValue(Options390.VerboseBuild.ToString(), out s) && bool.TryParse(s, out b);
         }
     }
 
@@ -88,7 +88,7 @@ namespace IBM.Data.Tools.db2vcxml
         public static bool GetMaxRows(out int maxRows)
         {
             string s;
-            if (!al.getValue("MAXROWS", out s) || !int.TryParse(s, out maxRows))
+            if (!UserOptions.getValue("MAXROWS", out s) || !int.TryParse(s, out maxRows))
                 maxRows = 100;
             return true;
         }
@@ -99,7 +99,7 @@ namespace IBM.Data.Tools.db2vcxml
         /// <summary>Whether passwords are saved apart from the cache (REMOVEALLPASSWORDS option; true when not set).</summary>
         public static bool isRemoveAllPassword(out bool removeAll)
         {
-            if (!al.getValue("REMOVEALLPASSWORDS", out removeAll))
+            if (!UserOptions.getValue("REMOVEALLPASSWORDS", out removeAll))
                 removeAll = true;
             return true;
         }

@@ -3,10 +3,10 @@ using System.Xml;
 namespace IBM.Data.Tools.db2vcxml
 {
     /// <summary>
-    /// Moves a connection (DB2ConnectionInfo) to and from the attributes of its cache node, and merges the
-    /// passwords kept apart from the cache XML back into it.
+    /// Moves a connection (DB2ConnectionInfo) to and from the attributes of its cache node, and
+    /// merges the passwords kept apart from the cache XML back into it.
     /// </summary>
-    public class x
+    public class ConnectionXml
     {
         internal const string DBCONNNAME = "DBCONNNAME";
         private const string DBALIAS = "DBALIAS";
@@ -120,16 +120,16 @@ namespace IBM.Data.Tools.db2vcxml
         /// <summary>
         /// Takes the passwords out of every connection of doc (its PASSWORD and the value of its
         /// connection string's password) and gives them in the passwords-file form that
-        /// x.a(string, ref XmlDocument) reads back.
+        /// ConnectionXml.restorePasswords(string, ref XmlDocument) reads back.
         /// </summary>
         public static void removePasswordsFromXml(ref XmlDocument doc, out string passwords)
         {
             passwords = "dummypassword\n";
-            foreach (XmlElement conn in doc.SelectNodes("//*[@" + x.DBCONNNAME + "]"))
+            foreach (XmlElement conn in doc.SelectNodes("//*[@" + ConnectionXml.DBCONNNAME + "]"))
             {
                 string pwd = conn.GetAttribute(CacheElem.PASSWORD.ToString());
                 if (pwd.Length > 0)
-                    passwords += conn.GetAttribute(x.DBCONNNAME) + ";" + pwd + "\n";
+                    passwords += conn.GetAttribute(ConnectionXml.DBCONNNAME) + ";" + pwd + "\n";
                 conn.RemoveAttribute(CacheElem.PASSWORD.ToString());
                 if (conn.HasAttribute(CacheElem.CONNSTRING.ToString()))
                     conn.SetAttribute(CacheElem.CONNSTRING.ToString(), setPassword(conn.GetAttribute(CacheElem.CONNSTRING.ToString()), ""));

@@ -3,7 +3,7 @@ using System.Xml;
 namespace IBM.Data.Tools.db2vcxml
 {
     /// <summary>XPath quoting and small XML helpers of the cache.</summary>
-    public class q
+    public class XmlHelper
     {
         /// <summary>
         /// The quote that can delimit value in an XPath literal: a double quote, or a single quote
@@ -77,7 +77,7 @@ namespace IBM.Data.Tools.db2vcxml
         public static bool isValidXml(string xml)
         {
             XmlDocument doc;
-            return xml != null && q.tryLoadXml(xml, out doc);
+            return xml != null && XmlHelper.tryLoadXml(xml, out doc);
         }
 
         /// <summary>A list of strings as XML, read back by unserializeList.</summary>
@@ -94,7 +94,7 @@ namespace IBM.Data.Tools.db2vcxml
         {
             System.Collections.ArrayList list = new System.Collections.ArrayList();
             XmlDocument doc;
-            if (q.tryLoadXml(xml, out doc))
+            if (XmlHelper.tryLoadXml(xml, out doc))
             {
                 foreach (XmlNode item in doc.DocumentElement.ChildNodes)
                     list.Add(item.InnerText);
