@@ -113,7 +113,7 @@ namespace IBM.Data.Tools.VSCache
         }
         // A path is returned only when the cached value passes the check and the file still exists
         // on disk. A stale entry gives null, not a dangling path.
-        if (IBM.Data.Tools.db2vcxml.m.b(fileAttribute.Value) && File.Exists(fileAttribute.Value))
+        if (IBM.Data.Tools.db2vcxml.StringUtil.hasValue(fileAttribute.Value) && File.Exists(fileAttribute.Value))
         {
             filePath = fileAttribute.Value;
         }
@@ -167,7 +167,7 @@ namespace IBM.Data.Tools.VSCache
 
         XmlNode specificNameNode = nodeFound.SelectSingleNode("SPECIFICNAME");
         // An empty or rejected SPECIFICNAME gives null, the same as no match.
-        if (specificNameNode != null && IBM.Data.Tools.db2vcxml.m.b(specificNameNode.InnerText))
+        if (specificNameNode != null && IBM.Data.Tools.db2vcxml.StringUtil.hasValue(specificNameNode.InnerText))
         {
             specificName = specificNameNode.InnerText;
         }
@@ -238,7 +238,7 @@ namespace IBM.Data.Tools.VSCache
         }
 
         XmlNode specificNameNode = nodeFound.SelectSingleNode("SPECIFICNAME");
-        if (specificNameNode != null && IBM.Data.Tools.db2vcxml.m.b(specificNameNode.InnerText))
+        if (specificNameNode != null && IBM.Data.Tools.db2vcxml.StringUtil.hasValue(specificNameNode.InnerText))
         {
             specificName = specificNameNode.InnerText;
         }
@@ -278,7 +278,7 @@ namespace IBM.Data.Tools.VSCache
         }
 
         XmlNode procNameNode = nodeFound.SelectSingleNode("PROCNAME");
-        if (procNameNode != null && IBM.Data.Tools.db2vcxml.m.b(procNameNode.InnerText))
+        if (procNameNode != null && IBM.Data.Tools.db2vcxml.StringUtil.hasValue(procNameNode.InnerText))
         {
             procName = procNameNode.InnerText;
         }

@@ -351,13 +351,14 @@ namespace IBM.Data.Tools.VSCache
             currentConnectionName = absolutePathofFile;
 
             // Stops before setting serverFilesPath when cacheFilePath or the connection name fails
-            // m.b; currentConnectionXPath and currentConnectionName are already set by then.
-            if (db2vcxml.m.b(cacheFilePath) == false)
+            // StringUtil.hasValue; currentConnectionXPath and currentConnectionName are already set
+            // by then.
+            if (db2vcxml.StringUtil.hasValue(cacheFilePath) == false)
                 return;
             // dir is cacheFilePath without its last "\\" segment; for "C:\\a\\cache.xml" it is "C:\\a".
             dir = cacheFilePath.Substring(0, cacheFilePath.LastIndexOf("\\"));
 
-            if (db2vcxml.m.b(absolutePathofFile) == false)
+            if (db2vcxml.StringUtil.hasValue(absolutePathofFile) == false)
                 return;
 
             // The name is made file-friendly only for the path in serverFilesPath;

@@ -355,7 +355,7 @@ namespace IBM.Data.Tools.VSCache
             {
                 // When the value fails this check, the method returns false and the delimiter
                 // keeps the double quote the caller set beforehand.
-                if (!m.b(value))
+                if (!StringUtil.hasValue(value))
                 {
                     return _retValue;
                 }
@@ -416,7 +416,7 @@ namespace IBM.Data.Tools.VSCache
 
                 // Without a schema name, matching uses the routine name alone, so routines with
                 // the same name in different schemas are all returned.
-                if (m.b(schemaName))
+                if (StringUtil.hasValue(schemaName))
                 {
                     // The element path is the cache element with an S appended, followed by the
                     // element again. For example, Procedure gives PROCEDURES/PROCEDURE.
@@ -476,7 +476,7 @@ namespace IBM.Data.Tools.VSCache
                         // MatchChildValue sets _match only on success and never clears it. When
                         // both checks run, the node is kept if either the schema or the object
                         // value matches.
-                        if (m.b(schemaName))
+                        if (StringUtil.hasValue(schemaName))
                         {
                             DotBracketUtil.MatchChildValue(_node, schemaColumn, schemaName, ref _match);
                             DotBracketUtil.MatchChildValue(_node, objectColumn, objectName, ref _match);
@@ -585,7 +585,7 @@ namespace IBM.Data.Tools.VSCache
 
                 // With an object name, both prefixes are tested. Without one, the second branch is
                 // taken.
-                if (m.b(objectName))
+                if (StringUtil.hasValue(objectName))
                 {
                     whereClause = whereClause + "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                                   "[starts-with(" + objectColumn + "," + _objectDelimiter + objectName + _objectDelimiter +
@@ -618,7 +618,7 @@ namespace IBM.Data.Tools.VSCache
 
                         XmlNode _match = null;
 
-                        if (m.b(objectName))
+                        if (StringUtil.hasValue(objectName))
                         {
                             DotBracketUtil.MatchChildValue(_node, schemaColumn, schemaName, ref _match);
                             DotBracketUtil.MatchChildValue(_node, objectColumn, objectName, ref _match);
@@ -700,7 +700,7 @@ namespace IBM.Data.Tools.VSCache
 
                 string _xpathExpr = null;
 
-                if (m.b(objectName))
+                if (StringUtil.hasValue(objectName))
                 {
                     _xpathExpr = CacheElement(objectType) + "S/" + CacheElement(objectType) +
                                  "[starts-with(" + objectColumn + "," + _objectDelimiter + objectName + _objectDelimiter +
@@ -735,7 +735,7 @@ namespace IBM.Data.Tools.VSCache
 
                         XmlNode _match = null;
 
-                        if (m.b(objectName))
+                        if (StringUtil.hasValue(objectName))
                         {
                             DotBracketUtil.MatchChildValue(_node, schemaColumn, schemaName, ref _match);
                             DotBracketUtil.MatchChildValue(_node, objectColumn, objectName, ref _match);
@@ -1059,7 +1059,7 @@ namespace IBM.Data.Tools.VSCache
         {
             bool _retValue = false;
 
-            if (!m.b(childName) || !m.b(value) || (node == null))
+            if (!StringUtil.hasValue(childName) || !StringUtil.hasValue(value) || (node == null))
             {
                 return _retValue;
             }
@@ -1070,7 +1070,7 @@ namespace IBM.Data.Tools.VSCache
                 // element name.
                 XmlNode _child = node.SelectSingleNode(childName);
 
-                if ((_child != null) && m.b(_child.InnerText))
+                if ((_child != null) && StringUtil.hasValue(_child.InnerText))
                 {
                     // Only trailing spaces are removed, so blank-padded cache values still match.
                     // For example, "EMP   " matches EMP, but leading blanks do not.
@@ -1399,7 +1399,7 @@ namespace IBM.Data.Tools.VSCache
                 DotBracketUtil.GetDelimiter(schemaName, ref _delimiter2);
                 DotBracketUtil.GetDelimiter(objectName, ref _delimiter1);
 
-                if (m.b(schemaName))
+                if (StringUtil.hasValue(schemaName))
                 {
                     xpath = xpath + "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                             "[starts-with(" + objectColumn + "," +
@@ -1432,7 +1432,7 @@ namespace IBM.Data.Tools.VSCache
 
                         XmlNode _match = null;
 
-                        if (m.b(schemaName))
+                        if (StringUtil.hasValue(schemaName))
                         {
                             DotBracketUtil.MatchChildValue(_node, schemaColumn, schemaName, ref _match);
                             DotBracketUtil.MatchChildValue(_node, objectColumn, objectName, ref _match);
@@ -1487,7 +1487,7 @@ namespace IBM.Data.Tools.VSCache
 
                 _searchInfo = null;
 
-                if (m.b(schemaName))
+                if (StringUtil.hasValue(schemaName))
                 {
                     _searchInfo = CacheElement(objectType) + "S/" + CacheElement(objectType) +
                                   "[starts-with(" + objectColumn + "," + _delimiter1 + objectName + _delimiter1 + ")" +
@@ -1516,7 +1516,7 @@ namespace IBM.Data.Tools.VSCache
 
                         XmlNode _match = null;
 
-                        if (m.b(schemaName))
+                        if (StringUtil.hasValue(schemaName))
                         {
                             DotBracketUtil.MatchChildValue(_node, schemaColumn, schemaName, ref _match);
                             DotBracketUtil.MatchChildValue(_node, objectColumn, objectName, ref _match);
@@ -1599,7 +1599,7 @@ namespace IBM.Data.Tools.VSCache
 
                 // With a schema name, the column literal always uses double quotes. In the branch
                 // below, the delimiter chosen for the column name is used instead.
-                if (m.b(schemaName) && m.b(objectName) && m.b(columnName))
+                if (StringUtil.hasValue(schemaName) && StringUtil.hasValue(objectName) && StringUtil.hasValue(columnName))
                 {
                     _xpath = _xpath + "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                     "[" + _objectColumn + "=" + _objectDelimiter + objectName + _objectDelimiter + " and " +
@@ -1607,7 +1607,7 @@ namespace IBM.Data.Tools.VSCache
                     CacheElem.COLUMN.ToString() + "S/" + CacheElem.COLUMN.ToString() +
                     "[" + _colName + "=\"" + columnName + "\"]";
                 }
-                else if (!m.b(schemaName) && m.b(objectName) && m.b(columnName))
+                else if (!StringUtil.hasValue(schemaName) && StringUtil.hasValue(objectName) && StringUtil.hasValue(columnName))
                 {
                     _xpath = _xpath + "/" + CacheElement(objectType) + "S/" + CacheElement(objectType) +
                     "[" + _objectColumn + "=" + _objectDelimiter + objectName + _objectDelimiter + "]/" +

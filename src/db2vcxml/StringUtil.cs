@@ -13,11 +13,6 @@ namespace IBM.Data.Tools.db2vcxml
         public static bool HasText(string s) { return StringUtil.hasValue(s); }
     }
 
-    public class m
-    {
-        public static bool b(string s) { return StringUtil.hasValue(s); }
-    }
-
     public class IdentifierUtils
     {
         /// <summary>True when s can name something to complete: it holds more than white space.</summary>

@@ -794,8 +794,9 @@ namespace IBM.Data.Tools.Provider.Common
             }
           }
           serverCombo.Items.Clear();
-          // Unless m.b accepts the current text, the text is cleared before the new list goes in.
-          if (IBM.Data.Tools.db2vcxml.m.b(serverCombo.Text.Trim()) == false)
+          // Unless StringUtil.hasValue accepts the current text, the text is cleared before the new
+          // list goes in.
+          if (IBM.Data.Tools.db2vcxml.StringUtil.hasValue(serverCombo.Text.Trim()) == false)
           {
             serverCombo.Text = "";
           }
@@ -803,7 +804,7 @@ namespace IBM.Data.Tools.Provider.Common
           {
             serverNames.ForEach(new System.Action<string>(AddServerItem));
           }
-          if (IBM.Data.Tools.db2vcxml.m.b(serverCombo.Text))
+          if (IBM.Data.Tools.db2vcxml.StringUtil.hasValue(serverCombo.Text))
           {
             return;
           }
@@ -830,7 +831,7 @@ namespace IBM.Data.Tools.Provider.Common
               }
             }
             dbCombo.Items.Clear();
-            if (IBM.Data.Tools.db2vcxml.m.b(dbCombo.Text) == false)
+            if (IBM.Data.Tools.db2vcxml.StringUtil.hasValue(dbCombo.Text) == false)
             {
               dbCombo.Text = "";
             }
@@ -843,7 +844,7 @@ namespace IBM.Data.Tools.Provider.Common
                 i += 1;
               }
             }
-            if (IBM.Data.Tools.db2vcxml.m.b(dbCombo.Text) == false)
+            if (IBM.Data.Tools.db2vcxml.StringUtil.hasValue(dbCombo.Text) == false)
             {
               dbCombo.SelectedIndex = 0;
             }
@@ -852,7 +853,7 @@ namespace IBM.Data.Tools.Provider.Common
           else
           {
             dbCombo.Items.Clear();
-            if (IBM.Data.Tools.db2vcxml.m.b(dbCombo.Text) == false)
+            if (IBM.Data.Tools.db2vcxml.StringUtil.hasValue(dbCombo.Text) == false)
             {
               dbCombo.Text = "";
             }
@@ -870,7 +871,7 @@ namespace IBM.Data.Tools.Provider.Common
               {
                 dbCombo.Items.Add(localDb.Key);
               }
-              if (IBM.Data.Tools.db2vcxml.m.b(dbCombo.Text) == false)
+              if (IBM.Data.Tools.db2vcxml.StringUtil.hasValue(dbCombo.Text) == false)
               {
                 dbCombo.SelectedIndex = 0;
               }
@@ -885,7 +886,7 @@ namespace IBM.Data.Tools.Provider.Common
             else
             {
               dbCombo.Items.Clear();
-              if (IBM.Data.Tools.db2vcxml.m.b(dbCombo.Text) == false)
+              if (IBM.Data.Tools.db2vcxml.StringUtil.hasValue(dbCombo.Text) == false)
               {
                 dbCombo.Text = "";
               }
@@ -894,7 +895,7 @@ namespace IBM.Data.Tools.Provider.Common
           catch
           {
             dbCombo.Items.Clear();
-            if (IBM.Data.Tools.db2vcxml.m.b(dbCombo.Text) == false)
+            if (IBM.Data.Tools.db2vcxml.StringUtil.hasValue(dbCombo.Text) == false)
             {
               dbCombo.Text = "";
             }

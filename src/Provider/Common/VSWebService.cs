@@ -79,7 +79,7 @@ namespace IBM.Data.Tools.Provider.Common
 				if (webServiceObj != null)
 				{
 					object parent = webServiceObj.Parent;
-					if (db2vcxml.m.b(webServiceObj.Name) == false)
+					if (db2vcxml.StringUtil.hasValue(webServiceObj.Name) == false)
 					{
 						validationErrors += IBM.Data.Tools.Utilities.Common.CNLS.loadString("USER_ERROR_WEBSERVICE_NAME") + "\r\n";
 					}

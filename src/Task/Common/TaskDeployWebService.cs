@@ -82,7 +82,7 @@ namespace IBM.Data.Tools.Task.Common
 			// The deploy procedure returns the service address in its "url" output parameter; a
 			// valid address means deployment succeeded.
 			url = deployCommand.DbCommandInst.Parameters["url"].Value.ToString();
-			if (m.b(url))
+			if (StringUtil.hasValue(url))
 			{
 				// The application is stopped and then started so that the server picks up the
 				// newly deployed service.

@@ -87,7 +87,7 @@ namespace IBM.Data.Tools.Task.Common
 			url=m_updatePwdWebServiceCommand.DbCommandInst.Parameters["url"].Value.ToString();
 			// When the check on the returned url fails, the return code and message are appended
 			// together and sent to the output window.
-			if( !IBM.Data.Tools.db2vcxml.m.b(url) )
+			if( !IBM.Data.Tools.db2vcxml.StringUtil.hasValue(url) )
 			{
 				outRc=Convert.ToInt32(m_updatePwdWebServiceCommand.DbCommandInst.Parameters["outrc"].Value);
 				errorMessage=m_updatePwdWebServiceCommand.DbCommandInst.Parameters["outmsg"].Value.ToString();
