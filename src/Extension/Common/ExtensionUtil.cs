@@ -335,7 +335,7 @@ namespace IBM.Data.Tools.Extension.Common
             fixedDoc = new XmlDocument();
             // An empty or null encoding from this call falls back to ISO-8859-1 in the XML
             // declaration.
-            string encodingEquals = IBM.Data.Tools.db2vutlx.a.b();
+            string encodingEquals = IBM.Data.Tools.db2vutlx.TextEncoding.getDefaultEncodingName();
             if (encodingEquals == null || encodingEquals.Length == 0)
                 encodingEquals = "ISO-8859-1";
 
