@@ -394,7 +394,7 @@ namespace IBM.Data.Tools.VSCache
              if (vsCacheUserGroups == null || vsCacheUserGroups.Length == 0)
              {
                  VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSCache).TraceError, "System groups and users not in VSCache, getting from VSUtil");
-                 VsaiDB2Trace.FncData(731, 1,
+                 VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_CacheUtil_vsCreateDataConnectionTemplate, 1,
                      "System groups and users not in VSCache, getting from VSUtil");
                  string windowsUserGroups = VSProviderUtil.GetListOfWindowsUsersAndGroups();
                  // An empty result is traced but not stored, so the next call tries the lookup
@@ -403,21 +403,21 @@ namespace IBM.Data.Tools.VSCache
                  {
                      VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSCache).TraceError, windowsUserGroups);
                      VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSCache).TraceError, "Adding system users and groups to vscache");
-                     VsaiDB2Trace.FncData(731, 3, windowsUserGroups);
+                     VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_CacheUtil_vsCreateDataConnectionTemplate, 3, windowsUserGroups);
                      Model.setToolsSetting("USERSGROUPS", windowsUserGroups);
                  }
                  else
                  {
                      VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSCache).TraceError,
                         "VSProviderUtil.GetListOfWindowsUsersAndGroups returned null");
-                     VsaiDB2Trace.FncData(731, 2, "VSProviderUtil.GetListOfWindowsUsersAndGroups returned null");
+                     VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_CacheUtil_vsCreateDataConnectionTemplate, 2, "VSProviderUtil.GetListOfWindowsUsersAndGroups returned null");
                  }
              }
          }
          catch (Exception ex1)
          {
              VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSCache).TraceError, "Error setting or getting system user and groups :" + ex1.Message);
-             VsaiDB2Trace.FncData(731, 4, ex1.StackTrace);
+             VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_CacheUtil_vsCreateDataConnectionTemplate, 4, ex1.StackTrace);
          }
 
          return cacheconnNode;

@@ -816,7 +816,7 @@ namespace IBM.Data.Tools.VSCache
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: SetVSFilterInfo");
                 // The trace numbers 735, 734, 733 and 732 tell apart which getter rejected its
                 // argument. The message text is the same in all four.
-                VsaiDB2Trace.FncData(735, 1, "SetVSFilterInfo");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_Model_GetVSFilterInfoStr, 1, "SetVSFilterInfo");
                 throw new System.ArgumentException("GetVSFilterInfoStr");
             }
 
@@ -828,7 +828,7 @@ namespace IBM.Data.Tools.VSCache
             if ((null == connGuid) || (connGuid.Length == 0))
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: SetVSFilterInfo");
-                VsaiDB2Trace.FncData(734, 1, "SetVSFilterInfo");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_Model_GetVSConnXmlStr, 1, "SetVSFilterInfo");
                 throw new System.ArgumentException("SetVSFilterInfo");
             }
 
@@ -840,7 +840,7 @@ namespace IBM.Data.Tools.VSCache
             if ((null == connGuid) || (connGuid.Length == 0))
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: SetVSFilterInfo");
-                VsaiDB2Trace.FncData(733, 1, "SetVSFilterInfo");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_Model_GetVSConnStr, 1, "SetVSFilterInfo");
                 throw new System.ArgumentException("SetVSFilterInfo");
             }
 
@@ -852,7 +852,7 @@ namespace IBM.Data.Tools.VSCache
             if ((null == connName) || (connName.Length == 0))
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: SetVSFilterInfo");
-                VsaiDB2Trace.FncData(732, 1, "SetVSFilterInfo");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_Model_GetVSConnStrFromConnName, 1, "SetVSFilterInfo");
                 throw new System.ArgumentException("SetVSFilterInfo");
             }
 

@@ -28,9 +28,9 @@ namespace IBM.Data.Tools.Extension.Common
 			// triggers a second attempt with the resource copy.
 			try
 			{
-				VsaiDB2Trace.FncEntry(736);
+				VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_ExtensionFactory_InitializeMetaData);
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "Tools location is:" + Provider.Package.Common.VSHelperFncs.GetToolsInstallPath());
-				VsaiDB2Trace.FncData(736, 1, "Tools location is:" + Provider.Package.Common.VSHelperFncs.GetToolsInstallPath());
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionFactory_InitializeMetaData, 1, "Tools location is:" + Provider.Package.Common.VSHelperFncs.GetToolsInstallPath());
 
 				// Try to get tools server installation path
 				if (ExtensionManagerBase.ExtensionsDefinitionsXml == null)
@@ -53,7 +53,7 @@ namespace IBM.Data.Tools.Extension.Common
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "listt of extension begin-----\r\n" + extensionStr);
 					IBMExtensionsXML.LoadXml(extensionStr);
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "listt of extension end-----\r\n");
-                    VsaiDB2Trace.FncData(736, 2, extensionStr);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionFactory_InitializeMetaData, 2, extensionStr);
 					// The cached document is replaced before LoadMetaData runs, so a later call
 					// reuses the resource copy even if parsing it throws.
 					ExtensionManagerBase.ExtensionsDefinitionsXml = IBMExtensionsXML;
@@ -62,7 +62,7 @@ namespace IBM.Data.Tools.Extension.Common
 				catch (Exception exp)
 				{
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "Load extensions xml failed:" + exp.Message);
-                    VsaiDB2Trace.FncData(736, 3, exp.Message);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionFactory_InitializeMetaData, 3, exp.Message);
 					// Reached only when both the install-folder file and the embedded resource
 					// fail; the resource failure is the inner exception, the first one is lost.
 					throw new InitMetaDataException("Could not load IBMExtensions.xml from tools install location or resources:",exp);

@@ -171,7 +171,7 @@ namespace IBM.Data.Tools.Extension.Common
             T extensionInstance;
 
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "extensionList.Count :" + this.extensionList.Count.ToString());
-            VsaiDB2Trace.FncData(743, 1, "extensionList.Count :" + this.extensionList.Count.ToString());
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetExtensions, 1, "extensionList.Count :" + this.extensionList.Count.ToString());
 
             this.extensionList.TryGetValue(extensionName, out extensionInstances);
 
@@ -196,7 +196,7 @@ namespace IBM.Data.Tools.Extension.Common
                 else 
                 {
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetAssemblyDefnFromName");
-                    VsaiDB2Trace.FncData(743, 2, "GetAssemblyDefnFromName");
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetExtensions, 2, "GetAssemblyDefnFromName");
                     assemblies = this.GetAssemblyDefnFromName(extensionName);                    
                 }
 
@@ -314,7 +314,7 @@ namespace IBM.Data.Tools.Extension.Common
                     foreach (ExtensionDefinition extensionDefinition in this.listOfExtensionsAvailable)
                     {
                         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "current extension:" + extensionName + " <extensionDefinition.name>:" + extensionDefinition.name);
-                        VsaiDB2Trace.FncData(742, 1, "current extension:" + extensionName + " <extensionDefinition.name>:" + extensionDefinition.name);
+                        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetAssemblyDefnFromName, 1, "current extension:" + extensionName + " <extensionDefinition.name>:" + extensionDefinition.name);
 
                         // Ordinal-culture comparison via string.Compare is case-sensitive, so
                         // names must match the definition exactly. The first matching definition
@@ -323,7 +323,7 @@ namespace IBM.Data.Tools.Extension.Common
                         {
                             //Only want assemblies
                             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "current extension: found one");
-                            VsaiDB2Trace.FncData(742, 2, "current extension: found one");
+                            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetAssemblyDefnFromName, 2, "current extension: found one");
                             return extensionDefinition.IBMAssemblyDefinition;
                         }
                     }
@@ -469,7 +469,7 @@ namespace IBM.Data.Tools.Extension.Common
                     string assemblyFullName = null;
 
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "assembly is null");
-                    VsaiDB2Trace.FncData(740, 1, "assembly is null");
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetAssembly, 1, "assembly is null");
 
                     if (assemblyDefn.name == null || assemblyDefn.name.Length == 0)
                     {
@@ -479,7 +479,7 @@ namespace IBM.Data.Tools.Extension.Common
                     assemblyFullName = null;
 
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "assembly code base :" + ExtensionUtil.ToolsLocation + "\\" + assemblyDefn.name);
-                    VsaiDB2Trace.FncData(740, 2, "assembly code base :" + ExtensionUtil.ToolsLocation + "\\" + assemblyDefn.name);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetAssembly, 2, "assembly code base :" + ExtensionUtil.ToolsLocation + "\\" + assemblyDefn.name);
 
                     if (assemblyDefn.codebase == null || assemblyDefn.codebase.Length == 0)
                     {
@@ -500,7 +500,7 @@ namespace IBM.Data.Tools.Extension.Common
                         }
 
                         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "assembly  full name : " + assemblyFullName);
-                        VsaiDB2Trace.FncData(740, 3, "assembly  full name : " + assemblyFullName);
+                        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetAssembly, 3, "assembly  full name : " + assemblyFullName);
                     }
 
                     // LoadFrom throws on a missing or bad file rather than returning null; that
@@ -512,12 +512,12 @@ namespace IBM.Data.Tools.Extension.Common
                         //Add to list
                         ExtensionManagerBase.AssemblyList.Add(assemblyDefn.friendlyName, assembly);
                         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ExtensionManagerBase.AssemblyList.Add");
-                        VsaiDB2Trace.FncData(740, 5, "ExtensionManagerBase.AssemblyList.Add");
+                        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetAssembly, 5, "ExtensionManagerBase.AssemblyList.Add");
                     }
                     else
                     {
                         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "load assembly is null");
-                        VsaiDB2Trace.FncData(740, 4, "load assembly is null");
+                        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetAssembly, 4, "load assembly is null");
                         throw new RegisterExtensionException("Could not load extension  assemblyFullName");
                     }
                 }
@@ -525,7 +525,7 @@ namespace IBM.Data.Tools.Extension.Common
             }
             catch (Exception ex)
             {
-                VsaiDB2Trace.FncData(740, 6, ex.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetAssembly, 6, ex.StackTrace);
                 throw new RegisterExtensionException("Could not load assembly", ex);
             }
         }
@@ -542,7 +542,7 @@ namespace IBM.Data.Tools.Extension.Common
             // assemblyDefn is dereferenced here before the null check below, so a null argument
             // raises NullReferenceException instead of ArgumentException.
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Get extension from list assm def :" + assemblyDefn.friendlyName);
-            VsaiDB2Trace.FncData(739, 1, "Get extension from list assm def :" + assemblyDefn.friendlyName);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetExtensionFromList, 1, "Get extension from list assm def :" + assemblyDefn.friendlyName);
             if (assemblyDefn == null)
             {
                 throw new ArgumentException("Assembly info invalid");
@@ -572,7 +572,7 @@ namespace IBM.Data.Tools.Extension.Common
                 if (this.extensionList.TryGetValue(extensionName, out extensions))
                 {
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "extensionList.TryGetValue(extensionName, out extensionInstances:" + extensions.Count.ToString());
-                    VsaiDB2Trace.FncData(739, 2, "extensionList.TryGetValue(extensionName, out extensionInstances:" + extensions.Count.ToString());
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetExtensionFromList, 2, "extensionList.TryGetValue(extensionName, out extensionInstances:" + extensions.Count.ToString());
 
                     foreach (T e in extensions)
                     {
@@ -583,7 +583,7 @@ namespace IBM.Data.Tools.Extension.Common
                         {
                             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "extensionList.TryGetValue(extensionName, out extensionInstances: found one");
                             retVal = e;
-                            VsaiDB2Trace.FncData(739, 3, "extensionList.TryGetValue(extensionName, out extensionInstances: found one");
+                            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetExtensionFromList, 3, "extensionList.TryGetValue(extensionName, out extensionInstances: found one");
                             break;
                         }
                     }
@@ -591,7 +591,7 @@ namespace IBM.Data.Tools.Extension.Common
             }
             catch (Exception ex)
             {
-                VsaiDB2Trace.FncData(739, 4, ex.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetExtensionFromList, 4, ex.StackTrace);
                 throw new RegisterExtensionException("Could not get extension from list", ex);
             }
 
@@ -630,14 +630,14 @@ namespace IBM.Data.Tools.Extension.Common
             }
 
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Get extension from list : " + assemblyDefn);
-            VsaiDB2Trace.FncData(738, 1, "Get extension from list : " + assemblyDefn);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetExtension, 1, "Get extension from list : " + assemblyDefn);
 
             retVal = this.GetExtensionFromList(extensionName, assemblyDefn);
 
             if (retVal == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Instance is null register");
-                VsaiDB2Trace.FncData(738, 2, "Instance is null register");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetExtension, 2, "Instance is null register");
 
                 // A successful registration is assumed to leave a matching instance in
                 // extensionList; if it does not, retVal is null and the trace line below throws.
@@ -645,7 +645,7 @@ namespace IBM.Data.Tools.Extension.Common
                 {
                     retVal = this.GetExtensionFromList(extensionName, assemblyDefn);
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Instance was not null:" + retVal.ExtensionName);
-                    VsaiDB2Trace.FncData(738, 3, "Instance was not null:" + retVal.ExtensionName);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_GetExtension, 3, "Instance was not null:" + retVal.ExtensionName);
                 }
             }
 
@@ -662,13 +662,13 @@ namespace IBM.Data.Tools.Extension.Common
         {
             if (assemblyDefn == null || assemblyDefn.className == null || assemblyDefn.className.Length == 0)
             {
-                VsaiDB2Trace.FncData(737, 1, "Assembly info invalid. Make sure className is provided." + extensionName);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_CreateExtension, 1, "Assembly info invalid. Make sure className is provided." + extensionName);
                 throw new ArgumentException("Assembly info invalid. Make sure className is provided.", extensionName);
             }
 
             if (extensionName == null || extensionName.Length == 0)
             {
-                VsaiDB2Trace.FncData(737, 2, "Extension name is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_CreateExtension, 2, "Extension name is null");
                 throw new ArgumentException("Extension name null", extensionName);
             }
 
@@ -676,12 +676,12 @@ namespace IBM.Data.Tools.Extension.Common
             Assembly assembly;
 
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "create extension get assembly");
-            VsaiDB2Trace.FncData(737, 3, "Create extension get assembly");
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_CreateExtension, 3, "Create extension get assembly");
             assembly = this.GetAssembly(assemblyDefn);
             
             if (assembly == null)
             {
-                VsaiDB2Trace.FncData(737, 4, "Could not get/load assembly:");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_CreateExtension, 4, "Could not get/load assembly:");
                 throw new RegisterExtensionException("Could not get/load assembly:" + assemblyDefn.ToString());
             }
 
@@ -697,18 +697,18 @@ namespace IBM.Data.Tools.Extension.Common
                     // T fails the cast and lands in the catch.
                     retVal = (T)Activator.CreateInstance(extensionType);
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "created instance");
-                    VsaiDB2Trace.FncData(737, 5, "Type is null");
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_CreateExtension, 5, "Type is null");
                 }
             }
             catch (Exception ex)
             {
-                VsaiDB2Trace.FncData(737, 6, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_CreateExtension, 6, ex.Message);
                 throw new RegisterExtensionException("Could not instantiate extension instance. Make sureyour extension is either derived fom MExtension(root folder) or MExtensionBase  (subfolder or menu)", ex);
             }
 
             if (retVal == null)
             {
-                VsaiDB2Trace.FncData(737, 7, "Could not instantiate extension instance");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionManager_CreateExtension, 7, "Could not instantiate extension instance");
                 throw new RegisterExtensionException("Could not instantiate extension instance");
             }
 

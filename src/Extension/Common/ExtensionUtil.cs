@@ -188,7 +188,7 @@ namespace IBM.Data.Tools.Extension.Common
             string strToolsLocation = null;
             VSTrace.InitializeTrace();
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(744);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_ExtensionUtil_GetIBMVSToolsInstallLocation);
 
             try
             {
@@ -224,19 +224,19 @@ namespace IBM.Data.Tools.Extension.Common
             catch ( Exception e )
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "GetIBMVSToolsInstallLocation failed" + e);
-                VsaiDB2Trace.FncData(744, 1, e.StackTrace );    
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_ExtensionUtil_GetIBMVSToolsInstallLocation, 1, e.StackTrace );    
             }
 
             if (strToolsLocation == null)        
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "Could not get tools install location from registry" );
-                VsaiDB2Trace.FncData( 744, 2, "Could not get tools install location from registry");
+                VsaiDB2Trace.FncData( VSAITraceID.SQLT_VSAI_ExtensionUtil_GetIBMVSToolsInstallLocation, 2, "Could not get tools install location from registry");
                 throw new ExtensionException ( "Could not get tools install location from registry" );
             }
             else
             {
                 VSTrace.WriteLineIf( VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "Tools location is:" + strToolsLocation );
-                VsaiDB2Trace.FncData( 744,3, "Tools location is:" + strToolsLocation );
+                VsaiDB2Trace.FncData( VSAITraceID.SQLT_VSAI_ExtensionUtil_GetIBMVSToolsInstallLocation,3, "Tools location is:" + strToolsLocation );
             }
 
             VSTrace.ExitIf( VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceInfo );

@@ -56,7 +56,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf   ( VSTrace.GetTraceSwitch   ( VSComponent.VSProviderCommon).TraceError, ex.StackTrace );
-                VsaiDB2Trace.FncData(853, 1, ex.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_AddConnTaskListener_TaskResultSetAdded, 1, ex.StackTrace);
             }
 
             return true;

@@ -548,7 +548,7 @@ namespace IBM.Data.Tools.Provider.Common
           catch (Exception ex)
           {
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetListOfLocalDbs failed: " + ex.StackTrace);
-            VsaiDB2Trace.FncData(854, 1, ex.StackTrace);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_AddConnTaskListener_InitializeUI, 1, ex.StackTrace);
           }
           try
           {
@@ -571,7 +571,7 @@ namespace IBM.Data.Tools.Provider.Common
           catch (Exception ex)
           {
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "some init failed: " + ex.StackTrace);
-            VsaiDB2Trace.FncData(854, 2, ex.StackTrace);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_AddConnTaskListener_InitializeUI, 2, ex.StackTrace);
           }
           try
           {
@@ -580,7 +580,7 @@ namespace IBM.Data.Tools.Provider.Common
           catch (Exception ex)
           {
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "initNLSValues failed: " + ex.StackTrace);
-            VsaiDB2Trace.FncData(854, 3, ex.StackTrace);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_AddConnTaskListener_InitializeUI, 3, ex.StackTrace);
           }
           // The cached value is cleared here. LoadConnectionProperties, which runs next, may set
           // it again from the stored filters.
@@ -595,7 +595,7 @@ namespace IBM.Data.Tools.Provider.Common
           catch (Exception ex)
           {
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "modifyEtc failed: " + ex.StackTrace);
-            VsaiDB2Trace.FncData(854, 4, ex.StackTrace);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_AddConnTaskListener_InitializeUI, 4, ex.StackTrace);
           }
           try
           {
@@ -613,7 +613,7 @@ namespace IBM.Data.Tools.Provider.Common
           catch (Exception ex)
           {
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "initForProvider failed: " + ex.StackTrace);
-            VsaiDB2Trace.FncData(854, 5, ex.StackTrace);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_AddConnTaskListener_InitializeUI, 5, ex.StackTrace);
           }
           try
           {
@@ -636,7 +636,7 @@ namespace IBM.Data.Tools.Provider.Common
           catch (Exception ex)
           {
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "disc Population failed: " + ex.StackTrace);
-            VsaiDB2Trace.FncData(854, 6, ex.StackTrace);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_AddConnTaskListener_InitializeUI, 6, ex.StackTrace);
           }
           try
           {
@@ -645,7 +645,7 @@ namespace IBM.Data.Tools.Provider.Common
           catch (Exception ex)
           {
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "InitForModelExtensions failed: " + ex.StackTrace);
-            VsaiDB2Trace.FncData(854, 7, ex.StackTrace);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_AddConnTaskListener_InitializeUI, 7, ex.StackTrace);
           }
           String tableTypes;
           IBM.Data.Tools.db2vcxml.UserOptions.getTableTypes(out tableTypes);

@@ -50,7 +50,7 @@ namespace IBM.Data.Tools.Provider.Common {
             int retval = 0;
 
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(775);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSCommand_ExecuteCommand);
 
             try {
                 if (dbCommand.Connection.State != ConnectionState.Open) {
@@ -60,11 +60,11 @@ namespace IBM.Data.Tools.Provider.Common {
 
                 retval = dbCommand.ExecuteNonQuery();
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
-                VsaiDB2Trace.FncData(775, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_ExecuteCommand, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
             } catch (Exception e) {
                 if (e != null) {
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Could not  execute command:  " + DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
-                    VsaiDB2Trace.FncData(775, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_ExecuteCommand, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
                     throw new VSCommandException("Could not  execute command:" + DbCommandInst.CommandText, e);
                 }
             } finally {
@@ -183,7 +183,7 @@ namespace IBM.Data.Tools.Provider.Common {
             int timeout;
 
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(774);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSCommand_GetDataTable);
 
             bool connOpen = false;
             DbDataReader reader = null;
@@ -216,10 +216,10 @@ namespace IBM.Data.Tools.Provider.Common {
                 }
 
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + behavior);
-                VsaiDB2Trace.FncData(774, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + behavior);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataTable, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + behavior);
             } catch (Exception e) {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
-                VsaiDB2Trace.FncData(774, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataTable, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
                 throw new VSCommandException("Could not GetDataTable", e);
             } finally {
                 if (reader != null) {
@@ -244,7 +244,7 @@ namespace IBM.Data.Tools.Provider.Common {
             DbTransaction trans = null;
 
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(774);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSCommand_GetDataTable);
 
             bool connOpen = false;
             DataTable dt = new DataTable();
@@ -285,11 +285,11 @@ namespace IBM.Data.Tools.Provider.Common {
                     }
 
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + transactionOption);
-                    VsaiDB2Trace.FncData(774, 3, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + transactionOption);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataTable, 3, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + transactionOption);
                 }
             } catch (Exception e) {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
-                VsaiDB2Trace.FncData(774, 4, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataTable, 4, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
                 throw new VSCommandException("Could not GetDataTable", e);
             } finally {
                 // A rollback is attempted whenever the command holds a transaction, including one
@@ -317,7 +317,7 @@ namespace IBM.Data.Tools.Provider.Common {
             int timeout;
 
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(773);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSCommand_GetSchemaDataSet);
 
             bool connOpen = false;
             DataSet ds = null;
@@ -368,10 +368,10 @@ namespace IBM.Data.Tools.Provider.Common {
 
                 reader.Close();
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + behavior);
-                VsaiDB2Trace.FncData(773, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + behavior);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetSchemaDataSet, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + behavior);
             } catch (Exception e) {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Could not GetDataSet:  " + DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
-                VsaiDB2Trace.FncData(773, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetSchemaDataSet, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
                 throw new VSCommandException("Could not GetDataSet", e);
             } finally {
                 try {
@@ -397,7 +397,7 @@ namespace IBM.Data.Tools.Provider.Common {
             int timeout;
 
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(772);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSCommand_GetSchemaDataSetDataSource);
 
             bool connOpen = false;
             DataTable table;
@@ -456,10 +456,10 @@ namespace IBM.Data.Tools.Provider.Common {
                 }
 
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + behavior);
-                VsaiDB2Trace.FncData(772, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + behavior);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetSchemaDataSetDataSource, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + behavior);
             } catch (Exception e) {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Could not GetSchemaDataSet:  " + DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
-                VsaiDB2Trace.FncData(772, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + "  " + e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetSchemaDataSetDataSource, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + "  " + e.Message);
                 throw new VSCommandException("Could not GetDataSet", e);
             } finally {
                 try {
@@ -479,7 +479,7 @@ namespace IBM.Data.Tools.Provider.Common {
             // receive an empty DataSet.
             if (ds == null || ds.Tables == null || ds.Tables.Count == 0) {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Could not GetDataSet");
-                VsaiDB2Trace.FncData(772, 3, "Could not GetDataSet");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetSchemaDataSetDataSource, 3, "Could not GetDataSet");
                 throw new VSCommandException("Could not GetDataSet");
             }
 
@@ -493,7 +493,7 @@ namespace IBM.Data.Tools.Provider.Common {
             DbTransaction trans = null;
 
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(771);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSCommand_GetDataSet);
 
             bool connOpen = false;
             DataTable dt = null;
@@ -538,10 +538,10 @@ namespace IBM.Data.Tools.Provider.Common {
                 }
 
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + transactionOption + " " + behavior);
-                VsaiDB2Trace.FncData(771, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + transactionOption + " " + behavior);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataSet, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + transactionOption + " " + behavior);
             } catch (Exception e) {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
-                VsaiDB2Trace.FncData(771, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataSet, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
                 throw new VSCommandException("Could not GetDataSet", e);
             } finally {
                 if (reader != null) {
@@ -569,7 +569,7 @@ namespace IBM.Data.Tools.Provider.Common {
             int timeout;
 
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(771);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSCommand_GetDataSet);
 
             bool connOpen = false;
             DataSet ds = null;
@@ -742,13 +742,13 @@ namespace IBM.Data.Tools.Provider.Common {
                 }
 
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
-                VsaiDB2Trace.FncData(771, 3, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataSet, 3, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
 
                 VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
                 return ds;
             } catch (Exception e) {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
-                VsaiDB2Trace.FncData(771, 4, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataSet, 4, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
                 throw new VSCommandException("Could not GetDataSet", e);
             } finally {
                 if (reader != null) {
@@ -769,7 +769,7 @@ namespace IBM.Data.Tools.Provider.Common {
             int timeout;
 
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(770);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSCommand_GetDataSetBasic);
 
             bool connOpen = false;
             try {
@@ -797,12 +797,12 @@ namespace IBM.Data.Tools.Provider.Common {
                 ds.Tables.Add(dt);
 
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
-                VsaiDB2Trace.FncData(770, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataSetBasic, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
                 VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
                 return ds;
             } catch (Exception e) {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
-                VsaiDB2Trace.FncData(770, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataSetBasic, 2, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
                 throw new VSCommandException("Could not GetDataSet", e);
             } finally {
                 if (connOpen) {
@@ -825,10 +825,10 @@ namespace IBM.Data.Tools.Provider.Common {
 
         public VSDataReader ExecuteReader(CommandBehavior behavior) {
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(769);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSCommand_ExecuteReader);
             DbDataReader cmd = DbCommandInst.ExecuteReader(behavior);
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType + behavior);
-            VsaiDB2Trace.FncData(769, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_ExecuteReader, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
             VSDataReader dr = new VSDataReader(cmd);
             VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
             return dr;
@@ -840,15 +840,15 @@ namespace IBM.Data.Tools.Provider.Common {
         /// </summary>
         public Microsoft.VisualStudio.Data.DataReader GetDataReader() {
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(768);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSCommand_GetDataReader);
             DataReader reader = null;
             try {
                 reader = new AdoDotNetDataTableReader(GetDataTable());
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
-                VsaiDB2Trace.FncData(768, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataReader, 1, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
             } catch (Exception e) {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetDataReader failed:  " + DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
-                VsaiDB2Trace.FncData(768, 2, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataReader, 2, e.StackTrace);
                 throw new VSCommandException("GetDataReader failed:" + e);
             }
 
@@ -862,16 +862,16 @@ namespace IBM.Data.Tools.Provider.Common {
         /// </summary>
         public Microsoft.VisualStudio.Data.DataReader GetDataReader(DataTable dt) {
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(768);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSCommand_GetDataReader);
             AdoDotNetDataTableReader reader;
             if (dt != null) {
                 try {
                     reader = new AdoDotNetDataTableReader(dt);
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
-                    VsaiDB2Trace.FncData(768, 3, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataReader, 3, DbCommandInst.CommandText + " " + DbCommandInst.CommandType);
                 } catch (Exception e) {
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetDataReader failed:  " + DbCommandInst.CommandText + " " + DbCommandInst.CommandType + " " + e.Message);
-                    VsaiDB2Trace.FncData(768, 4, e.StackTrace);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_GetDataReader, 4, e.StackTrace);
                     throw new VSCommandException("GetDataReader failed:" + e);
                 }
 
@@ -895,8 +895,8 @@ namespace IBM.Data.Tools.Provider.Common {
         public virtual DataSet DeriveResultSets() {
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + DbCommandInst.CommandType);
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo, "Calling and returning results of DeriveResultSets");
-            VsaiDB2Trace.FncData(767, 1, DbCommandInst.CommandText + DbCommandInst.CommandType);
-            VsaiDB2Trace.FncData(767, 2, "Calling and returning results of DeriveResultSets");
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_DeriveResultSets, 1, DbCommandInst.CommandText + DbCommandInst.CommandType);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_DeriveResultSets, 2, "Calling and returning results of DeriveResultSets");
 
             return GetSchemaDataSet(CommandBehavior.Default);
         }
@@ -907,8 +907,8 @@ namespace IBM.Data.Tools.Provider.Common {
         public virtual DataSet DeriveVersions() {
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + DbCommandInst.CommandType);
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo, "Calling and returning results of DeriveVersions");
-            VsaiDB2Trace.FncData(766, 1, DbCommandInst.CommandText + DbCommandInst.CommandType);
-            VsaiDB2Trace.FncData(766, 2, "Calling and returning results of DeriveVersions");
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_DeriveVersions, 1, DbCommandInst.CommandText + DbCommandInst.CommandType);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_DeriveVersions, 2, "Calling and returning results of DeriveVersions");
 
             DataSet ds = null;
             try {
@@ -921,8 +921,8 @@ namespace IBM.Data.Tools.Provider.Common {
         public virtual DataSet DeriveResultSetsDataSource() {
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, DbCommandInst.CommandText + DbCommandInst.CommandType);
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo, "Calling and returning results of DeriveResultSetsDataSource");
-            VsaiDB2Trace.FncData(765, 1, DbCommandInst.CommandText + DbCommandInst.CommandType);
-            VsaiDB2Trace.FncData(765, 2, "Calling and returning results of DeriveResultSetsDataSource");
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_DeriveResultSetsDataSource, 1, DbCommandInst.CommandText + DbCommandInst.CommandType);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSCommand_DeriveResultSetsDataSource, 2, "Calling and returning results of DeriveResultSetsDataSource");
             return GetSchemaDataSetDataSource(CommandBehavior.Default);
         }
 

@@ -317,7 +317,7 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (System.Exception e)
             {
-                VsaiDB2Trace.FncData(781, 1, "Clear datatype lists failed " + e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnection_ClearDataTypes, 1, "Clear datatype lists failed " + e.Message);
                 throw new VSConnectionException("Clear datatype lists failed ", e);
             }
         }
@@ -412,7 +412,7 @@ namespace IBM.Data.Tools.Provider.Common
                 // features are signed up.
                 string[] modelFeatureNames = Enum.GetNames(Type.GetType("IBM.Data.Tools.ModelExtension.Common.ModelFeature"));
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Inside InitializeConnection -> STEP31 ");
-                VsaiDB2Trace.FncData(780, 1, "Inside InitializeConnection -> STEP31 ");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnection_SignUpFeatureList, 1, "Inside InitializeConnection -> STEP31 ");
                 if (modelFeatureNames != null)
                 {
                     foreach (string featureName in modelFeatureNames)
@@ -424,10 +424,10 @@ namespace IBM.Data.Tools.Provider.Common
                         catch (System.Exception e)
                         {
                             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "VSConnection.Feature.cs.SignUpFeatureList:" + e.Message);
-                            VsaiDB2Trace.FncData(780, 2, "VSConnection.Feature.cs.SignUpFeatureList:" + e.Message);
+                            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnection_SignUpFeatureList, 2, "VSConnection.Feature.cs.SignUpFeatureList:" + e.Message);
                         }
                         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "VSConnection.Feature.cs.SignUpFeatureList: done");
-                        VsaiDB2Trace.FncData(780, 3, "VSConnection.Feature.cs.SignUpFeatureList: done");
+                        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnection_SignUpFeatureList, 3, "VSConnection.Feature.cs.SignUpFeatureList: done");
                     }
                 }
             }
@@ -886,7 +886,7 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (System.Exception e)
             {
-                VsaiDB2Trace.FncData(779, 1, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnection_PreRefresh, 1, e.StackTrace);
                 // Any failure while pre-refreshing is traced and then rethrown wrapped, so the
                 // caller sees a VSProviderException with the original as its inner exception.
                 throw new VSProviderException("Error executing table", e);
@@ -1306,11 +1306,11 @@ namespace IBM.Data.Tools.Provider.Common
         public VSCommand CreateCommand(string commandText, System.Data.CommandType commandType)
         {
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(778);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSConnection_CreateCommand);
             if ((commandText == null) || (commandText.Length == 0))
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: CreateCommand");
-                VsaiDB2Trace.FncData(778, 1, "ArgumentException: CreateCommand");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnection_CreateCommand, 1, "ArgumentException: CreateCommand");
                 throw new ArgumentException("CreateCommand");
             }
 
@@ -1399,7 +1399,7 @@ namespace IBM.Data.Tools.Provider.Common
             if ((schemaName == null) || (schemaName.Length == 0) || (uniqueName == null) || (uniqueName.Length == 0))
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: DeriveResultSets");
-                VsaiDB2Trace.FncData(777, 1, "ArgumentException: DeriveResultSets");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnection_DeriveProcResultSets, 1, "ArgumentException: DeriveResultSets");
                 throw new System.ArgumentException("GetDbObjectDetails");
             }
             DataSet rsetsDataTableArray = null;
@@ -1412,7 +1412,7 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (System.Exception ex)
             {
-                VsaiDB2Trace.FncData(777, 2, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnection_DeriveProcResultSets, 2, ex.Message);
                 throw new VSCommandException("Could not DeriveResultSets", ex);
             }
             return rsetsDataTableArray;

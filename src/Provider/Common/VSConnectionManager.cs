@@ -61,14 +61,14 @@ namespace IBM.Data.Tools.Provider.Common
             // This trace runs before validation, so it also records calls that are about to be
             // rejected.
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "server signature string before format " + serverPlatformStr + "_" + serverVersionStr );
-            VsaiDB2Trace.FncEntry(782);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSConnectionManager_GetConnection);
             string serverConStr = serverPlatformStr + "_" + serverVersionStr;
 
             // All five inputs must be non-empty and non-null. The connection string is checked as
             // well, because the method fails on an empty one.
             if (string.IsNullOrEmpty(serverVersionStr) || string.IsNullOrEmpty(serverPlatformStr) || dbConnection == null || vsProvider == null || string.IsNullOrEmpty(dbConnection.ConnectionString))
             {
-                VsaiDB2Trace.FncData(782, 1, "GetConnection");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnectionManager_GetConnection, 1, "GetConnection");
                 throw new ArgumentException("GetConnection");
             }
 
@@ -124,10 +124,10 @@ namespace IBM.Data.Tools.Provider.Common
                 }
 
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "server signature string after format " + serverConStr);
-                VsaiDB2Trace.FncData(782, 2, "server signature string after format " + serverConStr);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnectionManager_GetConnection, 2, "server signature string after format " + serverConStr);
                 List<VSConnection> availableExtensions = base.GetExtensions(serverConStr);
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Extension count: " + availableExtensions.Count.ToString());
-                VsaiDB2Trace.FncData(782, 3, "Extension count: " + availableExtensions.Count.ToString());
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnectionManager_GetConnection, 3, "Extension count: " + availableExtensions.Count.ToString());
 
                 //If we didnt find a specific one then try the lower minor versions
                 while (serverMinorVersion != 0 && (availableExtensions == null || availableExtensions.Count == 0 || availableExtensions[0] == null))
@@ -162,7 +162,7 @@ namespace IBM.Data.Tools.Provider.Common
                         serverConStr = "DB2/LUW_09.07";
 
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "list is empty" + serverConStr);
-                    VsaiDB2Trace.FncData(782, 4, "list is empty " + serverConStr);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnectionManager_GetConnection, 4, "list is empty " + serverConStr);
                     availableExtensions = base.GetExtensions(serverConStr);
 
                     // The loop and the fallback each test for a null list, an empty list, and a
@@ -170,19 +170,19 @@ namespace IBM.Data.Tools.Provider.Common
                     if (availableExtensions == null || availableExtensions.Count == 0 || availableExtensions[0] == null)
                     {
                         //throw connection not created 
-                        VsaiDB2Trace.FncData(782, 5, "No extensions available for connections ");
+                        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnectionManager_GetConnection, 5, "No extensions available for connections ");
                         throw new CreateConnectionException("No extensions available for connections ");
                     }
                 }
 
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Before assign value to vsConnectionToReturn :" + availableExtensions[0].ToString());
-                VsaiDB2Trace.FncData(782, 6, "Before assign value to vsConnectionToReturn :" + availableExtensions[0].ToString());
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnectionManager_GetConnection, 6, "Before assign value to vsConnectionToReturn :" + availableExtensions[0].ToString());
                 // Each connection gets its own instance of the registered extension's class, so two
                 // open connections of one server signature do not share state.
                 vsConnectionToReturn = (VSConnection)Activator.CreateInstance(availableExtensions[0].GetType());
                 vsConnectionToReturn.Initialize(availableExtensions[0].ExtensionName, availableExtensions[0].AssemblyName);
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "vsConnectionToReturn :" + vsConnectionToReturn.ToString());
-                VsaiDB2Trace.FncData(782, 7, "vsConnectionToReturn :" + vsConnectionToReturn.ToString());
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnectionManager_GetConnection, 7, "vsConnectionToReturn :" + vsConnectionToReturn.ToString());
                 // Initialization must come before reading DbConnectionInst. The filter cache is
                 // then looked up with the resulting connection string.
                 vsConnectionToReturn.InitializeConnection(vsProvider, dbConnection);
@@ -211,9 +211,9 @@ namespace IBM.Data.Tools.Provider.Common
                 // cleaned copy is written to the trace.
                 string safeConnectionString = RemovePasswordFromConnectionString(dbConnection.ConnectionString);
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "InitializeConnection -> vsProvider:" + vsProvider.AssemblyName);
-                VsaiDB2Trace.FncData(782, 8, "InitializeConnection -> vsProvider: " + vsProvider.AssemblyName );
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnectionManager_GetConnection, 8, "InitializeConnection -> vsProvider: " + vsProvider.AssemblyName );
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "InitializeConnection -> dbConnection :" + safeConnectionString);
-                VsaiDB2Trace.FncData(782, 9, "InitializeConnection -> dbConnection :" + safeConnectionString);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnectionManager_GetConnection, 9, "InitializeConnection -> dbConnection :" + safeConnectionString);
                
             }
             catch (Exception ex)
@@ -223,7 +223,7 @@ namespace IBM.Data.Tools.Provider.Common
                     innerMessage = ex.InnerException.Message;
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Trying to connect to : " + 
                     serverConStr + "Consider checking the ibmextensions.xml to ensure this extension exists :" + innerMessage);
-                  VsaiDB2Trace.FncData(782,10, "Trying to connect to: " + 
+                  VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConnectionManager_GetConnection,10, "Trying to connect to: " + 
                     serverConStr + " Consider checking the ibmextensions.xml to ensure this extension exists: " + innerMessage);
 
                 throw new CreateConnectionException("GetConnection", ex);

@@ -119,7 +119,7 @@ namespace IBM.Data.Tools.Provider.Common
       catch(Exception ex)
       {
         VSTrace.WriteLineIf( VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message );
-        VsaiDB2Trace.FncData(783, 1, ex.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConstranint_GetXmlDbObjectDetails, 1, ex.Message);
         // Any failure is traced and rethrown with the schema and name attached. The caller never
         // receives a partial result.
         throw new VSProviderException("GetDataReaderDbObjectDetails failed: "+schemaName+":"+uniqueName, ex);
@@ -130,10 +130,10 @@ namespace IBM.Data.Tools.Provider.Common
       if ((dbObjectsXml == null)||(dbObjectsXml.Length == 0))
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetXmlDbObjectDetails returned null");
-        VsaiDB2Trace.FncData(783, 2, "GetXmlDbObjectDetails returned null");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConstranint_GetXmlDbObjectDetails, 2, "GetXmlDbObjectDetails returned null");
       }
 
-      VsaiDB2Trace.FncData(783, 3, dbObjectsXml);
+      VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSConstranint_GetXmlDbObjectDetails, 3, dbObjectsXml);
       return dbObjectsXml;
     }
     #endregion

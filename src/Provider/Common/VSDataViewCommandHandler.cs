@@ -43,16 +43,16 @@ namespace IBM.Data.Tools.Provider.Common
 				if ( !VSServiceProvider.isSEDataToolOnly() ){
 					IBM.Data.Tools.VSCache.Model.createMaster().RemoveVSConnectionUsingConnStr(aString);
 					VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, traceString + " REMOVED from cache");
-					VsaiDB2Trace.FncData(776, 1, traceString + " removed from cache");
+					VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDataViewCommandHandler_OnSiteChanged, 1, traceString + " removed from cache");
 				}else{
 					VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, traceString + " not removed from cache");
-					VsaiDB2Trace.FncData(776, 2, traceString + " not removed from cache");
+					VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDataViewCommandHandler_OnSiteChanged, 2, traceString + " not removed from cache");
 				}
 			}
 			catch(Exception ex)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, traceString + " not removed from cache");
-				VsaiDB2Trace.FncData(776, 3, traceString + " not removed from cache: " + ex.Message);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDataViewCommandHandler_OnSiteChanged, 3, traceString + " not removed from cache: " + ex.Message);
 			}
 		}
 

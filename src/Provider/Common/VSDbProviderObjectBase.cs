@@ -346,15 +346,15 @@ namespace IBM.Data.Tools.Provider.Common
 				if( vsCacheString == null || vsCacheString.Length == 0 )
 				{
 					VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.VSProviderCommon ).TraceError, "GetXmlDbObjectDetails returned null" );
-					VsaiDB2Trace.FncData( 848, 2, "GetXmlDbObjectDetails returned null" );
+					VsaiDB2Trace.FncData( VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetXmlDbObjectDetails, 2, "GetXmlDbObjectDetails returned null" );
 				}
-                VsaiDB2Trace.FncData(848, 3, vsCacheString);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetXmlDbObjectDetails, 3, vsCacheString);
 				return vsCacheString;
             }
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-                VsaiDB2Trace.FncData(848, 1, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetXmlDbObjectDetails, 1, ex.Message);
                 throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + uniqueName, ex);
             }
         }
@@ -387,14 +387,14 @@ namespace IBM.Data.Tools.Provider.Common
 				if( vsCacheString == null || vsCacheString.Length == 0 )
 				{
 					VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.VSProviderCommon ).TraceError, "GetXmlDbObject returned null" );
-					VsaiDB2Trace.FncData( 847, 2, "GetXmlDbObject returned null" );
+					VsaiDB2Trace.FncData( VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetXmlDbObject, 2, "GetXmlDbObject returned null" );
 				}
                 return vsCacheString;
             }
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-                VsaiDB2Trace.FncData(847, 1, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetXmlDbObject, 1, ex.Message);
                 throw new VSProviderException("GetXmlDbObject failed: ", ex);
             }
         }
@@ -904,7 +904,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, schemaName + "." + uniqueName);
-                VsaiDB2Trace.FncData(846, 1, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDetailsFromVSCache, 1, ex.Message);
                 // The original exception is not passed as the inner exception here. Its message
                 // goes only to the trace.
                 throw new VSProviderException("GetDataReaderDetailsFromVSCache failed :" + schemaName + ":" + uniqueName);
@@ -954,7 +954,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, schemaName + "." + uniqueName);
-                VsaiDB2Trace.FncData(845, 1, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDetailsFromVSCacheWB, 1, ex.Message);
                 // The message names GetDataReaderDetailsFromVSCache even though the failing method
                 // is the qualified variant. The inner exception is dropped here too.
                 throw new VSProviderException("GetDataReaderDetailsFromVSCache failed :" + schemaName + ":" + uniqueName);
@@ -973,7 +973,7 @@ namespace IBM.Data.Tools.Provider.Common
 			catch (Exception ex)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, schemaName + "." + uniqueName);
-				VsaiDB2Trace.FncData(844, 1, ex.Message);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetStringDetailsFromVSCache, 1, ex.Message);
 				throw new VSProviderException("GetStringDetailsFromVSCache failed :" + schemaName + ":" + uniqueName, ex);
 			}
             return vsCacheString;
@@ -990,7 +990,7 @@ namespace IBM.Data.Tools.Provider.Common
 			catch (Exception ex)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetStringFromVSCache failed");
-				VsaiDB2Trace.FncData(843, 1, ex.Message);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetStringFromVSCache, 1, ex.Message);
 				throw new VSProviderException("GetStringFromVSCache failed :", ex);
 			}
             return vsCacheString;
@@ -1007,7 +1007,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetStringFromVSCache failed");
-                VsaiDB2Trace.FncData(843, 2, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetStringFromVSCache, 2, ex.Message);
                 throw new VSProviderException("GetStringFromVSCache failed :", ex);
             }
             return vsCacheString;
@@ -1028,13 +1028,13 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-                VsaiDB2Trace.FncData(842, 1, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbTableFunctionColumns, 1, ex.Message);
                 throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + uniqueName, ex);
             }
             if (dr == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetDataReaderDbObjectDetails returned null");
-                VsaiDB2Trace.FncData(842, 2, "GetDataReaderDbObjectDetails returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbTableFunctionColumns, 2, "GetDataReaderDbObjectDetails returned null");
             }
             return dr;
         }
@@ -1091,13 +1091,13 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-                VsaiDB2Trace.FncData(841, 8, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectDetails, 8, ex.Message);
                 throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + uniqueName, ex);
             }
             if (dr == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetDataReaderDbObjectDetails returned null");
-                VsaiDB2Trace.FncData(841, 7, "GetDataReaderDbObjectDetails returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectDetails, 7, "GetDataReaderDbObjectDetails returned null");
             }
             return dr;
         }
@@ -1218,14 +1218,14 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-                VsaiDB2Trace.FncData(840, 5, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectDetailsWB, 5, ex.Message);
                 throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + uniqueName, ex);
             }
 
             if (dr == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetDataReaderDbObjectDetails returned null");
-                VsaiDB2Trace.FncData(840, 6, "GetDataReaderDbObjectDetails returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectDetailsWB, 6, "GetDataReaderDbObjectDetails returned null");
             }
             return dr;
         }
@@ -1298,13 +1298,13 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-                VsaiDB2Trace.FncData(841, 3, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectDetails, 3, ex.Message);
                 throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + uniqueName, ex);
             }
             if (dr == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetDataReaderDbObjectDetails returned null");
-                VsaiDB2Trace.FncData(841, 4, "GetDataReaderDbObjectDetails returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectDetails, 4, "GetDataReaderDbObjectDetails returned null");
             }
             return dr;
         }
@@ -1469,13 +1469,13 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-                VsaiDB2Trace.FncData(840, 1, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectDetailsWB, 1, ex.Message);
                 throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + uniqueName, ex);
             }
             if (dr == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetDataReaderDbObjectDetails returned null");
-                VsaiDB2Trace.FncData(840, 2, "GetDataReaderDbObjectDetails returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectDetailsWB, 2, "GetDataReaderDbObjectDetails returned null");
             }
             return dr;
         }
@@ -1530,13 +1530,13 @@ namespace IBM.Data.Tools.Provider.Common
 			catch (Exception ex)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-				VsaiDB2Trace.FncData(839, 1, ex.Message);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectLookupCache, 1, ex.Message);
 				throw new VSProviderException("GetDataReaderDbObject failed ", ex);
 			}
 			if (dr == null)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetDataReaderDbObject returned null");
-				VsaiDB2Trace.FncData(839, 2, "GetDataReaderDbObject returned null");
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectLookupCache, 2, "GetDataReaderDbObject returned null");
 			}
 			return dr;
 		}
@@ -1592,13 +1592,13 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-                VsaiDB2Trace.FncData(838, 1, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectLookupCacheWB, 1, ex.Message);
                 throw new VSProviderException("GetDataReaderDbObject failed ", ex);
             }
             if (dr == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetDataReaderDbObject returned null");
-                VsaiDB2Trace.FncData(838, 2, "GetDataReaderDbObject returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObjectLookupCacheWB, 2, "GetDataReaderDbObject returned null");
             }
             return dr;
         }
@@ -1671,13 +1671,13 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-                VsaiDB2Trace.FncData(837, 1, ex.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObject, 1, ex.StackTrace);
                 throw new VSProviderException("GetDataReaderDbObject failed ", ex);
             }
             if (dr == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetDataReaderDbObject returned null");
-                VsaiDB2Trace.FncData(837, 2, "GetDataReaderDbObject returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSDbProviderObjectBase_GetDataReaderDbObject, 2, "GetDataReaderDbObject returned null");
             }
             return dr;
         }

@@ -638,13 +638,13 @@ namespace IBM.Data.Tools.Provider.Common
     public virtual VSCommand GetRunRoutineCmdScalarUDF(string schemaName, string specificName, string spName)
     {
       VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-      VsaiDB2Trace.FncEntry(791);
+      VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdScalarUDF);
 
       if (schemaName == null || schemaName.Length == 0 || specificName == null || specificName.Length == 0 ||
         spName == null || spName.Length == 0)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetRunRoutineCmd");
-        VsaiDB2Trace.FncData(791, 1, "ArgumentException: GetRunRoutineCmdScalarUDF");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdScalarUDF, 1, "ArgumentException: GetRunRoutineCmdScalarUDF");
         throw new ArgumentException("GetDeriveResultSetRoutineCmd");
       }
 
@@ -666,7 +666,7 @@ namespace IBM.Data.Tools.Provider.Common
       catch (Exception e)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetRunRoutineCmd failed:" + e.Message);
-        VsaiDB2Trace.FncData(791, 2, "GetRunRoutineCmdScalarUDF failed: " + e.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdScalarUDF, 2, "GetRunRoutineCmdScalarUDF failed: " + e.Message);
         throw new VSProviderException("GetRunRoutineCmd failed:", e);
       }
 
@@ -678,12 +678,12 @@ namespace IBM.Data.Tools.Provider.Common
     public virtual VSCommand GetRunRoutineCmdScalarUDF(String schemaName, String specificName)
     {
       VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-      VsaiDB2Trace.FncEntry(791);
+      VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdScalarUDF);
 
       if (schemaName == null || schemaName.Length == 0 || specificName == null || specificName.Length == 0)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetRunRoutineCmd");
-        VsaiDB2Trace.FncData(791, 3, "ArgumentException: GetRunRoutineCmdScalarUDF");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdScalarUDF, 3, "ArgumentException: GetRunRoutineCmdScalarUDF");
         throw new ArgumentException("GetDeriveResultSetRoutineCmd");
       }
 
@@ -700,7 +700,7 @@ namespace IBM.Data.Tools.Provider.Common
       catch (Exception e)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetRunRoutineCmd failed:" + e.Message);
-        VsaiDB2Trace.FncData(791, 4, "GetRunRoutineCmdScalarUDF failed: " + e.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdScalarUDF, 4, "GetRunRoutineCmdScalarUDF failed: " + e.Message);
         throw new VSProviderException("GetRunRoutineCmd failed:", e);
       }
 
@@ -711,13 +711,13 @@ namespace IBM.Data.Tools.Provider.Common
     public virtual VSCommand GetRunRoutineCmdTableUDF(String schemaName, String specificName, String spName)
     {
       VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-      VsaiDB2Trace.FncEntry(790);
+      VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdTableUDF);
 
       if (schemaName == null || schemaName.Length == 0 || spName == null || spName.Length == 0 ||
         specificName == null || specificName.Length == 0)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetRunRoutineCmd");
-        VsaiDB2Trace.FncData(790, 1, "ArgumentException: GetRunRoutineCmdTableUDF");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdTableUDF, 1, "ArgumentException: GetRunRoutineCmdTableUDF");
         throw new ArgumentException("GetDeriveResultSetRoutineCmd");
       }
 
@@ -737,7 +737,7 @@ namespace IBM.Data.Tools.Provider.Common
       catch (Exception e)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetRunRoutineCmd failed: " + e.Message);
-        VsaiDB2Trace.FncData(790, 2, "GetRunRoutineCmd failed: " + e.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdTableUDF, 2, "GetRunRoutineCmd failed: " + e.Message);
         throw new VSProviderException("GetRunRoutineCmd failed:", e);
       }
 
@@ -748,12 +748,12 @@ namespace IBM.Data.Tools.Provider.Common
     public virtual VSCommand GetRunRoutineCmdTableUDF(String schemaName, String specificName)
     {
       VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-      VsaiDB2Trace.FncEntry(790);
+      VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdTableUDF);
 
       if (schemaName == null || schemaName.Length == 0 || specificName == null || specificName.Length == 0)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetRunRoutineCmdTableUDF");
-        VsaiDB2Trace.FncData(790, 3, "ArgumentException: GetRunRoutineCmdTableUDF");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdTableUDF, 3, "ArgumentException: GetRunRoutineCmdTableUDF");
         throw new ArgumentException("GetDeriveResultSetRoutineCmd");
       }
 
@@ -771,7 +771,7 @@ namespace IBM.Data.Tools.Provider.Common
       catch (Exception e)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetRunRoutineCmd failed: " + e.Message);
-        VsaiDB2Trace.FncData(790, 4, "GetRunRoutineCmd failed: " + e.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdTableUDF, 4, "GetRunRoutineCmd failed: " + e.Message);
         throw new VSProviderException("GetRunRoutineCmd failed:", e);
       }
 
@@ -782,13 +782,13 @@ namespace IBM.Data.Tools.Provider.Common
     public virtual VSCommand GetRunRoutineCmdIDSSPLFunc(String schemaName, String specificName, String fnName)
     {
       VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-      VsaiDB2Trace.FncEntry(789);
+      VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdIDSSPLFunc);
 
       if (schemaName == null || schemaName.Length == 0 || specificName == null || specificName.Length == 0 ||
         fnName == null || fnName.Length == 0)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetRunRoutineCmd");
-        VsaiDB2Trace.FncData(789, 1, "ArgumentException: GetRunRoutineCmd");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdIDSSPLFunc, 1, "ArgumentException: GetRunRoutineCmd");
         throw new ArgumentException("GetDeriveResultSetRoutineCmd");
       }
 
@@ -805,7 +805,7 @@ namespace IBM.Data.Tools.Provider.Common
       catch (Exception e)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetRunRoutineCmd failed: " + e.Message);
-        VsaiDB2Trace.FncData(789, 2, "GetRunRoutineCmd failed: " + e.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSFunc_GetRunRoutineCmdIDSSPLFunc, 2, "GetRunRoutineCmd failed: " + e.Message);
         throw new VSProviderException("GetRunRoutineCmd failed:", e);
       }
 
@@ -1169,7 +1169,7 @@ namespace IBM.Data.Tools.Provider.Common
       if (schemaName == null || schemaName.Length == 0 || uniqueName == null || uniqueName.Length == 0)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDbObjectDrop");
-        VsaiDB2Trace.FncData(788, 1, "ArgumentException: GetDbObjectDrop");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSFunc_GetDbObjectDrop, 1, "ArgumentException: GetDbObjectDrop");
         throw new ArgumentException("GetDbObjectDrop");
       }
 

@@ -138,16 +138,16 @@ namespace IBM.Data.Tools.Provider.Common
       catch (Exception ex)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-        VsaiDB2Trace.FncData(787, 1, ex.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSIndex_GetXmlDbObjectDetails, 1, ex.Message);
         throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + uniqueName, ex);
       }
       // Empty and null results are traced but still returned unchanged.
       if ( ( xmlStr==null ) || (xmlStr.Length == 0) )
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetXmlDbObjectDetails returned null");
-        VsaiDB2Trace.FncData(787, 2, "GetXmlDbObjectDetails returned null");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSIndex_GetXmlDbObjectDetails, 2, "GetXmlDbObjectDetails returned null");
       }
-      VsaiDB2Trace.FncData(787, 
+      VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSIndex_GetXmlDbObjectDetails, 
                                  1,
                                  xmlStr
                                  );

@@ -1142,42 +1142,42 @@ namespace IBM.Data.Tools.Provider.Common
 
             // Trace
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(800);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSProc_GetDeriveResultSetRoutineCmd);
             
             if (schemaName == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDeriveResultSetRoutineCmd");
-                VsaiDB2Trace.FncData(800, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDeriveResultSetRoutineCmd, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
                 throw new System.ArgumentException("GetDeriveResultSetRoutineCmd");
             }
             if (routineName == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDeriveResultSetRoutineCmd");
-                VsaiDB2Trace.FncData(800, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDeriveResultSetRoutineCmd, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
                 throw new System.ArgumentException("GetDeriveResultSetRoutineCmd");
             }
             if (specificName == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDeriveResultSetRoutineCmd");
-                VsaiDB2Trace.FncData(800, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDeriveResultSetRoutineCmd, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
                 throw new System.ArgumentException("GetDeriveResultSetRoutineCmd");
             }
             if (schemaName.Length == 0) 
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDeriveResultSetRoutineCmd");
-                VsaiDB2Trace.FncData(800, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDeriveResultSetRoutineCmd, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
                 throw new System.ArgumentException("GetDeriveResultSetRoutineCmd");
             }
             if (routineName.Length == 0) 
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDeriveResultSetRoutineCmd");
-                VsaiDB2Trace.FncData(800, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDeriveResultSetRoutineCmd, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
                 throw new System.ArgumentException("GetDeriveResultSetRoutineCmd");
             }
             if (specificName.Length == 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDeriveResultSetRoutineCmd");
-                VsaiDB2Trace.FncData(800, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDeriveResultSetRoutineCmd, 1, "ArgumentException: GetDeriveResultSetRoutineCmd");
                 throw new System.ArgumentException("GetDeriveResultSetRoutineCmd");
             }
 
@@ -1219,7 +1219,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception e) 
             { 
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetRunRoutineCmd failed:" + e.Message);
-                VsaiDB2Trace.FncData(800, 2, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDeriveResultSetRoutineCmd, 2, e.StackTrace);
                 throw new VSProviderException("GetRunRoutineCmd failed:", e); 
             }
 
@@ -1261,27 +1261,27 @@ namespace IBM.Data.Tools.Provider.Common
         {
             if (schemaName == null) 
             {
-                VsaiDB2Trace.FncData(799, 1, "ExecuteRoutine: schemaName or uniqueName or runRtnCmd is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteRoutine, 1, "ExecuteRoutine: schemaName or uniqueName or runRtnCmd is null");
                 throw new System.ArgumentException("ExecuteRoutine");
             }
             if (uniqueName == null) 
             {
-                VsaiDB2Trace.FncData(799, 1, "ExecuteRoutine: schemaName or uniqueName or runRtnCmd is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteRoutine, 1, "ExecuteRoutine: schemaName or uniqueName or runRtnCmd is null");
                 throw new System.ArgumentException("ExecuteRoutine");
             }
             if (runRtnCmd == null)
             {
-                VsaiDB2Trace.FncData(799, 1, "ExecuteRoutine: schemaName or uniqueName or runRtnCmd is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteRoutine, 1, "ExecuteRoutine: schemaName or uniqueName or runRtnCmd is null");
                 throw new System.ArgumentException("ExecuteRoutine");
             }
             if (schemaName.Length == 0)
             {
-                VsaiDB2Trace.FncData(799, 1, "ExecuteRoutine: schemaName or uniqueName or runRtnCmd is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteRoutine, 1, "ExecuteRoutine: schemaName or uniqueName or runRtnCmd is null");
                 throw new System.ArgumentException("ExecuteRoutine");
             }
             if (uniqueName.Length == 0)
             {
-                VsaiDB2Trace.FncData(799, 1, "ExecuteRoutine: schemaName or uniqueName or runRtnCmd is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteRoutine, 1, "ExecuteRoutine: schemaName or uniqueName or runRtnCmd is null");
                 throw new System.ArgumentException("ExecuteRoutine");
             }
 
@@ -1304,7 +1304,7 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (Exception e) 
             {
-                VsaiDB2Trace.FncData(799, 2, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteRoutine, 2, e.StackTrace);
                 throw new VSProviderException("Error executing routine", e); 
             }
             return rsRtnDs;
@@ -1315,22 +1315,22 @@ namespace IBM.Data.Tools.Provider.Common
         {
             if (schemaName == null)
             {
-                VsaiDB2Trace.FncData(799, 3, "ExecuteRoutine: schemaName or uniqueName is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteRoutine, 3, "ExecuteRoutine: schemaName or uniqueName is null");
                 throw new System.ArgumentException("ExecuteRoutine");
             }
             if (uniqueName == null)
             {
-                VsaiDB2Trace.FncData(799, 3, "ExecuteRoutine: schemaName or uniqueName is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteRoutine, 3, "ExecuteRoutine: schemaName or uniqueName is null");
                 throw new System.ArgumentException("ExecuteRoutine");
             }
             if (schemaName.Length == 0)
             {
-                VsaiDB2Trace.FncData(799, 3, "ExecuteRoutine: schemaName or uniqueName is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteRoutine, 3, "ExecuteRoutine: schemaName or uniqueName is null");
                 throw new System.ArgumentException("ExecuteRoutine");
             }
             if (uniqueName.Length == 0)
             {
-                VsaiDB2Trace.FncData(799, 3, "ExecuteRoutine: schemaName or uniqueName is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteRoutine, 3, "ExecuteRoutine: schemaName or uniqueName is null");
                 throw new System.ArgumentException("ExecuteRoutine");
             }
 
@@ -1356,7 +1356,7 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (Exception e) 
             { 
-                VsaiDB2Trace.FncData(799, 4, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteRoutine, 4, e.StackTrace);
                 throw new VSProviderException("Error executing routine", e); 
             }
             return rsRtnDs;
@@ -1373,7 +1373,7 @@ namespace IBM.Data.Tools.Provider.Common
 
             if ((oldDbObject == null) || (newDbObject == null))
             {
-                VsaiDB2Trace.FncData(798, 1, "ExecuteAlterObject: oldDbObject or newDbObject is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteAlterObject, 1, "ExecuteAlterObject: oldDbObject or newDbObject is null");
                 throw new System.ArgumentException("ExecuteAlterObject");
             }
             
@@ -1409,14 +1409,14 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (Exception e) 
             { 
-                VsaiDB2Trace.FncData(798, 2, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteAlterObject, 2, e.StackTrace);
                 throw new VSExecuteDDLException("Could not ExecuteAlterObject", e);
             }
 
             if (retVal != -1)
-                VsaiDB2Trace.FncData(798, 3, retVal);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteAlterObject, 3, retVal);
             else
-                VsaiDB2Trace.FncData(798, 3, 0);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteAlterObject, 3, 0);
 
             return retVal;
         }
@@ -1427,7 +1427,7 @@ namespace IBM.Data.Tools.Provider.Common
 
             if ((dbObject == null) || (sql == null) || (sql.Length == 0))
             {
-                VsaiDB2Trace.FncData(797, 1, "ExecuteCreateObject dbObject or sql is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteCreateObject, 1, "ExecuteCreateObject dbObject or sql is null");
                 throw new System.ArgumentException("ExecuteCreateObject");
             }
 
@@ -1461,14 +1461,14 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (Exception e) 
             { 
-                VsaiDB2Trace.FncData(797, 2, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteCreateObject, 2, e.StackTrace);
                 throw new VSExecuteDDLException("Could not ExecuteCreateObject", e);
             }
 
             if (retVal != -1)
-                VsaiDB2Trace.FncData(797, 3, retVal);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteCreateObject, 3, retVal);
             else
-                VsaiDB2Trace.FncData(797, 3, 0);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_ExecuteCreateObject, 3, 0);
 
             return retVal;
         }
@@ -1556,13 +1556,13 @@ namespace IBM.Data.Tools.Provider.Common
                 throw new System.ArgumentException("GetXmlDbObjectDetailsDeep");
             if (VSCacheElementStr == null)
             {
-                VsaiDB2Trace.FncData(796, 1, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetXmlDbObjectDetailsDeep, 1, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
                 throw new VSGetObjectDetailsException("GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
             }
 
             if (VSCacheElementStr.Length == 0)
             {
-                VsaiDB2Trace.FncData(796, 1, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetXmlDbObjectDetailsDeep, 1, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
                 throw new VSGetObjectDetailsException("GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
             }
             string xmlStr = null;
@@ -1625,11 +1625,11 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (Exception e)
             {
-                VsaiDB2Trace.FncData(796, 2, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetXmlDbObjectDetailsDeep, 2, e.StackTrace);
                 throw new VSGetObjectDetailsException("Could not GetXmlDbObjectDetailsDeep", e);
             }
 
-            VsaiDB2Trace.FncData(796, 3, doc_details.OuterXml);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetXmlDbObjectDetailsDeep, 3, doc_details.OuterXml);
 
             return doc_details.OuterXml;
         }
@@ -1652,13 +1652,13 @@ namespace IBM.Data.Tools.Provider.Common
                 throw new System.ArgumentException("GetXmlDbObjectDetailsDeep");
             if (VSCacheElementStr == null)
             {
-                VsaiDB2Trace.FncData(796, 1, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetXmlDbObjectDetailsDeep, 1, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
                 throw new VSGetObjectDetailsException("GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
             }
 
             if (VSCacheElementStr.Length == 0)
             {
-                VsaiDB2Trace.FncData(796, 1, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetXmlDbObjectDetailsDeep, 1, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
                 throw new VSGetObjectDetailsException("GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
             }
             string xmlStr = null;
@@ -1715,11 +1715,11 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (Exception e)
             {
-                VsaiDB2Trace.FncData(796, 2, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetXmlDbObjectDetailsDeep, 2, e.StackTrace);
                 throw new VSGetObjectDetailsException("Could not GetXmlDbObjectDetailsDeep", e);
             }
 
-            VsaiDB2Trace.FncData(796, 3, doc_details.OuterXml);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetXmlDbObjectDetailsDeep, 3, doc_details.OuterXml);
 
             return doc_details.OuterXml;
         }
@@ -1741,28 +1741,28 @@ namespace IBM.Data.Tools.Provider.Common
             if (schemaName == null)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDbObjectDrop");
-                VsaiDB2Trace.FncData(795, 1, "ArgumentException: GetDbObjectDrop");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDbObjectDrop, 1, "ArgumentException: GetDbObjectDrop");
                 throw new System.ArgumentException("GetDbObjectDrop");
             }
 
             if (uniqueName == null) 
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDbObjectDrop");
-                VsaiDB2Trace.FncData(795, 1, "ArgumentException: GetDbObjectDrop");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDbObjectDrop, 1, "ArgumentException: GetDbObjectDrop");
                 throw new System.ArgumentException("GetDbObjectDrop");
             }
             
             if (schemaName.Length == 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDbObjectDrop");
-                VsaiDB2Trace.FncData(795, 1, "ArgumentException: GetDbObjectDrop");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDbObjectDrop, 1, "ArgumentException: GetDbObjectDrop");
                 throw new System.ArgumentException("GetDbObjectDrop");
             }
 
             if (uniqueName.Length == 0) 
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDbObjectDrop");
-                VsaiDB2Trace.FncData(795, 1, "ArgumentException: GetDbObjectDrop");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDbObjectDrop, 1, "ArgumentException: GetDbObjectDrop");
                 throw new System.ArgumentException("GetDbObjectDrop");
             }
 
@@ -1789,7 +1789,7 @@ namespace IBM.Data.Tools.Provider.Common
             string schemaNameFinal = IBM.Data.Tools.Utilities.Common.SQLIdentifierFormatter.FormatModelIdentifier(schemaName);
             string uniqueNameFinal = IBM.Data.Tools.Utilities.Common.SQLIdentifierFormatter.FormatModelIdentifier(uniqueName);
 
-            VsaiDB2Trace.FncData(795, 2, sqlStr + schemaNameFinal + "." + uniqueNameFinal);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetDbObjectDrop, 2, sqlStr + schemaNameFinal + "." + uniqueNameFinal);
             return GetSQLCommand(sqlStr + schemaNameFinal + "." + uniqueNameFinal);
         }
         #endregion DropString
@@ -1853,7 +1853,7 @@ namespace IBM.Data.Tools.Provider.Common
             string procPiece;
             if (obj == null)
             {
-                VsaiDB2Trace.FncData(794, 1, "GetSource: obj is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetSource, 1, "GetSource: obj is null");
                 throw new System.ArgumentException("GetSource");
             }
 
@@ -1892,7 +1892,7 @@ namespace IBM.Data.Tools.Provider.Common
                 contents = contents + generateGrantRevokeStatement_ForPrivileges(VsConnectionInst.DataConn, obj);
             }
 
-            VsaiDB2Trace.FncData(794, 2, contents);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetSource, 2, contents);
             return contents;
         }
 
@@ -1901,7 +1901,7 @@ namespace IBM.Data.Tools.Provider.Common
             string procPiece, contents = null;
             if (obj == null)
             {
-                VsaiDB2Trace.FncData(794, 3, "GetSource: obj is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetSource, 3, "GetSource: obj is null");
                 throw new System.ArgumentException("GetSource");
             }
 
@@ -1921,7 +1921,7 @@ namespace IBM.Data.Tools.Provider.Common
                 contents = contents + generateGrantRevokeStatement_ForPrivileges(VsConnectionInst.DataConn, obj);
             }
 
-            VsaiDB2Trace.FncData(794, 4, contents);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetSource, 4, contents);
             return contents;
         }
 
@@ -1930,7 +1930,7 @@ namespace IBM.Data.Tools.Provider.Common
             string procPiece, contents = null;
             if (obj == null)
             {
-                VsaiDB2Trace.FncData(794, 5, "GetSource: obj is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetSource, 5, "GetSource: obj is null");
                 throw new System.ArgumentException("GetSource");
             }
 
@@ -1954,7 +1954,7 @@ namespace IBM.Data.Tools.Provider.Common
                 contents = contents + generateGrantRevokeStatement_ForPrivileges(VsConnectionInst.DataConn, obj);
             }
 
-            VsaiDB2Trace.FncData(794, 6, contents);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_GetSource, 6, contents);
             return contents;
         }
 
@@ -2022,7 +2022,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception e)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.AuthorizationView).TraceError, e.StackTrace);
-                 VsaiDB2Trace.FncData(793, 1, e.StackTrace);
+                 VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_generateGrantRevokeStatement_ForPrivileges, 1, e.StackTrace);
             }
 
             return result;
@@ -2109,7 +2109,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception e)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Could not cleanUpDatasetForMsBug:" + e.Message);
-                VsaiDB2Trace.FncData(792, 1, "Could not cleanUpDatasetForMsBug:" + e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProc_cleanUpDatasetForMsBug, 1, "Could not cleanUpDatasetForMsBug:" + e.Message);
             }
         }
 

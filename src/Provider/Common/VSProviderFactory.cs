@@ -50,32 +50,32 @@ namespace IBM.Data.Tools.Provider.Common
         {
           // A null document is thrown inside the try block, so the caller receives it wrapped as
           // an InitMetaDataException with the "VSProvider MetaData Load:" message.
-          VsaiDB2Trace.FncData(836, 1, "No IBM Extensions to load!");
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_LoadMetaData, 1, "No IBM Extensions to load!");
           throw new InitMetaDataException("No IBM Extensions to load!");
         }
 
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "Load meta data:xPathDoc.SelectSingleNode");
-        VsaiDB2Trace.FncData(836, 2, "Load meta data:xPathDoc.SelectSingleNode");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_LoadMetaData, 2, "Load meta data:xPathDoc.SelectSingleNode");
         XmlNode providersNode = xPathDoc.SelectSingleNode("IBMExtensions/VSProviders");
         object obj = XmlObjectUtil.CreateObject(providersNode, "IBM.Data.Tools.Extension.Common.VSProviders");
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "Load meta data:XmlObjectUtil.CreateObject");
-        VsaiDB2Trace.FncData(836, 3, "Load meta data:XmlObjectUtil.CreateObject");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_LoadMetaData, 3, "Load meta data:XmlObjectUtil.CreateObject");
         VSProviders vsProviders = obj as VSProviders;
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "Load meta data:VSProviders vsProviders = obj as VSProviders");
-        VsaiDB2Trace.FncData(836, 4, "Load meta data:VSProviders vsProviders = obj as VSProviders");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_LoadMetaData, 4, "Load meta data:VSProviders vsProviders = obj as VSProviders");
 
         // When the providers node is missing or maps to another type, the provider list is left
         // unchanged rather than cleared.
         if (vsProviders != null)
         {
           VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "vsProviders.IBMExtensionDefinition.Length : " + vsProviders.IBMExtensionDefinition.Length.ToString());
-          VsaiDB2Trace.FncData(836, 5, "vsProviders.IBMExtensionDefinition.Length : " + vsProviders.IBMExtensionDefinition.Length.ToString());
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_LoadMetaData, 5, "vsProviders.IBMExtensionDefinition.Length : " + vsProviders.IBMExtensionDefinition.Length.ToString());
           ProviderManager.GetManager().ListOfExtensionsAvailable = vsProviders.IBMExtensionDefinition;
         }
       }
       catch (Exception ex)
       {
-        VsaiDB2Trace.FncData(836, 6, ex.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_LoadMetaData, 6, ex.Message);
         throw new InitMetaDataException("VSProvider MetaData Load:", ex);
       }
 
@@ -94,7 +94,7 @@ namespace IBM.Data.Tools.Provider.Common
       }
       catch (Exception ex)
       {
-        VsaiDB2Trace.FncData(836, 7, ex.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_LoadMetaData, 7, ex.Message);
         throw new InitMetaDataException("VSConnection MetaData Load:", ex);
       }
     }
@@ -300,13 +300,13 @@ namespace IBM.Data.Tools.Provider.Common
       }
       catch (Exception ex)
       {
-        VsaiDB2Trace.FncData(835, 1, ex.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_DeriveResultSets, 1, ex.Message);
         throw new CreateProviderException("Could not create provider:" + invariantName + " Ensure you have entered a proper entry in IBMExtensions.xml", ex);
       }
 
       if (provider == null)
       {
-        VsaiDB2Trace.FncData(835, 2, "Could not create provider:" + invariantName + " Ensure you have entered a proper entry in IBMExtensions.xml");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_DeriveResultSets, 2, "Could not create provider:" + invariantName + " Ensure you have entered a proper entry in IBMExtensions.xml");
         throw new CreateProviderException("Could not create provider:" + invariantName + " Ensure you have entered a proper entry in IBMExtensions.xml");
       }
       return provider;
@@ -326,14 +326,14 @@ namespace IBM.Data.Tools.Provider.Common
     public DataSet DeriveResultSets(string invariantName, DbCommand dbCommand)
     {
       VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-      VsaiDB2Trace.FncEntry(835);
+      VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSProviderFactory_DeriveResultSets);
       // The command must carry text and a connection. A failure here throws ArgumentException
       // before any provider call.
       if (null == invariantName || invariantName.Length == 0 || null == dbCommand ||
           null == dbCommand.CommandText || null == dbCommand.Connection)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: DeriveResultSets");
-        VsaiDB2Trace.FncData(835, 1, "DeriveResultSets");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_DeriveResultSets, 1, "DeriveResultSets");
         throw new ArgumentException("DeriveResultSets");
       }
 
@@ -365,7 +365,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception columnEx)
             {
               VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.ServerExplorer).TraceInfo, "Could not DeriveResultSet" + columnEx.Message);
-              VsaiDB2Trace.FncData(835, 2, "Could not DeriveResultSet" + columnEx.Message);
+              VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_DeriveResultSets, 2, "Could not DeriveResultSet" + columnEx.Message);
             }
           }
         }
@@ -376,14 +376,14 @@ namespace IBM.Data.Tools.Provider.Common
       catch (Exception ex)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "DeriveResultSets failed:" + ex.Message);
-        VsaiDB2Trace.FncData(835, 3, ex.StackTrace);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_DeriveResultSets, 3, ex.StackTrace);
         throw new VSProviderException("DeriveResultSets failed:", ex);
       }
 
       if (ds == null)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2VSProvider).TraceError, "DeriveResultSets returned null");
-        VsaiDB2Trace.FncData(835, 4, "DeriveResultSets returned null");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_DeriveResultSets, 4, "DeriveResultSets returned null");
         throw new VSProviderException("DeriveResultSets returned null");
       }
       VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
@@ -406,7 +406,7 @@ namespace IBM.Data.Tools.Provider.Common
     {
       if (null == dataConn)
       {
-        VsaiDB2Trace.FncData(834, 1, "CreateConnection(DataConn dataConn)");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnection, 1, "CreateConnection(DataConn dataConn)");
         throw new ArgumentException("CreateConnection(DataConn dataConn)");
       }
       VSConnection vsConn = null;
@@ -417,13 +417,13 @@ namespace IBM.Data.Tools.Provider.Common
       }
       catch (Exception ex)
       {
-        VsaiDB2Trace.FncData(834, 2, ex.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnection, 2, ex.Message);
 
         throw new VSConnectionException("Could not get VSConnection from xml", ex);
       }
       if (vsConn == null)
       {
-        VsaiDB2Trace.FncData(834, 3, "Could not get VSConnection from xml");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnection, 3, "Could not get VSConnection from xml");
         throw new VSConnectionException("Could not get VSConnection from xml");
       }
       return vsConn;
@@ -474,19 +474,19 @@ namespace IBM.Data.Tools.Provider.Common
         }
         catch (Exception ex)
         {
-          VsaiDB2Trace.FncData(834, 5, ex.Message);
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnection, 5, ex.Message);
           throw new VSConnectionException("Could not get VSConnection from xml", ex);
         }
         if (vsConn == null)
         {
-          VsaiDB2Trace.FncData(834, 6, "Could not get VSConnection from connStr");
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnection, 6, "Could not get VSConnection from connStr");
           throw new VSConnectionException("Could not get VSConnection from xml");
         }
         return vsConn;
       }
       else
       {
-        VsaiDB2Trace.FncData(834, 4, "CreateConnection(string connXml)");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnection, 4, "CreateConnection(string connXml)");
         throw new ArgumentException("CreateConnection(string connXml)");
       }
     }
@@ -511,19 +511,19 @@ namespace IBM.Data.Tools.Provider.Common
         }
         catch (Exception ex)
         {
-          VsaiDB2Trace.FncData(834, 8, ex.Message);
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnection, 8, ex.Message);
           throw new VSConnectionException("Could not get VSConnection from connStr", ex);
         }
         if (vsConn == null)
         {
-          VsaiDB2Trace.FncData(834, 9, "Could not get VSConnection from connStr");
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnection, 9, "Could not get VSConnection from connStr");
           throw new VSConnectionException("Could not get VSConnection from connStr");
         }
         return vsConn;
       }
       else
       {
-        VsaiDB2Trace.FncData(834, 7, "Could not get VSConnection from connStr");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnection, 7, "Could not get VSConnection from connStr");
         throw new ArgumentException("Could not get VSConnection from connStr");
       }
     }
@@ -551,19 +551,19 @@ namespace IBM.Data.Tools.Provider.Common
         }
         catch (Exception ex)
         {
-          VsaiDB2Trace.FncData(833, 2, ex.Message);
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnectionFromConnStr, 2, ex.Message);
           throw new VSConnectionException("Could not get VSConnection from connStr", ex);
         }
         if (vsConn == null)
         {
-          VsaiDB2Trace.FncData(833, 3, "Could not get VSConnection from connStr");
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnectionFromConnStr, 3, "Could not get VSConnection from connStr");
           throw new VSConnectionException("Could not get VSConnection from connStr");
         }
         return vsConn;
       }
       else
       {
-        VsaiDB2Trace.FncData(833, 1, "CreateConnectionFromConnStr");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnectionFromConnStr, 1, "CreateConnectionFromConnStr");
         throw new ArgumentException("CreateConnectionFromConnStr");
 
       }
@@ -585,7 +585,7 @@ namespace IBM.Data.Tools.Provider.Common
             string connectionString = VSCache.Model.createMaster().GetVSConnStr(connGuid);
             if (connectionString == null || connectionString.Length == 0)
             {
-              VsaiDB2Trace.FncData(832, 2, "Could not GetVSConnStr from connGuid");
+              VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnectionFromConnGuid, 2, "Could not GetVSConnStr from connGuid");
               throw new VSConnectionException("Could not GetVSConnStr from connGuid");
             }
             providerDbConnection.ConnectionString = connectionString;
@@ -594,19 +594,19 @@ namespace IBM.Data.Tools.Provider.Common
         }
         catch (Exception ex)
         {
-          VsaiDB2Trace.FncData(832, 3, ex.Message);
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnectionFromConnGuid, 3, ex.Message);
           throw new VSConnectionException("Could not get VSConnection from connStr", ex);
         }
         if (vsConn == null)
         {
-          VsaiDB2Trace.FncData(832, 4, "Could not get VSConnection from connStr");
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnectionFromConnGuid, 4, "Could not get VSConnection from connStr");
           throw new VSConnectionException("Could not get VSConnection from connStr");
         }
         return vsConn;
       }
       else
       {
-        VsaiDB2Trace.FncData(832, 1, "CreateConnectionFromConnGuid");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderFactory_CreateConnectionFromConnGuid, 1, "CreateConnectionFromConnGuid");
         throw new ArgumentException("CreateConnectionFromConnGuid");
 
       }
@@ -620,7 +620,7 @@ namespace IBM.Data.Tools.Provider.Common
     public static InternalStruct6 InternalOperation26(string ConnectionString)
     {
       VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-      VsaiDB2Trace.FncEntry(863);
+      VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSProviderFactory_InternalOperation26);
       InternalStruct6 extProps = InternalStruct6.GetNew();
       try
       {

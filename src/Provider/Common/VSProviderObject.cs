@@ -108,7 +108,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception e)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, e.Message);
-                VsaiDB2Trace.FncData(850, 7, e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObject_GetRoutineSource, 7, e.Message);
                 // Every failure is rethrown as VSProviderException carrying the schema and name.
                 // The message text is the same in all overloads, so the trace codes 850/1 through
                 // 850/8 tell the call sites apart.
@@ -119,7 +119,7 @@ namespace IBM.Data.Tools.Provider.Common
             if (string.IsNullOrEmpty(xmlRoutineSource))
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetRoutineSource returned null");
-                VsaiDB2Trace.FncData(850, 8, "GetRoutineSource returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObject_GetRoutineSource, 8, "GetRoutineSource returned null");
             }
             return xmlRoutineSource;
         }
@@ -167,13 +167,13 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception e)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, e.Message);
-                VsaiDB2Trace.FncData(850, 5, e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObject_GetRoutineSource, 5, e.Message);
                 throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + uniqueName, e);
             }
             if (string.IsNullOrEmpty(xmlRoutineSource))
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetRoutineSource returned null");
-                VsaiDB2Trace.FncData(850, 6, "GetRoutineSource returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObject_GetRoutineSource, 6, "GetRoutineSource returned null");
             }
             return xmlRoutineSource;
         }
@@ -201,13 +201,13 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception e)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, e.Message);
-                VsaiDB2Trace.FncData(850, 3, e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObject_GetRoutineSource, 3, e.Message);
                 throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + signature, e);
             }
             if (string.IsNullOrEmpty(xmlRoutineSource))
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetRoutineSource returned null");
-                VsaiDB2Trace.FncData(850, 4, "GetRoutineSource returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObject_GetRoutineSource, 4, "GetRoutineSource returned null");
             }
             return xmlRoutineSource;
         }
@@ -249,13 +249,13 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception e)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, e.Message);
-                VsaiDB2Trace.FncData(850, 1, e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObject_GetRoutineSource, 1, e.Message);
                 throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + uniqueName, e);
             }
             if (string.IsNullOrEmpty(xmlRoutineSource))
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetRoutineSource returned null");
-                VsaiDB2Trace.FncData(850, 2, "GetRoutineSource returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObject_GetRoutineSource, 2, "GetRoutineSource returned null");
             }
             return xmlRoutineSource;
         }

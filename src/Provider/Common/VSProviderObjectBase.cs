@@ -412,18 +412,18 @@ namespace IBM.Data.Tools.Provider.Common {
                     IBM.Data.Tools.Provider.Package.Common.VSServiceProvider.OutputManagerInst.AddMessage(e.Message);
                     // The trace calls share 849 as their first argument and differ in the second,
                     // which tells apart the error, argument and result points of each overload.
-                    VsaiDB2Trace.FncData(849, 2, e.Message);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObjectBase_GenerateShowScript, 2, e.Message);
                 }
 			}
 			else
 			{
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GenerateShowScript");
-                VsaiDB2Trace.FncData(849, 1, "ArgumentException: GenerateShowScript");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObjectBase_GenerateShowScript, 1, "ArgumentException: GenerateShowScript");
                 throw new ArgumentException("GenerateShowScript");
             }
 
 
-            VsaiDB2Trace.FncData(849, 3, source);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObjectBase_GenerateShowScript, 3, source);
             return source;
         }
 
@@ -449,18 +449,18 @@ namespace IBM.Data.Tools.Provider.Common {
                 {
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, e.StackTrace);
                     IBM.Data.Tools.Provider.Package.Common.VSServiceProvider.OutputManagerInst.AddMessage(e.Message);
-                    VsaiDB2Trace.FncData(849, 5, e.Message);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObjectBase_GenerateShowScript, 5, e.Message);
                 }
             }
             else
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GenerateShowScript");
-                VsaiDB2Trace.FncData(849, 4, "ArgumentException: GenerateShowScript");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObjectBase_GenerateShowScript, 4, "ArgumentException: GenerateShowScript");
                 throw new ArgumentException("GenerateShowScript");
             }
 
 
-            VsaiDB2Trace.FncData(849, 6, source);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObjectBase_GenerateShowScript, 6, source);
             return source;
         }
 
@@ -493,18 +493,18 @@ namespace IBM.Data.Tools.Provider.Common {
                 {
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, e.StackTrace);
                     IBM.Data.Tools.Provider.Package.Common.VSServiceProvider.OutputManagerInst.AddMessage(e.Message);
-                    VsaiDB2Trace.FncData(849, 8, e.Message);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObjectBase_GenerateShowScript, 8, e.Message);
                 }
             }
             else
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GenerateShowScript");
-                VsaiDB2Trace.FncData(849, 7, "ArgumentException: GenerateShowScript");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObjectBase_GenerateShowScript, 7, "ArgumentException: GenerateShowScript");
                 throw new ArgumentException("GenerateShowScript");
             }
 
 
-            VsaiDB2Trace.FncData(849, 9, source);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderObjectBase_GenerateShowScript, 9, source);
             return source;
         }
     }

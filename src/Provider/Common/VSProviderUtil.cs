@@ -188,7 +188,7 @@ namespace IBM.Data.Tools.Provider.Common
                 catch (Exception ex)
                 {
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Could not convert from filterStr to FilterInfo");
-                    VsaiDB2Trace.FncData(852, 1, ex.StackTrace);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderUtil_GetVSFilterInfoFromStr, 1, ex.StackTrace);
 
                     throw new VSCacheException("Could not convert from filterStr to FilterInfo", ex);
 
@@ -196,7 +196,7 @@ namespace IBM.Data.Tools.Provider.Common
 
                 if (filterInfo == null)
                 {
-                    VsaiDB2Trace.FncData(852, 2, "FilterInfo is null");
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderUtil_GetVSFilterInfoFromStr, 2, "FilterInfo is null");
 
                     throw new VSCacheException("FilterInfo is null");
                 }
@@ -455,7 +455,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.AuthorizationView).TraceError, "Error in retrieving Windows Users and Groups");
-                VsaiDB2Trace.FncData(851, 1, ex.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSProviderUtil_GetListOfWindowsUsersAndGroups, 1, ex.StackTrace);
 
                 s = null;
             }

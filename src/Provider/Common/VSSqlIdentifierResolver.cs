@@ -100,7 +100,7 @@ namespace IBM.Data.Tools.Provider.Common
         public override object[] ExpandIdentifier(string serverExplorerCall, object[] subObjects, bool uNameDelim)
         {
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(864);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_IBMDataObjectIdentifierResolver_ExpandIdentifier);
 
             if (serverExplorerCall == null)
             {

@@ -344,13 +344,13 @@ namespace IBM.Data.Tools.Provider.Common
             if (schemaName == null || schemaName.Length == 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDbObjectDrop");
-                VsaiDB2Trace.FncData(829, 1, "ArgumentException: GetDbObjectDrop");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetDbObjectDrop, 1, "ArgumentException: GetDbObjectDrop");
                 throw new ArgumentException("GetDbObjectDrop");
             }
             else if (uniqueName == null || uniqueName.Length == 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "ArgumentException: GetDbObjectDrop");
-                VsaiDB2Trace.FncData(829, 1, "ArgumentException: GetDbObjectDrop");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetDbObjectDrop, 1, "ArgumentException: GetDbObjectDrop");
                 throw new ArgumentException("GetDbObjectDrop");
             }
             else
@@ -529,7 +529,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ee)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TableDesigner).TraceError, ee.Message);
-                VsaiDB2Trace.FncData(828, 1, ee.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_constructCreateSQL, 1, ee.Message);
             }
 
             // Every Generate* helper and the column loop only collect errors into
@@ -538,11 +538,11 @@ namespace IBM.Data.Tools.Provider.Common
             if (validationErrors != null && validationErrors.Length != 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TableDesigner).TraceError, validationErrors);
-                VsaiDB2Trace.FncData(828, 2, validationErrors);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_constructCreateSQL, 2, validationErrors);
                 throw new VSCreateDDLException(validationErrors, sql);
             }
 
-            VsaiDB2Trace.FncData(828, 3, sql);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_constructCreateSQL, 3, sql);
             return sql;
         }
 
@@ -587,16 +587,16 @@ namespace IBM.Data.Tools.Provider.Common
                     // appended, so the VSCreateDDLException thrown at the end carries the whole
                     // script built so far.
                     retValue = retValue + ", " + e.DDL;
-                    VsaiDB2Trace.FncData(827, 1, e.Message);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForPrimaryKey, 1, e.Message);
                 }
             }
             catch (Exception e)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError, e.StackTrace);
-                VsaiDB2Trace.FncData(827, 2, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForPrimaryKey, 2, e.StackTrace);
             }
 
-            VsaiDB2Trace.FncData(827, 3, retValue);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForPrimaryKey, 3, retValue);
             return retValue;
         }
 
@@ -670,17 +670,17 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception e)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError, e.StackTrace);
-                VsaiDB2Trace.FncData(826, 1, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForUniqueKeys, 1, e.StackTrace);
             }
 
             if (validateError != null && validateError.Length != 0)
             {
                 validationErrors += CNLS.loadString("USER_ERROR_UNIQUE_KEY_DEF") + "\r\n";
                 validationErrors += validateError + "\r\n";
-                VsaiDB2Trace.FncData(826, 2, validationErrors);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForUniqueKeys, 2, validationErrors);
             }
 
-            VsaiDB2Trace.FncData(826, 3, uniqueString);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForUniqueKeys, 3, uniqueString);
             return uniqueString;
         }//method
 
@@ -743,17 +743,17 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ee)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError, ee.StackTrace);
-                VsaiDB2Trace.FncData(825, 1, ee.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForForeignKeys, 1, ee.StackTrace);
             }
 
             if (validateError != null && validateError.Length != 0)
             {
                 validationErrors = validationErrors + CNLS.loadString("USER_ERROR_FOREIGN_KEY_DEF") + "\r\n";
                 validationErrors = validationErrors + validateError + "\r\n";
-                VsaiDB2Trace.FncData(825, 2, validationErrors);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForForeignKeys, 2, validationErrors);
             }
 
-            VsaiDB2Trace.FncData(825, 3, fkeyString);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForForeignKeys, 3, fkeyString);
             return fkeyString;
         }
 
@@ -815,16 +815,16 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ee)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError, ee.StackTrace);
-                VsaiDB2Trace.FncData(824, 1, ee.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForCheckConstraints, 1, ee.StackTrace);
             }
             if (validateError != null && validateError.Length != 0)
             {
                 validationErrors = validationErrors + CNLS.loadString("USER_ERROR_CHECK_CONSTRAINT_DEF") + "\r\n";
                 validationErrors = validationErrors + validateError + "\r\n";
-                VsaiDB2Trace.FncData(824, 2, validationErrors);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForCheckConstraints, 2, validationErrors);
             }
 
-            VsaiDB2Trace.FncData(824, 3, checkString);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForCheckConstraints, 3, checkString);
             return checkString;
         }//method
 
@@ -858,17 +858,17 @@ namespace IBM.Data.Tools.Provider.Common
                     {
                         validationErrors = validationErrors + e.Message + "\r\n";
                         triggersDDL = triggersDDL + e.DDL;
-                        VsaiDB2Trace.FncData(823, 1, validationErrors);
+                        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForTriggers, 1, validationErrors);
                     }
                 }
             }
             catch (Exception ee)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError, ee.StackTrace);
-                VsaiDB2Trace.FncData(823, 2, ee.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForTriggers, 2, ee.StackTrace);
             }
 
-            VsaiDB2Trace.FncData(823, 3, triggersDDL);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForTriggers, 3, triggersDDL);
             return triggersDDL;
         }//method
 
@@ -903,17 +903,17 @@ namespace IBM.Data.Tools.Provider.Common
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.IndexDesigner).TraceError, e.StackTrace);
                     validationError += e.Message + "\r\n";
                     indexString += "\r\n" + e.DDL;
-                    VsaiDB2Trace.FncData(822, 1, e.Message);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForIndexes, 1, e.Message);
                 }
             }
 
             if (validationError != null && validationError.Length != 0)
             {
                 validationErrors = validationErrors + validationError + "\r\n";
-                VsaiDB2Trace.FncData(822, 2, validationErrors);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForIndexes, 2, validationErrors);
             }
 
-            VsaiDB2Trace.FncData(822, 3, indexString);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateCreateStatement_ForIndexes, 3, indexString);
             return indexString;
 
         }
@@ -947,17 +947,17 @@ namespace IBM.Data.Tools.Provider.Common
                         validationErrors = validationErrors + IBM.Data.Tools.Utilities.Common.CNLS.loadString("USER_ERROR_PRIVILEGE_DEF") + "\r\n";
                         validationErrors = validationErrors + e.Message + "\r\n";
                         grantString = grantString + e.DDL;
-                        VsaiDB2Trace.FncData(821, 1, validationErrors);
+                        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateGrantRevokeStatement_ForPrivileges, 1, validationErrors);
                     }
                 }
             }
             catch (Exception ee)
             {
-                VsaiDB2Trace.FncData(821, 2, ee.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateGrantRevokeStatement_ForPrivileges, 2, ee.StackTrace);
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.AuthorizationView).TraceError, ee.StackTrace);
             }
 
-            VsaiDB2Trace.FncData(821, 3, grantString);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_generateGrantRevokeStatement_ForPrivileges, 3, grantString);
             return grantString;
 
         }//method
@@ -1161,17 +1161,17 @@ namespace IBM.Data.Tools.Provider.Common
 
             if (schemaName == null || schemaName.Length == 0)
             {
-                VsaiDB2Trace.FncData(820, 1, "GetXmlDbObjectDetailsDeep");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetXmlDbObjectDetailsDeep, 1, "GetXmlDbObjectDetailsDeep");
                 throw new ArgumentException("GetXmlDbObjectDetailsDeep");
             }
             if (uniqueName == null || uniqueName.Length == 0)
             {
-                VsaiDB2Trace.FncData(820, 1, "GetXmlDbObjectDetailsDeep");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetXmlDbObjectDetailsDeep, 1, "GetXmlDbObjectDetailsDeep");
                 throw new ArgumentException("GetXmlDbObjectDetailsDeep");
             }
             if (VSCacheElementStr == null || VSCacheElementStr.Length == 0)
             {
-                VsaiDB2Trace.FncData(820, 2, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetXmlDbObjectDetailsDeep, 2, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
                 throw new VSGetObjectDetailsException("GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
             }
 
@@ -1304,7 +1304,7 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (Exception e)
             {
-                VsaiDB2Trace.FncData(820, 3, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetXmlDbObjectDetailsDeep, 3, e.StackTrace);
                 throw new VSGetObjectDetailsException("Could not GetXmlDbObjectDetailsDeep", e);
             }
 
@@ -1382,13 +1382,13 @@ namespace IBM.Data.Tools.Provider.Common
             try
             {
                 VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-                VsaiDB2Trace.FncEntry(819);
+                VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSTable_GetComments);
                 table = dbObject;
 
                 if (table == null)
                 {
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Table object is null ");
-                    VsaiDB2Trace.FncData(819, 1, "Table object is null ");
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetComments, 1, "Table object is null ");
                     return null;
                 }
 
@@ -1454,11 +1454,11 @@ namespace IBM.Data.Tools.Provider.Common
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Error in code generation for comments");
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, e.Message);
-                VsaiDB2Trace.FncData(819, 2, e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetComments, 2, e.Message);
             }
 
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, comment);
-            VsaiDB2Trace.FncData(819, 3, comment);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetComments, 3, comment);
             return comment;
         }
 
@@ -1471,14 +1471,14 @@ namespace IBM.Data.Tools.Provider.Common
             try
             {
                 VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceInfo);
-                VsaiDB2Trace.FncEntry(819);
+                VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSTable_GetComments);
                 oldTable = oldDbObject;
                 newTable = newDbObject;
 
                 if (oldTable == null || newTable == null)
                 {
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Table object is null ");
-                    VsaiDB2Trace.FncData(819, 4, "Table object is null ");
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetComments, 4, "Table object is null ");
                     return null;
                 }
 
@@ -1621,11 +1621,11 @@ namespace IBM.Data.Tools.Provider.Common
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Error in code generation for comments");
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, e.Message);
-                VsaiDB2Trace.FncData(819, 5, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetComments, 5, e.StackTrace);
             }
 
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, comment);
-            VsaiDB2Trace.FncData(819, 6, comment);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetComments, 6, comment);
             return comment;
         }
 
@@ -1671,18 +1671,18 @@ namespace IBM.Data.Tools.Provider.Common
 
             if (schemaName == null || schemaName.Length == 0)
             {
-                VsaiDB2Trace.FncData(818, 1, "GetXmlDbObjectDetailsDeep");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetXmlDbObjectDetails, 1, "GetXmlDbObjectDetailsDeep");
                 throw new ArgumentException("GetXmlDbObjectDetailsDeep");
             }
             if (uniqueName == null || uniqueName.Length == 0)
             {
-                VsaiDB2Trace.FncData(818, 1, "GetXmlDbObjectDetailsDeep");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetXmlDbObjectDetails, 1, "GetXmlDbObjectDetailsDeep");
                 throw new ArgumentException("GetXmlDbObjectDetailsDeep");
             }
 
             if (VSCacheElementStr == null || VSCacheElementStr.Length == 0)
             {
-                VsaiDB2Trace.FncData(818, 2, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetXmlDbObjectDetails, 2, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
                 throw new VSGetObjectDetailsException("GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
             }
 
@@ -1794,11 +1794,11 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (Exception e)
             {
-                VsaiDB2Trace.FncData(818, 3, e.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetXmlDbObjectDetails, 3, e.Message);
                 throw new VSGetObjectDetailsException("Could not GetXmlDbObjectDetails", e);
             }
 
-            VsaiDB2Trace.FncData(818, 4, retStr);
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetXmlDbObjectDetails, 4, retStr);
             return retStr;
         }
 
@@ -1815,7 +1815,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ee)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ee.Message);
-                VsaiDB2Trace.FncData(817, 1, ee.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetDataReaderPrimaryKeys, 1, ee.Message);
                 throw new VSProviderException("GetDataReaderPrimaryKeys failed: " + schemaName + ":" + uniqueName, ee);
             }
 
@@ -1834,7 +1834,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ee)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ee.Message);
-                VsaiDB2Trace.FncData(816, 1, ee.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetDataReaderConstraints, 1, ee.Message);
                 throw new VSProviderException("GetDataReaderConstraints failed: " + schemaName + ":" + uniqueName, ee);
             }
 
@@ -1853,7 +1853,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ee)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ee.Message);
-                VsaiDB2Trace.FncData(815, 1, ee.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetDataReaderForeignKeys, 1, ee.Message);
                 throw new VSProviderException("GetDataReaderForeignKeys failed: " + schemaName + ":" + uniqueName, ee);
             }
 
@@ -1872,7 +1872,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ee)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ee.Message);
-                VsaiDB2Trace.FncData(814, 1, ee.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetDataReaderUniqueKeys, 1, ee.Message);
                 throw new VSProviderException("GetDataReaderUniqueKeys failed: " + schemaName + ":" + uniqueName, ee);
             }
 
@@ -1890,7 +1890,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ee)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ee.Message);
-                VsaiDB2Trace.FncData(813, 1, ee.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetDataReaderIndexes, 1, ee.Message);
                 throw new VSProviderException("GetDataReaderIndexes failed: " + schemaName + ":" + uniqueName, ee);
             }
 
@@ -1909,7 +1909,7 @@ namespace IBM.Data.Tools.Provider.Common
             {
                 if (schemaName == null || schemaName.Length == 0 || uniqueName == null || uniqueName.Length == 0)
                 {
-                    VsaiDB2Trace.FncData(813, 2, "GetDataReaderIndexes");
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetDataReaderIndexes, 2, "GetDataReaderIndexes");
                     throw new ArgumentException("getEmbeddedObjects");
                 }
 
@@ -1941,7 +1941,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ee)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ee.Message);
-                VsaiDB2Trace.FncData(813, 3, ee.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetDataReaderIndexes, 3, ee.Message);
                 throw new VSProviderException("GetDataReaderIndexes failed: " + schemaName + ":" + uniqueName, ee);
             }
             return res;
@@ -1959,7 +1959,7 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ee)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ee.Message);
-                VsaiDB2Trace.FncData(812, 1, ee.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSTable_GetDataReaderTriggers, 1, ee.Message);
                 throw new VSProviderException("GetDataReaderTriggers failed: " + schemaName + ":" + uniqueName, ee);
             }
 

@@ -91,16 +91,16 @@ namespace IBM.Data.Tools.Provider.Common
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, ex.Message);
-                VsaiDB2Trace.FncData(786, 1, ex.Message);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSUniqueKey_GetXmlDbObjectDetails, 1, ex.Message);
                 throw new VSProviderException("GetDataReaderDbObjectDetails failed: " + schemaName + ":" + uniqueName, ex);
             }
             // Null or empty output is traced but still returned.
             if ( ( xmlStr==null ) || (xmlStr.Length == 0) )
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "GetXmlDbObjectDetails returned null");
-                VsaiDB2Trace.FncData(786, 2, "GetXmlDbObjectDetails returned null");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSUniqueKey_GetXmlDbObjectDetails, 2, "GetXmlDbObjectDetails returned null");
             }
-            VsaiDB2Trace.FncData(786, 
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSUniqueKey_GetXmlDbObjectDetails, 
                                  3,
                                  xmlStr
                                  );

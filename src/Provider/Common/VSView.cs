@@ -348,11 +348,11 @@ namespace IBM.Data.Tools.Provider.Common
 			{
 				// The same trace code 810 is used for both failure and success, with the message
 				// or the full XML as its data.
-				VsaiDB2Trace.FncData(810, 1, e.Message);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetXmlDbObjectDetailsDeep, 1, e.Message);
 				throw new VSGetObjectDetailsException("Could not GetXmlDbObjectDetailsDeep",e);
 			}
 				
-			VsaiDB2Trace.FncData(810, 1, inDoc.OuterXml);
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetXmlDbObjectDetailsDeep, 1, inDoc.OuterXml);
             return inDoc.OuterXml;
         } // GetXmlDbObjectDetailsDeep
 
@@ -369,13 +369,13 @@ namespace IBM.Data.Tools.Provider.Common
 			// Verify that we have all the arguments
 			if (schemaName == null || schemaName.Length == 0 || uniqueName == null || uniqueName.Length == 0)
 			{
-				VsaiDB2Trace.FncData(809, 1, "GetXmlDbObjectDetailsDeep");
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetXmlDbObjectDetails, 1, "GetXmlDbObjectDetailsDeep");
 				throw new ArgumentException("GetXmlDbObjectDetailsDeep");
 			}
 
 			if(VSCacheElementStr == null || VSCacheElementStr.Length == 0) 
 			{
-				VsaiDB2Trace.FncData(809, 2, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetXmlDbObjectDetails, 2, "GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
 				throw new VSGetObjectDetailsException("GetXmlDbObjectDetailsDeep: VSCacheElementStr is null");
 			}
 			try
@@ -476,10 +476,10 @@ namespace IBM.Data.Tools.Provider.Common
 			}
 			catch (Exception e) 
 			{
-				VsaiDB2Trace.FncData(809, 3, e.Message);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetXmlDbObjectDetails, 3, e.Message);
 				throw new VSGetObjectDetailsException("Could not GetXmlDbObjectDetails",e);
 			}
-			VsaiDB2Trace.FncData(809, 4, ret);
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetXmlDbObjectDetails, 4, ret);
             return ret;
 		} // GetXmlDbObjectDetails
 
@@ -515,7 +515,7 @@ namespace IBM.Data.Tools.Provider.Common
 								" IS '" + viewLocalComment + "'";
 				}
 			}
-			VsaiDB2Trace.FncData(808, 1, comment);
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetComments, 1, comment);
             return comment;
 		} // GetComments
 
@@ -529,7 +529,7 @@ namespace IBM.Data.Tools.Provider.Common
 		{
 			if (obj == null) 
 			{
-				VsaiDB2Trace.FncData(807, 1, "GetSource: obj is null");
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetSource, 1, "GetSource: obj is null");
 				throw new ArgumentException("GetSource");
 			}
 			
@@ -566,7 +566,7 @@ namespace IBM.Data.Tools.Provider.Common
 			{
 				returnValue += generateGrantRevokeStatement_ForPrivileges(VsConnectionInst.DataConn, obj);
 			}
-			VsaiDB2Trace.FncData(807, 1, returnValue);
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetSource, 1, returnValue);
             return returnValue;
 		} // GetSource
 
@@ -584,7 +584,7 @@ namespace IBM.Data.Tools.Provider.Common
 				VSTrace.WriteLineIf(
 					VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError,
 					"ArgumentException: GetDbObjectDrop");
-				VsaiDB2Trace.FncData(806, 1, "ArgumentException: GetDbObjectDrop");
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetDbObjectDrop, 1, "ArgumentException: GetDbObjectDrop");
 				throw new ArgumentException("GetDbObjectDrop");
 			}
 			if (uniqueName == null)  
@@ -592,7 +592,7 @@ namespace IBM.Data.Tools.Provider.Common
 				VSTrace.WriteLineIf(
 					VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError,
 					"ArgumentException: GetDbObjectDrop");
-				VsaiDB2Trace.FncData(806, 1, "ArgumentException: GetDbObjectDrop");
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetDbObjectDrop, 1, "ArgumentException: GetDbObjectDrop");
 				throw new ArgumentException("GetDbObjectDrop");
 			}
 			if (uniqueName.Length == 0)   
@@ -600,7 +600,7 @@ namespace IBM.Data.Tools.Provider.Common
 				VSTrace.WriteLineIf(
 					VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError,
 					"ArgumentException: GetDbObjectDrop");
-				VsaiDB2Trace.FncData(806, 1, "ArgumentException: GetDbObjectDrop");
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetDbObjectDrop, 1, "ArgumentException: GetDbObjectDrop");
 				throw new ArgumentException("GetDbObjectDrop");
 			}
 			if (schemaName.Length == 0) 
@@ -608,7 +608,7 @@ namespace IBM.Data.Tools.Provider.Common
 				VSTrace.WriteLineIf(
 					VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError,
 					"ArgumentException: GetDbObjectDrop");
-				VsaiDB2Trace.FncData(806, 1, "ArgumentException: GetDbObjectDrop");
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetDbObjectDrop, 1, "ArgumentException: GetDbObjectDrop");
 				throw new ArgumentException("GetDbObjectDrop");
 			}
 				
@@ -723,10 +723,10 @@ namespace IBM.Data.Tools.Provider.Common
 			// together. The exception carries both the messages and the DDL built so far.
 			if (validationErrors != null && validationErrors.Trim().Length > 0)
 			{ 
-				VsaiDB2Trace.FncData(805, 1, validationErrors + str);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_generateCreateStatement_ForTriggers, 1, validationErrors + str);
 				throw new VSCreateDDLException(validationErrors,str);
 			}
-			VsaiDB2Trace.FncData(805, 2, str);
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_generateCreateStatement_ForTriggers, 2, str);
 			return str;
 		} // GetCreateDDL
 
@@ -776,7 +776,7 @@ namespace IBM.Data.Tools.Provider.Common
 					{
 						validationErrors+= vscrddle.Message;
 						returnValue = vscrddle.DDL;
-						VsaiDB2Trace.FncData(805, 1, validationErrors);
+						VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_generateCreateStatement_ForTriggers, 1, validationErrors);
 					}
 				}
 			}
@@ -785,9 +785,9 @@ namespace IBM.Data.Tools.Provider.Common
 				VSTrace.WriteLineIf(
 					VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError,
 					e.StackTrace);
-				VsaiDB2Trace.FncData(805, 2, e.StackTrace);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_generateCreateStatement_ForTriggers, 2, e.StackTrace);
 			}
-			VsaiDB2Trace.FncData(805, 3, returnValue);
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_generateCreateStatement_ForTriggers, 3, returnValue);
 			return returnValue;
 		} // generateCreateStatement_ForTriggers
 
@@ -831,11 +831,11 @@ namespace IBM.Data.Tools.Provider.Common
 						validationErrors = validationErrors + CNLS.loadString("USER_ERROR_PRIVILEGE_DEF") + "\r\n";
 						validationErrors = validationErrors +vscrddle.Message + "\r\n";
 						returnValue += vscrddle.DDL;
-						VsaiDB2Trace.FncData(804, 1, validationErrors);
+						VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_generateGrantRevokeStatement_ForPrivileges, 1, validationErrors);
 					}
 				}
 			}
-			VsaiDB2Trace.FncData(804, 2, returnValue);
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_generateGrantRevokeStatement_ForPrivileges, 2, returnValue);
 			return returnValue;
 		} // generateGrantRevokeStatement_ForPrivileges
 		
@@ -866,7 +866,7 @@ namespace IBM.Data.Tools.Provider.Common
 
 			str += "DROP VIEW " + SQLIdentifierFormatter.CombineTheNames(tbl.SchemaName,tbl.Name,null);
 
-			VsaiDB2Trace.FncData(803, 1, str + "\r\n" + Core.StatementSeparator);
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetDropDDL, 1, str + "\r\n" + Core.StatementSeparator);
        		return str + "\r\n" + Core.StatementSeparator;
 		}
 
@@ -909,7 +909,7 @@ namespace IBM.Data.Tools.Provider.Common
 					str = str + "-- DROP VIEW " + SQLIdentifierFormatter.CombineTheNames(tbl.SchemaName,tbl.Name,null);
 				}
 			}
-			VsaiDB2Trace.FncData(802, 1, VSProviderUtil.GenerateDrop(str));
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_GetDropSource, 1, VSProviderUtil.GenerateDrop(str));
 			return VSProviderUtil.GenerateDrop(str);
 		} // GetDropSource
 
@@ -953,9 +953,9 @@ namespace IBM.Data.Tools.Provider.Common
 				VSTrace.WriteLineIf(
 					VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError, 
 					e.StackTrace);
-				VsaiDB2Trace.FncData(801, 1, e.StackTrace);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_generateDropStatement_ForTriggers, 1, e.StackTrace);
 			}
-			VsaiDB2Trace.FncData(801, 2, returnValue);
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSView_generateDropStatement_ForTriggers, 2, returnValue);
 			return returnValue;
 		}
 	}

@@ -104,16 +104,16 @@ namespace IBM.Data.Tools.Provider.Common
 			catch(System.Exception e)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(Utilities.Common.VSComponent.DataWebSvceDesigner).TraceError, e.Message);
-				VsaiDB2Trace.FncData(811,1,e.Message);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSWebService_constructCreateSQL,1,e.Message);
 			}
 
 			if (validationErrors.Length == 0)
 			{
-				VsaiDB2Trace.FncData(811,3,retsql);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSWebService_constructCreateSQL,3,retsql);
 				return retsql;
 			}
 			VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(Utilities.Common.VSComponent.DataWebSvceDesigner).TraceError, validationErrors);
-			VsaiDB2Trace.FncData(811,2,validationErrors);
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSWebService_constructCreateSQL,2,validationErrors);
 			throw new VSCreateDDLException(validationErrors,retsql);
         }
 

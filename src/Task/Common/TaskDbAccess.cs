@@ -53,7 +53,7 @@ namespace IBM.Data.Tools.Task.Common
             if (null == script || 0 == script.Length)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceError, "ArgumentException: script");
-                VsaiDB2Trace.FncData(855, 9, "ArgumentException: script");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_TaskDbAccess_executeScript, 9, "ArgumentException: script");
                 throw new ArgumentException("ExecuteScript");
             }
             resultList = new ArrayList();
@@ -210,7 +210,7 @@ namespace IBM.Data.Tools.Task.Common
             if (null == script || 0 == script.Length)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceError, "ArgumentException: script");
-                VsaiDB2Trace.FncData(855, 8, "ArgumentException: script");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_TaskDbAccess_executeScript, 8, "ArgumentException: script");
                 throw new ArgumentException("ExecuteScript");
             }
             resultList = new ArrayList();
@@ -361,7 +361,7 @@ namespace IBM.Data.Tools.Task.Common
             if (null == script || 0 == script.Length)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceError, "ArgumentException: script");
-                VsaiDB2Trace.FncData(855, 7, "ArgumentException: script");
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_TaskDbAccess_executeScript, 7, "ArgumentException: script");
                 throw new ArgumentException("ExecuteScript");
             }
             resultList = new ArrayList();
@@ -484,7 +484,7 @@ namespace IBM.Data.Tools.Task.Common
 
             ArrayList resultList = new ArrayList();
             VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceInfo);
-            VsaiDB2Trace.FncEntry(855);
+            VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_TaskDbAccess_executeScript);
 
             bool bIgnoreErrors = false;
             bool bQueryResultDisplayGrid = true;
@@ -577,7 +577,7 @@ namespace IBM.Data.Tools.Task.Common
                         iteratorScript = iteratorScript.Trim();
                     }
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceError, iteratorScript);
-                    VsaiDB2Trace.FncData(855, 6, iteratorScript);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_TaskDbAccess_executeScript, 6, iteratorScript);
 
                     // leading comment lines may carry script options
                     while (iteratorScript.StartsWith("--"))
@@ -765,7 +765,7 @@ namespace IBM.Data.Tools.Task.Common
                         dbe.ErrorCode;
                     AddMessage(message);
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceError, message);
-                    VsaiDB2Trace.FncData(855, 5, message);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_TaskDbAccess_executeScript, 5, message);
                     // With errors="off", the failure is logged, the loop goes on with the next
                     // statement, and the statement counts as executed. Otherwise the exception
                     // goes back to the public overload that handles rollback.
@@ -791,7 +791,7 @@ namespace IBM.Data.Tools.Task.Common
                             AddMessage(message);
                             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceError, message);
                             flag = true;
-                            VsaiDB2Trace.FncData(855, 4, message);
+                            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_TaskDbAccess_executeScript, 4, message);
                         }
 
                         String sqlWLMMessage = null;
@@ -802,7 +802,7 @@ namespace IBM.Data.Tools.Task.Common
                             AddMessage(sqlWLMMessage);
                             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceError, sqlWLMMessage);
                             flag = true;
-                            VsaiDB2Trace.FncData(855, 3, sqlWLMMessage);
+                            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_TaskDbAccess_executeScript, 3, sqlWLMMessage);
                         }
                     }
 
@@ -811,7 +811,7 @@ namespace IBM.Data.Tools.Task.Common
                         string[] messageArg = { ce.Message };
                         AddMessage(CNLS.loadString("GeneralErrorWindow", messageArg));
                         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceError, CNLS.loadString("GeneralErrorWindow", messageArg));
-                        VsaiDB2Trace.FncData(855, 2, ce.StackTrace);
+                        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_TaskDbAccess_executeScript, 2, ce.StackTrace);
                     }
 
                     if (!bIgnoreErrors)
@@ -826,7 +826,7 @@ namespace IBM.Data.Tools.Task.Common
                     string[] messageArg = { ex.Message };
                     AddMessage(CNLS.loadString("GeneralErrorWindow", messageArg));
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceError, CNLS.loadString("GeneralErrorWindow", messageArg));
-                    VsaiDB2Trace.FncData(855, 1, ex.StackTrace);
+                    VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_TaskDbAccess_executeScript, 1, ex.StackTrace);
                     // For exceptions other than database ones, bStatementExecuted is left
                     // unchanged when the error is ignored.
                     if (!bIgnoreErrors)

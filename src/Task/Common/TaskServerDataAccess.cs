@@ -362,7 +362,7 @@ namespace IBM.Data.Tools.Task.Common
          VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceError, config);
          // The second argument (1 here, 2 in the overload without a requestor) tells the two
          // connXml overloads apart in the trace.
-         VsaiDB2Trace.FncData(856, 1, config);
+         VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_TaskServerDataAccess_createTaskExecuteScript, 1, config);
 
          // A null or empty connection XML is rejected with the same ArgumentException in both
          // cases.
@@ -423,7 +423,7 @@ namespace IBM.Data.Tools.Task.Common
          VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceInfo);
          VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TaskCommon).TraceError, config);
          // Same trace code as the requestor overload, with 2 as the overload marker.
-         VsaiDB2Trace.FncData(856, 2, config);
+         VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_TaskServerDataAccess_createTaskExecuteScript, 2, config);
 
          if (connXml == null)
          {

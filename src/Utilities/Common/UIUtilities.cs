@@ -312,7 +312,7 @@ namespace IBM.Data.Tools.Utilities.Common
 			catch (Exception e)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError, e.StackTrace);
-				VsaiDB2Trace.FncData(862, 1, e.StackTrace);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_UIUtilities_GetListOfSchemas, 1, e.StackTrace);
 			}
 		}
 
@@ -365,7 +365,7 @@ namespace IBM.Data.Tools.Utilities.Common
 			catch (Exception e)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TableDesigner).TraceError, e.StackTrace);
-				VsaiDB2Trace.FncData(861, 1, e.StackTrace);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_UIUtilities_GetListOfTablespaces, 1, e.StackTrace);
 			}
 		}
 
@@ -390,7 +390,7 @@ namespace IBM.Data.Tools.Utilities.Common
 			catch (Exception e)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError, e.StackTrace);
-				VsaiDB2Trace.FncData(860, 1, e.StackTrace);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_UIUtilities_GetChildNodeToString, 1, e.StackTrace);
 			}
 
 			return strRet;
@@ -466,7 +466,7 @@ namespace IBM.Data.Tools.Utilities.Common
 			catch (Exception e)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError, e.StackTrace);
-				VsaiDB2Trace.FncData(859, 1, e.StackTrace);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_UIUtilities_IsPropertyChanged, 1, e.StackTrace);
 			}
 
 			return bPropertyChanged;
@@ -493,7 +493,7 @@ namespace IBM.Data.Tools.Utilities.Common
 			catch (Exception e)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError, e.StackTrace);
-				VsaiDB2Trace.FncData(858, 1, e.StackTrace);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_UIUtilities_GetANewName, 1, e.StackTrace);
 			}
 
 			return newName;
@@ -519,7 +519,7 @@ namespace IBM.Data.Tools.Utilities.Common
 			catch (Exception e)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.TriggersView).TraceError, e.StackTrace);
-				VsaiDB2Trace.FncData(857, 1, e.StackTrace);
+				VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_UIUtilities_GetANewName_ShortVersion, 1, e.StackTrace);
 			}
 
 			return newName;

@@ -59,7 +59,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
       VSConnection vsConn = null;
 
       VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceInfo);
-      VsaiDB2Trace.FncEntry(762);
+      VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_DB2DataSourceInformation_RetrieveValue);
       Microsoft.VisualStudio.Data.DataConnection connection = this.Connection;
           if (connection != null)
           {
@@ -74,7 +74,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
             catch (Exception ex)
             {
               VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, "Could not get VSConnection:" + ex.Message);
-              VsaiDB2Trace.FncData(762, '\u0001', ex.Message);
+              VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_DB2DataSourceInformation_RetrieveValue, '\u0001', ex.Message);
             }
             finally
             {
@@ -125,7 +125,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
           if (val != null)
           {
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError, propertyName + ":" + val.ToString());
-            VsaiDB2Trace.FncData(762, '\u0002', propertyName + ":" + val.ToString());
+            VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_DB2DataSourceInformation_RetrieveValue, '\u0002', propertyName + ":" + val.ToString());
           }
 
 

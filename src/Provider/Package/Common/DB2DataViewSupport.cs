@@ -203,7 +203,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
                 {
                     MessageBox.Show(CNLS.loadString("AddConnErrorDbStop"), CNLS.loadString("GeneralError"));
                 }
-                VsaiDB2Trace.FncData(764, 1, e.StackTrace);
+                VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_DB2DataViewSupport_GetDataViews, 1, e.StackTrace);
             }
             return dataViewStream;
         }

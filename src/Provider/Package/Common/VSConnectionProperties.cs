@@ -371,7 +371,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
       {
         // Any failure while reading saved connections is only traced. The string is still parsed
         // below, unchanged or partly rewritten.
-        IBM.Data.Tools.Utilities.Common.VsaiDB2Trace.FncData(763, 1, ex.Message);
+        IBM.Data.Tools.Utilities.Common.VsaiDB2Trace.FncData(IBM.Data.Tools.Utilities.Common.VSAITraceID.SQLT_VSAI_DB2ConnectionProperties_Parse, 1, ex.Message);
       }
 
       base.Parse(connectionString);

@@ -14,7 +14,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
 		public static String GetToolsInstallPath()
 		{
 			String toolsLocation = GetToolsLocationFromPackageLocation() ;
-			VsaiDB2Trace.FncData(745, 1, toolsLocation ) ;
+			VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSHelperFncs_GetToolsInstallPath, 1, toolsLocation ) ;
 			return toolsLocation ;
 		}
 		//-------------------------------------------------------------------------------

@@ -169,7 +169,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
           VSTrace.WriteLineIf(
             VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError,
             "InitTaskSystem failed:" + e.Message);
-          VsaiDB2Trace.FncData(754, 2, e.Message);
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_initializeTaskSystem, 2, e.Message);
           throw new TaskException("InitTaskSystem failed:", e);
         }
       }
@@ -178,7 +178,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
         VSTrace.WriteLineIf(
          VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError,
          "DTE is null");
-        VsaiDB2Trace.FncData(754, 1, "DTE is null");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_initializeTaskSystem, 1, "DTE is null");
         // The DTE must be assigned before this runs; otherwise it throws instead of running
         // without tasks.
         throw new TaskException("DTE is null");
@@ -243,14 +243,14 @@ namespace IBM.Data.Tools.Provider.Package.Common
     public static object GetService(Guid serviceGuid)
     {
       VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceInfo);
-      VsaiDB2Trace.FncEntry(753);
+      VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_GetService);
       object obj = null;
       // Guid is a value type, so the null test never holds and only Guid.Empty is actually
       // rejected.
       if (serviceGuid==null || serviceGuid == Guid.Empty)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceInfo, "serviceGuid == null || serviceGuid == Guid.Empty");
-        VsaiDB2Trace.FncData(753, 1, "serviceGuid == null || serviceGuid == Guid.Empty");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_GetService, 1, "serviceGuid == null || serviceGuid == Guid.Empty");
         throw new System.ArgumentException("VSServiceProvider.GetService: serviceGuid");
       }
       // This static helper depends on a live instance whose service provider has already been set;
@@ -258,13 +258,13 @@ namespace IBM.Data.Tools.Provider.Package.Common
       if (_instance == null)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceInfo, "instance == null"); 
-        VsaiDB2Trace.FncData(753, 2, "instance == null");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_GetService, 2, "instance == null");
         throw Marshal.GetExceptionForHR(Microsoft.VisualStudio.VSConstants.E_FAIL);
       }
       else if (_instance.serviceProvider == null)
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceInfo, "instance._serviceProvider == null");
-        VsaiDB2Trace.FncData(753, 3, "instance._serviceProvider == null");
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_GetService, 3, "instance._serviceProvider == null");
         throw Marshal.GetExceptionForHR(Microsoft.VisualStudio.VSConstants.E_FAIL);
       }
       IntPtr resultPtr = IntPtr.Zero;
@@ -292,7 +292,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
       else
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceInfo, String.Format("QueryService returned {0}, resultPtr is {1}", hr, resultPtr == IntPtr.Zero ? "null" : "not null"));
-        VsaiDB2Trace.FncData(753,4, String.Format("QueryService returned {0}, resultPtr is {1}", hr, resultPtr == IntPtr.Zero ? "null" : "not null")); 
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_GetService,4, String.Format("QueryService returned {0}, resultPtr is {1}", hr, resultPtr == IntPtr.Zero ? "null" : "not null")); 
 
         // A failed HRESULT is rethrown as is. A success code with a null pointer still counts as
         // failure and is reported as E_FAIL, so callers never receive null from this method.
@@ -326,7 +326,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
       if (null != serviceProvider)
       {
         VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceInfo);
-        VsaiDB2Trace.FncEntry(752);
+        VsaiDB2Trace.FncEntry(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_SetRegistryRoot);
         string root = null;
         try
         {
@@ -355,7 +355,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
         }
         catch (Exception e)
         {
-          VsaiDB2Trace.FncData(752, 1, e.StackTrace);
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_SetRegistryRoot, 1, e.StackTrace);
           throw new ExtensionException("QueryService(ref gSLocalRegistry, ref gILocalRegistry, out unkILocalRegistry))", e);
         }
       }
@@ -465,7 +465,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
         VSTrace.WriteLineIf(
           VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError,
         "Error in RemoveUnKnownConnectionsFromVSCache:" + e.Message);
-        VsaiDB2Trace.FncData(751, 1, e.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_GetFilterInfoFromSEConn, 1, e.Message);
       }
 
       return ok;
@@ -547,7 +547,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
         VSTrace.WriteLineIf(
           VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError,
           "Error in RemoveUnKnownConnectionsFromVSCache on IDE exit: " + e.Message);
-        VsaiDB2Trace.FncData(750, 1, "Error in RemoveUnKnownConnectionsFromVSCache on IDE exit: " + e.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_QueryClose, 1, "Error in RemoveUnKnownConnectionsFromVSCache on IDE exit: " + e.Message);
       }
 
       // Save the master cache to the file system
@@ -560,7 +560,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
           VSTrace.WriteLineIf(
            VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError,
            "SaveToFileSystem failed on exit of IDE");
-          VsaiDB2Trace.FncData(750, 2, "SaveToFileSystem failed on exit of IDE");
+          VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_QueryClose, 2, "SaveToFileSystem failed on exit of IDE");
         }
       }
       catch (Exception e)
@@ -568,10 +568,10 @@ namespace IBM.Data.Tools.Provider.Package.Common
         VSTrace.WriteLineIf(
           VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError,
           "Error in SaveToFileSystem on IDE exit: " + e.Message);
-        VsaiDB2Trace.FncData(750, 3, "Error in SaveToFileSystem on IDE exit: " + e.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_QueryClose, 3, "Error in SaveToFileSystem on IDE exit: " + e.Message);
       }
 
-      VsaiDB2Trace.FncData(750, 4, 0);
+      VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_QueryClose, 4, 0);
       return S_OK;
     }
 
@@ -700,7 +700,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
         VSTrace.WriteLineIf(
           VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError,
           "Error in RemoveUnKnownConnectionsFromVSCache:" + e.Message);
-        VsaiDB2Trace.FncData(749, 1, "Error in RemoveUnKnownConnectionsFromVSCache:" + e.Message);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_RemoveUnKnownConnectionsFromVSCache, 1, "Error in RemoveUnKnownConnectionsFromVSCache:" + e.Message);
       }
     }
 
@@ -766,7 +766,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
         VSTrace.WriteLineIf(
           VSTrace.GetTraceSwitch(VSComponent.SEIntegrationCommon).TraceError,
           "Error in RemoveUnKnownConnectionsFromVSCache:" + e.Message);
-        VsaiDB2Trace.FncData(748, 1, e.StackTrace);
+        VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_FixConnNameInVSCache, 1, e.StackTrace);
       }
       return ok;
     }
@@ -846,7 +846,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
       }
 
       DMVSTrace.FncExit("DB2VSServiceProvider.Exec");
-      VsaiDB2Trace.FncData(747,1,iRetVal);
+      VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_Exec,1,iRetVal);
       return iRetVal;
     }
     public override int QueryStatus(ref Guid pguidCmdGroup, uint uCmds,
@@ -892,7 +892,7 @@ namespace IBM.Data.Tools.Provider.Package.Common
       strTraceMsg = strTraceMsg + " iOut=" + iRetVal;
       iRetVal = (int)OLE.Constants.OLECMDERR_E_NOTSUPPORTED;
       DMVSTrace.FncExit("QueryStatus");
-      VsaiDB2Trace.FncData(746, 1, iRetVal);
+      VsaiDB2Trace.FncData(VSAITraceID.SQLT_VSAI_VSServiceProviderIfmx_QueryStatus, 1, iRetVal);
       return iRetVal;
     }
   }
