@@ -44,13 +44,13 @@ namespace IBM.Data.Tools.Task.Common
                 {
                     // completionCode is set before NotifyCompleted so listeners see the final
                     // code.
-                    completionCode = 1;
-                    NotifyCompleted(1);
+                    completionCode = (int)TaskCompletionCode.PASS;
+                    NotifyCompleted((int)TaskCompletionCode.PASS);
                 }
                 else
                 {
-                    completionCode = 1;
-                    NotifyCompleted(1);
+                    completionCode = (int)TaskCompletionCode.PASS;
+                    NotifyCompleted((int)TaskCompletionCode.PASS);
                 }
 
 
@@ -58,8 +58,8 @@ namespace IBM.Data.Tools.Task.Common
             catch
             {
                 // Any exception is swallowed and reported only through code 2.
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
         }
     }

@@ -159,7 +159,7 @@ namespace IBM.Data.Tools.Task.Common
 
                 // Success sets completionCode to 1, but NotifyCompleted is only called in the
                 // failure branches.
-                completionCode = 1;
+                completionCode = (int)TaskCompletionCode.PASS;
                 String[] msgs1 = new String[1];
                 msgs1[0] = dbName;
                 AddMessage(CNLS.loadString("DatabaseCreatedSuccessfully", msgs1));
@@ -174,8 +174,8 @@ namespace IBM.Data.Tools.Task.Common
 
                 AddMessage(CNLS.loadString("DatabaseCreateFailed", msgDBDELETE));
                 AddMessage(err);
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
 
             catch (IBM.Data.Tools.Provider.Common.VSCommandException vsEx)
@@ -207,8 +207,8 @@ namespace IBM.Data.Tools.Task.Common
                 String[] msgC2 = { dbName };
                 AddMessage(CNLS.loadString("DatabaseCreateFailed", msgC2)); 
                 AddMessage(err);
-                completionCode = 2;
-                NotifyCompleted(2); 
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL); 
             }
             catch (Exception exc)
             {
@@ -221,8 +221,8 @@ namespace IBM.Data.Tools.Task.Common
 
 
                 AddMessage(CNLS.loadString("GeneralErrorWindow", msgS));
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
 
         }

@@ -83,8 +83,8 @@ namespace IBM.Data.Tools.Task.Common
 
                 // 1 marks success and 2 marks failure. Both values are also passed to
                 // NotifyCompleted.
-                completionCode = 1;
-                NotifyCompleted(1);
+                completionCode = (int)TaskCompletionCode.PASS;
+                NotifyCompleted((int)TaskCompletionCode.PASS);
                 AddMessage(CNLS.loadString("executedSuccessfully"));
             }
             catch (DbException dbe)
@@ -112,8 +112,8 @@ namespace IBM.Data.Tools.Task.Common
                     }
                 }
 
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (VSCommandException ce)
             {
@@ -158,8 +158,8 @@ namespace IBM.Data.Tools.Task.Common
                         AddMessage(CNLS.loadString("GeneralErrorWindow", messageArg));
                     }
                 }
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (Exception ex)
             {
@@ -178,8 +178,8 @@ namespace IBM.Data.Tools.Task.Common
                         AddMessage(CNLS.loadString("GeneralErrorWindow", messageArg));
                     }
                 }
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             finally
             {
@@ -241,8 +241,8 @@ namespace IBM.Data.Tools.Task.Common
                     else if (transOption == VSTransactionOption.Rollback)
                         trans.Rollback();
                 }
-                completionCode = 1;
-                NotifyCompleted(1);
+                completionCode = (int)TaskCompletionCode.PASS;
+                NotifyCompleted((int)TaskCompletionCode.PASS);
                 AddMessage(CNLS.loadString("executedSuccessfully"));
             }
             catch (DbException dbe)
@@ -267,8 +267,8 @@ namespace IBM.Data.Tools.Task.Common
                         AddMessage(CNLS.loadString("GeneralErrorWindow", messageArg));
                     }
                 }
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (VSCommandException ce)
             {
@@ -312,8 +312,8 @@ namespace IBM.Data.Tools.Task.Common
                     }
                 }
 
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (Exception ex)
             {
@@ -330,8 +330,8 @@ namespace IBM.Data.Tools.Task.Common
                         AddMessage(CNLS.loadString("GeneralErrorWindow", messageArg));
                     }
                 }
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             finally
             {
@@ -397,8 +397,8 @@ namespace IBM.Data.Tools.Task.Common
                         ownTrans = false;
                     }
 
-                    completionCode = 1;
-                    NotifyCompleted(1);
+                    completionCode = (int)TaskCompletionCode.PASS;
+                    NotifyCompleted((int)TaskCompletionCode.PASS);
                     AddMessage(CNLS.loadString("executedSuccessfully"));
                     break;
                 }
@@ -415,8 +415,8 @@ namespace IBM.Data.Tools.Task.Common
                 if (VsConnInst.DbConnectionInst.State != ConnectionState.Open)
                     AddMessage(errorMessage);
 
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (VSCommandException ce)
             {
@@ -445,14 +445,14 @@ namespace IBM.Data.Tools.Task.Common
                 }
                 if (VsConnInst.DbConnectionInst.State != ConnectionState.Open)
                     AddMessage(errorMessage);
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             catch (Exception ex)
             {
                 errorMessage = ex.Message;
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
             finally
             {

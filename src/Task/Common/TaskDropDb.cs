@@ -149,7 +149,7 @@ namespace IBM.Data.Tools.Task.Common
 
                 // Success records completionCode 1 without calling NotifyCompleted. Only the
                 // failure branches raise completion.
-                completionCode = 1;
+                completionCode = (int)TaskCompletionCode.PASS;
                 String[] msgs1 = new String[1];
                 msgs1[0] = dbName;
                 AddMessage(CNLS.loadString("DatabaseDroppedSuccessfully", msgs1));
@@ -164,8 +164,8 @@ namespace IBM.Data.Tools.Task.Common
                 AddMessage(CNLS.loadString("DatabaseDropFailed",msg));
                 AddMessage(err);
 
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
 
             catch (IBM.Data.Tools.Provider.Common.VSCommandException vsEx)
@@ -198,8 +198,8 @@ namespace IBM.Data.Tools.Task.Common
 
                 AddMessage(CNLS.loadString("DatabaseDropFailed",msg2));
                 AddMessage( err);
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
 
             }
             catch (Exception exc)
@@ -209,8 +209,8 @@ namespace IBM.Data.Tools.Task.Common
                 AddMessage(CNLS.loadString("DatabaseDropFailed", msg3));
                 String[] msg4 = { err };
                 AddMessage(CNLS.loadString("GeneralErrorWindow", msg4));
-                completionCode = 2;
-                NotifyCompleted(2);
+                completionCode = (int)TaskCompletionCode.FAIL;
+                NotifyCompleted((int)TaskCompletionCode.FAIL);
             }
 
         }
