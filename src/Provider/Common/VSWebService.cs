@@ -240,6 +240,8 @@ namespace IBM.Data.Tools.Provider.Common
 			dataSetBack.RemotingFormat = SerializationFormat.Binary;
 			
 			System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			// The stored bytes come from the server, so only the types of a serialized DataSet are read.
+			formatter.Binder = new DataSetBinder();
 
 			Stream s = new FileStream(FileName, FileMode.Open);
 
@@ -248,6 +250,23 @@ namespace IBM.Data.Tools.Provider.Common
 
 			return dataSetBack;
 
+		}
+
+		/// <summary>
+		/// Binds the types a DataSet is serialized with (its System.Data types, Version and the
+		/// collections of its properties and relations) and refuses every other type.
+		/// </summary>
+		private sealed class DataSetBinder : System.Runtime.Serialization.SerializationBinder
+		{
+			private static readonly string[] coreTypes = { "System.Version", "System.Collections.ArrayList", "System.Collections.BitArray", "System.Collections.Hashtable" };
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				string assembly = new System.Reflection.AssemblyName(assemblyName).Name;
+				if ((assembly == "System.Data" && typeName.StartsWith("System.Data.")) || (assembly == "mscorlib" && Array.IndexOf(coreTypes, typeName) >= 0))
+					return null;
+				throw new System.Runtime.Serialization.SerializationException("ReadBinary: type not allowed: " + typeName);
+			}
 		}
 		
 		
