@@ -1,5 +1,8 @@
+using System;
 using System.ComponentModel;
 using System.Data;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
 using IBM.Data.DB2;
 using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.Property;
@@ -41,6 +44,28 @@ namespace IBM.Data.Tools.Tests
                 foreach (PropertyDescriptor pd in TypeDescriptor.GetProperties(sheet))
                     if (pd.IsBrowsable)
                         Assert.DoesNotMatch("^[A-Z_]+_(Desc|DESC)$", pd.Description);
+        }
+
+        // The property grid's side of an edit: the edited sheet and property, and the dialog service.
+        class GridEdit : ITypeDescriptorContext, IWindowsFormsEditorService
+        {
+            public object Instance { get; set; }
+            public PropertyDescriptor PropertyDescriptor { get; set; }
+            public IContainer Container => null;
+            public bool OnComponentChanging() => true;
+            public void OnComponentChanged() { }
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.OK;
+        }
+
+        [Fact]
+        public void ButtonEditOfAPropertyWithoutADialogKeepsItsValue()
+        {
+            OLEDBTblFnColumnProperties sheet = new OLEDBTblFnColumnProperties(conn);
+            GridEdit edit = new GridEdit { Instance = sheet, PropertyDescriptor = TypeDescriptor.GetProperties(sheet)[0] };
+            Assert.Equal("A + 1", new PropertyButton().EditValue(edit, edit, "A + 1"));
         }
     }
 }

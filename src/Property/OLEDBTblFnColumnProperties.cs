@@ -207,8 +207,8 @@ namespace IBM.Data.Tools.Property
         /// <returns></returns>
         public virtual Form QueryDialog(string whichProp)
         {
-            // Null tells PropertyButton there is no dialog, which then sets the property to an
-            // empty string.
+            // Null tells PropertyButton there is no dialog, which then leaves the property
+            // unchanged.
             Form form = null;
             return form;
         }

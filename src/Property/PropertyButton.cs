@@ -68,11 +68,11 @@ namespace IBM.Data.Tools.Property
                                        oType,
                                        new object[] { sProperty });
 
-                // A null from QueryDialog means the property has no dialog; the edit then yields
-                // an empty string in place of the old value.
+                // A null from QueryDialog means the property has no dialog; the edit then leaves
+                // the old value as it was.
                 if (result == null)
                 {
-                    return "";
+                    return value;
                 }
 
                 // Returned control shown in a modal dialog window
