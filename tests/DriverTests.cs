@@ -43,6 +43,21 @@ namespace IBM.Data.Tools.Tests
         {
             DataSet ds = new VSDiscoveryDatabases(new VSProviderDefault()).GetDiscoveredObjectDataSet("127.0.0.1", "50000", "db2test", "db2test");
             Assert.Contains("SAMPLE", ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["DbName"]));
+            VSDiscoveryDatabases discovery = new VSDiscoveryDatabases(new VSProviderDefault());
+            Assert.Contains("SAMPLE", discovery.GetDiscoveredObject("127.0.0.1", "50000", "db2test", "db2test"));
+            Assert.Contains("SAMPLE", new VSDiscoveryDatabases(new VSProviderDefault()).GetDiscoveredObject("127.0.0.1"));
+            Assert.Empty(new VSDiscoveryDatabases(new VSProviderDefault()).GetDiscoveredObject("otherhost"));
+        }
+
+        // Each call in a transaction ends it, so the same command runs in a new one the next time.
+        [Fact]
+        public void CommandRunsInATransactionAgainAfterOneHasEnded()
+        {
+            VSCommand cmd = Command("SELECT 1");
+            Assert.Equal(1, cmd.GetDataTable(VSTransactionOption.Commit).Rows.Count);
+            Assert.Equal(1, cmd.GetDataTable(VSTransactionOption.Commit).Rows.Count);
+            cmd.GetSchemaDataSet(CommandBehavior.Default);
+            Assert.Equal(1, cmd.GetDataTable(VSTransactionOption.Rollback).Rows.Count);
         }
     }
 }

@@ -294,12 +294,14 @@ namespace IBM.Data.Tools.Provider.Common {
             } finally {
                 // A rollback is attempted whenever the command holds a transaction, including one
                 // supplied by the caller and one that was just committed. Errors are ignored so
-                // that the reader and connection are still released.
+                // that the reader and connection are still released. The ended transaction is
+                // then taken off the command, so that the next call starts a new one.
                 try {
                     if (dbCommand.Transaction != null) {
                         dbCommand.Transaction.Rollback();
                     }
                 } catch { }
+                dbCommand.Transaction = null;
                 if (reader != null) {
                     reader.Close();
                 }
@@ -379,6 +381,7 @@ namespace IBM.Data.Tools.Provider.Common {
                     // that the connection and reader cleanup still happens.
                     trans.Rollback();
                 } catch { }
+                dbCommand.Transaction = null;
 
                 if (connOpen) {
                     dbCommand.Connection.Close();
@@ -465,6 +468,7 @@ namespace IBM.Data.Tools.Provider.Common {
                 try {
                     trans.Rollback();
                 } catch { }
+                dbCommand.Transaction = null;
 
                 if (connOpen) {
                     dbCommand.Connection.Close();

@@ -53,10 +53,10 @@ namespace IBM.Data.Tools.Provider.Common
 				databases = new List<String>();
 				foreach (DataRow row in DbDataSourcesTable.Rows)
 				{
-					// Each entry comes from the "serverName" column of the enumeration, not from
-					// the server argument, so every discovered row is returned whatever server was
-					// passed.
-					databases.Add(row["serverName"].ToString());
+					// Only the databases of the given server are returned; the server name is
+					// compared without regard to case.
+					if (String.Compare(row["serverName"].ToString(), serverName, true) == 0)
+						databases.Add(row["DatabaseName"].ToString());
 				}
 			}
 			catch (Exception e)
@@ -143,7 +143,7 @@ namespace IBM.Data.Tools.Provider.Common
 				databases = new List<String>();
 				foreach (DataRow row in DbDataSourcesTable.Rows)
 				{
-					databases.Add(row["serverName"].ToString());
+					databases.Add(row["DatabaseName"].ToString());
 				}
 			}
 			catch (Exception e)
