@@ -38,8 +38,9 @@ namespace IBM.Data.Tools.Provider.Common
 
     protected override IBM.Data.Tools.Task.Common.TaskGetObjectDetails getGetObjectDetailsTask(string schemaName, string uniqueName)
     {
-      // Builds the details task through createTaskGetTriggers, passing the schema and unique name.
-      return taskServerDataAccess.createTaskGetTriggers(schemaName, uniqueName, IBM.Data.Tools.Provider.Package.Common.VSServiceProvider.TaskManagerInst, VsConnectionInst);
+      // The details task reads through this provider, with the task type the data access factory
+      // gives its details tasks.
+      return new IBM.Data.Tools.Task.Common.TaskGetObjectDetails(schemaName, uniqueName, this, taskServerDataAccess, IBM.Data.Tools.Provider.Package.Common.VSServiceProvider.TaskManagerInst, VsConnectionInst, 7);
     }
 
     #endregion
