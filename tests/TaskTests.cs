@@ -44,6 +44,13 @@ namespace IBM.Data.Tools.Tests
         }
     }
 
+    // A task whose work throws, as any task's Run may.
+    class ThrowingTask : IBM.Data.Tools.Task.Common.Task
+    {
+        public ThrowingTask(TaskManager tm) : base(null, null, tm, 0) { }
+        public override void Run() { throw new InvalidOperationException("work failed"); }
+    }
+
     public class TaskTests
     {
         public TaskTests()
@@ -88,6 +95,51 @@ namespace IBM.Data.Tools.Tests
             Assert.Equal(TaskCompletionCode.FAIL, listener.LastCode);
             Assert.Equal(2, task.CompletionCode);
             Assert.Equal(1, listener.Removed);
+        }
+
+        [Fact]
+        public void RunAsyncReportsARunThatThrowsAsAFailure()
+        {
+            var listener = new CountingListener();
+            var task = new ThrowingTask(TaskManager.createTaskManager());
+            task.TaskCompletedEvent += listener.TaskCompleted;
+            task.RunAsync();
+            Assert.True(listener.Done.WaitOne(10000));
+            Assert.Equal(TaskCompletionCode.FAIL, listener.LastCode);
+        }
+
+        // Run in the caller's thread, the database tasks tell their listeners that they finished.
+        [Fact]
+        public void CreateAndDropDatabaseRunInTheCallersThreadReportTheirCompletion()
+        {
+            string name = "TT" + Guid.NewGuid().ToString("N").Substring(0, 6).ToUpperInvariant();
+            var listener = new CountingListener();
+            var data = new TaskServerDataAccess();
+            TaskCreateDb create = data.createTaskCreateDb(name, new VSProviderDefault(), TaskManager.createTaskManager());
+            TaskDropDb drop = data.createTaskDropDb(name, new VSProviderDefault(), TaskManager.createTaskManager());
+            create.UserName = create.Password = drop.UserName = drop.Password = "db2test";
+            int completed = 0;
+            foreach (IBM.Data.Tools.Task.Common.Task task in new IBM.Data.Tools.Task.Common.Task[] { create, drop })
+            {
+                task.TaskCompletedEvent += listener.TaskCompleted;
+                task.Run();
+                Assert.Equal(++completed, listener.Completed);
+                Assert.Equal(TaskCompletionCode.PASS, listener.LastCode);
+            }
+        }
+
+        [Fact]
+        public void CommandWithoutArgumentsIsStarted()
+        {
+            string script = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".sh");
+            File.WriteAllText(script, "#!/bin/sh\ntouch \"$0.done\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+            TaskExecuteCommand task = new TaskServerDataAccess().createTaskExecuteCommand(script, null, TaskManager.createTaskManager());
+            task.RunSync(out string err);
+            Assert.Null(err);
+            Assert.True(File.Exists(script + ".done"));
+            File.Delete(script);
+            File.Delete(script + ".done");
         }
 
         static VSConnection Db()

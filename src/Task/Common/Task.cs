@@ -201,11 +201,19 @@ namespace IBM.Data.Tools.Task.Common
 		}
 		/// <summary>
 		/// Reports the completionCode field as it stands once Run returns, unless Run has
-		/// reported completion itself.
+		/// reported completion itself. A Run that throws is reported as a failure.
 		/// </summary>
 		private void AsyncCompleted( IAsyncResult ar)
 		{
 			Task t = (Task)ar.AsyncState;
+			try
+			{
+				_SwissArmyKnife.EndInvoke(ar);
+			}
+			catch
+			{
+				completionCode = (int)TaskCompletionCode.FAIL;
+			}
 			if (!_notified)
 				this.NotifyCompleted(CompletionCode);
 		}

@@ -157,12 +157,12 @@ namespace IBM.Data.Tools.Task.Common
                 // dbAlias and nodeName may both be null here.
                 DB2ConnPool.createDB(dbName,dbAlias,nodeName,userName,password,loggingoption);
 
-                // Success sets completionCode to 1, but NotifyCompleted is only called in the
-                // failure branches.
+                // Completion is raised after the success message, as the failure branches do.
                 completionCode = (int)TaskCompletionCode.PASS;
                 String[] msgs1 = new String[1];
                 msgs1[0] = dbName;
                 AddMessage(CNLS.loadString("DatabaseCreatedSuccessfully", msgs1));
+                NotifyCompleted((int)TaskCompletionCode.PASS);
             }
 
 

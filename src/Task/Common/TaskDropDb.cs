@@ -147,12 +147,12 @@ namespace IBM.Data.Tools.Task.Common
                 // dbAlias and nodeName may be null when no server was given.
                 DB2ConnPool.dropDB(dbName, dbAlias, nodeName, userName, password);
 
-                // Success records completionCode 1 without calling NotifyCompleted. Only the
-                // failure branches raise completion.
+                // Completion is raised after the success message, as the failure branches do.
                 completionCode = (int)TaskCompletionCode.PASS;
                 String[] msgs1 = new String[1];
                 msgs1[0] = dbName;
                 AddMessage(CNLS.loadString("DatabaseDroppedSuccessfully", msgs1));
+                NotifyCompleted((int)TaskCompletionCode.PASS);
             }
             catch (System.Data.Common.DbException dbEx)
             {

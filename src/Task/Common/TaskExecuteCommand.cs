@@ -125,9 +125,8 @@ namespace IBM.Data.Tools.Task.Common {
 
 
         /// <summary>
-        /// Returns without starting anything and with a null error when either the command name or
-        /// its arguments is null or empty, so a command with no arguments is never run and is
-        /// reported as success.
+        /// Returns without starting anything and with a null error when the command name is null
+        /// or empty; a command without arguments is started with none.
         /// </summary>
         public void executeCommand(out string errorMessage) {
 
@@ -135,7 +134,6 @@ namespace IBM.Data.Tools.Task.Common {
             errorMessage = null;
             try {
                 if (string.IsNullOrEmpty(mCmdName)) return;
-                if (string.IsNullOrEmpty(mCmdArgs)) return;
                 ProcessStartInfo info = new ProcessStartInfo();
                 
                 info.FileName = mCmdName;

@@ -67,12 +67,21 @@ namespace IBM.Data.Tools.Task.Common {
 
       VSConnection vsConn;
       errorMessage = null;
-      
+      bool executed = false;
+      // When no enabled connection is found the procedure is not run, and an error is reported
+      // instead of reading the output parameters.
       if(IBMWSUtils.getEnableInfo(out vsConn)) {
         if(vsConn != null) {
           dCmd.DbCommandInst.Connection = vsConn.DbConnectionInst;
           vsConn.ExecuteCommand(dCmd);
+          executed = true;
         }
+      }
+
+      if(!executed) {
+        errorMessage = "No enabled connection was found; the web service was not replaced.";
+        VSServiceProvider.OutputManagerInst.AddMessage(errorMessage);
+        return null;
       }
       // An empty returned URL is taken as failure; outrc and outmsg are only read in that case.
       url = dCmd.DbCommandInst.Parameters["url"].Value.ToString();
