@@ -126,6 +126,8 @@ namespace IBM.Data.Tools.Tests
             Assert.Equal(System.Data.DbType.Int32, m.MapValuesToConcept("TableColumn", "ProviderDbType", new object[] { "serial " }));
             Assert.Equal("System.Int32", m.MapValuesToConcept("TableColumn", "FrameworkDataType", new object[] { "serial " }));
             Assert.Equal("System.Byte[]", m.MapValuesToConcept("TableColumn", "FrameworkDataType", new object[] { "BLOB" }));
+            Assert.Equal(System.Data.DbType.Int64, m.MapValuesToConcept("TableColumn", "ProviderDbType", new object[] { "INT8" }));
+            Assert.Equal("System.Int64", m.MapValuesToConcept("TableColumn", "FrameworkDataType", new object[] { "int8" }));
             Assert.Null(m.MapValuesToConcept("TableColumn", "Other", new object[] { "BLOB" }));
         }
 

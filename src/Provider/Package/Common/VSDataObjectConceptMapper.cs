@@ -211,15 +211,13 @@ namespace IBM.Data.Tools.Provider.Package.Common
                                 objConcept = DbType.DateTimeOffset;
                                 break;
                             case "INTEGER":
-                            // INT8 maps to a 32 bit type in both this switch and the CLR type
-                            // switch.
-                            case "INT8":
                                 objConcept = DbType.Int32;
                                 break;
                             case "SMALLINT":
                                 objConcept = DbType.Int16;
                                 break;
                             case "BIGINT":
+                            case "INT8":
                                 objConcept = DbType.Int64;
                                 break;
                             case "BINARY":
@@ -357,10 +355,10 @@ namespace IBM.Data.Tools.Provider.Package.Common
                                 objConcept = "System.DateTimeOffset";
                                 break;
                             case "INTEGER":
-                            case "INT8":
                                 objConcept = "System.Int32";
                                 break;
                             case "BIGINT":
+                            case "INT8":
                                 objConcept = "System.Int64";
                                 break;
                             case "BINARY":
