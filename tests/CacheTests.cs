@@ -238,22 +238,24 @@ namespace IBM.Data.Tools.Tests
             foreach (VSDbProviderObjectBase folder in new[] { tables, procs, funcs })
                 folder.VsConnectionInst.DataConn.ConnString = key;
             VSConnection conn = tables.VsConnectionInst;
-            model.SetServerObjects(tables, "<NewDataSet><Table><TABSCHEMA>S19</TABSCHEMA><TABNAME>T19A</TABNAME></Table></NewDataSet>");
+            model.SetServerObjects(tables, "<NewDataSet><Table><TABSCHEMA>S19</TABSCHEMA><TABNAME>T19A</TABNAME></Table><Table><TABSCHEMA>S19</TABSCHEMA><TABNAME>T19AB</TABNAME></Table></NewDataSet>");
             model.SetServerObjectDetails(tables, "S19", "T19A", "<NewDataSet><COLUMN><TABSCHEMA>S19</TABSCHEMA><TABNAME>T19A</TABNAME><COLNAME>C19</COLNAME></COLUMN></NewDataSet>");
-            model.SetServerObjects(procs, "<NewDataSet><PROCEDURE><PROCSCHEMA>S19</PROCSCHEMA><PROCNAME>P19A</PROCNAME><SPECIFICNAME>SQL19</SPECIFICNAME></PROCEDURE></NewDataSet>");
-            model.SetServerObjects(funcs, "<NewDataSet><FUNCTION><FUNCSCHEMA>S19</FUNCSCHEMA><FUNCNAME>F19A</FUNCNAME></FUNCTION></NewDataSet>");
+            model.SetServerObjects(procs, "<NewDataSet><PROCEDURE><PROCSCHEMA>S19</PROCSCHEMA><PROCNAME>P19A</PROCNAME><SPECIFICNAME>SQL19</SPECIFICNAME></PROCEDURE><PROCEDURE><PROCSCHEMA>S19</PROCSCHEMA><PROCNAME>P19AB</PROCNAME><SPECIFICNAME>SQL20</SPECIFICNAME></PROCEDURE></NewDataSet>");
+            model.SetServerObjects(funcs, "<NewDataSet><FUNCTION><FUNCSCHEMA>S19</FUNCSCHEMA><FUNCNAME>F19A</FUNCNAME></FUNCTION><FUNCTION><FUNCSCHEMA>S19</FUNCSCHEMA><FUNCNAME>F19AB</FUNCNAME></FUNCTION></NewDataSet>");
 
             System.Collections.ArrayList list;
             Assert.True(model.GetVSMatchList("S19", "T19A", conn, new[] { DbObjectType.Table }, out list));
             Assert.Equal("T19A", string.Join(",", list.ToArray()));
             Assert.True(model.GetVSDotMatchList("S19.", conn, null, out list));
-            Assert.Equal("F19A,P19A,T19A", string.Join(",", list.ToArray()));
+            Assert.Equal("F19A,F19AB,P19A,P19AB,T19A,T19AB", string.Join(",", list.ToArray()));
             Assert.True(model.GetVSDotMatchList("S19.T19A", conn, new[] { DbObjectType.Table }, out list));
             Assert.Equal("C19", string.Join(",", list.ToArray()));
             Assert.True(model.getBracketMatchList("S19.P19A", key, null, IBM.Data.Tools.Utilities.Common.FormatFlags.Default, out list));
             Assert.Equal("P19A", string.Join(",", list.ToArray()));
             Assert.True(new CacheUtil().getVSMatchList(key, "S19", "F19A", new[] { DbObjectType.FuncSchemaObject }, IBM.Data.Tools.Utilities.Common.FormatFlags.Default, out list));
             Assert.Equal("F19A", string.Join(",", list.ToArray()));
+            Assert.True(new CacheUtil().getMatchList("S19", "T19A", null, new[] { DbObjectType.Table }, IBM.Data.Tools.Utilities.Common.FormatFlags.Default, out list));
+            Assert.Equal("T19A", string.Join(",", list.ToArray()));
             Assert.Equal("P19A", model.GetVSFriendlyName(procs, "S19", "SQL19"));
         }
 

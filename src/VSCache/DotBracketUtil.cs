@@ -473,13 +473,13 @@ namespace IBM.Data.Tools.VSCache
 
                         XmlNode _match = null;
 
-                        // MatchChildValue sets _match only on success and never clears it. When
-                        // both checks run, the node is kept if either the schema or the object
-                        // value matches.
+                        // MatchChildValue sets _match only on success. With a schema given, the
+                        // node is kept only when both the schema and the object value match.
                         if (StringUtil.hasValue(schemaName))
                         {
-                            DotBracketUtil.MatchChildValue(_node, schemaColumn, schemaName, ref _match);
-                            DotBracketUtil.MatchChildValue(_node, objectColumn, objectName, ref _match);
+                            XmlNode _schemaMatch = null;
+                            if (DotBracketUtil.MatchChildValue(_node, schemaColumn, schemaName, ref _schemaMatch))
+                                DotBracketUtil.MatchChildValue(_node, objectColumn, objectName, ref _match);
                         }
                         else
                         {
@@ -1434,8 +1434,9 @@ namespace IBM.Data.Tools.VSCache
 
                         if (StringUtil.hasValue(schemaName))
                         {
-                            DotBracketUtil.MatchChildValue(_node, schemaColumn, schemaName, ref _match);
-                            DotBracketUtil.MatchChildValue(_node, objectColumn, objectName, ref _match);
+                            XmlNode _schemaMatch = null;
+                            if (DotBracketUtil.MatchChildValue(_node, schemaColumn, schemaName, ref _schemaMatch))
+                                DotBracketUtil.MatchChildValue(_node, objectColumn, objectName, ref _match);
                         }
                         else
                         {
@@ -1518,8 +1519,9 @@ namespace IBM.Data.Tools.VSCache
 
                         if (StringUtil.hasValue(schemaName))
                         {
-                            DotBracketUtil.MatchChildValue(_node, schemaColumn, schemaName, ref _match);
-                            DotBracketUtil.MatchChildValue(_node, objectColumn, objectName, ref _match);
+                            XmlNode _schemaMatch = null;
+                            if (DotBracketUtil.MatchChildValue(_node, schemaColumn, schemaName, ref _schemaMatch))
+                                DotBracketUtil.MatchChildValue(_node, objectColumn, objectName, ref _match);
                         }
                         else
                         {
