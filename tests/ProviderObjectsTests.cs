@@ -166,5 +166,30 @@ namespace IBM.Data.Tools.Tests
             c.DefaultUserID = "USR";
             Assert.Equal(new object[] { "USR", "ZZU" }, Resolver(c).ExpandIdentifier("View", new object[] { null, "ZZU" }, false));
         }
+
+        // A WSDL of two operations whose bindings name different body namespaces.
+        [Fact]
+        public void WebServiceOperationIsReadWithItsOwnBinding()
+        {
+            string op(string name) =>
+                "<wsdl:operation name='" + name + "'><soap:operation soapAction='" + name + "'/>" +
+                "<wsdl:input><soap:body use='literal' namespace='urn:" + name + "'/></wsdl:input>" +
+                "<wsdl:output><soap:body use='literal' namespace='urn:" + name + "'/></wsdl:output></wsdl:operation>";
+            string wsdl = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".wsdl");
+            File.WriteAllText(wsdl,
+                "<wsdl:definitions xmlns:wsdl='http://schemas.xmlsoap.org/wsdl/' xmlns:soap='http://schemas.xmlsoap.org/wsdl/soap/' " +
+                "xmlns:xsd='http://www.w3.org/2001/XMLSchema' xmlns:tns='urn:svc' targetNamespace='urn:svc'>" +
+                "<wsdl:message name='In'><wsdl:part name='n' type='xsd:int'/></wsdl:message><wsdl:message name='Out'><wsdl:part name='r' type='xsd:int'/></wsdl:message>" +
+                "<wsdl:portType name='PT'>" + "<wsdl:operation name='first'><wsdl:input message='tns:In'/><wsdl:output message='tns:Out'/></wsdl:operation>" +
+                "<wsdl:operation name='second'><wsdl:input message='tns:In'/><wsdl:output message='tns:Out'/></wsdl:operation></wsdl:portType>" +
+                "<wsdl:binding name='B' type='tns:PT'><soap:binding style='rpc' transport='http://schemas.xmlsoap.org/soap/http'/>" + op("first") + op("second") + "</wsdl:binding>" +
+                "<wsdl:service name='S'><wsdl:port name='P' binding='tns:B'><soap:address location='http://localhost/s'/></wsdl:port></wsdl:service></wsdl:definitions>");
+            var consumer = new IBM.Data.Tools.WebService.Common.IBMWebServiceConsumer(Conn());
+            consumer.Initialize(wsdl);
+            consumer.InitializeParamInfo("second");
+            Assert.Equal("urn:second", consumer.InpNamspace);
+            Assert.Equal("urn:second", consumer.OutNamspace);
+            File.Delete(wsdl);
+        }
     }
 }

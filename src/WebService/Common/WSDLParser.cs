@@ -182,10 +182,10 @@ namespace IBM.Data.Tools.WebService.Common
                 
                         foreach (Operation operation in portType.Operations)
                         {
-                            // The first operation with this name ends the whole search, even when
-                            // its binding is not Soap. In that case the empty collections are
-                            // returned.
-                            if (operation.Name != operationName)
+                            // The first operation with this name, read with its own operation
+                            // binding, ends the whole search, even when its binding is not Soap.
+                            // In that case the empty collections are returned.
+                            if (operation.Name != operationName || operationBinding.Name != operationName)
                                 continue;
                             if (GetProtocolForBinding(binding) == "Soap")
                             {
