@@ -1174,11 +1174,11 @@ namespace IBM.Data.Tools.Provider.Common
         {
           BindingSource bn = (BindingSource)folderOptionsGrid.DataSource;
           folderOptionDataSet foptb1 = (folderOptionDataSet)bn.DataSource;
-          // The row indexes 0 to 4 are fixed, so this needs at least five folder rows, each with a
-          // non-null filter cell. With fewer rows, or a null cell, it throws. Every filter edit,
-          // including the grid click, goes through here, so that precondition holds for all of
-          // them.
-          ProviderCommon.AddConnfilterOptions = new FilterInfo(foptb1, excludeSchemasChkbox.Checked, schemaFilterTxt.Text.Trim(), dbNameFilterTxt.Text.Trim(), refreshOnLoadChkbox.Checked, runRoutineForRS.Checked, tableFilterTxt.Text, folderOptionsGrid.Rows[0].Cells[2].Value.ToString(), folderOptionsGrid.Rows[1].Cells[2].Value.ToString(), folderOptionsGrid.Rows[2].Cells[2].Value.ToString(), folderOptionsGrid.Rows[3].Cells[2].Value.ToString(), folderOptionsGrid.Rows[4].Cells[2].Value.ToString());
+          // The folder filters are read from the row indexes 0 to 4; a row that the provider's
+          // folders leave out gives an empty filter. A row's filter cell must not be null. Every
+          // filter edit, including the grid click, goes through here.
+          Func<int, string> rowFilter = i => i < folderOptionsGrid.Rows.Count ? folderOptionsGrid.Rows[i].Cells[2].Value.ToString() : "";
+          ProviderCommon.AddConnfilterOptions = new FilterInfo(foptb1, excludeSchemasChkbox.Checked, schemaFilterTxt.Text.Trim(), dbNameFilterTxt.Text.Trim(), refreshOnLoadChkbox.Checked, runRoutineForRS.Checked, tableFilterTxt.Text, rowFilter(0), rowFilter(1), rowFilter(2), rowFilter(3), rowFilter(4));
 
           if (isModify)
           {
