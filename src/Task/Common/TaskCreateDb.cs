@@ -7,8 +7,7 @@ namespace IBM.Data.Tools.Task.Common
 {
     /// <summary>
     /// Creates a database through DB2ConnPool and reports the start, the success or the failure as
-    /// messages. Failures set completionCode to 2 and raise completion, so listeners see the task
-    /// finish either way.
+    /// messages. Success sets completionCode to 1 and failure to 2, and both raise completion.
     /// </summary>
     public class TaskCreateDb : Task
     {

@@ -7,7 +7,7 @@ namespace IBM.Data.Tools.Task.Common
 {
     /// <summary>
     /// Drops a database through DB2ConnPool and reports the start, the success or the failure as
-    /// messages. Failures set completionCode to 2 and raise completion.
+    /// messages. Success sets completionCode to 1 and failure to 2, and both raise completion.
     /// </summary>
     public class TaskDropDb : Task
     {
