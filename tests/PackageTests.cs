@@ -45,6 +45,11 @@ namespace IBM.Data.Tools.Tests
             Assert.Equal("new", p["Password"]);
             Assert.Null(p["NewPWD"]);
             Assert.Equal("u", p["UID"]);
+
+            // without a password field, the new one is added and the other fields stay
+            p = Props("Database=SAMPLE;UID=u;NewPWD=new");
+            Assert.Equal("new", p["Password"]);
+            Assert.Equal("SAMPLE", p["Database"]);
         }
 
         // Parses the current string while the cache holds the saved one.

@@ -248,6 +248,9 @@ namespace IBM.Data.Tools.Provider.Package.Common
           else
             withoutNewPwd = trimmed.Substring(0, newPwdStart);
 
+          // Without a password field, the new password goes into one added at the end.
+          if (!withoutNewPwd.Contains("Password"))
+            withoutNewPwd += ";Password=";
           int pwdStart = withoutNewPwd.IndexOf(";Password");
           int pwdEq = withoutNewPwd.IndexOf('=', pwdStart + 1);
           string prePwd = withoutNewPwd.Substring(0, pwdEq + 1);
@@ -278,6 +281,8 @@ namespace IBM.Data.Tools.Provider.Package.Common
             else
               withoutNewPwd = trimmed.Substring(0, newPwdStart);
 
+            if (!withoutNewPwd.Contains("Password"))
+              withoutNewPwd += ";Password=";
             int pwdStart = withoutNewPwd.IndexOf(";Password");
             int pwdEq = withoutNewPwd.IndexOf('=', pwdStart + 1);
             string prePwd = withoutNewPwd.Substring(0, pwdEq + 1);
