@@ -133,6 +133,9 @@ namespace IBM.Data.Tools.Tests
             Assert.Equal("System.Byte[]", m.MapValuesToConcept("TableColumn", "FrameworkDataType", new object[] { "BLOB" }));
             Assert.Equal(System.Data.DbType.Int64, m.MapValuesToConcept("TableColumn", "ProviderDbType", new object[] { "INT8" }));
             Assert.Equal("System.Int64", m.MapValuesToConcept("TableColumn", "FrameworkDataType", new object[] { "int8" }));
+            Assert.Equal(System.Data.DbType.DateTime, m.MapValuesToConcept("TableColumn", "ProviderDbType", new object[] { "TIMESTAMP" }));
+            Assert.Equal("System.DateTime", m.MapValuesToConcept("TableColumn", "FrameworkDataType", new object[] { "timestamp" }));
+            Assert.Equal("System.TimeSpan", m.MapValuesToConcept("TableColumn", "FrameworkDataType", new object[] { "TIME" }));
             Assert.Null(m.MapValuesToConcept("TableColumn", "Other", new object[] { "BLOB" }));
         }
 

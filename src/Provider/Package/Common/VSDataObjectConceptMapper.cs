@@ -197,13 +197,12 @@ namespace IBM.Data.Tools.Provider.Package.Common
                                 objConcept = DbType.Int64;
                                 break;
                             case "TIME":
+                                objConcept = DbType.Time;
+                                break;
                             case "DATETIME":
                             case "TIMESTAMP":
                             case "TIMESTMP":
-                                // Every time and timestamp name maps to DbType.Time, and the CLR
-                                // mapping below uses System.TimeSpan for the same names; DATE
-                                // alone maps to DbType.Date.
-                                objConcept = DbType.Time;
+                                objConcept = DbType.DateTime;
                                 break;
                             case "TIMESTAMP WITH TIME ZONE":
                             case "TIMESTAMPWITHTIMEZONE":
@@ -344,10 +343,12 @@ namespace IBM.Data.Tools.Provider.Package.Common
                                 objConcept = "System.Int64";
                                 break;
                             case "TIME":
+                                objConcept = "System.TimeSpan";
+                                break;
                             case "DATETIME":
                             case "TIMESTAMP":
                             case "TIMESTMP":
-                                objConcept = "System.TimeSpan";
+                                objConcept = "System.DateTime";
                                 break;
                             case "TIMESTAMP WITH TIME ZONE":
                             case "TIMESTAMPWITHTIMEZONE":
