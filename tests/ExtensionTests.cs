@@ -147,6 +147,7 @@ namespace IBM.Data.Tools.Tests
  <types><xsd:schema targetNamespace='urn:q' elementFormDefault='qualified'>
   <xsd:element name='GetQuote'><xsd:complexType><xsd:sequence>
    <xsd:element name='symbol' type='xsd:string'/><xsd:element name='count' type='xsd:int'/><xsd:element name='asOf' type='xsd:dateTime'/>
+   <xsd:any minOccurs='0'/>
   </xsd:sequence></xsd:complexType></xsd:element>
  </xsd:schema></types>
  <message name='GetQuoteIn'><part name='parameters' element='tns:GetQuote'/></message>

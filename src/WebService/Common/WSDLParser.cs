@@ -405,6 +405,9 @@ namespace IBM.Data.Tools.WebService.Common
                         {
                             XmlSchemaElement child = seq.Items[i] as XmlSchemaElement;
                             
+                            // A wildcard or nested group in the sequence names no parameter.
+                            if (child == null)
+                                continue;
                             string childName = child.Name;
                             string childType = "xsd:" + child.SchemaTypeName.Name;
                             string childTypeNamespace = child.SchemaTypeName.Namespace;
@@ -421,6 +424,8 @@ namespace IBM.Data.Tools.WebService.Common
                         {
                             XmlSchemaElement child = choice.Items[i] as XmlSchemaElement;
                     
+                            if (child == null)
+                                continue;
                             string childName = child.Name;
                             string childType = "xsd:" + child.SchemaTypeName.Name;
                             string childTypeNamespace = child.SchemaTypeName.Namespace;
@@ -432,9 +437,10 @@ namespace IBM.Data.Tools.WebService.Common
                     }
 
                     // A complex type without an all particle maps to the first node's text. Here
-                    // the part name is kept in parmNames.
+                    // the part name is added back to parmNames.
                     parmWsdl.Add(part.Name, root.FirstNode.Text);
                     parmMode.Add(part.Name, "in");
+                    parmNames.Add(part.Name);
                 }
             }
 
