@@ -254,6 +254,8 @@ namespace IBM.Data.Tools.Tests
             Assert.Equal("P19A", string.Join(",", list.ToArray()));
             Assert.True(new CacheUtil().getVSMatchList(key, "S19", "F19A", new[] { DbObjectType.FuncSchemaObject }, IBM.Data.Tools.Utilities.Common.FormatFlags.Default, out list));
             Assert.Equal("F19A", string.Join(",", list.ToArray()));
+            Assert.True(new CacheUtil().getVSMatchList(key, "S19", "P19A", null, IBM.Data.Tools.Utilities.Common.FormatFlags.Default, out list));
+            Assert.Equal("P19A", string.Join(",", list.ToArray()));
             Assert.True(new CacheUtil().getMatchList("S19", "T19A", null, new[] { DbObjectType.Table }, IBM.Data.Tools.Utilities.Common.FormatFlags.Default, out list));
             Assert.Equal("T19A", string.Join(",", list.ToArray()));
             Assert.Equal("P19A", model.GetVSFriendlyName(procs, "S19", "SQL19"));

@@ -1142,8 +1142,12 @@ namespace IBM.Data.Tools.VSCache
             bool _retValue = false;
             try
             {
-                // Unlike the connection-name overload, a null or empty objectTypes searches
-                // nothing here and still returns true.
+                // As in the connection-name overload, a null or empty objectTypes searches the
+                // tables, views, procedures and functions.
+                if ((objectTypes == null) || (objectTypes.Length == 0))
+                {
+                    objectTypes = new DbObjectType[] { DbObjectType.Table, DbObjectType.View, DbObjectType.ProcSchemaObject, DbObjectType.FuncSchemaObject };
+                }
                 if ((objectTypes != null) && (objectTypes.Length != 0))
                 {
                     foreach (DbObjectType _dboType in objectTypes)
