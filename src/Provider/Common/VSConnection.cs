@@ -976,9 +976,8 @@ namespace IBM.Data.Tools.Provider.Common
 
             try
             {
-                // Exceptions from the constructors below, and from mergeFeaturesFromProvider, are
-                // swallowed. A failure part way through leaves the later providers null and the
-                // feature lists only partly filled, with no error reported to the caller.
+                // An exception from the constructors below, or from mergeFeaturesFromProvider, is
+                // passed on to the caller, which reports that the connection was not created.
                 schemaObjectProvider = new VSSchema(this);
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VSProviderCommon).TraceError, "Inside InitializeConnection -> STEP2 ");
                 tablespaceObjectProvider = new VSTablespace(this);
@@ -1022,6 +1021,7 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch
             {
+                throw;
             }
         }
         #endregion
