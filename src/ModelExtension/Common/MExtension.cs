@@ -49,7 +49,7 @@ namespace IBM.Data.Tools.ModelExtension.Common
 				Document activeDocument = VSServiceProvider.DteInst.ActiveDocument;
 				if (activeDocument != null && activeDocument.Name != null
 					&& activeDocument.Name.Length > 0 && activeDocument.Name.Contains(".aspx")
-					&& !typeNameFromHier.Contains("__"))
+					&& typeNameFromHier != null && !typeNameFromHier.Contains("__"))
 				{
 					typeNameFromHier += "_WB";
 					vsConnection.VsProviderInst.SetQuoteIgnore();
